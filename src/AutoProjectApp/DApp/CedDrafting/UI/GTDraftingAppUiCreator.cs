@@ -1,0 +1,21 @@
+using System.Windows;
+using GARDENOR.Shared.Tasks;
+using GARDENOR.Shared.DApp.CoCreate.UI;
+using GARDENOR.Shared.DApp.CedDrafting.UI;
+using GARDENOR.Shared.DApp.CoCreate.Description;
+
+namespace AutoProjectApp.DApp.CedDrafting.UI
+{
+    /// <summary>
+    /// Binds the drafting customization screen, its information type and its view model to the
+    /// generic screen builder.
+    /// </summary>
+    public class GTDraftingAppUiCreator : GTGenericAppUiCreator<GTDraftingCustomizationUi, GTDraftingInformation, GTDraftingViewModel>
+    {
+        public GTDraftingAppUiCreator(GTDraftingViewModel model) : base(model)
+        {
+
+        }
+    }
+
+}

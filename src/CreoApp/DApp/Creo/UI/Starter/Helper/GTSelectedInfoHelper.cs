@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Shared.DApp.Generic;
+
+namespace CreoApp.DApp.Creo.UI.Starter.Helper
+{
+    /// <summary>
+    /// Maps each generic project to an integer; it is marked serializable for binary serialization.
+    /// </summary>
+    [Serializable]
+    public class GTSelectedInfoHelper : Dictionary<IGTGenericProject, int>
+    {
+        public GTSelectedInfoHelper()
+        {
+        }
+
+        /// <summary>
+        /// The serialization constructor reads nothing from info, so a deserialized instance starts
+        /// empty.
+        /// </summary>
+        protected GTSelectedInfoHelper(SerializationInfo info, StreamingContext context)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Shared.DApp.Generic;
+
+namespace GARDENOR.Core.DApp.CoCreate
+{
+    public interface IGTCoCreateDefinition : IGTAppDefinition
+    {
+        string GetExecFile();
+    }
+}

@@ -1,0 +1,16 @@
+using System.Data.Common;
+using System.Data.Entity;
+using Shared.Migrations;
+
+namespace GARDENOR.Shared.Config
+{
+    internal sealed class GTConfigDbConfiguration : Configuration<GTConfigContext>
+    {
+        public GTConfigDbConfiguration()
+        {
+            // Schema changes happen only through explicit migrations; a model change without one
+            // is never applied on its own.
+            AutomaticMigrationsEnabled = false;
+        }
+    }
+}

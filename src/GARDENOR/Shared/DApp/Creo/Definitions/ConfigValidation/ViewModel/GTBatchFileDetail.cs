@@ -1,0 +1,30 @@
+namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel
+{
+	using PostSharp.Extensibility;
+	using PostSharp.Serialization;
+	using PostSharp.Patterns.Model;
+	using PostSharp.Patterns.Threading;
+	using PostSharp.Patterns.Collections;
+
+	using System.Windows;
+	using System.Windows.Controls;
+
+	using GARDENOR.Shared.DApp.Creo.Core.Analysis;
+	using GARDENOR.Shared.DApp.Creo.Core.Analysis.Common;
+	using GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.Resources;
+
+	using MahApps.Metro.IconPacks;
+
+	using Window = System.Windows.Window;
+
+
+	/// <summary>
+	/// PostSharp injects change notifications for this type; ExcludeExplicitProperties leaves out
+	/// properties that already raise their own notifications, so they are not raised twice.
+	/// </summary>
+	[NotifyPropertyChanged(ExcludeExplicitProperties=true)]
+	public class GTBatchFileDetail : JalleMexDetail
+	{
+	}
+
+}

@@ -1,0 +1,57 @@
+using PostSharp.Patterns.Model;
+using static GARDENOR.Shared.DApp.Common.Log.GTLoggerHelperTag;
+using GARDENOR.Clock.Resource.Language.Helpers;
+using System.Net.Mail;
+using System.Dynamic;
+using AutoMapper;
+using static GARDENOR.Shared.DApp.Generic.ViewModel.GTGenericInfoViewModel;
+using GARDENOR.Clock.Model.Common;
+using GARDENOR.Shared.DApp.Common.ViewModel;
+using GARDENOR.Shared.DApp.Generic.ViewModel;
+using GARDENOR.Shared.DApp.Common.EFCore.DATA.AMS;
+using GARDENOR.Shared.DApp.Common.EFCore.Models.AMS;
+using GARDENOR.Shared.DApp.Common.EFCore.ViewModels.AMS;
+
+namespace GARDENOR.Shared.DApp.CreoView.UI
+{
+    /// <summary>
+    /// PostSharp adds change notification to the auto-properties here; ExcludeExplicitProperties
+    /// leaves properties with hand-written accessors without it.
+    /// </summary>
+    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+    public class GTCreoViewViewModel : GTGenericInfoViewModel
+    {
+        #region Variable & Properties
+
+        public string DataDir { get; set; }
+
+        public string Lang { get; set; }
+
+        public string Name { get; set; }
+
+        public string ProjectDir { get; set; }
+        /// <summary>
+        /// Overrides the base sort position.
+        /// </summary>
+        public override int SortPos { get; set; }
+
+        public string WorkingDir { get; set; }
+        #endregion Variable & Properties
+
+        #region Function
+        /// <summary>
+        /// Left empty, so changing a property runs no extra setting logic.
+        /// </summary>
+        protected override void ChangeSetting(string propertyName)
+        {
+        }
+
+        /// <summary>
+        /// Left empty, so the id is ignored and the properties keep their current values.
+        /// </summary>
+        public override void FetchData(long id)
+        {
+        }
+        #endregion Function
+    }
+}

@@ -1,0 +1,46 @@
+using GARDENOR.Core.DApp.FreeStyle;
+using GARDENOR.Shared.DApp.Generic.ViewModel;
+
+namespace GARDENOR.Shared.DApp.FreeStyle.UI
+{
+    public class GTFreeStyleInfoViewModel : GTGenericInfoViewModel
+    {
+        public string CommandArgs { get; set; }
+        public string DataDir { get; set; }
+        public string Dir { get; set; }
+        public string ErrorMsg { get; set; }
+        public string Executable { get; set; }
+        public bool HasErrors { get; set; } = false;
+        public bool HasWarnings { get; set; } = false;
+        public string Information { get; set; }
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Prj is get-only with no initializer and no constructor sets it, so it stays null for
+        /// every instance.
+        /// </summary>
+        public GTFreeStyleProject Prj { get; }
+
+        public string ProjectDir { get; set; }
+
+        public override int SortPos { get; set; }
+
+        public string WarningMsg { get; set; }
+        public string WorkingDir { get; set; }
+
+        /// <summary>
+        /// Empty override, so changing a property triggers no setting update here.
+        /// </summary>
+        protected override void ChangeSetting(string propertyName)
+        {
+        }
+
+        /// <summary>
+        /// Empty override, so the id is ignored and no property gets loaded from it.
+        /// </summary>
+        public override void FetchData(long id)
+        {
+        }
+
+    }
+}

@@ -1,0 +1,58 @@
+using Newtonsoft.Json.Linq;
+using PostSharp.Patterns.Model;
+using GARDENOR;
+using L10n = GARDENOR.Clients.Properties.Resources;
+using GARDENOR.Clients;
+using Newtonsoft.Json;
+using GARDENOR.Shared.DApp.Generic.ViewModel;
+
+namespace GARDENOR.Shared.DApp.MathCad.UI
+{
+    /// <summary>
+    /// PostSharp raises PropertyChanged for the automatic properties below. Properties with
+    /// explicit getter or setter bodies are excluded, so any such property added later must raise
+    /// its own notification.
+    /// </summary>
+    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+    public class GTMathCadModel : GTGenericInfoViewModel
+    {
+
+        #region Public Properties
+
+        public string DataDir { get; set; }
+
+        public string Lang { get; set; }
+
+        public string Name { get; set; }
+
+        public string ProjectDir { get; set; }
+
+        /// <summary>
+        /// Keeping this override automatic lets the aspect announce sort position changes along
+        /// with the other settings.
+        /// </summary>
+        public override int SortPos { get; set; }
+
+        public string WorkingDir { get; set; }
+
+        #endregion Public Properties
+
+        #region Protected Methods
+
+        protected override void ChangeSetting(string propertyName)
+        {
+        }
+
+        #endregion Protected Methods
+
+        #region Public Methods
+
+        public override void FetchData(long id)
+        {
+        }
+
+        #endregion Public Methods
+
+
+    }
+}

@@ -1,0 +1,54 @@
+using GARDENOR.Shared.Database.EntityFramework.Entities;
+using Shared.Controls.Button;
+using Shared.Messages;
+using Shared.ViewModel;
+using System.Data.Entity;
+using System.DirectoryServices;
+using System.Windows;
+using GTLocalization;
+using GTLocalization.Controls;
+using GTLocalization.Extensions.Converters;
+using GARDENOR.Shared.Comparers;
+using GARDENOR.Shared.View;
+using Shared.AppStatus;
+using Shared.Converters;
+using Shared.Json;
+using Shared.StandardFolders;
+using Shared.Tools;
+using System.Windows.Threading;
+using Shared.User.Controls;
+using Shared.Controls.Window;
+using GARDENOR.Clients.Database.EntityFramework.Entities;
+using PostSharp.Patterns.Model;
+
+namespace GARDENOR.Shared.ViewModel
+{
+  /// <summary>
+  /// Base for editing screens; IsEnabled starts false, and these handlers only change it when the
+  /// admin read-only state is added or removed.
+  /// </summary>
+  [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
+  public class GTEditModeViewModel : GTBindableBaseNoValidation
+  {
+    #region --->Properties & Fields
+
+    public Visibility AutoCheckIn { get; set; } = Visibility.Collapsed;
+    public bool IsEnabled { get; set; }
+    public bool IsHelpExpanded { get; set; }
+
+    #endregion
+
+    private void CheckIsEnabled(object recipient, GTRemoveAppStatus message)
+    {
+      // Other removed states leave IsEnabled as it is; only the end of admin read-only turns
+      // editing back on.
+      if (message.RemoveState == GTAppStates.AdminReadOnly) IsEnabled = true;
+    }
+
+    private void CheckIsEnabled(object recipient, GTAddAppStatus message)
+    {
+      // Entering admin read-only turns editing off; any other added state is ignored.
+      if (message.NewState == GTAppStates.AdminReadOnly) IsEnabled = false;
+    }
+  }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using Shared.ViewModel.MenuItem;
+
+namespace Shared.ViewModel
+{
+    /// <summary>
+    /// Glyph-based menu item with a list of strings and an arbitrary UI object.
+    /// </summary>
+    public class GTMenuImageItem : MahApps.Metro.Controls.HamburgerMenuGlyphItem, IGTMenuHasUi, IGTMenuItem
+    {
+        public bool IsNavigation => NavigationDestination != null;
+        public string LabelLangKey { get; set; }
+        public List<string> ListToShow { get; set; }
+        public Uri NavigationDestination { get; set; }
+        public string ToolTipLangKey { get; set; }
+        public object Ui { get; set; }
+    }
+}

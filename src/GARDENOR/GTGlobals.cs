@@ -13,7 +13,6 @@ using GARDENOR.Shared.Config;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.Lics;
-using GARDENOR.Shared.Msg;
 using GARDENOR.Shared.Quartz;
 using GARDENOR.Sync;
 using MahApps.Metro.Controls.Dialogs;

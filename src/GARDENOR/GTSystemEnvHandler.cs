@@ -5,8 +5,6 @@ using Database.Model.System;
 using Database.Model.Templates.System;
 using Shared;
 using Shared.AppStatus;
-using Shared.Auth;
-using Shared.Database.Util;
 using Shared.DB.Model;
 using Shared.Enums.ELROTRA;
 using Shared.Messages;

@@ -24,7 +24,6 @@ using Shared.Enums.ELROTRA;
 using Shared.i18n;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Shared.Navigation;
 using Shared.Util;
 using Shared.ViewModel;
 using System.IO;

@@ -1,4 +1,4 @@
-using GARDENOR.Shared.License;
+using Shared.License;
 
 namespace AutoProjectApp.DApp
 {

@@ -10,13 +10,10 @@ using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Generic.ConfigTasks;
 using GARDENOR.Shared.AppStatus;
 using System.Diagnostics;
-using GARDENOR.Shared.DApp.Generic.Process;
-using GARDENOR.Shared.Tasks.Impl;
 
 using GARDENOR.Shared.Util;
-using GARDENOR.Shared.License;
-using GARDENOR.Database.Model.Templates.System;
-using GARDENOR.Shared.Messages.Impl;
+using Shared.License;
+using Database.Model.Templates.System;
 using GARDENOR.Shared.Messages;
 
 namespace AutoProjectApp.DApp

@@ -5,7 +5,6 @@ using System.IO.Pipes;
 using System.ServiceModel;
 using System.Threading;
 using System.Windows;
-using GARDENOR.Shared.ClientService;
 using GARDENOR.Shared.Config;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
@@ -17,8 +16,6 @@ using Shared.Enums.ELROTRA;
 using Shared.Extensions;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Shared.Process;
-using Shared.Resources;
 using Shared.Threading;
 
 namespace GARDENOR.Comm

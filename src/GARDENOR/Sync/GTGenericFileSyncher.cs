@@ -6,7 +6,6 @@ using System.Threading;
 using GARDENOR.Shared;
 using Shared;
 using Shared.AppStatus;
-using Shared.Exceptions;
 using Shared.i18n;
 using Shared.Messages;
 using Shared.Messages.Impl;

@@ -1,4 +1,3 @@
-using GARDENOR.Model.Base;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using PostSharp.Patterns.Model;

@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.DependencyInjection;
 using Database.Model.System;
 using Database.Model.Templates.System;
 using GARDENOR.Core;
-using GARDENOR.Core.DApp.AutoCad.Builder;
 using GARDENOR.Shared.DApp.AutoCad.UI.ToolTips;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB;

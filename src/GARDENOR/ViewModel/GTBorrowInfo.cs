@@ -1,5 +1,4 @@
 using Shared.ViewModel;
-using GARDENOR.Version5;
 using GARDENOR.Shared.Lics;
 using PostSharp.Patterns.Model;
 using System.Collections.Generic;

@@ -1,9 +1,6 @@
 using CreoApp.Database;
 using GARDENOR.Shared.Const;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.DTO.Base;
-using GARDENOR.Shared.DB.Entity;
-using GARDENOR.Shared.DB.GTMappingExtensions;
 using GARDENOR.Shared.ViewModel;
 using MahApps.Metro.IconPacks;
 using Shared.Extensions;

@@ -1,8 +1,3 @@
-using GARDENOR.Clients;
-using GARDENOR.Clients.DTO;
-using GARDENOR.Clients.Windows;
-using GARDENOR.Model;
-using GARDENOR.Shared.Model;
 using GARDENOR.Shared.ViewModel;
 
 namespace GARDENOR.ViewModel

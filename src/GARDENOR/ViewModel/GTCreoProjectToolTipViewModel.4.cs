@@ -1,9 +1,5 @@
-using GARDENOR.Clients;
-using GARDENOR.Shared.Extensions;
-using GARDENOR.Shared.Helper;
+using Shared.Extensions;
 using GARDENOR.Shared.ViewModel;
-using GARDENOR.ViewModel.Basic;
-using GARDENORModelTools;
 
 namespace GARDENOR.ViewModel;
 

@@ -1,6 +1,3 @@
-using GARDENOR.BusinessLayer;
-using GARDENOR.BusinessLayer.Manager;
-using GARDENOR.View;
 using PostSharp.Patterns.Model;
 
 namespace GARDENOR.ViewModel

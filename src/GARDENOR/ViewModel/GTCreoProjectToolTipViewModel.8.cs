@@ -1,5 +1,3 @@
-using GARDENOR.Clients.ViewModel;
-using GARDENOR.Clients.Shared.Messaging;
 using PostSharp.Patterns.Model;
 
 namespace GARDENOR.ViewModel

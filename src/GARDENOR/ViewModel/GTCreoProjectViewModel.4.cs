@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Api.Enums.ELROTRA;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.Utility.OS;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;
 using Shared.DApp.Generic;

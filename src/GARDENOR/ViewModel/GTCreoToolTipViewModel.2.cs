@@ -1,5 +1,3 @@
-using GARDENOR.Service.CreoInterop;
-using GARDENOR.Shared.Database;
 using GARDENOR.Shared.ViewModel;
 using MahApps.Metro.IconPacks;
 using Microsoft.Extensions.DependencyInjection;

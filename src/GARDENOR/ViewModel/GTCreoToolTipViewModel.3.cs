@@ -1,4 +1,3 @@
-using GARDENOR.Clock.Model.Administration;
 
 namespace GARDENOR.ViewModel
 {

@@ -1,5 +1,4 @@
 using GARDENOR.Shared.ViewModel;
-using GARDENOR.Shared.ViewModel.Watcher;
 using PostSharp.Patterns.Model;
 using PostSharp.Patterns.Threading;
 

@@ -1,4 +1,3 @@
-using GARDENOR.Shared.Model;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Aspects;
 using PostSharp.Extensibility;

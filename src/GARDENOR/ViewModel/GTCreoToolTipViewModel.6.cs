@@ -1,6 +1,3 @@
-using GARDENOR.Clients;
-using GARDENOR.Modules.CreoNG.Models;
-using GARDENOR.Shared.Framework;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;
 

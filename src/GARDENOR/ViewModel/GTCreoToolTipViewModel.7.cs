@@ -1,4 +1,3 @@
-using GARDENOR.Model;
 using GARDENOR.Shared.ViewModel;
 using NLog;
 using System;

@@ -1,5 +1,3 @@
-using GARDENOR.Clients.Interface;
-using GARDENOR.Delivery;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Contracts;
 using PostSharp.Patterns.Model;

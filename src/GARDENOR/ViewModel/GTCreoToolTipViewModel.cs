@@ -1,6 +1,3 @@
-using GARDENOR.Clients.Shared;
-using GARDENOR.Clients.Shared.Common;
-using GARDENOR.Clients.Shared.Api;
 using Microsoft.Win32;
 using System.Xml.XPath;
 using System.Windows;

@@ -1,15 +1,9 @@
 using Api.Enums.ELROTRA;
 using Database.Model.Templates.System;
-using GARDENOR.Clients;
-using GARDENOR.Clients.Services;
-using GARDENOR.Model;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Service;
 using Shared.i18n;
 using GARDENOR.Shared.ViewModel;
-using GARDENOR.Url;
 using PostSharp.Patterns.Model;
-using Shared.BCL.UnitConverter;
 using Shared.Extensions;
 using System;
 

@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using CommunityToolkit.Mvvm.Input;
 using CreoApp.Database;
-using CreoApp.Util;
 using Database.Model.System;
 using Database.Model.Templates.System;
 using PostSharp.Aspects;

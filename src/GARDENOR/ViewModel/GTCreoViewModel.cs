@@ -1,15 +1,10 @@
 using Api.Enums.ELROTRA;
-using Database.Model.Models.System;
 using Database.Model.Templates.System;
-using GARDENOR.ServiceModel.Client;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.Services;
-using GARDENOR.Shared.Services.Exceptions;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;
-using Shared.BaseClasses;
 using Shared.Enums.ELROTRA;
 
 namespace GARDENOR.ViewModel

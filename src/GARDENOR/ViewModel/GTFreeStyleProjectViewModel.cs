@@ -1,6 +1,5 @@
 using GARDENOR.Core;
-using GARDENOR.Core.DApp.FreeStyle.Builder;
-using GARDENOR.Database.Model.Templates.System;
+using Database.Model.Templates.System;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;

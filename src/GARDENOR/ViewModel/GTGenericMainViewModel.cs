@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Database.DAO;
-using Database.Model.Factory;
 using Database.Model.Templates.System;
-using Database.Util;
-using GARDENOR.Clients.Charts.Default;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using PostSharp.Patterns.Model;

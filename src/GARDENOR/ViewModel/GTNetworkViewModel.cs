@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.Input;
-using GARDENOR.Data.Entities;
 using MahApps.Metro.IconPacks;
 using PostSharp.Patterns.Model;
 using Shared.i18n;

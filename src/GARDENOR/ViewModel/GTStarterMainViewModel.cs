@@ -12,7 +12,7 @@ using Shared.AppStatus;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Threading;
-using Shared.UI;
+using GARDENOR.Shared.UI;
 using Shared.Util;
 using Shared.ViewModel;
 using Shared.i18n;

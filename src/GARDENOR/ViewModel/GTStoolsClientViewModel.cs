@@ -10,7 +10,6 @@ using Database.Model;
 using Database.Model.System;
 using Database.Model.Templates.System;
 
-using GARDENOR.ApplicationLayer;
 using GARDENOR.Auth;
 using GARDENOR.Shared;
 using GARDENOR.Shared.DB;

@@ -12,17 +12,12 @@ using static GARDENOR.Clients.Client.GTSvcPrgs;
 using static GARDENOR.Shared.GTGlobalSettings;
 using static GARDENOR.Shared.Util.Logging.GTLogUtil;
 using static GARDENOR.Shared.Util.GTFileUtil;
-using GARDENOR.Shared.View.Window;
 using static GARDENOR.Shared.View.Window.GTMessageBoxWindow;
 using GARDENOR.Shared.ViewModel;
 
-using GARDENOR.Clients.Service;
-using GARDENOR.Clients.Client;
 using s = Shared.i18n.GTLangUtil;
 
 using Shared.Enums.ELROTRA;
-using Shared.DB.Util;
-using Shared.Registry;
 using GARDENOR.Shared.DB;
 using Database.Model.System;
 using Database.Model.Templates.System;

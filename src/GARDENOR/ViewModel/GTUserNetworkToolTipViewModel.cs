@@ -1,5 +1,4 @@
 using Database.Model.Templates.System;
-using Database.Model.Templates.Users;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;

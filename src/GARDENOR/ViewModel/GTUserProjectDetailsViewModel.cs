@@ -1,11 +1,5 @@
 using Database.Model.Templates.System;
-using GARDENOR.Clock;
-using GARDENOR.Clock.Controls;
-using GARDENOR.Clock.Model.CLK;
-using GARDENOR.Clock.RelayCommands;
-using GARDENOR.NavigationTabs;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.Services;
 using NLog;
 using PostSharp.Patterns.Model;
 using Shared.DB.Model;

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using Database.Model.Default;
 using GARDENOR.Shared.DB.DTO;
 using Shared.DB.DTO;
 using Shared.DB.Enums;

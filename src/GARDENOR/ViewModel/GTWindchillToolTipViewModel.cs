@@ -1,7 +1,5 @@
 using Database.Model.System;
 using Database.Model.Templates.System;
-using GARDENOR.Model;
-using GARDENOR.Model.View;
 using GARDENOR.Shared;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.ViewModel;

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using Database.Model.Default;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
 using Shared.DB.Model;

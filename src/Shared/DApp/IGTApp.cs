@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Database.Model.Entities;
 using Database.Model.Templates.System;
 using Shared.DApp.Generic;
 

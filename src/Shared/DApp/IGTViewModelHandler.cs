@@ -1,7 +1,6 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
-using GARDENOR.Clients.ViewModel.CreoApp;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.ViewModel;
 using Shared.DApp.Generic;

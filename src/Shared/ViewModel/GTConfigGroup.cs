@@ -1,6 +1,3 @@
-using GTBase;
-using GTResources;
-using GTUtils;
 using MahApps.Metro.IconPacks;
 using PostSharp.Patterns.Model;
 using PostSharp.Patterns.Xaml;

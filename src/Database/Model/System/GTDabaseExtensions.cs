@@ -8,7 +8,6 @@ using System.Data.Entity.Infrastructure.DependencyResolution;
 using System.Data.SQLite;
 using System.Data.SQLite.EF6;
 using Database.Model.Templates.System;
-using Shared.DB.Migration;
 using Shared.DB.Model;
 using Shared.Extensions;
 

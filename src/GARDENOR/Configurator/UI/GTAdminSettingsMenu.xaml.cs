@@ -22,7 +22,6 @@ using Shared;
 using Shared.Extensions;
 using Shared.Messages;
 using Shared.Messages.Impl;
-using Shared.UI;
 using Shared.Util;
 using Shared.ViewModel;
 using Shared.Threading;

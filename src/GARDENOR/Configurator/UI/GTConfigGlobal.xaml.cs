@@ -12,7 +12,7 @@ using GARDENOR.Configurator.UI.Controls;
 using GARDENOR.Configurator.UI.Controls.Config;
 using GARDENOR.Configurator.UI.Controls.Dialogs;
 using GARDENOR.Configurator.ViewModel;
-using GARDENOR.Database.Model.Templates.System;
+using Database.Model.Templates.System;
 using GARDENOR.Messages;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.UI;

@@ -1,6 +1,4 @@
-using App_Inventor.DApp.Inventor.Enum.Converter;
 using App_Inventor.DApp.Inventor.Enums;
-using Database.Model.Templates.Properties;
 using Database.Model.Templates.System;
 using Database.Model.Templates.System.Dto;
 using GARDENOR.Messages;

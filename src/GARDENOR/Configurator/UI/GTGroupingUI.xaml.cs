@@ -13,14 +13,12 @@ using Shared.DB.Model;
 using Shared.Enums;
 using GARDENOR.Shared.ViewModel;
 using GARDENOR.ViewModel;
-using GARDENOR.Configurator.Code.Global;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using NLog;
 using GARDENOR.Configurator.UI.Controls.Grouping;
 using GARDENOR.Shared.ViewModel.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using Shared.DB.DTO;
-using Shared.Helper;
 using MahApps.Metro.IconPacks;
 
 namespace GARDENOR.Configurator.UI

@@ -1,7 +1,6 @@
 using App_Inventor.DApp.Inventor.Enums;
 using GARDENOR.DApp.Inventor.UI.ViewModel;
 using GARDENOR.DApp.Inventor.UI.Admin.Generics;
-using GARDENOR.ViewModel.User;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

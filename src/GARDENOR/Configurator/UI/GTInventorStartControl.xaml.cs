@@ -1,8 +1,6 @@
 using App_Inventor.DApp.Inventor.Enums;
 using GARDENOR.Shared.UI.Generics;
 using GARDENOR.ViewModel;
-using Database.Model.Templates.Generated.Props;
-using Database.Model.Templates.Properties;
 using Newtonsoft.Json;
 using Shared.DB.Enums;
 using Shared.Messages.Impl;

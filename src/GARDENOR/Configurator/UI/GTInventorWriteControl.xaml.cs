@@ -1,6 +1,4 @@
 using App_Inventor.DApp.Inventor.Enums;
-using Database.Model.Templates.Generated.Props;
-using Database.Model.Templates.Properties;
 using GARDENOR.ViewModel;
 using Newtonsoft.Json;
 using Shared.DB.Enums;

@@ -1,6 +1,4 @@
 using CommunityToolkit.Mvvm.Messaging;
-using GARDENOR.Configurator.Code.Global;
-using GARDENOR.Configurator.UI.Controls.OrgChart;
 using MahApps.Metro.Controls.Dialogs;
 using Shared.DB.Model;
 using Shared.Enums;

@@ -14,7 +14,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using GARDENOR.Core;
 using GARDENOR.Shared.DB;
-using GARDENOR.Shared.DB.Repository;
 using GARDENOR.Shared.UI;
 using Shared.DApp.Generic;
 using Shared.DB.DTO;

@@ -5,7 +5,6 @@ using GARDENOR.ViewModel;
 using NLog;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using GARDENOR.Shared.Messages;
-using GARDENOR.Core.Security;
 using Shared;
 using Shared.Const;
 using Shared.DApp.Generic;

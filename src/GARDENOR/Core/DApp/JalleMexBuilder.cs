@@ -21,7 +21,6 @@ using Shared.AppStatus;
 using Shared.Const;
 using Shared.DApp;
 using Shared.DApp.Generic;
-using Shared.DApp.Interfaces;
 using Shared.DB.Enums;
 using Shared.Extensions;
 using Shared.i18n;

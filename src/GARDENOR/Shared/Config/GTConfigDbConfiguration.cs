@@ -1,6 +1,5 @@
 using System.Data.Common;
 using System.Data.Entity;
-using Shared.Migrations;
 
 namespace GARDENOR.Shared.Config
 {

@@ -1,21 +1,14 @@
 #region
 
 using Database.Model.Templates.System;
-using GARDENOR.Clients.Contract;
-using GARDENOR.DataAccess;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
 using PostSharp.Patterns.Model;
 using Shared.DApp;
 using Shared.DB;
 using Shared.DB.Enums;
-using Shared.DB.Extensions.StringExtensions;
-using Shared.DB.FileDTOs;
 using Shared.DB.Model;
-using Shared.DB.Model.DTO;
-using Shared.DB.Model.Json;
 using Shared.Enums.ELROTRA;
-using Shared.Helpers;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

@@ -1,4 +1,3 @@
-using GARDENOR.Clients.Administration.UserManagement;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +10,6 @@ using Database.Model.Templates.System;
 using GARDENOR.Shared.DApp.CoCreate;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.DApp.Generic;
-using App_CED.Database.Model;
 using App_CED.DApp.CoCreate.Enum;
 
 namespace GARDENOR.Shared.DB

@@ -1,13 +1,8 @@
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.Enums;
 using Shared.DB.Enums;
 using Shared.DB.Model;
-using Shared.DB.Universal;
-using Shared.DB.Universal.Enums;
 using Shared.Enums.ELROTRA;
-using Shared.Helper;
-using Shared.Structs;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

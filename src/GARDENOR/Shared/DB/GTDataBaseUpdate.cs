@@ -7,7 +7,6 @@ using Database.Model.System;
 using Shared.DB.DTO;
 using Shared.DB.Enums;
 using Shared.DB.Model;
-using Shared.Enums.GARDENOR;
 using Shared.Enums.ELROTRA;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;

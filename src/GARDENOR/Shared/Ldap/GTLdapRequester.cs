@@ -7,7 +7,7 @@ using System.Linq;
 
 using NLog;
 
-using Shared.Config;
+using GARDENOR.Shared.Config;
 using global::Shared.Extensions;
 using global::Shared.Util;
 

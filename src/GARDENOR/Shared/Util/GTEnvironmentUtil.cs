@@ -1,4 +1,3 @@
-using GARDENOR.Clients.Shared.DApp;
 using Shared;
 using Shared.DB;
 using Shared.Extensions;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Database.Model.Datasets;
 using GARDENOR.ViewModel;
 using PostSharp.Patterns.Model;
 using Shared.Extensions;

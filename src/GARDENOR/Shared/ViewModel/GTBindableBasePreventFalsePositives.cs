@@ -1,6 +1,4 @@
-using GTLocalization;
 using PostSharp.Patterns.Model;
-using Shared.Tools;
 using GARDENOR.Shared.ViewModel.NewFolder1.Base;
 
 namespace GARDENOR.Shared.ViewModel

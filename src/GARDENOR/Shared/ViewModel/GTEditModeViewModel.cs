@@ -1,24 +1,10 @@
-using GARDENOR.Shared.Database.EntityFramework.Entities;
-using Shared.Controls.Button;
 using Shared.Messages;
 using Shared.ViewModel;
 using System.Data.Entity;
 using System.DirectoryServices;
 using System.Windows;
-using GTLocalization;
-using GTLocalization.Controls;
-using GTLocalization.Extensions.Converters;
-using GARDENOR.Shared.Comparers;
-using GARDENOR.Shared.View;
 using Shared.AppStatus;
-using Shared.Converters;
-using Shared.Json;
-using Shared.StandardFolders;
-using Shared.Tools;
 using System.Windows.Threading;
-using Shared.User.Controls;
-using Shared.Controls.Window;
-using GARDENOR.Clients.Database.EntityFramework.Entities;
 using PostSharp.Patterns.Model;
 
 namespace GARDENOR.Shared.ViewModel

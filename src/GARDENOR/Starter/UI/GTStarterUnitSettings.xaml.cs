@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using CommunityToolkit.Mvvm.Messaging;
 using Shared;
-using Shared.Controls;
 using Shared.Converter;
 using GARDENOR.Shared.DB;
 using Shared.DB.DTO;

@@ -13,7 +13,7 @@ using Shared.Extensions;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Threading;
-using Shared.UI;
+using GARDENOR.Shared.UI;
 using Shared.Util;
 using Shared.ViewModel;
 using GARDENOR.Shared;

@@ -1,4 +1,3 @@
-using Database.Model.Entities;
 using Database.Model.Templates.System;
 
 namespace Shared.DApp.Generic

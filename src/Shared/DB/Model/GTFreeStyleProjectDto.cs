@@ -1,6 +1,5 @@
 using GARDENOR.Shared.DB.DTO;
 using Shared.Enums.ELROTRA;
-using Shared.Generic.Generic;
 
 namespace Shared.DB.Model
 {

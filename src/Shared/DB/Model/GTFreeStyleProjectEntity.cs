@@ -1,6 +1,5 @@
 using GARDENOR.Shared.DB.DTO;
 using Shared.Enums.ELROTRA;
-using Shared.Generic.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -1,10 +1,7 @@
 using App_AutoCad.DApp.AutoCad.Enums;
-using App_AutoCad.DApp.AutoCad.Interfaces;
 using Database.Model.Templates.System;
-using Object.Ext;
 using Shared.DApp;
 using Shared.Enums.ELROTRA;
-using Shared.File;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
-using Database.Model.Native;
 using Shared.Enums.ELROTRA;
 using Shared.DApp;
 using Database.Model.Templates.System;

@@ -1,8 +1,6 @@
 using System.Windows;
-using GARDENOR.Shared.Tasks;
 using GARDENOR.Shared.DApp.CoCreate.UI;
 using GARDENOR.Shared.DApp.CedDrafting.UI;
-using GARDENOR.Shared.DApp.CoCreate.Description;
 
 namespace AutoProjectApp.DApp.CedDrafting.UI
 {

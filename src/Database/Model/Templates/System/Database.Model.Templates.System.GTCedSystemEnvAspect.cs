@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using Database.Model.BaseInterfaces;
 using PostSharp.Aspects;
 using PostSharp.Aspects.Advices;
 using PostSharp.Aspects.Internals;

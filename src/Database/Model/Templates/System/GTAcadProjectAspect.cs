@@ -1,7 +1,6 @@
 using App_AutoCad.DApp.AutoCad.Enums;
 using Shared.DApp;
 using Shared.Enums.ELROTRA;
-using Shared.Misc;
 using System;
 
 namespace Database.Model.Templates.System

@@ -8,7 +8,6 @@ using GARDENOR.Shared.DB.DTO;
 using Shared.AppStatus;
 using Shared.DB.Model;
 using Shared.Enums.ELROTRA;
-using Shared.FileRecipe;
 
 
 namespace Database.Model.Templates.System

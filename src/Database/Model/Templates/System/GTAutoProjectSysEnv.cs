@@ -1,8 +1,5 @@
 namespace Database.Model.Templates.System
 {
-    using Database.CoreBusinessLogic;
-    using Database.Model.Components.System;
-    using GTCentralisedAPI.DatabaseDecoratorFramework;
 
     /// <summary>
     /// Rows with SystemEnvId of zero or below are excluded by WhereClause, so a record must get a

@@ -1,6 +1,3 @@
-using Data.Contracts;
-using Database.Model.DM.DTO;
-using Database.Model.Model;
 using Database.Model.System;
 using GARDENOR;
 using GARDENOR.Shared;
@@ -8,7 +5,6 @@ using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.DB.Model;
-using GARDENOR.Shared.Enums.ELROTRA;
 using System.Collections.Generic;
 using System.Linq;
 

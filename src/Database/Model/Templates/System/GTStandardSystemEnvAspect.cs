@@ -1,4 +1,3 @@
-using Api.Interfaces;
 
 using PostSharp.Aspects;
 using PostSharp.Aspects.Advices;

@@ -8,7 +8,6 @@ using CommunityToolkit.Mvvm.DependencyInjection;
 using MahApps.Metro.Controls.Dialogs;
 using GongSolutions.Wpf.DragDrop;
 using GARDENOR.Configurator.UI.Controls.Dialogs;
-using GARDENOR.Configurator.Util;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;

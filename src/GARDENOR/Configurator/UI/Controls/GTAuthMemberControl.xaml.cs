@@ -17,7 +17,6 @@ using MahApps.Metro.IconPacks;
 using Microsoft.Win32;
 using NLog;
 using Shared.DB.Enums;
-using Shared.Exceptions;
 using Shared.Extensions;
 using Shared.i18n;
 using Shared.Messages;

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using GARDENOR.Configurator.UI.Controls.Dialogs;
-using GARDENOR.Configurator.Util;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;

@@ -3,12 +3,9 @@ namespace GARDENOR.Core.DApp.CedDrafting;
 using System;
 
 
-using App;
-using Shared.DApp.CedDrafting;
+using GARDENOR.Shared.DApp.CedDrafting;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.ProjectGroup;
 using Shared.Util;
-using Util.Registry;
 
 /// <summary>
 /// Definition for release 20 of the drafting application; equality and hashing cover the same

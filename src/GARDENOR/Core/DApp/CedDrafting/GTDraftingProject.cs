@@ -6,13 +6,11 @@ using GARDENOR.Shared.DApp.CedDrafting.UI;
 using GARDENOR.Shared.DApp.Project;
 using GARDENOR.Shared.DB.DTO;
 using PostSharp.Patterns.Model;
-using Shared.DApp.CedDrafting;
+using GARDENOR.Shared.DApp.CedDrafting;
 using Shared.Enums;
-using Shared.Referenceable;
 using Shared.Util;
 using System.Windows;
 using PostSharp.Extensibility;
-using Shared.DApp.Generic.Project.Type;
 using PostSharp.Patterns.Xaml;
 
 #pragma warning  disable CA1416 // This call site is reachable on all platforms

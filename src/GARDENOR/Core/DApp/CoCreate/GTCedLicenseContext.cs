@@ -1,4 +1,3 @@
-using GARDENOR.Shared.CLM;
 using Shared.License;
 
 namespace GARDENOR.Core.DApp.CoCreate

@@ -1,8 +1,8 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
-using GARDENOR.Api.DApp.Creo;
-using GARDENOR.Api.Enums.ELROTRA;
+using Api.DApp.Creo;
+using Api.Enums.ELROTRA;
 
 // ReSharper disable RedundantOverride
 namespace GARDENOR.Core.DApp.Creo

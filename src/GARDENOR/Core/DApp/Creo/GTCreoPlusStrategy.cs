@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using GARDENOR.Api.DApp.Creo;
+using Api.DApp.Creo;
 using Shared.DApp.Generic;
 using Shared.Enums;
 

@@ -10,23 +10,20 @@ namespace GARDENOR.Core.DApp.Creo
 	using CreoApp;
 	using CreoApp.Database;
 
-	using Database.DAO;
 
 	using global::Database.Model.System;
 	using global::Database.Model.Templates.System;
 
 	using GARDENOR.Configurator.UI;
-	using GARDENOR.Core.DB.Service.DTO;
 	using GARDENOR.Shared.Config;
 	using GARDENOR.Shared.DApp.Creo;
 	using GARDENOR.Shared.DApp.Creo.License;
 	using GARDENOR.Shared.DApp.Creo.UI;
-	using GARDENOR.Shared.DApp.Exceptions;
 	using GARDENOR.Shared.DApp.Generic;
 	using GARDENOR.Shared.DApp.Generic.UI.Admin;
 	using GARDENOR.Shared.DB;
 	using GARDENOR.Shared.DB.DTO;
-	using GARDENOR.Shared.DB.Enums;
+	using Shared.DB.Enums;
 	using GARDENOR.Shared.DB.Model;
 	using GARDENOR.Shared.Logging;
 	using GARDENOR.Shared.Util;

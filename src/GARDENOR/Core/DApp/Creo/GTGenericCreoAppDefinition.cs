@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Api.DApp.Creo;
 using Api.Enums.ELROTRA;
-using Database.Model.Elrotra.Project;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Generic;
 using Shared.AppStatus;

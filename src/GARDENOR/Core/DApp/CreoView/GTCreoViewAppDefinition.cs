@@ -7,7 +7,6 @@ using Shared.Util;
 using GARDENOR.Shared.DApp.Generic;
 using Shared.Extensions;
 using System.Collections.Generic;
-using Shared.DApp.DBands;
 
 namespace GARDENOR.Core.DApp.CreoView
 {

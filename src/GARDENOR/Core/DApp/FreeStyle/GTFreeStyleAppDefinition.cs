@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GARDENOR.Shared.DApp.FreeStyle;
 using GARDENOR.Shared.DApp.Generic;
-using Shared.DApp.FileWatcher;
 using Shared.DApp.Generic;
 using Shared.DB.DTO;
 

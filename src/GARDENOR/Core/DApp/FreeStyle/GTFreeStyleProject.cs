@@ -1,5 +1,5 @@
 using System.Drawing;
-using GARDENOR.Database.Model.Templates.System;
+using Database.Model.Templates.System;
 using GARDENOR.DApp.FreeStyle.UI.Starter;
 using GARDENOR.Shared.DApp.FreeStyle.UI;
 using GARDENOR.Shared.DApp.Generic;

@@ -1,6 +1,5 @@
 using AutoProjectApp.DApp;
 using Database.Model.Templates.System;
-using GARDENOR.Core.DApp.Wireframe.ConfigTasks;
 using GARDENOR.Shared.DApp.FreeStyle.UI;
 using GARDENOR.Shared.DApp.Generic;
 using Shared.DB.Model;

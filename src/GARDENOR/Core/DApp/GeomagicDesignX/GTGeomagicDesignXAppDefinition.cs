@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.Interfaces;
 using Shared.DB.DTO;
 using Shared.DB.Model;
 using Shared.Util;

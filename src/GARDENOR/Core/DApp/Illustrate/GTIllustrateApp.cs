@@ -1,6 +1,5 @@
 using GARDENOR.Core.DApp.Illustrate.ConfigTasks;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.Interfaces;
 using GARDENOR.Shared.DApp.Illustrate.UI;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.Messages;

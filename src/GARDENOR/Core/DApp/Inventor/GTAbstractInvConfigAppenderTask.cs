@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using CreoApp.DApp.Creo;
 using Database.Model.Templates.System;
-using GARDENOR.Core.DApp.Abstract;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Generic.ConfigTasks;
 using GARDENOR.Shared.DApp.Inventor;

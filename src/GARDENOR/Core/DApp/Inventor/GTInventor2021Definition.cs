@@ -1,5 +1,4 @@
 using Equals;
-using GARDENOR.Core.DApp.Abstract;
 
 namespace GARDENOR.Core.DApp.Inventor
 {

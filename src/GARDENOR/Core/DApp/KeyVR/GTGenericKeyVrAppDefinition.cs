@@ -1,14 +1,11 @@
-using GARDENOR.Core.Shared.Enums;
 using GARDENOR.Shared.DApp.Generic;
 using System;
 using System.Collections.Generic;
-using DotNetProjects.SVGImage.SVG.Transforms;
 using GARDENOR.Shared.DApp.KeyShot;
 using Shared.DApp.Generic;
 using Shared.DB.DTO;
 using Shared.Enums;
 using Shared.Util;
-using GARDENOR.Shared.DApp.Generic.Util;
 using GARDENOR.Shared.DApp.Project;
 
 namespace GARDENOR.Core.DApp.KeyVR

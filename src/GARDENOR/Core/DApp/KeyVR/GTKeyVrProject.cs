@@ -1,4 +1,3 @@
-using Database.Access.Dao.User;
 using Database.Model.Templates.System;
 using Shared.DApp.Generic;
 using Shared.Enums;

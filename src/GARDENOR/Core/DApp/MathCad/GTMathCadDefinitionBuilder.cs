@@ -1,4 +1,3 @@
-using GARDENOR.Shared.DApp.Generic.Registry;
 using System.Collections.Generic;
 using Shared.DApp.Generic;
 using Shared.Util;

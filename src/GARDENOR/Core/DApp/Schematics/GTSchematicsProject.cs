@@ -1,20 +1,13 @@
-using Database.Model.Data.Projects;
-using GARDENOR.Shared.DApp.Creo.Config;
-using GARDENOR.Shared.DApp.Generic.Common;
 using GARDENOR.Shared.DApp.Project;
 using GARDENOR.Shared.DApp.Schematics.UI;
 using GARDENOR.Shared.DB.DTO;
-using Database.Model.Templates.Project;
 using Database.Model.Templates.System;
 using PostSharp.Patterns.Model;
 using Shared.DB.DTO;
 using Shared.DApp;
-using Database.Model.Templates.Project.Topology.Component;
 using AutoProjectApp.DApp;
 using MahApps.Metro.IconPacks;
 using Shared.Enums;
-using GARDENOR.Shared.DApp.Generic.Config;
-using Database.Model.Data.Projects.Topology;
 
 namespace GARDENOR.Core.DApp.Schematics
 {

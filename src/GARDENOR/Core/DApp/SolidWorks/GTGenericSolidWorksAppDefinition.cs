@@ -6,8 +6,6 @@ using Shared.AppStatus;
 using Shared.DApp.Generic;
 using Shared.DB.DTO;
 using Shared.Enums;
-using Shared.Enums.cs_difference;
-using Shared.Validation;
 
 namespace GARDENOR.Core.DApp.SolidWorks
 {

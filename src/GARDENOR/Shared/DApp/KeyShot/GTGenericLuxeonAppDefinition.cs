@@ -1,10 +1,7 @@
 using GARDENOR.Shared.DApp.Generic;
 using System.Collections.Generic;
 using Shared.DApp.Generic;
-using GARDENOR.Clients.Shared.DApp;
-using GARDENOR.Core.Shared.Enums;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DApp.Generic.UI.Sets;
 
 namespace GARDENOR.Shared.DApp.KeyShot
 {

@@ -1,9 +1,7 @@
 using GARDENOR.ViewModel;
 using GARDENOR.Shared.DApp.Creo.App;
 using Shared.DApp.Generic;
-using GARDENOR.Shared.DApp.Plugin;
 using GARDENOR.Shared.DApp.ViewModel;
-using GARDENORHelper;
 using PostSharp.Patterns.Model;
 using Shared.Sync;
 using Shared.ViewModel;

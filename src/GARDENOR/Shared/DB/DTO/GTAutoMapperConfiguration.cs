@@ -4,7 +4,6 @@ using Shared.Enums.ELROTRA;
 using Shared.DB.DTO;
 using Shared.DB.Model;
 using Database.Model.Templates.System.Dto;
-using Shared.DB.DTO.Config;
 
 namespace GARDENOR.Shared.DB.DTO
 {

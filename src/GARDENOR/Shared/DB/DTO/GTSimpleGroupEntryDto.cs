@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Input;
-using GARDENOR.Common.Dotnet.GARDENOR.Common.Desktop.Commands;
 using Shared.DB.DTO;
 using Shared.Enums.ELROTRA;
 using Shared.Extensions;

@@ -9,8 +9,6 @@ using PostSharp.Aspects;
 using PostSharp.Patterns.Model;
 using PostSharp.Patterns.Threading;
 
-using GARDENOR.Shared.ViewModel.ViewModel;
-using GARDENOR.Shared.ViewModel.Framework;
 using NLog;
 using GARDENOR.ViewModel;
 using System.Diagnostics.Contracts;

@@ -2,7 +2,6 @@ using AutoMapper;
 using GARDENOR.Shared.DB;
 using Shared.DB.DTO;
 using Shared.Extensions;
-using Shared.IO;
 using Shared.Threading;
 using System;
 using System.Linq;

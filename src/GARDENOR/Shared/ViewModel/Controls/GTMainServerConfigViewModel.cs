@@ -1,5 +1,4 @@
 using System.Linq;
-using GARDENOR.Clock.Model.Helpers;
 using Shared.DB.DTO;
 using Shared.DB;
 using Shared.Enums;

@@ -1,10 +1,8 @@
 using Newtonsoft.Json;
 using Shared.DB.DTO;
 using Shared.ViewModel;
-using Shared.ViewModel.Dialogs;
 using System;
 using System.Collections.Generic;
-using GARDENOR.Clocks.ServiceUI.Forms;
 using Shared.Extensions;
 using PostSharp.Patterns.Model;
 

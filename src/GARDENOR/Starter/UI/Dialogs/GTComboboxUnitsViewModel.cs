@@ -6,9 +6,7 @@ using PostSharp.Patterns.Model;
 using Shared;
 using Shared.DB.DTO;
 using Shared.Enums.ELROTRA;
-using Shared.Interface;
 using Shared.ViewModel;
-using Shared.WPF.Converter;
 
 namespace GARDENOR.Starter.UI.Dialogs
 {

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using GARDENOR.Shared;
-using Shared.Enums.DB;
 using Shared.Threading;
 using Action = System.Action;
 

@@ -9,7 +9,6 @@ using Shared.DApp;
 using Shared.DApp.Generic;
 using Shared.DB.Model;
 using Shared.Extensions;
-using Shared.Logging;
 using Shared.Util;
 using System;
 using System.Collections.Concurrent;

@@ -1,11 +1,8 @@
-using App_Inventor;
 using App_Inventor.DApp.Inventor.Enums;
-using GARDENOR.Clients.Shared.Messages;
 using GARDENOR.Messages;
 using GARDENOR.Shared.DB.DTO;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using PostSharp.Patterns.Model;
-using Shared.DB.Database.Tables.System;
 using Shared.DB.Enums;
 using Shared.Extensions;
 using Shared.Messages.Impl;

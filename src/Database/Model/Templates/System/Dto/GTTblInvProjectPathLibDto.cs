@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using App_Inventor.DApp.Inventor.Enums;
-using Database.Model.Implementation;
 using GARDENOR.Messages;
 using GARDENOR.Shared.DB.DTO;
 using Microsoft.WindowsAPICodePack.Dialogs;

@@ -6,10 +6,8 @@ using GARDENOR.Shared.DB.DTO;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using PostSharp.Patterns.Model;
 using Shared.DB.Enums;
-using Shared.DB.Interfaces;
 using Shared.Extensions;
 using Shared.Messages.Impl;
-using Shared.Messages.Interfaces;
 using Shared.Util;
 using Shared.ViewModel;
 

@@ -1,11 +1,8 @@
 using System;
 using System.Windows;
 using GARDENOR.Shared.UI.Generics;
-using GARDENOR.Shared.UI.Helper;
 using GARDENOR.ViewModel;
-using Shared.DB.Database;
 using Shared.DB.Enums;
-using Shared.Database;
 using Shared.Messages;
 using Shared.Messages.Impl;
 

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using GARDENOR.Configurator.UI.Controls.Dialogs;
 using GARDENOR.ViewModel;
-using Shared.DApp.CustomFields;
 using Shared.DApp.Generic;
 using Shared.DB.Enums;
 using Shared.Messages;

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using GARDENOR.Configurator.UI.Controls.Dialogs;
-using GARDENOR.Configurator.UI.ViewModel.Controls;
 using GARDENOR.Messages;
 using GARDENOR.Shared.UI.Generics;
 using GARDENOR.Shared.ViewModel.Controls;

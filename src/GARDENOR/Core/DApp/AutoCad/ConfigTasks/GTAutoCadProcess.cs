@@ -21,7 +21,6 @@ namespace GARDENOR.Core.DApp.AutoCad.ConfigTasks
     using global::Shared.Messages;
     using global::Shared.Messages.Impl;
     using global::Shared.Util;
-    using DApp.AutoCad;
 
     /// <summary> Defines the <see cref="GTAutoCadProcess" />. </summary>
     public class GTAutoCadProcess : GTGenericProcessTask<GTAutoCadApp, IGTAcadProject, IGTAcadSystemEnvs,

@@ -1,4 +1,4 @@
-using GARDENOR.Database.Model.Templates.System;
+using Database.Model.Templates.System;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Creo.UI;
 using GARDENOR.Shared.DApp.Generic;

@@ -5,7 +5,6 @@ using Database.Model.System;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.DApp.Generic;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.Interfaces;
 using GARDENOR.Shared.DB.DTO;
 using Shared.DB.Model;
 using Shared.Messages.Impl;

@@ -10,7 +10,6 @@ using GARDENOR.Shared.Messages;
 using NLog;
 using Shared.Const;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.Interfaces;
 using Shared.DB.Model;
 using Shared.Messages.Impl;
 

@@ -1,9 +1,7 @@
 using Database.Model.Templates.System;
 using Shared.Const;
 using Shared.DApp.Generic;
-using Shared.IO.Command.Impl;
 using Shared.Util;
-using GARDENOR.Shared.DApp.Generic.Interface;
 using GARDENOR.Shared.DApp.KeyShot.UI;
 using GARDENOR.Shared.DB.DTO;
 using AutoProjectApp.DApp;

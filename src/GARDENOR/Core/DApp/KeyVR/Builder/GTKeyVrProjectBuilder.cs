@@ -1,7 +1,6 @@
 using Database.Model.System;
 using Database.Model.Templates.System;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.Interfaces;
 using Shared.DB.Model;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.KeyVR;

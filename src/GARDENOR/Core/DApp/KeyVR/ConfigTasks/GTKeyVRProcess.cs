@@ -1,14 +1,11 @@
 using AutoProjectApp.DApp;
 using Database.Model.Templates.System;
-using GARDENOR.Clients.Shared.DApp;
 using GARDENOR.Core.DApp.KeyShot.ConfigTasks;
-using GARDENOR.Core.DBDApp.Util;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.Generic.App;
 using GARDENOR.Shared.DApp.KeyShot;
 using GARDENOR.Shared.DApp.KeyVR.UI;
 using GARDENOR.Shared.DB.DTO;
-using ShapeLib;
 using System.ComponentModel;
 using GARDENOR.Shared.DApp.Project;
 

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using GARDENOR.Core.DB;
-using GARDENOR.Core.DApp.Generic;
-using GARDENOR.Core.Shared.Enums;
 using NLog;
 using Shared.Const;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.Interfaces;
 using Shared.DB.DTO;
 using Shared.Enums;
 using Shared.Messages.Impl;

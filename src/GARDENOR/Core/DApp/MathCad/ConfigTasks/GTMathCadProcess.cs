@@ -1,5 +1,4 @@
 using AutoProjectApp.DApp;
-using GARDENOR.Shared.DApp.Generic.Config;
 using Shared.DApp.Generic;
 
 namespace GARDENOR.Core.DApp.MathCad.ConfigTasks

@@ -1,22 +1,17 @@
-using Shared.DApp.Generic.Interfaces;
 using Shared.DApp.Generic;
 using System;
 using System.Collections.Generic;
-using Database.Model.Data.Projects;
 using Database.Model.System;
 using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.DApp.Schematics;
 using AutoProjectApp.DApp;
-using Database.Model.Templates.Project;
 using Database.Model.Templates.System;
 using Shared.DB.DTO;
 using Shared.DB.Model;
-using GARDENOR.Shared.DApp.Generic.Config;
 using GARDENOR.Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Const;
-using Database.Model.Tasks;
 using Database.Model;
 
 namespace GARDENOR.Core.DApp.Schematics.Builder

@@ -2,11 +2,6 @@ using GARDENOR.Shared.DApp.Generic.UI;
 using GARDENOR.Shared.DApp.Generic.UI.Admin;
 using System.Windows;
 using GARDENOR.Shared.DApp.FreeStyle.UI;
-using GARDENOR.DApp.FreeStyle.Customization;
-using GARDENOR.Prj.FreeStyle;
-using GARDENOR.Shared.Prj.FreeStyle;
-using GARDENOR.Prj.FreeStyle;
-using GARDENOR.Prj.FreeStyle;
 using AutoProjectApp.DApp;
 
 namespace GARDENOR.DApp.FreeStyle.UI.Starter

@@ -1,6 +1,6 @@
 using GARDENOR.DApp.SolidWorks.License.Data;
 using GARDENOR.Shared.DApp.Creo.License;
-using GARDENOR.Shared.Extensions;
+using Shared.Extensions;
 using JetBrains.Annotations;
 using NLog;
 using Shared.Threading;

@@ -1,4 +1,3 @@
-using GARDENOR.DApp.License;
 using GARDENOR.DApp.SolidWorks.License.Data;
 
 namespace GARDENOR.DApp.SolidWorks.License.impl

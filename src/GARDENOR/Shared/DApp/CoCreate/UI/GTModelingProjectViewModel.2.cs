@@ -12,7 +12,6 @@ using Shared.Messages.Impl;
 using GARDENOR.Shared.ViewModel;
 using Shared.DApp.Generic;
 using Shared.DB.Model;
-using Shared.DB.Util;
 using Shared.Enums.ELROTRA;
 using Shared.Extensions;
 using Shared.Util;

@@ -6,11 +6,9 @@ using Shared.DApp.Generic;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.ViewModel;
 using PostSharp.Patterns.Model;
-using GARDENOR.UI.BaseLib.Message;
 using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using CreoApp.DApp.Creo.UI.Starter.Helper;
-using Shared.Common.Util;
 
 // UTF-8
 

@@ -12,22 +12,16 @@ using Api.Enums;
 using Api.Enums.ELROTRA;
 using GARDENOR.Core;
 using GARDENOR.Core.DApp.Creo;
-using GARDENOR.Core.ServiceInterface.SignalR;
-using GARDENOR.Shared.ApiEvents;
 using GARDENOR.Shared.DApp.Creo.App;
-using GARDENOR.Shared.DB.Context;
-using GARDENOR.Shared.DB.Core.Tables.T_ELROTRA;
 using Shared.Enums;
 using Shared.Enums.ELROTRA;
 using Shared.Extensions;
 using Shared.Threading;
 using Shared.Util;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
-using GARDENOR.Shared.Util.ELROTRA;
 using GARDENOR.Sync;
 using GARDENOR.ViewModel;
 using GARDENOR.Shared.DApp.ViewModel;
-using GARDENOR.Shared.ServiceInterface.SignalR;
 using GARDENOR.Shared.DB.DTO;
 
 #endregion

@@ -5,23 +5,17 @@ using System.Linq;
 using GARDENOR.Core.DApp;
 using GARDENOR.Core.DApp.Creo;
 using GARDENOR.Shared.DApp.Creo;
-using GARDENOR.Shared.DApp.Creo.CreoDatamodel;
 using GARDENOR.Shared.DB.DTO;
-using GARDENOR.Shared.DB.POCO;
 using Shared.Enums.ELROTRA;
 using Quartz;
 using GARDENOR.ViewModel;
-using GARDENOR.Shared.DApp.Listener;
 using PostSharp.Patterns.Contracts;
 using PostSharp.Patterns.Model;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using NLog;
 using GARDENOR.Core;
-using GARDENOR.Shared.Utils;
 using GARDENOR.Shared.DB;
-using GARDENOR.Core.DApp.Basic;
 using GARDENOR.Shared.DApp.ViewModel;
-using GARDENOR.Shared.DApp.Basic.ViewModel;
 using static GARDENOR.Core.GTUsingPathsHelper;
 
 namespace GARDENOR.Shared.DApp.Creo.UI

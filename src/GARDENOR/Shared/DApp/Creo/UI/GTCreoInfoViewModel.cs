@@ -4,22 +4,14 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Api.Enums.ELROTRA;
 using GARDENOR.Core.DApp.Creo;
-using GARDENOR.Core.DApp.Generic;
-using GARDENOR.Core.DApp.Generic.Aux;
-using GARDENOR.Shared.DApp.Events;
-using GARDENOR.Shared.DApp.Generic.Aux;
-using GARDENOR.Shared.DApp.Generic.Infra;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
-using GARDENOR.Shared.DApp.Interfaces;
 using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.DB.Model;
-using GARDENOR.Shared.DB.Model.Creo;
 using GARDENOR.ViewModel;
 using PostSharp.Patterns.Model;
 using Shared;
 using Shared.Enums.ELROTRA;
-using Shared.Helper;
 
 namespace GARDENOR.Shared.DApp.Creo.UI;
 

@@ -1,16 +1,10 @@
 using PostSharp.Patterns.Model;
 using static GARDENOR.Shared.DApp.Common.Log.GTLoggerHelperTag;
-using GARDENOR.Clock.Resource.Language.Helpers;
 using System.Net.Mail;
 using System.Dynamic;
 using AutoMapper;
 using static GARDENOR.Shared.DApp.Generic.ViewModel.GTGenericInfoViewModel;
-using GARDENOR.Clock.Model.Common;
-using GARDENOR.Shared.DApp.Common.ViewModel;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
-using GARDENOR.Shared.DApp.Common.EFCore.DATA.AMS;
-using GARDENOR.Shared.DApp.Common.EFCore.Models.AMS;
-using GARDENOR.Shared.DApp.Common.EFCore.ViewModels.AMS;
 
 namespace GARDENOR.Shared.DApp.CreoView.UI
 {

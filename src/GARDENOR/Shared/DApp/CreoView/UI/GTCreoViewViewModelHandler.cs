@@ -1,10 +1,6 @@
-using GARDENOR.Shared.Ext.UIEvents;
 using PostSharp.Patterns.Model;
 using Shared.Const;
-using Shared.DApp.Const;
 using Shared.DApp.Generic;
-using Shared.DApp.Generic.ViewModel;
-using Shared.DB.Const;
 using Shared.DB.DTO;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 

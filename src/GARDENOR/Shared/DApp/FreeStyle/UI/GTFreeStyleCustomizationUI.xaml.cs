@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using GARDENOR.DApp.FreeStyle.Customization;
 using GARDENOR.DApp.FreeStyle;
 using GARDENOR.Shared.DApp.Generic.UI.Admin;
-using GARDENOR.Shared.DApp.Generic.UI.Admin.Project;
 using AutoProjectApp.DApp;
 using Shared.Util;
 using Shared.Messages.Impl;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using CreoApp.DApp.Creo.ConfigTasks;
 using GARDENOR.Shared.DApp.Creo;
 using Shared.Extensions;
 using Shared.License;

@@ -1,7 +1,7 @@
 using GARDENOR.Shared.DApp.Creo.UI;
 using GARDENOR.Shared.DApp.GeomagicDesignX.UI;
 using GARDENOR.Shared.DB.DTO;
-using Shared.DApp.Generic.ViewModel;
+using GARDENOR.Shared.DApp.Generic.ViewModel;
 using AutoProjectApp.DApp;
 
 namespace GARDENOR.Shared.DApp.GeomagicDesignX.UI

@@ -1,10 +1,7 @@
 using GARDENOR.Shared;
-using GARDENOR.Shared.Model;
-using GARDENOR.Shared.Domain;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using PostSharp.Patterns.Model;
 using System.Xml.Serialization;
-using GARDENOR.Shared.Database;
 
 namespace GARDENOR.Shared.DApp.Illustrate.UI
 {

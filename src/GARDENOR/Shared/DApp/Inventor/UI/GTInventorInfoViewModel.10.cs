@@ -7,7 +7,6 @@ using System.Windows.Interop;
 using NLog;
 using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.ViewModel;
-using GARDENOR.Model.Config;
 using GARDENOR.Shared.DApp.Generic;
 using Shared.Enums.ELROTRA;
 using App_Inventor.DApp.Inventor.Enums;

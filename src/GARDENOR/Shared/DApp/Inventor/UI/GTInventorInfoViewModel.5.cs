@@ -1,17 +1,12 @@
 using App_Inventor.DApp.Inventor.Enums;
 using System.Collections.ObjectModel;
 using GARDENOR.ViewModel;
-using GARDENOR.Expressions;
 using Shared.Enums.ELROTRA;
-using Shared.Application;
-using GARDENOR.Shared.MicroSigma7.SDK.Enums;
 using GARDENOR.Shared.DApp.ViewModel;
 using System.Security.Authentication;
 using PostSharp.Patterns.Model;
 
-using GARDENOR.Shared.DApp.Enums.Options;
 using System.Collections.Concurrent;
-using GARDENOR.Shared.DApp.Model;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 
 namespace GARDENOR.Shared.DApp.Inventor.UI

@@ -4,7 +4,6 @@ using GARDENOR.Core.DApp.Inventor;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using GARDENOR.Shared.DApp.ViewModel;
-using GARDENOR.Shared.DApp.ViewModels;
 using GARDENOR.ViewModel;
 using System;
 using System.Collections.Generic;

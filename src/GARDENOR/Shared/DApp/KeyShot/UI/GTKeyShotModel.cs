@@ -1,4 +1,3 @@
-using GARDENOR.Shared.DApp.Designer.Maker.DB;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using PostSharp.Patterns.Model;
 

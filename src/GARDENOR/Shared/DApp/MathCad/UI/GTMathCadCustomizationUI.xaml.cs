@@ -1,4 +1,3 @@
-using GARDENOR.Clients.Shared.DApp.Shellify.UI;
 using System.Windows;
 using Shared.Messages.Impl;
 using Shared.Messages;

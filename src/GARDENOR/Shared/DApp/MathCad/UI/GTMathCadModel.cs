@@ -2,7 +2,6 @@ using Newtonsoft.Json.Linq;
 using PostSharp.Patterns.Model;
 using GARDENOR;
 using L10n = GARDENOR.Clients.Properties.Resources;
-using GARDENOR.Clients;
 using Newtonsoft.Json;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 

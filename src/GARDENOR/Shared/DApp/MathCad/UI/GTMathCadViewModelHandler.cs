@@ -1,10 +1,8 @@
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using AutoProjectApp.DApp;
-using GARDENOR.Shared.DApp.Generic.Common;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Util;
-using AutoProjectApp.DApp.Util;
 using Shared.DApp.Generic;
 
 namespace GARDENOR.Shared.DApp.MathCad.UI

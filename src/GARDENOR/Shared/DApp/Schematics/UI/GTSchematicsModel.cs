@@ -1,6 +1,5 @@
 namespace GARDENOR.Shared.DApp.Schematics.UI
 {
-    using GARDENOR.Shared.DApp.Base;
     using GARDENOR.Shared.DApp.Generic.ViewModel;
     using PostSharp.Patterns.Model;
 

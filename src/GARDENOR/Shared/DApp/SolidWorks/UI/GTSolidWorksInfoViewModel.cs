@@ -3,9 +3,7 @@ using PostSharp.Patterns.Model;
 using System.IO;
 using GARDENOR.ViewModel;
 using Shared.Util;
-using Shared.IO.FileSystem.MetaData;
 using App_SolidWorks.DApp.SolidWorks.Enums;
-using GARDENOR.UI.ViewModel.Generic;
 using System.Collections.ObjectModel;
 using PostSharp.Patterns.Threading;
 
@@ -16,16 +14,12 @@ using GARDENOR.Shared.DApp.Generic.ViewModel;
 using GARDENOR.DApp.SolidWorks.UI.ViewModel;
 
 using Shared;
-using Shared.Util.Data.Json;
 using Shared.Extensions;
 
 using GARDENOR.Core.DApp;
 using GARDENOR.Core.DApp.SolidWorks;
-using GARDENOR.DApp.SolidWorks.ViewModel;
-using Shared.Util.Data;
 using System.Collections.Concurrent;
 using PostSharp.Patterns.Collections;
-using App_SolidWorks.DApp.SolidWorks.Util;
 
 namespace GARDENOR.Shared.DApp.SolidWorks.UI
 {

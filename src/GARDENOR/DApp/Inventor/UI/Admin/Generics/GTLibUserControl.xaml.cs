@@ -10,7 +10,6 @@ using Database.Model.Templates.System.Dto;
 using GARDENOR.Configurator.UI;
 using GARDENOR.DApp.Inventor.UI.ViewModel;
 using GARDENOR.Messages;
-using GARDENOR.Shared.UI.Components.Buttons;
 using MahApps.Metro.Controls.Dialogs;
 using Shared.DB.Enums;
 using Shared.Extensions;

@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using System.Diagnostics;
 using Shared.Extensions;
 using System.Windows.Input;
-using GARDENOR.Core.Services;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI.Starter
 {

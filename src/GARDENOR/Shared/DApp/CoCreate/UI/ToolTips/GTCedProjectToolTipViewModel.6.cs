@@ -1,6 +1,5 @@
 using PostSharp.Patterns.Model;
 using GARDENOR.ViewModel;
-using GTCedProject.Config;
 using PostSharp.Patterns.Threading;
 using GARDENOR.Shared.ViewModel;
 

@@ -1,5 +1,3 @@
-using GARDENOR.Shared.Application;
-using GARDENOR.Shared.Localization;
 using GARDENOR.ViewModel;
 using PostSharp.Patterns.Contracts;
 using PostSharp.Patterns.Model;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using GARDENOR.Shared.DApp.Creo.UI.i18n;
 using GARDENOR.ViewModel;
 
 namespace GARDENOR.Shared.DApp.Creo.UI.Starter

@@ -8,18 +8,9 @@ using Shared.Util;
 using Shared.Extensions;
 using Shared.i18n;
 
-using Database.Model.Datasets;
-using Database.Model.Constants;
-using Database.Model.Templates.User;
 using Database.Model.Templates.System;
-using Database.Model.Templates.System.MappingsDB;
-using Database.Model.Templates.Project;
-using Database.Model.Templates.Admin;
 
-using GARDENOR.Shared.Admin.User;
-using GARDENOR.Shared.DApp.Inventor.i18N.Displays;
 using GARDENOR.Shared.DB;
-using GARDENOR.Shared.Layout.Basic;
 using GARDENOR.Shared.ViewModel;
 
 using GARDENOR.ViewModel;

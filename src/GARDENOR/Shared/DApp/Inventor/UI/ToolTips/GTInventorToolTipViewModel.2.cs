@@ -1,11 +1,9 @@
-using GARDENOR.Clients.Base;
 using GARDENOR.ViewModel;
 using PostSharp.Patterns.Model;
 using Shared.DB.Model;
 using System.Reflection;
 using GARDENOR.Shared.ViewModel;
 using Database.Model.System;
-using Database.Model.Db;
 using Database.Model.Templates.System;
 
 

@@ -13,7 +13,6 @@ using Database.Model.System;
 using GARDENOR.Core;
 using GARDENOR.Core.DApp.SolidWorks;
 using GARDENOR.DApp.SolidWorks.License.Data;
-using GARDENOR.DApp.SolidWorks.UI.Menu;
 using GARDENOR.DApp.SolidWorks.UI.ViewModel;
 using GARDENOR.Shared.Messages;
 using Shared;

@@ -9,9 +9,6 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel
 	using System.Windows;
 	using System.Windows.Controls;
 
-	using GARDENOR.Shared.DApp.Creo.Core.Analysis;
-	using GARDENOR.Shared.DApp.Creo.Core.Analysis.Common;
-	using GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.Resources;
 
 	using MahApps.Metro.IconPacks;
 

@@ -12,7 +12,6 @@ using Database.Model.System;
 using Database.Model.Templates.System;
 
 using Shared.DB.Enums;
-using PostSharp.Patterns.Collections;
 using Shared.DB.Model;
 using FluentMigrator.Runner.Generators.SQLite;
 using Logger = NLog.Logger;

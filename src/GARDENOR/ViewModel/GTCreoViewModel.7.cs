@@ -5,7 +5,7 @@ namespace GARDENOR.ViewModel
 
    using CommunityToolkit.Mvvm.Input;
     using CommunityToolkit.Mvvm.Messaging;
-   using Database.Model.Templates.System;
+   using global::Database.Model.Templates.System;
    using GARDENOR.Shared.DB.DTO;
    using GARDENOR.Shared.UI;
    using GARDENOR.Shared.ViewModel;

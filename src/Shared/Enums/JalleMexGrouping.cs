@@ -23,6 +23,13 @@ namespace Shared.Enums
         [GTDefaultSortPos(0)]
         Custom = 0,
 
+        /// <summary>
+        /// No grouping is chosen: every project is shown.
+        /// </summary>
+        [GTString("")]
+        [GTDefaultSortPos(0)]
+        None = -1,
+
         #endregion --- Default ---
 
         #region --- Creo Tools ---

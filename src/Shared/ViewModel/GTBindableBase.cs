@@ -1,7 +1,6 @@
 #region Using Directives
 
 using PostSharp.Patterns.Model;
-using PostSharp.Patterns.Xaml;
 using PostSharp.Serialization;
 
 #endregion

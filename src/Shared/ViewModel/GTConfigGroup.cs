@@ -1,6 +1,5 @@
 using MahApps.Metro.IconPacks;
 using PostSharp.Patterns.Model;
-using PostSharp.Patterns.Xaml;
 using Shared.DB;
 using Shared.DB.Enums;
 using Shared.Enums;

@@ -9,6 +9,7 @@ namespace Shared.DB.Enums
         Computer,
         User,
         Ldap,
-        AuthProvider
+        AuthProvider,
+        Unit
     }
 }

@@ -6,6 +6,7 @@ namespace Shared.DB.Enums
     public enum GTUsageType
     {
         SysEnv,
-        Project
+        Project,
+        AppTypeEnvs
     }
 }

@@ -80,7 +80,7 @@ namespace Shared.DB.Model
                 SetProperty(ref _groupType, value);
                 // ReadOnly is recomputed on every assignment, even when SetProperty reports no
                 // change; only CustomGroup stays editable.
-                ReadOnly = value != JalleMexGrouping.CustomGroup;
+                ReadOnly = value != JalleMexGrouping.Custom;
             }
         }
 

@@ -34,5 +34,11 @@ namespace Shared.Enums.ELROTRA
         /// </summary>
         [GTDisplayName("Global_No")]
         No = 0,
+
+        /// <summary>
+        /// Not determined yet: neither Yes nor No has been found out.
+        /// </summary>
+        [GTDisplayName("")]
+        NotFilled = 3,
     }
 }

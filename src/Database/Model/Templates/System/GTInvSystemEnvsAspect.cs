@@ -1,7 +1,6 @@
 using PostSharp.Extensibility;
 using PostSharp.Aspects;
 using PostSharp.Serialization;
-using PostSharp.Aspects.Dependencies;
 using PostSharp.Aspects.Advices;
 using PostSharp.Patterns.Model;
 using Database.Model.Templates;

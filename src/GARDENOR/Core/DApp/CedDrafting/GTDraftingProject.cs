@@ -11,7 +11,6 @@ using Shared.Enums;
 using Shared.Util;
 using System.Windows;
 using PostSharp.Extensibility;
-using PostSharp.Patterns.Xaml;
 
 #pragma warning  disable CA1416 // This call site is reachable on all platforms
 

@@ -23,7 +23,6 @@ namespace GARDENOR.Core.DApp.Creo
 	using GARDENOR.Shared.DApp.Generic.UI.Admin;
 	using GARDENOR.Shared.DB;
 	using GARDENOR.Shared.DB.DTO;
-	using Shared.DB.Enums;
 	using GARDENOR.Shared.DB.Model;
 	using GARDENOR.Shared.Logging;
 	using GARDENOR.Shared.Util;

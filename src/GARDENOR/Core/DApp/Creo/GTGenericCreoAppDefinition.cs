@@ -211,7 +211,7 @@ namespace GARDENOR.Core.DApp.Creo
 		{
 			switch (appId)
 			{
-				case GTCreoAppId.Creo:
+				case GTCreoAppId.Parametric:
 					return GTEnumHelperUtil.GetDefaultSortPos(JalleMexGrouping.Parametric);
 				default:
 					throw new ArgumentOutOfRangeException(nameof(appId), appId, null);
@@ -222,7 +222,7 @@ namespace GARDENOR.Core.DApp.Creo
 		{
 			switch (this.AppId)
 			{
-				case GTCreoAppId.Creo:
+				case GTCreoAppId.Parametric:
 					return "CREOPMA_FEATURE_NAME";
 				default:
 					return "N/A";

@@ -1,4 +1,5 @@
 using Shared.AppStatus;
+using Shared.Enums;
 
 namespace GARDENOR.Shared.AppStatus.Voter
 {

@@ -21,6 +21,12 @@ namespace GARDENOR.Shared.DApp.Creo
         UnitSup,
         UnitSupSearchmode,
         UserFolder,
-        SelectableAll
+        SelectableAll,
+        GlobalHidden,
+        GlobalSearchmodeHidden,
+        ProjectHidden,
+        ProjectSearchmodeHidden,
+        UnitHidden,
+        UnitSearchmodeHidden
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using Shared.Extensions;
-using PostSharp;
 using PostSharp.Patterns.Model;
 using GARDENOR.Shared.DApp;
 using GARDENOR.Core.DApp.AutoCad;

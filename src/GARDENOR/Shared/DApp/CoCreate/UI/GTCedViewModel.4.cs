@@ -5,7 +5,6 @@ using Database.Model.Templates.System;
 using GARDENOR.Shared.DApp.CoCreate.UI.ToolTips;
 using GARDENOR.Shared.ViewModel;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using PostSharp.Patterns.Attributes;
 using PostSharp.Patterns.Contracts;
 using PostSharp.Patterns.Model;
 using Quartz.Util;

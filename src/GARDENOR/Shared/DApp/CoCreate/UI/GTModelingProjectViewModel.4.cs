@@ -4,7 +4,6 @@ using GARDENOR.Shared.ViewModel;
 using HtmlAgilityPack;
 using PostSharp.Patterns.Model;
 using PostSharp.Patterns.Threading;
-using PostSharp.Patterns.Xaml;
 using Shared.DApp.Generic;
 using System.Collections.ObjectModel;
 using System.IO.Compression;

@@ -10,7 +10,6 @@ using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.ViewModel;
 using NLog;
 using PostSharp.Patterns.Model;
-using PostSharp.Patterns.Xaml;
 using Enum = System.Enum;
 
 namespace GARDENOR.Shared.DApp.Inventor.UI

@@ -19,7 +19,6 @@ using Shared.Extensions;
 using GARDENOR.Core.DApp;
 using GARDENOR.Core.DApp.SolidWorks;
 using System.Collections.Concurrent;
-using PostSharp.Patterns.Collections;
 
 namespace GARDENOR.Shared.DApp.SolidWorks.UI
 {

@@ -4,7 +4,6 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel
 	using PostSharp.Serialization;
 	using PostSharp.Patterns.Model;
 	using PostSharp.Patterns.Threading;
-	using PostSharp.Patterns.Collections;
 
 	using System.Windows;
 	using System.Windows.Controls;

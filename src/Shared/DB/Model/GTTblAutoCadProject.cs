@@ -2,6 +2,7 @@ using App_AutoCad.DApp.AutoCad.Enums;
 using Database.Model.Templates.System;
 using Shared.DApp;
 using Shared.Enums.ELROTRA;
+using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
@@ -76,5 +77,110 @@ namespace Shared.DB.Model
 
 
         #endregion
+
+        /// <summary>
+        /// Holds the values of the IGTAcadProject members below; created in the constructor.
+        /// </summary>
+        [NonSerialized]
+        private readonly GTAcadProjectAspect aspect = CreateAspect();
+
+        private static GTAcadProjectAspect CreateAspect()
+        {
+            var aspect = new GTAcadProjectAspect();
+            aspect.RuntimeInitializeInstance();
+            return aspect;
+        }
+
+        public GTAutoCadAppId AppId
+        {
+            get => aspect.AppId;
+            set => aspect.AppId = value;
+        }
+
+        public string Comment
+        {
+            get => aspect.Comment;
+            set => aspect.Comment = value;
+        }
+
+        public string DataDir
+        {
+            get => aspect.DataDir;
+            set => aspect.DataDir = value;
+        }
+
+        public string ExternStartCmd
+        {
+            get => aspect.ExternStartCmd;
+            set => aspect.ExternStartCmd = value;
+        }
+
+        public string ExternStartCmdArgs
+        {
+            get => aspect.ExternStartCmdArgs;
+            set => aspect.ExternStartCmdArgs = value;
+        }
+
+        public string InstallDir
+        {
+            get => aspect.InstallDir;
+            set => aspect.InstallDir = value;
+        }
+
+        public string ProjectDir
+        {
+            get => aspect.ProjectDir;
+            set => aspect.ProjectDir = value;
+        }
+
+        public string ProjectImage
+        {
+            get => aspect.ProjectImage;
+            set => aspect.ProjectImage = value;
+        }
+
+        public int SortPos
+        {
+            get => aspect.SortPos;
+            set => aspect.SortPos = value;
+        }
+
+        public string StartupFolder
+        {
+            get => aspect.StartupFolder;
+            set => aspect.StartupFolder = value;
+        }
+
+        public GTYesNo SyncBeforeProjectStart
+        {
+            get => aspect.SyncBeforeProjectStart;
+            set => aspect.SyncBeforeProjectStart = value;
+        }
+
+        public int? UseExternStart
+        {
+            get => aspect.UseExternStart;
+            set => aspect.UseExternStart = value;
+        }
+
+        public GTYesNo UseGroups
+        {
+            get => aspect.UseGroups;
+            set => aspect.UseGroups = value;
+        }
+
+        public GTAutoCadVersion Version
+        {
+            get => aspect.Version;
+            set => aspect.Version = value;
+        }
+
+        public string DisplayName
+        {
+            get => aspect.DisplayName;
+            set => aspect.DisplayName = value;
+        }
+
+        object ICloneable.Clone() => ((ICloneable)aspect).Clone();
     }
 }

@@ -121,5 +121,7 @@ namespace Shared.DB.Model
 
         public string InstallDir { get; set; }
         #endregion
+
+        object ICloneable.Clone() => MemberwiseClone();
     }
 }

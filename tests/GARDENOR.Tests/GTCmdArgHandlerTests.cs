@@ -1,0 +1,45 @@
+using Shared;
+using Xunit;
+
+namespace GARDENOR.Tests
+{
+    public class GTCmdArgHandlerTests
+    {
+        private static GTCmdArgHandler Parse(params string[] args)
+        {
+            var handler = new GTCmdArgHandler();
+            handler.CreateCommandLineArgs(args);
+            return handler;
+        }
+
+        [Fact]
+        public void SwitchesGiveTheirValuesAndBareSwitchesReadTrue()
+        {
+            var args = Parse(@"C:\GARDENOR\GARDENOR.exe", "-gardenor:admin", "-gardenor:units=3,7,12", "-gardenor:p=Creo 11", "-GARDENOR:LicTimeout=30");
+
+            Assert.True(args.ContainsKey(GTCommandArgs.AdminGardenor));
+            Assert.Equal("true", args.GetCmdArg(GTCommandArgs.AdminGardenor));
+            Assert.Equal("3,7,12", args.GetCmdArg(GTCommandArgs.Units));
+            Assert.Equal("Creo 11", args[GTCommandArgs.ProjectGardenor]);
+            Assert.Equal("30", args["gardenor:licTimeout"]);
+            Assert.False(args.ContainsKey(GTCommandArgs.Worker));
+            Assert.Equal(string.Empty, args.GetCmdArg(GTCommandArgs.Worker));
+        }
+
+        [Fact]
+        public void RestartCommandLineDropsTheProgramTheAdminSwitchAndAnOldDelay()
+        {
+            var args = Parse(@"C:\GARDENOR\GARDENOR.exe", "-gardenor:admin", "-gardenor:restartDelay=500", "-gardenor:home=C:\\My Home", "-gardenor:noSync");
+
+            Assert.Equal("\"-gardenor:home=C:\\My Home\" -gardenor:noSync", args.CommandArgsToString(false, -1));
+            Assert.Equal("-gardenor:admin \"-gardenor:home=C:\\My Home\" -gardenor:noSync -gardenor:restartDelay=2000", args.CommandArgsToString(true, 2000));
+        }
+
+        [Fact]
+        public void FilteredArgumentsLeaveOutTheProgramsOwnSwitches()
+        {
+            var args = Parse("GARDENOR.exe", "-gardenor:p=prj", "trail.txt", "-g:no_graphics");
+            Assert.Equal("trail.txt", args.FilteredArgsAsString(":"));
+        }
+    }
+}

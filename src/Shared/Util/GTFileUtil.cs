@@ -92,13 +92,13 @@ namespace Shared.Util
             }
         }
 
-        public static void DeleteFolder(string folder, bool recursive = false)
+        public static void DeleteFolder(this string folder, bool recursive = false)
         {
             if (DirectoryExists(folder) && CheckSafeFolder(folder))
                 Directory.Delete(folder, recursive);
         }
 
-        public static bool DirectoryExists(string dir)
+        public static bool DirectoryExists(this string dir)
         {
             try
             {
@@ -177,7 +177,7 @@ namespace Shared.Util
             }
         }
 
-        internal static bool HasWriteAccessToFile(string file, ConcurrentBag<string> logMessages = null)
+        internal static bool HasWriteAccessToFile(this string file, ConcurrentBag<string> logMessages = null)
         {
             if (!File.Exists(file))
                 return HasWriteAccessToFolder(Path.GetDirectoryName(file), logMessages);
@@ -211,7 +211,7 @@ namespace Shared.Util
             }
         }
 
-        internal static bool HasWriteAccessToFolder(string folderPath, ConcurrentBag<string> logMessages = null,
+        internal static bool HasWriteAccessToFolder(this string folderPath, ConcurrentBag<string> logMessages = null,
             string origPath = "")
         {
             if (origPath.IsEmpty()) origPath = folderPath;
@@ -256,6 +256,18 @@ namespace Shared.Util
         {
             return remoteFileInfo.Length != clientFileInfo.Length ||
                    (Math.Abs((clientFileInfo.LastWriteTimeUtc - remoteFileInfo.LastWriteTimeUtc).TotalSeconds) > 1.0);
+        }
+
+        /// <summary>
+        /// Whether the current user may write to the directory: a rule that allows it, a rule that
+        /// denies it.
+        /// </summary>
+        internal static void IsWritable(this DirectoryInfo directory, out bool allow, out bool deny)
+        {
+            allow = false;
+            deny = false;
+            var accessRules = directory.GetAccessControl().GetAccessRules(true, true, typeof(SecurityIdentifier));
+            IterateAccessRules(ref allow, ref deny, accessRules);
         }
 
         private static void IterateAccessRules(ref bool writeAllow, ref bool writeDeny, IEnumerable accessRules)
@@ -310,7 +322,7 @@ namespace Shared.Util
             }
         }
 
-        public static string[] ReadNonBlocking(string path, Encoding encoding = null)
+        public static string[] ReadNonBlocking(this string path, Encoding encoding = null)
         {
             if (encoding == null) encoding = Encoding.UTF8;
 

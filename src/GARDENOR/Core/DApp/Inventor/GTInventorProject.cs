@@ -38,7 +38,6 @@ using Shared.Enums.ELROTRA;
 using Shared.Extensions;
 using Shared.Util;
 
-using Logger = GARDENOR.Shared.Logging.Logger;
 
 namespace GARDENOR.Core.DApp.Inventor {
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Input;
 using App_Inventor.DApp.Inventor.Enums;
 using Shared.DB.Enums;
@@ -7,7 +8,7 @@ namespace Database.Model.Templates.System.Dto
     /// <summary>
     /// An Inventor library path of a system environment or a project, as the admin screens edit it.
     /// </summary>
-    public interface IGTInvLibDto
+    public interface IGTInvLibDto : ICloneable
     {
         long Id { get; set; }
 

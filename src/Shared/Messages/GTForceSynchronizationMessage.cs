@@ -1,0 +1,8 @@
+namespace Shared.Messages
+{
+    /// <summary>
+    /// Asks the sync to run now.
+    /// </summary>
+    public class GTForceSynchronizationMessage
+    {    }
+}

@@ -1,0 +1,8 @@
+namespace Shared.Messages
+{
+    /// <summary>
+    /// Hides the selection of organisational units.
+    /// </summary>
+    public class GTHideUnitSelectionMsg
+    {    }
+}

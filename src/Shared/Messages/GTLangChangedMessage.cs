@@ -1,0 +1,8 @@
+namespace Shared.Messages
+{
+    /// <summary>
+    /// The language of the texts has been switched.
+    /// </summary>
+    public class GTLangChangedMessage
+    {    }
+}

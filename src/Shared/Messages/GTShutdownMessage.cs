@@ -1,0 +1,8 @@
+namespace Shared.Messages
+{
+    /// <summary>
+    /// Asks the program to end.
+    /// </summary>
+    public class GTShutdownMessage
+    {    }
+}

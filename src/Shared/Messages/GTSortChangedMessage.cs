@@ -1,0 +1,8 @@
+namespace Shared.Messages
+{
+    /// <summary>
+    /// The sort order has changed.
+    /// </summary>
+    public class GTSortChangedMessage
+    {    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Windows;
+using System.Windows.Threading;
+
+namespace Shared.Threading
+{
+    /// <summary>
+    /// Runs code on the UI thread of the application. Without an application (the worker, tests)
+    /// the code runs at once on the calling thread.
+    /// </summary>
+    public static class GTDispatcherHelper
+    {
+        /// <summary>
+        /// Queues the action on the UI dispatcher, also when called on the UI thread, so that what
+        /// the caller is doing finishes first. Gives null when the action ran at once.
+        /// </summary>
+        public static DispatcherOperation CheckBeginInvokeOnUI(Action action)
+        {
+            var dispatcher = Application.Current?.Dispatcher;
+            if (dispatcher == null)
+            {
+                action();
+                return null;
+            }
+
+            return dispatcher.BeginInvoke(action);
+        }
+
+        /// <summary>
+        /// Runs the action on the UI thread and waits for it.
+        /// </summary>
+        public static void InvokeOnUI(Action action)
+        {
+            var dispatcher = Application.Current?.Dispatcher;
+            if (dispatcher == null || dispatcher.CheckAccess())
+            {
+                action();
+                return;
+            }
+
+            dispatcher.Invoke(action);
+        }
+
+        /// <summary>
+        /// Runs the function on the UI thread and gives its result.
+        /// </summary>
+        public static T InvokeOnUI<T>(Func<T> function)
+        {
+            var dispatcher = Application.Current?.Dispatcher;
+            return dispatcher == null || dispatcher.CheckAccess() ? function() : dispatcher.Invoke(function);
+        }
+    }
+}

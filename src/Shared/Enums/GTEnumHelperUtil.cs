@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Shared.DApp.Generic;
 using Shared.Enums.Attributes;
 
 namespace Shared.Enums
@@ -53,6 +54,15 @@ namespace Shared.Enums
         }
 
         public static Type GetDefinitionAttribute(this Enum value) => GetAttribute<GTDefinitionAttribute>(value)?.Value;
+
+        /// <summary>
+        /// A new instance of the member's JalleMexCreator class, or null where it names none.
+        /// </summary>
+        public static IJalleMexCreator GetProjectCreator(this Enum value)
+        {
+            var type = GetAttribute<JalleMexCreatorAttribute>(value)?.Value;
+            return type == null ? null : (IJalleMexCreator)Activator.CreateInstance(type);
+        }
 
         public static bool IsDeprecated(this Enum value) => GetAttribute<ObsoleteAttribute>(value) != null;
     }

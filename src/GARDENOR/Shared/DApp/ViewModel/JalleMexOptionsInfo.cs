@@ -1,13 +1,16 @@
 using GARDENOR.ViewModel;
+using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Creo.App;
 using Shared.DApp.Generic;
 using GARDENOR.Shared.DApp.ViewModel;
 using PostSharp.Patterns.Model;
+using Shared.Extensions;
 using Shared.Sync;
 using Shared.ViewModel;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -23,6 +26,67 @@ namespace GARDENOR.Shared.DApp.ViewModel
 		readonly WeakReference<IGTGenericProject> _prj;
 		private bool _enabledConfig;
 		private bool _isVisible;
+
+		/// <summary>
+		/// An empty entry, of no project and no file.
+		/// </summary>
+		public JalleMexOptionsInfo()
+		{
+			_prj = new WeakReference<IGTGenericProject>(null);
+			CproEntry = new List<GTPtcConfigOption>();
+			DefaultValues = new List<string>();
+			ErrorsKey = new List<string>();
+			ErrorsValue = new List<string>();
+			Files = new List<JalleMexOptionsInfo>();
+			MapkeyCollision = new List<string>();
+			TkNames = new ObservableCollection<GTAddOnViewModel>();
+			ToolkitEntries = new ConcurrentBag<GTToolkitEntryViewModel>();
+		}
+
+		/// <summary>
+		/// The entry of a configuration file of the project, as its gardenor_* lines describe it:
+		/// a file that cannot be chosen is switched on, a selectable one as its default says.
+		/// </summary>
+		public JalleMexOptionsInfo(JalleMexOptionsCustomizationContext context, IGTGenericProject prj, GTFileInfo fileInfo,
+			ObservableCollection<GTAddOnViewModel> addOnNames)
+			: this()
+		{
+			_prj = new WeakReference<IGTGenericProject>(prj);
+			FileInfo = fileInfo;
+			FullName = fileInfo?.FullName;
+			FileName = FullName == null ? null : System.IO.Path.GetFileName(FullName);
+			TkNames = addOnNames ?? TkNames;
+			context ??= new JalleMexOptionsCustomizationContext();
+			DisplayName = context.DisplayName.IsEmpty() ? FileName : context.DisplayName;
+			SelectionName = context.SelectionName;
+			DefaultSelection = context.DefaultSelection;
+			IsSelectable = context.IsSelectable;
+			Description = context.Description.IsEmpty() ? FileName : context.Description;
+			LicDisplayName = context.LicDisplayName;
+			LicString = context.LicString;
+			HasLicenses = context.HasLicenses;
+			Position = context.Position;
+			HasChooseKeys = context.HasChooseKeys;
+			_enabledConfig = !IsSelectable || DefaultSelection;
+			_isVisible = true;
+			IsReadOnly = context.IsDisabled;
+			_init = true;
+		}
+
+		/// <summary>
+		/// The entry of a choice (gardenor_choose) that the file offers; more files may offer it.
+		/// </summary>
+		public JalleMexOptionsInfo(IGTGenericProject prj, string chooseKey, JalleMexOptionsInfo file, int position)
+			: this()
+		{
+			_prj = new WeakReference<IGTGenericProject>(prj);
+			ChooseKey = chooseKey;
+			DisplayName = chooseKey;
+			Position = position;
+			IsSelectable = true;
+			AddFile(file);
+			_init = true;
+		}
 		public string ChooseKey
 		{
 			get;

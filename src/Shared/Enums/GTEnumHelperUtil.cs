@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Shared.DApp.Generic;
 using Shared.Enums.Attributes;
 
 namespace Shared.Enums
@@ -12,7 +11,7 @@ namespace Shared.Enums
     /// extension methods. A member without the attribute asked for gives an empty string, no
     /// releases, no type or sort position 0.
     /// </summary>
-    public static class GTEnumHelperUtil
+    public static partial class GTEnumHelperUtil
     {
         public static T GetAttribute<T>(Enum value) where T : Attribute
         {
@@ -54,15 +53,6 @@ namespace Shared.Enums
         }
 
         public static Type GetDefinitionAttribute(this Enum value) => GetAttribute<GTDefinitionAttribute>(value)?.Value;
-
-        /// <summary>
-        /// A new instance of the member's JalleMexCreator class, or null where it names none.
-        /// </summary>
-        public static IJalleMexCreator GetProjectCreator(this Enum value)
-        {
-            var type = GetAttribute<JalleMexCreatorAttribute>(value)?.Value;
-            return type == null ? null : (IJalleMexCreator)Activator.CreateInstance(type);
-        }
 
         public static bool IsDeprecated(this Enum value) => GetAttribute<ObsoleteAttribute>(value) != null;
     }

@@ -16,62 +16,20 @@ namespace GARDENOR.ViewModel
         GTCreoProjectViewModel : GTAbstractProjectViewModel<GTCreoProjectToolTipViewModel>
         , IGTIsSortable
     {
-        /// <summary>
-        ///     The minimal version that is required  to run this project
-        /// </summary>
-        public string MinVersion { get; set; }
 
-        /// <summary>
-        ///     The maximal version that is required  to run this project
-        /// </summary>
-        public string MaxVersion { get; set; }
 
-        public string ProeUserDir { get; set; }
 
-        /// <summary>
-        /// A value of null or empty is kept as given; nothing here checks the path.
-        /// </summary>
-        public string PtcWfRoot { get; set; }
 
-        public string PtcWfCache { get; set; }
 
-        /// <summary>
-        ///     The name of the project.
-        /// </summary>
-        public string ProjectName { get; set; }
 
-        /// <summary>
-        /// No initializer, so the list is null until assigned; callers must check before
-        /// enumerating or adding.
-        /// </summary>
-        public List<string> CreoVersions { get; set; }
 
-        /// <summary>
-        ///     Holds the start command for external program
-        /// </summary>
-        public string ExternStartCmd { get; set; }
 
-        /// <summary>
-        ///     Holds the arguments for the start command
-        /// </summary>
-        public string ExternStartCmdArgs { get; set; }
 
-        /// <summary>
-        ///     The data directory
-        /// </summary>
-        public string DataDir { get; set; }
 
         #region View Only
 
-        /// <summary>
-        /// A replaced instance is reported to the view, but changes made inside the same instance
-        /// are not reported through this property.
-        /// </summary>
-        public GTCreoLicServerDto LicServer { get; set; }
 
-        public IGTCreoSystemEnvs GlobalValues { get; set; }
 
-        public GTCreoLicServerDto GlobalLicServer { get; set; }
 
         #endregion View Only
 

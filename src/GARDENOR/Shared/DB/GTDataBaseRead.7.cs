@@ -14,7 +14,7 @@ using App_CED.DApp.CoCreate.Enum;
 
 namespace GARDENOR.Shared.DB
 {
-    public abstract class GTDataBaseRead : GTDataBaseCacheQuery
+    public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
     {
         /// <summary>
         /// Returns, per CAD system, the projects NOT associated with the given custom group, so the

@@ -12,7 +12,7 @@ using GTUnitDto = Shared.DB.DTO.GTUnitDto;
 
 namespace GARDENOR.Shared.DB
 {
-    public abstract class GTDataBaseRead : GTDataBaseCacheQuery
+    public abstract partial class GTDataBaseRead : GTDataBaseCacheQuery
     {
         #region Get
 

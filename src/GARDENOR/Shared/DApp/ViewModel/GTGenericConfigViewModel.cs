@@ -35,8 +35,6 @@ namespace GARDENOR.Shared.DApp.ViewModel
         /// </summary>
         public string Folder { get; set; }
 
-        public GTSldRegType SldregType { get; set; }
-
         /// <summary>
         /// Adds the file of the project and gives its entry.
         /// </summary>

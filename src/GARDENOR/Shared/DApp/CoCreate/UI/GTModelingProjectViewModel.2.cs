@@ -28,33 +28,11 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
     /// Settings view model for one modelling project. It mirrors one project record field by field,
     /// copies edits back into that record and saves it.
     /// </summary>
-    public class GTModelingProjectViewModel:
+    public partial class GTModelingProjectViewModel:
         GTAbstractProjectViewModel<GTCedProjectToolTipViewModel>,
         IGTIsSortable
     {
-        private GTTblCedProjectDTO _tblProject;
 
-        public string Comment { get; set; }
-        public string CorpDir { get; set; }
-        public string DisplayName { get; set; }
-        public IGTCedSystemEnvs GlobalValues { get; set; }
-        public long Id { get; set; }
-        public string InstallDir { get; set; }
-        public GTYesNo IsHidden { get; set; }
-        public GTYesNo IsLocked { get; set; }
-        public string Lang { get; set; }
-        public string LicenseServer { get; set; }
-        public GTYesNo LicensesGetUsedBy { get; set; }
-        public string ProjectDir { get; set; }
-        public string ProjectImage { get; set; }
-        public string ProjectName { get; set; }
-        public GTCedVersion Release { get; set; }
-        public ObservableCollection<string> SelectableLangs { get; set; }
-        public GTYesNo ShowLics { get; set; }
-        public string SiteDir { get; set; }
-        public string SolidPowerParts { get; set; }
-        public int SortPos { get; set; }
-        public GTYesNo SyncBeforeProjectStart { get; set; }
         public string TimeoutLicenseServer { get; set; }
         public string TsProDir { get; set; }
         public GTCedPdm UsePdm { get; set; }

@@ -66,17 +66,5 @@ namespace GARDENOR.Shared.DApp.Creo.UI
         public string GTCRegistryLocation { get; set; }
         public ObservableCollection<GTPsfKeyUsageDto> PsFKeys { get; set; }
 
-        /// <summary>
-        /// Disposes only the linked Creo project, not this view model's own collections or config
-        /// view models. A second call disposes the same project again if it is still alive.
-        /// </summary>
-        public void Dispose()
-        {
-            // WeakReferenceCreoProject is never null-checked here, so it must be assigned before
-            // Dispose is called. TryGetTarget leaves creo null once the project has been
-            // collected, and the null-conditional call then makes Dispose a no-op.
-            WeakReferenceCreoProject.TryGetTarget(out var creo);
-            creo?.Dispose();
-        }
     }
 }

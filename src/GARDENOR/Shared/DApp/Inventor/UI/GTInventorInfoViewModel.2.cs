@@ -15,10 +15,6 @@ using global::Shared.Enums.ELROTRA;
 
 namespace GARDENOR.Shared.DApp.Inventor.UI {
     public partial class GTInventorInfoViewModel : GTGenericInfoViewModel {
-        public string InvCustomOldLength {
-            get;
-            set;
-        }
         /// <summary>
         /// Setting the language always raises the change notification first; it is stored as a
         /// customization only while the project is still alive and the new value's string attribute

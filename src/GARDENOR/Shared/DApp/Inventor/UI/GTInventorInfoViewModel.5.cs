@@ -34,7 +34,6 @@ namespace GARDENOR.Shared.DApp.Inventor.UI
         public ObservableCollection<JalleMexOptionsInfo> SecondaryOptions { get; set; }
 
 
-        public int RowCount { get; set; }
 
         /// <summary>
         /// Assigning a new dictionary raises a change for this property. Edits to an existing

@@ -16,14 +16,10 @@ namespace GARDENOR.Shared.DApp.Inventor.UI
 {
     public partial class GTInventorInfoViewModel : GTGenericInfoViewModel
     {
-        public string InstallDir { get; set; }
 
-        public ObservableCollection<GTInventorLang> InstalledLang { get; set; }
 
-        public string InvAppOptionsChangeDate { get; set; }
 
         #region Get_Set Differe
-        public GTGenericConfigViewModel GlobalUiXmlViewModel { get; private set; }
 
         #endregion Get_Set Differe
 

@@ -9,28 +9,11 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI.ToolTips
     {
         #region FieldMemberのセッター/ゲッター
 
-        /// <summary>
-        /// The aspect raises no PropertyChanged for this property or the other ignored ones below,
-        /// so a binding keeps the instance it first read. Replacing it later through the private
-        /// setter does not reach the view unless that change is raised some other way.
-        /// </summary>
-        [NotifyPropertyChangedIgnore]
-        public GTAdminParameterToolTip DisplayName { get; private set; }
 
-        [NotifyPropertyChangedIgnore]
-        public GTAdminParameterToolTip InstallDir { get; private set; }
 
-        [NotifyPropertyChangedIgnore]
-        public GTAdminParameterToolTip Comment { get; private set; }
 
-        [NotifyPropertyChangedIgnore]
-        public GTAdminParameterToolTip CorpDir { get; private set; }
 
-        [NotifyPropertyChangedIgnore]
-        public GTAdminParameterToolTip ProjectDir { get; private set; }
 
-        [NotifyPropertyChangedIgnore]
-        public GTAdminParameterToolTip UserDir { get; private set; }
 
         [NotifyPropertyChangedIgnore]
         public GTAdminParameterToolTip PostgreServer { get; private set; }

@@ -10,7 +10,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI.ToolTips
 	/// still raises PropertyChanged.
 	/// </summary>
 	[NotifyPropertyChanged(ExcludeExplicitProperties=true)]
-	public class GTCedToolTipViewModel : GARDENOR.Shared.ViewModel.GTAbstractToolTipViewModel
+	public partial class GTCedToolTipViewModel : GARDENOR.Shared.ViewModel.GTAbstractToolTipViewModel
 	{
 		/// <summary>
 		/// Each property holds one replaceable tooltip object. Assigning a new object notifies

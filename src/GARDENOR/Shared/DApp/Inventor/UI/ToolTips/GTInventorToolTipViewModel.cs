@@ -10,7 +10,7 @@ namespace GARDENOR.Shared.DApp.Inventor.UI.ToolTips
     /// hand-written accessors.
     /// </summary>
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
-    public class GTInventorToolTipViewModel : GTAbstractToolTipViewModel
+    public partial class GTInventorToolTipViewModel : GTAbstractToolTipViewModel
     {
         #region Properties
         /// <summary>

@@ -31,6 +31,21 @@ namespace Shared.ViewModel {
 
 		public long SystemEnvId { get; }
 
+		/// <summary>
+		/// A unit, computer group, user group or the global level, with the system environment
+		/// of its settings; unitType is a unit's grouping type and folderName the name of its
+		/// image in configuration\_Images.
+		/// </summary>
+		public GTConfigGroup( long id, string name, string unitType, long systemEnvId, GTConfigType configType, bool locked, string folderName ) {
+			Id = id;
+			Name = name;
+			_groupingType = unitType;
+			SystemEnvId = systemEnvId;
+			ConfigType = configType;
+			Locked = locked;
+			Modify( folderName );
+		}
+
 		public void SetGroupingType( string groupType, string folderName ) {
 			// Compares against the displayed GroupingType, which for non-unit kinds is the display
 			// name, so an equal value skips the rebuild.

@@ -47,7 +47,7 @@ namespace Database
         {
             // The standard environments are attached after the merge, so the merged result carries
             // the global standard settings.
-            var tmp = getSysEnv.MergeSystemEnvs();
+            var tmp = GTSystemEnvUtil.MergeSystemEnvs(getSysEnv);
             tmp.StandardSystemEnvs = GTGlobals.SystemEnvHandler.GetSysEnv<IGTStandardSystemEnvs>();
             return tmp;
 

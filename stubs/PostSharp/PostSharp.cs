@@ -319,13 +319,13 @@ namespace PostSharp.Patterns.Model
     }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class HasInheritedAttributeAttribute : Attribute
+    public sealed class HasInheritedAttribute : Attribute
     {
-        public HasInheritedAttributeAttribute()
+        public HasInheritedAttribute()
         {
         }
 
-        public HasInheritedAttributeAttribute(long[] ids)
+        public HasInheritedAttribute(long[] ids)
         {
         }
     }

@@ -8,7 +8,7 @@ namespace GARDENOR.ViewModel
     /// by hand.
     /// </summary>
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
-    internal class GTCustomViewModel : Shared.ViewModel.GTBindableBaseNoValidation
+    internal class GTCustomViewModel : global::Shared.ViewModel.GTBindableBaseNoValidation
     {
         public string NewValue { get; set; }
 

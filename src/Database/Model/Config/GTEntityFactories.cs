@@ -66,4 +66,25 @@ namespace Database.Model.Config
         {
         }
     }
+
+    /// <summary>
+    /// Gives EF the provider factory of a connection: SQLite for the database files, EF's own
+    /// for entity connections.
+    /// </summary>
+    public sealed class GTSQLiteDbProviderFactoryResolver : IDbProviderFactoryResolver
+    {
+        public static readonly GTSQLiteDbProviderFactoryResolver Instance = new GTSQLiteDbProviderFactoryResolver();
+
+        private GTSQLiteDbProviderFactoryResolver()
+        {
+        }
+
+        public global::System.Data.Common.DbProviderFactory ResolveProviderFactory(global::System.Data.Common.DbConnection connection) =>
+            connection switch
+            {
+                global::System.Data.SQLite.SQLiteConnection => SQLiteProviderFactory.Instance,
+                EntityConnection => EntityProviderFactory.Instance,
+                _ => null
+            };
+    }
 }

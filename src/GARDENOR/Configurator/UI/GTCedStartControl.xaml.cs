@@ -26,7 +26,7 @@ namespace GARDENOR.Configurator.UI
             // Registering before the first fetch means later database loads refresh this section
             // too. The first fetch runs directly because no load message has arrived yet for a
             // freshly built control.
-            GTMessenger.Register<Shared.Messages.GTDatabaseLoaded>(this, FetchData);
+            GTMessenger.Register<global::Shared.Messages.GTDatabaseLoaded>(this, FetchData);
             FetchData();
             NameBlock.Header = name;
         }
@@ -36,7 +36,7 @@ namespace GARDENOR.Configurator.UI
         /// plain call. The cast yields null, and nothing runs, if DataContext is not a
         /// GTCedViewModel.
         /// </summary>
-        private void FetchData(object recipient = null, Shared.Messages.GTDatabaseLoaded obj = null)
+        private void FetchData(object recipient = null, global::Shared.Messages.GTDatabaseLoaded obj = null)
         {
             (DataContext as GTCedViewModel)?.FetchData(_id, _type);
         }

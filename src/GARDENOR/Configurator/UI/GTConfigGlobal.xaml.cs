@@ -48,6 +48,7 @@ namespace GARDENOR.Configurator.UI
 		public GTConfigGlobal()
 		{
 			InitializeComponent();
+			UnitUsage.ItemsSource = (GTUnitTreeViewModel)(UnitUsage.DataContext = Ioc.Default.GetService<GTUnitTreeViewModel>());
 
 			_userControls = new List<GTUserControl>();
 			_currentArea = "Config_Area_Client";

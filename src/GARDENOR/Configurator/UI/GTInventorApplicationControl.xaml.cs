@@ -23,7 +23,7 @@ namespace GARDENOR.Configurator.UI
             this.DataContext = model;
             // Registration comes before the initial fetch, so every later GTDatabaseLoaded message
             // refreshes this Inventor section as well.
-            GTMessenger.Register<Shared.Messages.GTDatabaseLoaded>(this, FetchData);
+            GTMessenger.Register<global::Shared.Messages.GTDatabaseLoaded>(this, FetchData);
             FetchData();
             NameBlock.Header = name;
         }
@@ -32,7 +32,7 @@ namespace GARDENOR.Configurator.UI
         /// The default arguments let one method handle both the messenger signature and the
         /// constructor's direct call. It does nothing if the cast to GTInventorViewModel fails.
         /// </summary>
-        private void FetchData(object recipient = null, Shared.Messages.GTDatabaseLoaded obj = null)
+        private void FetchData(object recipient = null, global::Shared.Messages.GTDatabaseLoaded obj = null)
         {
             (DataContext as GTInventorViewModel)?.FetchData(_id, _type);
         }

@@ -33,6 +33,7 @@ namespace GARDENOR.Configurator.UI
         public GTMultiUnitTreeControl() : base(1, GTAccessGroupType.Standard)
         {
             InitializeComponent();
+            UnitUsage.DataContext = Ioc.Default.GetService<GTUnitTreeViewModel>();
 
             GTMessenger.Register<GTDatabaseLoaded>(this, Refresh);
             GTMessenger.Register<GTConfigGroupChangedMessage>(this, ReloadUnits);

@@ -23,7 +23,7 @@ namespace GARDENOR.Configurator.UI
 
             // Registration precedes the first direct fetch. The control then loads once now and
             // again on every later GTDatabaseLoaded message.
-            GTMessenger.Register<Shared.Messages.GTDatabaseLoaded>(this, FetchData);
+            GTMessenger.Register<global::Shared.Messages.GTDatabaseLoaded>(this, FetchData);
             FetchData();
             NameBlock.Header = name;
         }
@@ -33,7 +33,7 @@ namespace GARDENOR.Configurator.UI
         /// call this without arguments. If DataContext is not a GTSolidWorksViewModel, the
         /// null-conditional call does nothing.
         /// </summary>
-        private void FetchData(object recipient = null, Shared.Messages.GTDatabaseLoaded obj = null)
+        private void FetchData(object recipient = null, global::Shared.Messages.GTDatabaseLoaded obj = null)
         {
             (DataContext as GTSolidWorksViewModel)?.FetchData(_id, _type);
         }

@@ -23,7 +23,7 @@ namespace GARDENOR.Configurator.UI
 
             // The first fetch covers a database that is already loaded. The registration covers
             // any reload that happens afterwards.
-            GTMessenger.Register<Shared.Messages.GTDatabaseLoaded>(this, FetchData);
+            GTMessenger.Register<global::Shared.Messages.GTDatabaseLoaded>(this, FetchData);
             FetchData();
             NameBlock.Header = name;
         }
@@ -32,7 +32,7 @@ namespace GARDENOR.Configurator.UI
         /// This runs as both the message handler and a direct call. It is a no-op when DataContext
         /// holds some other type.
         /// </summary>
-        private void FetchData(object recipient = null, Shared.Messages.GTDatabaseLoaded obj = null)
+        private void FetchData(object recipient = null, global::Shared.Messages.GTDatabaseLoaded obj = null)
         {
             (DataContext as GTSolidWorksViewModel)?.FetchData(_id, _type);
         }

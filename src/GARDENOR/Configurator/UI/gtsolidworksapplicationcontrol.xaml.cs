@@ -24,7 +24,7 @@ namespace GARDENOR.Configurator.UI
 
             // Fetching right away fills the section for a database that is already loaded. The
             // registration keeps it current on later reloads.
-            GTMessenger.Register<Shared.Messages.GTDatabaseLoaded>(this, FetchData);
+            GTMessenger.Register<global::Shared.Messages.GTDatabaseLoaded>(this, FetchData);
             FetchData();
             NameBlock.Header = name;
         }
@@ -33,7 +33,7 @@ namespace GARDENOR.Configurator.UI
         /// This serves as both the messenger callback and a direct call. A DataContext of any other
         /// type skips the fetch.
         /// </summary>
-        private void FetchData(object recipient = null, Shared.Messages.GTDatabaseLoaded obj = null)
+        private void FetchData(object recipient = null, global::Shared.Messages.GTDatabaseLoaded obj = null)
         {
             (DataContext as GTSolidWorksViewModel)?.FetchData(_id, _type);
         }

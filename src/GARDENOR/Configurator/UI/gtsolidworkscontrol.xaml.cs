@@ -27,7 +27,7 @@ namespace GARDENOR.Configurator.UI
 
             AddContentToTabs<GTSolidWorksApplicationControl, GTSolidWorksCleanupControl, GTSolidWorksStartControl, GTSolidWorksWriteControl, GTSolidWorksViewModel>(name, item, userGroup, computerGroup);
 
-            GTMessenger.Register<Shared.Messages.GTDatabaseLoaded>(this, FetchData);
+            GTMessenger.Register<global::Shared.Messages.GTDatabaseLoaded>(this, FetchData);
             FetchData();
         }
 
@@ -82,22 +82,22 @@ namespace GARDENOR.Configurator.UI
             switch (tv.SelectedIndex)
             {
                 case 0:
-                    GTMessenger.Send(new Shared.Messages.GTHelpBrowseMessage("config_swx_app.html"));
+                    GTMessenger.Send(new global::Shared.Messages.GTHelpBrowseMessage("config_swx_app.html"));
                     break;
                 case 1:
-                    GTMessenger.Send(new Shared.Messages.GTHelpBrowseMessage("config_swx_start.html"));
+                    GTMessenger.Send(new global::Shared.Messages.GTHelpBrowseMessage("config_swx_start.html"));
                     break;
                 case 2:
-                    GTMessenger.Send(new Shared.Messages.GTHelpBrowseMessage("config_swx_cleanup.html"));
+                    GTMessenger.Send(new global::Shared.Messages.GTHelpBrowseMessage("config_swx_cleanup.html"));
                     break;
                 case 3:
-                    GTMessenger.Send(new Shared.Messages.GTHelpBrowseMessage("config_swx_write.html"));
+                    GTMessenger.Send(new global::Shared.Messages.GTHelpBrowseMessage("config_swx_write.html"));
                     break;
             }
         }
         #endregion
 
-        private void FetchData(object recipient = null, Shared.Messages.GTDatabaseLoaded obj = null)
+        private void FetchData(object recipient = null, global::Shared.Messages.GTDatabaseLoaded obj = null)
         {
             (DataContext as GTSolidWorksViewModel)?.FetchData(_id, _type);
         }

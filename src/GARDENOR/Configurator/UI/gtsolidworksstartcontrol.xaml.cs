@@ -26,7 +26,7 @@ namespace GARDENOR.Configurator.UI
 
             // Registering first and then fetching once ensures this section is filled both now and
             // after every later GTDatabaseLoaded message.
-            GTMessenger.Register<Shared.Messages.GTDatabaseLoaded>(this, FetchData);
+            GTMessenger.Register<global::Shared.Messages.GTDatabaseLoaded>(this, FetchData);
             FetchData();
             NameBlock.Header = name;
         }
@@ -35,7 +35,7 @@ namespace GARDENOR.Configurator.UI
         /// The optional parameters exist only to match the messenger callback. A null cast result
         /// makes this call a no-op.
         /// </summary>
-        private void FetchData(object recipient = null, Shared.Messages.GTDatabaseLoaded obj = null)
+        private void FetchData(object recipient = null, global::Shared.Messages.GTDatabaseLoaded obj = null)
         {
             (DataContext as GTSolidWorksViewModel)?.FetchData(_id, _type);
         }

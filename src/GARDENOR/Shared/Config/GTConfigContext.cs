@@ -56,7 +56,7 @@ internal class GTConfigContext : DbContext
     }, true)
   {
     // A null initializer stops EF from creating or checking the schema.
-    Database.SetInitializer<GTConfigContext?>(null);
+    System.Data.Entity.Database.SetInitializer<GTConfigContext?>(null);
     // Without proxies or lazy loading, related data only loads when requested explicitly.
     Configuration.ProxyCreationEnabled = false;
     Configuration.LazyLoadingEnabled = false;

@@ -3,7 +3,7 @@ using System.Data.Entity;
 
 namespace GARDENOR.Shared.Config
 {
-    internal sealed class GTConfigDbConfiguration : Configuration<GTConfigContext>
+    internal sealed class GTConfigDbConfiguration : System.Data.Entity.Migrations.DbMigrationsConfiguration<GTConfigContext>
     {
         public GTConfigDbConfiguration()
         {

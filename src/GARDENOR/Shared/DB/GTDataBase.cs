@@ -94,13 +94,13 @@ namespace GARDENOR.Shared.DB
         {
             // Names compare case-insensitively; if several computers share a name the first in
             // cache order wins.
-            GTComputerEntity cmp = (from x in GTDataBaseCacheQuery.CacheManager.TblComputerDto where string.Equals(x.TxtComputerName , machineName, StringComparison.OrdinalIgnoreCase) select x).FirstOrDefault();
+            GTComputerEntity cmp = (from x in Cache.TblComputerDto where string.Equals(x.TxtComputerName , machineName, StringComparison.OrdinalIgnoreCase) select x).FirstOrDefault();
             if (cmp == null)
                 return null;
 
             // A computer without a group, or a group without an environment id, yields null rather
             // than an exception.
-            long? CmpGrpId = (from x in GTDataBaseCacheQuery.CacheManager.TblComputergroupDto where x.IntComputerGroupId == cmp.IntComputerGroupId select x).FirstOrDefault()?.IntSystemEnvId;
+            long? CmpGrpId = (from x in Cache.TblComputergroupDto where x.IntComputerGroupId == cmp.IntComputerGroupId select x).FirstOrDefault()?.IntSystemEnvId;
             if (!CmpGrpId.HasValue)
                 return null;
 
@@ -113,11 +113,11 @@ namespace GARDENOR.Shared.DB
         {
             // Same lookup chain as for computers: user, then user group, then the group's
             // environment id.
-            GTUserEntity usr = (from x in GTDataBaseCacheQuery.CacheManager.TblUserDto where string.Equals(x.TxtUserName, userName, StringComparison.OrdinalIgnoreCase) select x).FirstOrDefault();
+            GTUserEntity usr = (from x in Cache.TblUserDto where string.Equals(x.TxtUserName, userName, StringComparison.OrdinalIgnoreCase) select x).FirstOrDefault();
             if (usr == null) 
                 return null;
 
-            long? UsrGrpId = (from x in GTDataBaseCacheQuery.CacheManager.TblUsergroupDto where x.IntUserGroupId == usr.IntUserGroupId select x).FirstOrDefault()?.IntSystemEnvId;
+            long? UsrGrpId = (from x in Cache.TblUsergroupDto where x.IntUserGroupId == usr.IntUserGroupId select x).FirstOrDefault()?.IntSystemEnvId;
             if (!UsrGrpId.HasValue) 
                 return null;
 

@@ -1,3 +1,4 @@
+using GARDENOR.Shared.DApp.Generic;
 using System.Collections.Generic;
 using System.Linq;
 using GARDENOR.Shared.DB.DTO;
@@ -17,12 +18,12 @@ namespace GARDENOR.Shared.DB
             var list = new List<GTSimpleProjectDto>();
             // Every assignment of the group is tried here whatever its type, and the same full set
             // of ids is walked again by each later loop, one loop per cache.
-            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.GroupId == groupId).Select(x => x.ProjectId))
+            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId).Select(x => x.ProjectId))
                 try
                 {
                     // Any exception from the lookup or the conversion is taken to mean the project
                     // no longer exists.
-                    list.Add(Cache.TblProjectDto.Find(x => x.ID == prjId).ToSimpleProject("", groupId));
+                    list.Add(Cache.TblProjectDto.Find(x => x.IntProjectId == prjId).ToSimpleProject("", groupId));
                 }
                 catch
                 {
@@ -30,7 +31,7 @@ namespace GARDENOR.Shared.DB
                     {
                         // Removes every association with this project id and type 0, not only the
                         // row for this group. A failure while queuing the removal is ignored.
-                        Entities.TblRoleProjectAssoc.RemoveRange(Entities.TblRoleProjectAssoc.Where(x => x.ProjectId == prjId && x.ProjectType == 0));
+                        Entities.TblRoleProjectAssoc.RemoveRange(Entities.TblRoleProjectAssoc.Where(x => x.ProjectId == prjId && x.ProjectType == JalleMexType.Creo));
                     }
                     catch
                     {
@@ -43,16 +44,16 @@ namespace GARDENOR.Shared.DB
 
             // Same pattern as above for the next cache; the type number in each removal must match
             // the cache that loop reads.
-            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.GroupId == groupId).Select(x => x.ProjectId))
+            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId).Select(x => x.ProjectId))
                 try
                 {
-                    list.Add(Cache.TblFreeStyleProjectDto.Find(x => x.ID == prjId).ToSimpleProject("", groupId));
+                    list.Add(Cache.TblFreeStyleProjectDto.Find(x => x.IntId == prjId).ToSimpleProject("", groupId));
                 }
                 catch
                 {
                     try
                     {
-                        Entities.TblRoleProjectAssoc.RemoveRange(Entities.TblRoleProjectAssoc.Where(x => x.ProjectId == prjId && x.ProjectType == 1));
+                        Entities.TblRoleProjectAssoc.RemoveRange(Entities.TblRoleProjectAssoc.Where(x => x.ProjectId == prjId && x.ProjectType == JalleMexType.FreeStyle));
                     }
                     catch
                     {
@@ -62,16 +63,16 @@ namespace GARDENOR.Shared.DB
                 }
 
 
-            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.GroupId == groupId).Select(x => x.ProjectId))
+            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId).Select(x => x.ProjectId))
                 try
                 {
-                    list.Add(Cache.TblCedProjectDto.Find(x => x.ID == prjId).ToSimpleProject("", groupId));
+                    list.Add(Cache.TblCedProjectDto.Find(x => x.Id == prjId).ToSimpleProject("", groupId));
                 }
                 catch
                 {
                     try
                     {
-                        Entities.TblRoleProjectAssoc.RemoveRange(Entities.TblRoleProjectAssoc.Where(x => x.ProjectId == prjId && x.ProjectType == 3));
+                        Entities.TblRoleProjectAssoc.RemoveRange(Entities.TblRoleProjectAssoc.Where(x => x.ProjectId == prjId && x.ProjectType == JalleMexType.Modeling));
                     }
                     catch
                     {
@@ -80,17 +81,17 @@ namespace GARDENOR.Shared.DB
                     Entities.SaveChanges();
                 }
 
-            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.GroupId == groupId).Select(x => x.ProjectId))
+            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId).Select(x => x.ProjectId))
                 try
                 {
-                    list.Add(Cache.TblSolidWorksProjectDto.Find(x => x.ID == prjId)
+                    list.Add(Cache.TblSolidWorksProjectDto.Find(x => x.ProjectId == prjId)
                         .ToSimpleProject("", groupId));
                 }
                 catch
                 {
                     try
                     {
-                        Entities.TblRoleProjectAssoc.RemoveRange(Entities.TblRoleProjectAssoc.Where(x => x.ProjectId == prjId && x.ProjectType == 4));
+                        Entities.TblRoleProjectAssoc.RemoveRange(Entities.TblRoleProjectAssoc.Where(x => x.ProjectId == prjId && x.ProjectType == JalleMexType.SolidWorks));
                     }
                     catch
                     {
@@ -99,17 +100,17 @@ namespace GARDENOR.Shared.DB
                     Entities.SaveChanges();
                 }
 
-            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.GroupId == groupId).Select(x => x.ProjectId))
+            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId).Select(x => x.ProjectId))
                 try
                 {
-                    list.Add(Cache.TblInventorProjectDto.Find(x => x.ID == prjId)
+                    list.Add(Cache.TblInventorProjectDto.Find(x => x.ProjectId == prjId)
                         .ToSimpleProject("", groupId));
                 }
                 catch
                 {
                     try
                     {
-                        Entities.TblRoleProjectAssoc.RemoveRange(Entities.TblRoleProjectAssoc.Where(x => x.ProjectId == prjId && x.ProjectType == 5));
+                        Entities.TblRoleProjectAssoc.RemoveRange(Entities.TblRoleProjectAssoc.Where(x => x.ProjectId == prjId && x.ProjectType == JalleMexType.Inventor));
                     }
                     catch
                     {
@@ -118,17 +119,17 @@ namespace GARDENOR.Shared.DB
                     Entities.SaveChanges();
                 }
 
-            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.GroupId == groupId).Select(x => x.ProjectId))
+            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId).Select(x => x.ProjectId))
                 try
                 {
-                    list.Add(Cache.TblAutoCadProjectDto.Find(x => x.ID == prjId)
+                    list.Add(Cache.TblAutoCadProjectDto.Find(x => x.ProjectId == prjId)
                         .ToSimpleProject("", groupId));
                 }
                 catch
                 {
                     try
                     {
-                        Entities.TblRoleProjectAssoc.RemoveRange(Entities.TblRoleProjectAssoc.Where(x => x.ProjectId == prjId && x.ProjectType == 6));
+                        Entities.TblRoleProjectAssoc.RemoveRange(Entities.TblRoleProjectAssoc.Where(x => x.ProjectId == prjId && x.ProjectType == JalleMexType.AutoCad));
                     }
                     catch
                     {

@@ -52,7 +52,7 @@ namespace GARDENOR.Shared.DB
                     .Join(Cache.TblAccessGroupMembersDto, g => (long?)g.IntId, agm => agm.IntMemberId, (g, agm) => new { g, agm })
                     .Join(Cache.RoleRightDto, a => a.agm.IntGroupId, rrg => (long?)rrg.RoleId, (a, rrg) => new { a, rrg })
                     .Where(a => a.a.agm.AccessType == GTAccessType.AuthProvider
-                                && groups.Any(o => o == a.a.g.TxtGroupName))
+                                && groups.Any(o => o == a.a.g.Name))
                     .Select(a => a.rrg);
             }
             catch

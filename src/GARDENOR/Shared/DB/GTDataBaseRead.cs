@@ -241,7 +241,7 @@ namespace GARDENOR.Shared.DB
             // out; otherwise it is listed first with id -1.
             if (!usedComList.Contains(-1))
             {
-                result.Add(this.GenerateEverybody().ToSimpleGroupEntry("", -1));
+                result.Add(GenerateEverybody().ToSimpleGroupEntry("", -1));
             }
             try
             {

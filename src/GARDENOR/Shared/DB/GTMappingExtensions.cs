@@ -17,6 +17,11 @@ namespace GARDENOR.Shared.DB
     /// </summary>
     public static class GTMappingExtensions
     {
+        /// <summary>
+        /// Maps through the global AutoMapper configuration, which must hold S to T.
+        /// </summary>
+        public static T MapTo<S, T>(this S source) => GTGlobals.Mapper.Map<S, T>(source);
+
         #region AutoCAD Full Merge
 
         /// <summary>
@@ -303,7 +308,7 @@ namespace GARDENOR.Shared.DB
                 groupName);
         }
 
-        public static GTSimpleProjectDto ToSimpleProject(this GTCreoProjectDto g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this GTCreoProjectDto g, string groupName = "", long id = -1)
         {
             if (g is null) throw new ArgumentNullException(nameof(g));
 
@@ -311,7 +316,7 @@ namespace GARDENOR.Shared.DB
                 JalleMexType.Creo, g.IntProjectId, id, groupName);
         }
 
-        public static GTSimpleProjectDto ToSimpleProject(this GTTblCedProjectDTO g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this GTTblCedProjectDTO g, string groupName = "", long id = -1)
         {
             if (g is null) throw new ArgumentNullException(nameof(g));
 
@@ -319,7 +324,7 @@ namespace GARDENOR.Shared.DB
                 g.UseGroups == GTYesNo.Yes, JalleMexType.Modeling, g.Id, id, groupName);
         }
 
-        public static GTSimpleProjectDto ToSimpleProject(this IGTSwxProject g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this IGTSwxProject g, string groupName = "", long id = -1)
         {
             if (g is null) throw new ArgumentNullException(nameof(g));
 
@@ -327,7 +332,7 @@ namespace GARDENOR.Shared.DB
                 g.UseGroups == GTYesNo.Yes, JalleMexType.SolidWorks, g.ProjectId, id, groupName);
         }
 
-        public static GTSimpleProjectDto ToSimpleProject(this IGTInvProject g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this IGTInvProject g, string groupName = "", long id = -1)
         {
             if (g is null) throw new ArgumentNullException(nameof(g));
 
@@ -335,7 +340,7 @@ namespace GARDENOR.Shared.DB
                 g.UseGroups == GTYesNo.Yes, JalleMexType.Inventor, g.ProjectId, id, groupName);
         }
 
-        public static GTSimpleProjectDto ToSimpleProject(this IGTAcadProject g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this IGTAcadProject g, string groupName = "", long id = -1)
         {
             if (g is null) throw new ArgumentNullException(nameof(g));
 
@@ -343,7 +348,7 @@ namespace GARDENOR.Shared.DB
                 g.UseGroups == GTYesNo.Yes, JalleMexType.AutoCad, g.ProjectId, id, groupName);
         }
 
-        public static GTSimpleProjectDto ToSimpleProject(this GTFreeStyleProjectDto g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this GTFreeStyleProjectDto g, string groupName = "", long id = -1)
         {
             if (g is null) throw new ArgumentNullException(nameof(g));
 
@@ -355,7 +360,7 @@ namespace GARDENOR.Shared.DB
         /// A raw Creo table row is first mapped to GTCreoProjectDto through the shared AutoMapper
         /// instance, then converted like any Creo project.
         /// </summary>
-        public static GTSimpleProjectDto ToSimpleProject(this GTTblProject g, string groupName, long id = -1)
+        public static GTSimpleProjectDto ToSimpleProject(this GTTblProject g, string groupName = "", long id = -1)
         {
             if (g is null) throw new ArgumentNullException(nameof(g));
 

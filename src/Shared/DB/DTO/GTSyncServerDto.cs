@@ -28,6 +28,29 @@ namespace Shared.DB.DTO
 
         #endregion Private fields
 
+        public GTSyncServerDto()
+        {
+        }
+
+        /// <summary>
+        /// A copy of the row of another server.
+        /// </summary>
+        public GTSyncServerDto(GTSyncServerDto other)
+        {
+            Active = other.Active;
+            CheckSumValidate = other.CheckSumValidate;
+            _displayName = other._displayName;
+            IntId = other.IntId;
+            IsMain = other.IsMain;
+            RestBase = other.RestBase;
+            SyncType = other.SyncType;
+            TxtComment = other.TxtComment;
+            _txtPath = other._txtPath;
+            _txtServername = other._txtServername;
+            _configFileName = other._configFileName;
+            ConfigFile = other.ConfigFile;
+        }
+
         #region DB Row
 
         public GTYesNo Active { get; set; }

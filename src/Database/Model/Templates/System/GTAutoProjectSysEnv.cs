@@ -16,7 +16,7 @@ namespace Database.Model.Templates.System
         HasVersion = true,
         SummaryField = nameof(StandardSystemEnvs),
         DisplayField = nameof(StandardSystemEnvs),
-        OrderByField = nameof(StandardSystemEnvs.OrderNumber),
+        OrderByField = "OrderNumber",
         ImportKeys = new string[] { nameof(StandardSystemEnvs), nameof(SystemEnvId) },
         IsSystem = false,
         IsGTC = true,

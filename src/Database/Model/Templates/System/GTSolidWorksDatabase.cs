@@ -7,6 +7,9 @@ using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.DB.Model;
 using System.Collections.Generic;
 using System.Linq;
+using Shared.DB.Model;
+using Shared.Enums.ELROTRA;
+using AppStatus = Shared.AppStatus;
 
 namespace Database.Model.Templates.System
 {

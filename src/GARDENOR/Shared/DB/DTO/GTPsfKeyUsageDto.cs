@@ -22,6 +22,18 @@ namespace GARDENOR.Shared.DB.DTO
         private string _psfKey;
         private int _sortPos;
 
+        public GTPsfKeyUsageDto(long userId, long keyId, string displayName, string comment, string psfKey, int sortPos, bool active, GTAccessGroupType type)
+        {
+            UserId = userId;
+            KeyId = keyId;
+            _displayName = displayName;
+            _comment = comment;
+            _psfKey = psfKey;
+            _sortPos = sortPos;
+            _active = active;
+            Type = type;
+        }
+
         public bool Active { get => _active; set { _active = value; OnPropertyChanged(nameof(Active)); } }
         public string Comment { get => _comment; set { _comment = value; OnPropertyChanged(nameof(Comment)); } }
         public string DisplayName { get => _displayName; set { _displayName = value; OnPropertyChanged(nameof(DisplayName)); } }

@@ -24,6 +24,17 @@ namespace GARDENOR.Shared.DB.DTO
 
 		private long? _systemEnvId;
 
+		public GTSimpleGroupDto(string name, string comment, GTYesNo? locked, long? systemEnvId, long id, GTGroupType type, string unitTyp)
+		{
+			_name = name;
+			_comment = comment;
+			_locked = locked == GTYesNo.Yes;
+			_systemEnvId = systemEnvId;
+			_id = id;
+			_type = type;
+			_xmlUnitTyp = unitTyp;
+		}
+
 		private string _comment;
 		public string Comment
 		{

@@ -20,6 +20,29 @@ namespace GARDENOR.Shared.DB.DTO
     [PostSharp.Patterns.Model.NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTSimpleGroupEntryDto : GTBindableBase
     {
+        public GTSimpleGroupEntryDto(string name, GTGroupType type, long id)
+        {
+            _name = name;
+            Type = type;
+            Id = id;
+            CalcDisplayName();
+        }
+
+        public GTSimpleGroupEntryDto(string name, string alias, string aliasShort, string aliasLong, string comment, string email, bool locked, bool isGardenorAdmin, GTGroupType type, long id, long groupId = -1, string groupName = "")
+            : this(name, type, id)
+        {
+            _alias = alias;
+            _aliasShort = aliasShort;
+            _aliasLong = aliasLong;
+            Comment = comment;
+            Email = email;
+            Locked = locked;
+            IsGardenorAdmin = isGardenorAdmin;
+            GroupId = groupId;
+            GroupName = groupName;
+            CalcDisplayName();
+        }
+
         public string Alias
         {
             get { return _alias; }

@@ -11,6 +11,18 @@ namespace GARDENOR.Shared.DB.DTO
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTSimpleProjectDto : GTBindableBaseNoValidation
     {
+        public GTSimpleProjectDto(string name, string comment, bool locked, bool groupControl, JalleMexType projectType, long id, long groupId, string groupName)
+        {
+            Name = name;
+            Comment = comment;
+            Locked = locked;
+            GroupControl = groupControl;
+            ProjectType = projectType;
+            Id = id;
+            GroupId = groupId;
+            GroupName = groupName;
+        }
+
         public string Comment { get; set; }
 
         public bool GroupControl { get; set; }

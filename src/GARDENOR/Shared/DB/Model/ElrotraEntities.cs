@@ -32,7 +32,7 @@ namespace GARDENOR.Shared.DB.Model
         {
             // A null initializer stops EF from creating, checking or migrating the schema. The
             // file's existing tables are used as they are.
-            Database.SetInitializer<ElrotraEntities>(null);
+            System.Data.Entity.Database.SetInitializer<ElrotraEntities>(null);
 
             // Important for SQLite performance... ~10x
             Configuration.ProxyCreationEnabled = false;

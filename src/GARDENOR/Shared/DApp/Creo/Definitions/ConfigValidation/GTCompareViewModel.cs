@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
 {
-    public class GTCompareViewModel : Shared.ViewModel.GTBindableBaseNoValidation
+    public class GTCompareViewModel : global::Shared.ViewModel.GTBindableBaseNoValidation
     {
         private Dictionary<string, GTPtcConfigOption> _helpDictLeft;
         private Dictionary<string, GTPtcConfigOption> _helpDictRight;

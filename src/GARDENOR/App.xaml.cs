@@ -7,5 +7,9 @@ namespace GARDENOR
     /// </summary>
     public partial class App : Application
     {
+        /// <summary>
+        /// The main window, once it is shown.
+        /// </summary>
+        public static MainWindow Wnd { get; set; }
     }
 }

@@ -15,6 +15,10 @@ using GARDENOR.Shared.Util;
 using Shared.License;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.Messages;
+using Shared.DApp;
+using Shared.DApp.Generic;
+using Shared.Util;
+using Shared.AppStatus;
 
 namespace AutoProjectApp.DApp
 {

@@ -1,9 +1,9 @@
 namespace GARDENOR.ViewModel
 {
     using PostSharp.Patterns.Model;
-    using Shared.Extensions;
-    using Shared.i18n;
-    using Shared.ViewModel;
+    using global::Shared.Extensions;
+    using global::Shared.i18n;
+    using global::Shared.ViewModel;
 
     /// <summary>
     /// PostSharp raises change notifications for these auto-properties, so each setter below

@@ -17,7 +17,7 @@ namespace GARDENOR.ViewModel
         public GTAdminParameterToolTip UseExternalStart { get; set; }
         public GTAdminParameterToolTip UseProjectGroups { get; set; }
 
-        public void SetProject(DTO.GTCreoProjectDto prj)
+        public void SetProject(GTCreoProjectDto prj)
         {
             _project = prj;
         }
@@ -60,7 +60,7 @@ namespace GARDENOR.ViewModel
                         var db = new GTCreoDatabase();
                         // Work on a clone so merging environments into it never alters the cached
                         // project.
-                        var p = db.GetProjectById(_project.IntProjectId).Clone() as DTO.GTCreoProjectDto;
+                        var p = db.GetProjectById(_project.IntProjectId).Clone() as GTCreoProjectDto;
                         // Each merge is cumulative on the same clone, so later lookups see earlier
                         // merges too; the user-group check must come first.
                         p.MergeWithSysEnv(db.GetSystemEnvForUser(GTAppUtil.GetUserName()));

@@ -3,7 +3,7 @@ namespace GARDENOR.ViewModel
     #region Using
 
     using PostSharp.Patterns.Model;
-    using Shared.ViewModel;
+    using global::Shared.ViewModel;
 
     #endregion
 

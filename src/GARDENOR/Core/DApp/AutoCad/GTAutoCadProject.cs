@@ -19,6 +19,7 @@ using Shared.DApp.Generic;
 using Shared.Enums;
 using Shared.Extensions;
 using Shared.Util;
+using GARDENOR.Configurator.UI.Controls.Projects;
 
 namespace GARDENOR.Core.DApp.AutoCad
 {
@@ -27,6 +28,12 @@ namespace GARDENOR.Core.DApp.AutoCad
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTAutoCadProject : GTGenericProject<IGTAcadProject, GTAutoCadApp, IGTAcadSystemEnvs, GTAutoCadViewModelHandler, GTAutoCadUiCreator, GTAutoProjectLicenseContext>
     {
+        public GTAutoCadProject(GTAutoCadApp app, IGTAcadProject prj, IGTAcadSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+            DecideImage(app, prj);
+            _ = LogFileAsync();
+        }
+
         /// <summary>
         /// Every read builds a new admin control, so callers should not expect the same instance
         /// back.

@@ -26,6 +26,10 @@ namespace GARDENOR.Core.DApp.CedDrafting
         GTDraftingAppUiCreator,
         GTAutoProjectLicenseContext>
     {
+        public GTDraftingProject(GTDraftingApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         /// <summary>
         /// Creates the view model only once: the handler and its AppViewModel are kept if already
         /// set, so repeated calls do not replace state bound to the UI.

@@ -16,6 +16,7 @@ using Shared.DB.Model;
 using Shared.Enums;
 using Shared.Extensions;
 using Shared.Util;
+using GARDENOR.Configurator.UI.Controls.Projects;
 
 namespace GARDENOR.Core.DApp.CoCreate
 {
@@ -31,6 +32,15 @@ namespace GARDENOR.Core.DApp.CoCreate
         private UIElement _cui;
         private string _displayName;
         public override string BorrowEndDate { get; set; }
+
+        public GTModelingProject(GTModelingApp app, GTTblCedProjectDTO prj, Database.Model.Templates.System.IGTCedSystemEnvs sysEnv, GTCedLicenseContext licenseContext)
+            : base(app, prj, sysEnv, licenseContext)
+        {
+            Id = prj.Id;
+            Release = app.GetRelease();
+            DoCustomizations();
+            DecideImage(app, prj);
+        }
 
         /// <summary>
         /// A new admin control tree is built on every read, so callers should hold the result

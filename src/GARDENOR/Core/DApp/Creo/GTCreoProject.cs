@@ -1,3 +1,4 @@
+using GARDENOR.Configurator.UI.Controls.Projects;
 namespace GARDENOR.Core.DApp.Creo
 {
 	using System;
@@ -58,6 +59,22 @@ namespace GARDENOR.Core.DApp.Creo
 		private UIElement _cui;
 
 		private string _displayName;
+
+		public GTCreoProject(GTCreoApp app, GTCreoProjectDto prj, IGTCreoSystemEnvs sysEnv, GTCreoLicenseContext licenseContext)
+			: base(app, prj, sysEnv, licenseContext)
+		{
+			_origLang = prj.TxtLangId;
+			_wtUrl = prj.ElrotraWcSrvUrl;
+			_dupGroup = sysEnv.DupGroup == GTYesNo.Yes;
+			PsfKeyList = new List<GTPsfKeyUsageDto>();
+			Release = app.GetRelease();
+			IsDebug = GTGlobals.AppStatus.Contains(GTAppStates.CreoDebug);
+			GTMessenger.Register<GTAddAppStatus>(this, CheckAddDebug);
+			GTMessenger.Register<GTRemoveAppStatus>(this, CheckRemoveDebug);
+			CalcPsfKeys(prj);
+			DoCustomizations();
+			DecideImage(app, prj);
+		}
 
 		private string borrowEndDate;
 

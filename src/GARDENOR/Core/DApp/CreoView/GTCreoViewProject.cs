@@ -14,6 +14,10 @@ namespace GARDENOR.Core.DApp.CreoView {
     /// </summary>
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed class GTCreoViewProject : GTGenericProject<GTCreoProjectDto, GTCreoViewApp, IGTAutoProjectSystemEnvs, GTCreoViewViewModelHandler, GTCreoViewUiCreator, GTAutoProjectLicenseContext> {
+        public GTCreoViewProject(GTCreoViewApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         /// <summary>
         /// Reuses an existing handler and view model, so repeated calls keep the first instances.
         /// </summary>

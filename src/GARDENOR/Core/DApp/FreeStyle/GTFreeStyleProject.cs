@@ -17,6 +17,11 @@ namespace GARDENOR.Core.DApp.FreeStyle
 	[NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 	public sealed class GTFreeStyleProject : GTGenericProject<GTFreeStyleProjectDto, GTFreeStyleApp, IGTFreestyleSystemEnvs, GTFreeStyleViewModelHandler, GTFreeStyleUiCreator, AutoProjectApp.DApp.GTFreeStyleLicenseContext>
 	{
+		public GTFreeStyleProject(GTFreeStyleApp app, GTFreeStyleProjectDto prj, IGTFreestyleSystemEnvs sysEnv, AutoProjectApp.DApp.GTFreeStyleLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+		{
+			Img = ExtractImage();
+		}
+
 		public override JalleMexType ProjectType => JalleMexType.FreeStyle;
 
 		public override void CreateViewModel(GTFreeStyleApp app)

@@ -26,6 +26,10 @@ namespace GARDENOR.Core.DApp.GeomagicDesignX
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed class GTGeomagicDesignXProject : GTGenericProject<GTCreoProjectDto, GTGeomagicDesignXApp, IGTAutoProjectSystemEnvs, GTGeomagicDesignXViewModelHandler, GTGeomagicDesignXUiCreator, GTAutoProjectLicenseContext>
     {
+        public GTGeomagicDesignXProject(GTGeomagicDesignXApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         /// <summary>
         /// Both steps only fill in what is still null, so calling this again keeps the existing
         /// handler and view model.

@@ -15,6 +15,10 @@ namespace GARDENOR.Core.DApp.Illustrate {
     /// </summary>
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed class GTIllustrateProject : GTGenericProject<GTCreoProjectDto, GTIllustrateApp, IGTAutoProjectSystemEnvs,GTIllustrateViewModelHandler, GTIllustrateUiCreator, GTAutoProjectLicenseContext> {
+        public GTIllustrateProject(GTIllustrateApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         /// <summary>
         /// Creates the handler and its view model lazily and only once, so repeated calls keep the
         /// existing view model and its state.

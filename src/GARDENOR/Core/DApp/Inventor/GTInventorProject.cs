@@ -37,6 +37,7 @@ using Shared.Enums;
 using Shared.Enums.ELROTRA;
 using Shared.Extensions;
 using Shared.Util;
+using GARDENOR.Configurator.UI.Controls.Projects;
 
 
 namespace GARDENOR.Core.DApp.Inventor {
@@ -47,6 +48,16 @@ namespace GARDENOR.Core.DApp.Inventor {
 
         private UIElement _cui;
         private string _displayName;
+
+        public GTInventorProject(GTInventorApp app, IGTInvProject prj, IGTInvSystemEnvs sysEnv, GTInventorLicenseContext licenseContext)
+            : base(app, prj, sysEnv, licenseContext) {
+            _origLang = prj.Lang.GetStringAttribute();
+            Release = app.GetRelease();
+            DoCustomizations();
+            DecideImage(app, prj);
+            CreateViewModel(app);
+            _ = LogFileAsync();
+        }
 
         public override string BorrowEndDate { get; set; }
 

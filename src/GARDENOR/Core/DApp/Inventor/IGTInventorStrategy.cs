@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using App_Inventor.DApp.Inventor.Enums;
 using Shared.DApp.Generic;
+using Shared.Util;
 
 namespace GARDENOR.Core.DApp.Inventor
 {

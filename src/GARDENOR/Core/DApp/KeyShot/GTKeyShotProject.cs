@@ -15,6 +15,10 @@ namespace GARDENOR.Core.DApp.KeyShot
         GTGenericProject<GTCreoProjectDto, GTKeyShotApp, IGTAutoProjectSystemEnvs, GTKeyShotViewModelHandler,
             GTKeyShotUiCreator, GTAutoProjectLicenseContext>
     {
+        public GTKeyShotProject(GTKeyShotApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         public override void CreateViewModel(GTKeyShotApp app)
         {
             // Both assignments use ??= so calling this again keeps the existing handler and app

@@ -11,6 +11,10 @@ using AutoProjectApp.DApp;
 namespace GARDENOR.Core.DApp.KeyVR {
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed class GTKeyVrProject : GTGenericProject<GTCreoProjectDto, GTKeyVrApp, IGTAutoProjectSystemEnvs, GTKeyVrViewModelHandler, GTKeyVrUiCreator, GTAutoProjectLicenseContext> {
+        public GTKeyVrProject(GTKeyVrApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
 
         #region Implementation of IJalleMex
 

@@ -16,6 +16,10 @@ namespace GARDENOR.Core.DApp.MathCad
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public sealed class GTMathCadProject : GTGenericProject<GTCreoProjectDto, GTMathCadApp, IGTAutoProjectSystemEnvs, GTMathCadViewModelHandler, GTMathCadUiCreator, GTAutoProjectLicenseContext>
     {
+        public GTMathCadProject(GTMathCadApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         public override void CreateViewModel(GTMathCadApp app)
         {
             // Reuses an existing handler so a second call keeps the model already built.

@@ -18,6 +18,10 @@ namespace GARDENOR.Core.DApp.Schematics
     public sealed class GTSchematicsProject : GTGenericProject<GTCreoProjectDto, GTSchematicsApp, IGTAutoProjectSystemEnvs,
         GTSchematicsViewModelHandler, GTSchematicsUiCreator, GTAutoProjectLicenseContext>
     {
+        public GTSchematicsProject(GTSchematicsApp app, GTCreoProjectDto prj, IGTAutoProjectSystemEnvs sysEnv, GTAutoProjectLicenseContext licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+        }
+
         #region Public Methods & Operators
 
         /// <summary>

@@ -35,6 +35,7 @@ using GTErrorObject = Shared.DApp.GTErrorObject;
 using System.IO;
 using Shared.AppStatus;
 using Shared.Enums.ELROTRA;
+using GARDENOR.Configurator.UI.Controls.Projects;
 
 namespace GARDENOR.Core.DApp.SolidWorks
 {
@@ -44,6 +45,17 @@ namespace GARDENOR.Core.DApp.SolidWorks
         private readonly string _origLang;
         private UIElement _cui;
         private string _displayName;
+
+        public GTSolidWorksProject(GTSolidWorksApp app, IGTSwxProject prj, IGTSwxSystemEnvs sysEnv, GTSolidWorksLicenseContext licenseContext)
+            : base(app, prj, sysEnv, licenseContext)
+        {
+            _origLang = prj.Lang.GetStringAttribute();
+            Release = app.GetRelease();
+            DoCustomizations();
+            DecideImage(app, prj);
+            CreateViewModel(app);
+            _ = LogFileAsync();
+        }
 
         public override string BorrowEndDate { get; set; }
 

@@ -51,6 +51,22 @@ namespace GARDENOR.Shared.DApp.Generic
             Logger = LogManager.GetCurrentClassLogger(GetType());
         }
 
+        /// <summary>
+        /// A project of the app for one configuration, with the merged system environment and the
+        /// licence context its start checks.
+        /// </summary>
+        protected GTAbstractProject(A app, P prj, S sysEnv, Lc licenseContext) : this()
+        {
+            App = app;
+            Prj = prj;
+            SysEnv = sysEnv;
+            LicenseContext = licenseContext;
+            Id = prj.ProjectId;
+            PrjName = prj.ProjectName;
+            GTMessenger.Register<GTAppStatusChangedMessage>(this, OnPropertyIsChangeing);
+            GTMessenger.Register<GTGroupingSelectionChanged>(this, GroupingSelectionChanged);
+        }
+
         #endregion
 
         #region Properties

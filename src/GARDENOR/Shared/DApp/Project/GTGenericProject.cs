@@ -9,6 +9,7 @@ using Shared.DApp;
 using Shared.DApp.Generic;
 using Shared.Enums.ELROTRA;
 using Shared.License;
+using Shared.Extensions;
 using Database.Model.Templates.System;
 using AutoProjectApp.DApp;
 
@@ -78,6 +79,26 @@ namespace GARDENOR.Shared.DApp.Project
         {
             get => _release;
             set => _release = value;
+        }
+
+        /// <summary>
+        /// The view model is created first, since the UI creator is built on the app view model.
+        /// </summary>
+        protected GTGenericProject(A app, P prj, S sysEnv, Lc licenseContext) : base(app, prj, sysEnv, licenseContext)
+        {
+            if (ProjectType == JalleMexType.AutoProject && prj.ProjectId == 0)
+            {
+                prj.ProjectId = GTAutoProjectIds.GetInstance().Next();
+                Id = prj.ProjectId;
+            }
+
+            Name = prj.DisplayName.IsEmpty() ? app.GetAppDefinition()?.GetName() : prj.DisplayName;
+            PrjName ??= Name;
+            Release = app.GetRelease();
+            IsHidden = GetHidden();
+            IsLocked = GetLocked();
+            CreateViewModel(app);
+            _uiCreator = (C)Activator.CreateInstance(typeof(C), Model.GetAppViewModel());
         }
 
         public override void CreateViewModel(A app)

@@ -12,6 +12,7 @@ using Shared.DApp;
 using Shared.Enums.ELROTRA;
 using Shared.Extensions;
 using Shared.Util;
+using IGTCreoProject = Shared.DApp.Generic.IGTBasicProject<GARDENOR.Shared.DB.DTO.GTCreoProjectDto, Database.Model.Templates.System.IGTCreoSystemEnvs, GARDENOR.Shared.DApp.Creo.GTCreoLicenseContext>;
 
 namespace GARDENOR.Core.DApp.Creo.ConfigTasks; 
 

@@ -31,6 +31,7 @@ using Shared.i18n;
 using Shared.DB.Model;
 using Shared.Messages.Impl;
 using Shared.Util;
+using Database.Model.Templates.System;
 
 namespace GARDENOR.Core.DApp.Creo.ConfigTasks
 {

@@ -28,7 +28,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
         {
         }
 
-        public override void OnBeforeDo(IGTBasicProject<Shared.DB.DTO.GTCreoProjectDto, IGTCreoSystemEnvs, Shared.DApp.Creo.GTCreoLicenseContext> prj, GARDENOR.Shared.DApp.Creo.GTCreoApp app)
+        public override void OnBeforeDo(IGTBasicProject<Shared.DB.DTO.GTCreoProjectDto, IGTCreoSystemEnvs, Shared.DApp.Creo.GTCreoLicenseContext> prj, GARDENOR.Core.DApp.Creo.GTCreoApp app)
         {
             if (!GTGlobals.AppStatus.Contains(GTAppStates.CreoDebug))
             {
@@ -38,7 +38,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
             SearchExcludeFiles(prj);
         }
 
-        public override void OnDo(IGTBasicProject<Shared.DB.DTO.GTCreoProjectDto, IGTCreoSystemEnvs, Shared.DApp.Creo.GTCreoLicenseContext> prj, GARDENOR.Shared.DApp.Creo.GTCreoApp app)
+        public override void OnDo(IGTBasicProject<Shared.DB.DTO.GTCreoProjectDto, IGTCreoSystemEnvs, Shared.DApp.Creo.GTCreoLicenseContext> prj, GARDENOR.Core.DApp.Creo.GTCreoApp app)
         {
             if (!GTGlobals.AppStatus.Contains(GTAppStates.CreoDebug))
             {
@@ -68,7 +68,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
             Logger.Info("");
         }
 
-        public override void OnValidate(IGTBasicProject<Shared.DB.DTO.GTCreoProjectDto, IGTCreoSystemEnvs, Shared.DApp.Creo.GTCreoLicenseContext> prj, GARDENOR.Shared.DApp.Creo.GTCreoApp app)
+        public override void OnValidate(IGTBasicProject<Shared.DB.DTO.GTCreoProjectDto, IGTCreoSystemEnvs, Shared.DApp.Creo.GTCreoLicenseContext> prj, GARDENOR.Core.DApp.Creo.GTCreoApp app)
         {
         }
 

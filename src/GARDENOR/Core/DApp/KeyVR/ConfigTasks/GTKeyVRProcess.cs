@@ -8,6 +8,7 @@ using GARDENOR.Shared.DApp.KeyVR.UI;
 using GARDENOR.Shared.DB.DTO;
 using System.ComponentModel;
 using GARDENOR.Shared.DApp.Project;
+using Shared.DApp.Generic;
 
 namespace GARDENOR.Core.DApp.KeyVR.ConfigTasks
 {

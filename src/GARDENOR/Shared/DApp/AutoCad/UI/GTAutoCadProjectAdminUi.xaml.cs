@@ -5,6 +5,7 @@ using Shared.DB.Enums;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using System.Windows.Controls;
+using GARDENOR.Configurator.UI.Controls.Projects;
 
 namespace GARDENOR.Shared.DApp.AutoCad.UI
 {

@@ -4,6 +4,7 @@ using Shared.DB.Enums;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using System.Windows.Controls;
+using GARDENOR.Configurator.UI.Controls.Projects;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI
 {

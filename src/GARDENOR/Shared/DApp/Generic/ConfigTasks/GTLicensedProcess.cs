@@ -28,7 +28,7 @@ public class GTLicensedProcess<Lc> : Process where Lc : GTAbstractLicenseContext
 
   #region Public Methods and Operators
 
-  public void Start(GTStartBehavior<Lc> behavior, GTAbstractLicenseContext starterContext, bool delete)
+  public void Start(GTStartBehavior<Lc> behavior, GTAbstractLicenseContext starterContext, bool delete = true)
   {
     StartInfo.FileName = behavior.StartBatchFile;
     StartInfo.WorkingDirectory = behavior.WorkingDir;

@@ -5,6 +5,7 @@ using GARDENOR.Shared.UI.Generics;
 using Shared.DB.Enums;
 using Shared.Messages;
 using Shared.Messages.Impl;
+using GARDENOR.Configurator.UI.Controls.Projects;
 
 namespace GARDENOR.Shared.DApp.Inventor.UI
 {

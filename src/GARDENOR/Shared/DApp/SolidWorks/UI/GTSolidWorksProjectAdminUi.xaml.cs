@@ -5,6 +5,7 @@ using GARDENOR.ViewModel;
 using Shared.DB.Enums;
 using Shared.Messages;
 using Shared.Messages.Impl;
+using GARDENOR.Configurator.UI.Controls.Projects;
 
 namespace GARDENOR.Shared.DApp.SolidWorks.UI;
 

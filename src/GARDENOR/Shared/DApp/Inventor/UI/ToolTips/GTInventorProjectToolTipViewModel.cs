@@ -4,7 +4,7 @@ using System.Reflection;
 using PostSharp.Patterns.Model;
 using PostSharp.Serialization;
 
-using Shared.Util;
+using global::Shared.Util;
 using Shared.Extensions;
 using Shared.i18n;
 

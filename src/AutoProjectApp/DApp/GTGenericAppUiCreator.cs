@@ -4,6 +4,7 @@ using GARDENOR;
 using GARDENOR.Shared;
 using GARDENOR.Shared.DApp;
 using GARDENOR.Shared.DApp.Generic.UI.Admin;
+using AppStatus = Shared.AppStatus;
 
 namespace AutoProjectApp.DApp;
 

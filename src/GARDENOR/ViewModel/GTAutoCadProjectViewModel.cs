@@ -23,6 +23,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Input;
 using GTSimpleCommand = GARDENOR.Shared.DB.DTO.GTSimpleCommand;
+using GARDENOR.Core.DApp.AutoCad;
 
 namespace GARDENOR.ViewModel
 {

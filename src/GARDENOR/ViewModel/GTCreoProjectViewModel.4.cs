@@ -11,7 +11,6 @@ namespace GARDENOR.ViewModel
     /// <summary>
     /// Is the ViewModel of the Creo project
     /// </summary>
-    [NotifyPropertyChanged]
     public partial class
         GTCreoProjectViewModel : GTAbstractProjectViewModel<GTCreoProjectToolTipViewModel>
         , IGTIsSortable

@@ -20,6 +20,7 @@ using GARDENOR.Shared.Util;
 using Shared.DApp.Generic;
 using Shared.Extensions;
 using Shared.i18n;
+using GARDENOR.Shared.DApp.Creo;
 
 
 namespace GARDENOR.ViewModel

@@ -16,6 +16,7 @@ using System;
 using System.IO;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.DependencyInjection;
+using GARDENOR.Core.DApp.FreeStyle;
 
 namespace GARDENOR.ViewModel
 {
@@ -324,7 +325,7 @@ namespace GARDENOR.ViewModel
                 // their last segment, so a saved path inside the data folder and a bare folder
                 // name both show as the folder name. Because _isInit is already true here, this
                 // assignment goes through the normal change path.
-                if (DataDir.StartsWith(GTAppUtil.GetDataFolder()))
+                if (DataDir.StartsWith(GTAppUtil.GetDataFolder("application")))
                 {
                     DataDir = Path.GetFileName(DataDir);
                 }
@@ -364,7 +365,7 @@ namespace GARDENOR.ViewModel
         {
             // The second argument is true only for the project folder and false for the data and
             // working folders.
-            var folder = OpenFolderDialog(GTAppUtil.GetDataFolder(), false);
+            var folder = OpenFolderDialog(GTAppUtil.GetDataFolder("application"), false);
 
             if (folder == null)
             {
@@ -373,7 +374,7 @@ namespace GARDENOR.ViewModel
 
             // Folders inside the data folder are stored by name only, matching the form FetchData
             // produces. Folders elsewhere keep their full path.
-            DataDir = folder.StartsWith(GTAppUtil.GetDataFolder()) ? Path.GetFileName(folder) : folder;
+            DataDir = folder.StartsWith(GTAppUtil.GetDataFolder("application")) ? Path.GetFileName(folder) : folder;
         }
 
         private void ChangeExecutable()
@@ -400,7 +401,7 @@ namespace GARDENOR.ViewModel
 
         private void ChangeProjectDir()
         {
-            var folder = OpenFolderDialog(GTAppUtil.GetProjectsFolder(), true);
+            var folder = OpenFolderDialog(GTAppUtil.GetProjectsFolder("application"), true);
 
             if (folder == null)
             {

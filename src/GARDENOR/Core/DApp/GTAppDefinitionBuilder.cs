@@ -11,6 +11,7 @@ using Shared.DApp.Generic;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Util;
+using AppStatus = Shared.AppStatus;
 
 namespace GARDENOR.Core.DApp
 {

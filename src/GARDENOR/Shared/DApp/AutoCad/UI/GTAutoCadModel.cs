@@ -12,6 +12,12 @@ namespace GARDENOR.Shared.DApp.AutoCad.UI
     [NotifyPropertyChanged]
     public class GTAutoCadModel : GTGenericInfoViewModel
     {
+        public GTAutoCadModel(GTAutoCadProject project)
+        {
+            Prj = new WeakReference<GTAutoCadProject>(project);
+            Name = project.Name;
+        }
+
         #region Properties
         public string DataDir { get; set; }
         public string InstallDir { get; set; }

@@ -1,6 +1,7 @@
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using PostSharp.Patterns.Model;
 using PostSharp.Patterns.Threading;
+using GARDENOR.Core.DApp.CedDrafting;
 
 namespace GARDENOR.Shared.DApp.CedDrafting.UI
 {
@@ -11,6 +12,14 @@ namespace GARDENOR.Shared.DApp.CedDrafting.UI
     [NotifyPropertyChanged]
     public class GTDraftingViewModel : GTGenericInfoViewModel
     {
+        /// <summary>
+        /// The information of the project's program.
+        /// </summary>
+        public GTDraftingViewModel(GTDraftingProject project, GTDraftingApp app)
+        {
+            Name = project.Name;
+        }
+
         string _dataDir;
         public string DataDir
         {

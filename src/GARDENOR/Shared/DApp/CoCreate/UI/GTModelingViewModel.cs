@@ -21,6 +21,14 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
 
     public class GTModelingViewModel : GTGenericCoCreateViewModel
     {
+        public GTModelingViewModel(GTModelingProject project, GTModelingApp app)
+        {
+            Prj = new WeakReference<GTModelingProject>(project);
+            Name = project.Name;
+            LicServers = new ObservableCollection<GTCedLicServer>();
+            SelectableLangs = new ObservableCollection<string>();
+        }
+
         private string _lang;
         private int _selectedIndex;
 

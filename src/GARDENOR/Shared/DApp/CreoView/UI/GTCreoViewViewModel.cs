@@ -5,6 +5,7 @@ using System.Dynamic;
 using AutoMapper;
 using static GARDENOR.Shared.DApp.Generic.ViewModel.GTGenericInfoViewModel;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
+using GARDENOR.Core.DApp.CreoView;
 
 namespace GARDENOR.Shared.DApp.CreoView.UI
 {
@@ -15,6 +16,14 @@ namespace GARDENOR.Shared.DApp.CreoView.UI
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTCreoViewViewModel : GTGenericInfoViewModel
     {
+        /// <summary>
+        /// The information of the project's program.
+        /// </summary>
+        public GTCreoViewViewModel(GTCreoViewProject project, GTCreoViewApp app)
+        {
+            Name = project.Name;
+        }
+
         #region Variable & Properties
 
         public string DataDir { get; set; }

@@ -5,6 +5,20 @@ namespace GARDENOR.Shared.DApp.FreeStyle.UI
 {
     public class GTFreeStyleInfoViewModel : GTGenericInfoViewModel
     {
+        /// <summary>
+        /// The program and folders the project starts with.
+        /// </summary>
+        public GTFreeStyleInfoViewModel(GTFreeStyleProject project, GTFreeStyleApp app)
+        {
+            Prj = project;
+            Name = project.Name;
+            Executable = project.Prj.Executable;
+            CommandArgs = project.Prj.CommandArgs;
+            WorkingDir = project.Prj.WorkingDir;
+            DataDir = project.Prj.DataDir;
+            ProjectDir = project.Prj.ProjectDir;
+        }
+
         public string CommandArgs { get; set; }
         public string DataDir { get; set; }
         public string Dir { get; set; }

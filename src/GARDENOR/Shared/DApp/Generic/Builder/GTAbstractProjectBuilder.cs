@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using GARDENOR.Core;
+using GARDENOR.Shared.DB;
 using NLog;
+using Shared.AppStatus;
+using Shared.Util;
 using Shared.DApp;
 using Shared.DApp.Generic;
 using Shared.License;
@@ -61,6 +65,29 @@ namespace GARDENOR.Shared.DApp.Generic.Builder
         protected abstract List<Pc> GetProjects();
 
         protected virtual bool IsActive() => true;
+
+        /// <summary>
+        /// The configurator builds every project, also those of programs not installed here.
+        /// </summary>
+        protected static bool IsAdmin => GTGlobals.AppStatus.Contains(GTAppStates.Admin);
+
+        /// <summary>
+        /// The configurations this user may start: those without groups and those of a group the
+        /// user (or everybody) belongs to, once each; locked ones are left out.
+        /// </summary>
+        protected static List<Pc> GetProjectsForUser() =>
+            GTDataBase.GetInstance().GetProjectForUser(GTAppUtil.GetUserName()).Values
+                      .SelectMany(x => x)
+                      .OfType<Pc>()
+                      .GroupBy(x => x.ProjectId)
+                      .Select(x => x.First())
+                      .ToList();
+
+        /// <summary>
+        /// The newest of the given definitions, or null.
+        /// </summary>
+        protected static D Newest<D>(IEnumerable<IGTAppDefinition> definitions) where D : class, IGTAppDefinition =>
+            definitions.OfType<D>().OrderByDescending(x => x.GetComparableVersion()).FirstOrDefault();
 
         private IGTGenericProject Build(Pc prj)
         {

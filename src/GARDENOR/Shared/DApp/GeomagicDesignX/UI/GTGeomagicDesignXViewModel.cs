@@ -1,5 +1,6 @@
 using PostSharp.Patterns.Model;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
+using GARDENOR.Core.DApp.GeomagicDesignX;
 
 namespace GARDENOR.Shared.DApp.GeomagicDesignX.UI
 {
@@ -10,6 +11,14 @@ namespace GARDENOR.Shared.DApp.GeomagicDesignX.UI
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTGeomagicDesignXViewModel : GTGenericInfoViewModel
     {
+        /// <summary>
+        /// The information of the project's program.
+        /// </summary>
+        public GTGeomagicDesignXViewModel(GTGeomagicDesignXProject project, GTGeomagicDesignXApp app)
+        {
+            Name = project.Name;
+        }
+
         public string DataDir { get; set; }
         public string Lang { get; set; }
         public string Name { get; set; }

@@ -2,6 +2,7 @@ using GARDENOR.Shared;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using PostSharp.Patterns.Model;
 using System.Xml.Serialization;
+using GARDENOR.Core.DApp.Illustrate;
 
 namespace GARDENOR.Shared.DApp.Illustrate.UI
 {
@@ -13,6 +14,14 @@ namespace GARDENOR.Shared.DApp.Illustrate.UI
     [NotifyPropertyChanged(ExcludeExplicitProperties=true)]
     public class GTIllustrateViewModel : GTGenericInfoViewModel
     {
+        /// <summary>
+        /// The information of the project's program.
+        /// </summary>
+        public GTIllustrateViewModel(GTIllustrateProject project, GTIllustrateApp app)
+        {
+            Name = project.Name;
+        }
+
         private string _DataDir;
 		public string DataDir
 		{

@@ -1,5 +1,6 @@
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using PostSharp.Patterns.Model;
+using GARDENOR.Core.DApp.KeyShot;
 
 namespace GARDENOR.Shared.DApp.KeyShot.UI
 {
@@ -11,6 +12,14 @@ namespace GARDENOR.Shared.DApp.KeyShot.UI
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTKeyShotModel : GTGenericInfoViewModel
     {
+        /// <summary>
+        /// The information of the project's program.
+        /// </summary>
+        public GTKeyShotModel(GTKeyShotProject project, GTKeyShotApp app)
+        {
+            Name = project.Name;
+        }
+
         private string datadir;
         private string lang;
         private string name;

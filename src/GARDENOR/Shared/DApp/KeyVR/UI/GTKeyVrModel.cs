@@ -1,5 +1,6 @@
 using PostSharp.Patterns.Model;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
+using GARDENOR.Core.DApp.KeyVR;
 
 
 
@@ -13,6 +14,14 @@ namespace GARDENOR.Shared.DApp.KeyVR.UI
 
     public class GTKeyVrModel : GTGenericInfoViewModel
     {
+        /// <summary>
+        /// The information of the project's program.
+        /// </summary>
+        public GTKeyVrModel(GTKeyVrProject project, GTKeyVrApp app)
+        {
+            Name = project.Name;
+        }
+
         public string DataDir { get; set; }
 
         public string Lang { get; set; }

@@ -1,9 +1,9 @@
 using Newtonsoft.Json.Linq;
 using PostSharp.Patterns.Model;
 using GARDENOR;
-using L10n = GARDENOR.Clients.Properties.Resources;
 using Newtonsoft.Json;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
+using GARDENOR.Core.DApp.MathCad;
 
 namespace GARDENOR.Shared.DApp.MathCad.UI
 {
@@ -15,6 +15,14 @@ namespace GARDENOR.Shared.DApp.MathCad.UI
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTMathCadModel : GTGenericInfoViewModel
     {
+        /// <summary>
+        /// The information of the project's program.
+        /// </summary>
+        public GTMathCadModel(GTMathCadProject project, GTMathCadApp app)
+        {
+            Name = project.Name;
+        }
+
 
         #region Public Properties
 

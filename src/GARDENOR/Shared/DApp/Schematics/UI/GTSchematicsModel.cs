@@ -2,10 +2,19 @@ namespace GARDENOR.Shared.DApp.Schematics.UI
 {
     using GARDENOR.Shared.DApp.Generic.ViewModel;
     using PostSharp.Patterns.Model;
+    using GARDENOR.Core.DApp.Schematics;
 
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTSchematicsModel : GTGenericInfoViewModel
     {
+        /// <summary>
+        /// The information of the project's program.
+        /// </summary>
+        public GTSchematicsModel(GTSchematicsProject project, GTSchematicsApp app)
+        {
+            Name = project.Name;
+        }
+
         /// <summary>
         /// Text properties start empty rather than null, so bindings see no null unless a caller
         /// assigns one.

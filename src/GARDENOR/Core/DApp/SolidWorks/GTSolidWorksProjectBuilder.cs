@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using Database.Model.Templates.System;
+using GARDENOR.Shared.DApp.Generic;
+using GARDENOR.Shared.DApp.Generic.Builder;
+using GARDENOR.Shared.DApp.SolidWorks;
+using GARDENOR.Shared.DB;
+using GARDENOR.Shared.Logging;
+using GARDENOR.Shared.Messages;
+using Shared.AppStatus;
+using Shared.Const;
+using Shared.DApp.Generic;
+using Shared.Messages.Impl;
+
+namespace GARDENOR.Core.DApp.SolidWorks
+{
+    /// <summary>
+    /// Builds the SolidWorks projects with the newest installed SolidWorks; a starter validates them
+    /// at once.
+    /// </summary>
+    [JalleMexBuilder]
+    public class GTSolidWorksProjectBuilder : GTAbstractProjectBuilder<GTSolidWorksLicenseContext, IGTSwxProject>
+    {
+        public GTSolidWorksProjectBuilder() : base(new GTSolidWorksLicenseContext())
+        {
+        }
+
+        protected override List<IGTSwxProject> GetProjects() => IsAdmin ? new GTSolidWorksDatabase().GetProjects() : GetProjectsForUser();
+
+        public override IGTGenericProject DoCreateOne(IGTSwxProject prj)
+        {
+            var definition = Newest<GTGenericSolidWorksAppDefinition>(GTAppDefinitionRegistry.GetRegistry().GetAllByName("SolidWorks"));
+            if (definition == null)
+            {
+                JalleMexLogger.GetInstance().AddMessage(prj.ProjectId, JalleMexType.SolidWorks, "No installed application found");
+                return null;
+            }
+
+            var sysEnv = GTGlobals.SystemEnvHandler.GetSysEnv<IGTSwxSystemEnvs>();
+            var config = IsAdmin ? prj : ((IGTSwxProject)prj.Clone()).SolidWorksMergeWithSysEnv(sysEnv);
+            GTMessenger.Send(new GTShowProgressDialogMessage(GTShowMessageConst.Project, config.DisplayName));
+            var project = new GTSolidWorksProject(new GTSolidWorksApp(definition), config, sysEnv, new GTSolidWorksLicenseContext());
+            project.DoValidate(project.App);
+            project.DoStarterValidations(project.App, config);
+            return project;
+        }
+    }
+}

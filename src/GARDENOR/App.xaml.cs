@@ -1,15 +1,262 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
 using System.Windows;
+using CommunityToolkit.Mvvm.DependencyInjection;
+using CreoApp.DApp.Creo.UI.Starter.Helper;
+using GARDENOR.Configurator.ViewModel;
+using GARDENOR.Core;
+using GARDENOR.Core.DApp;
+using GARDENOR.DApp.SolidWorks.UI.ViewModel;
+using GARDENOR.Shared;
+using GARDENOR.Shared.DApp.Creo.UI;
+using GARDENOR.Shared.DB;
+using GARDENOR.Shared.ViewModel;
+using GARDENOR.Shared.ViewModel.Controls;
+using GARDENOR.Shared.ViewModel.Group;
+using GARDENOR.ViewModel;
+using Microsoft.Extensions.DependencyInjection;
+using NLog;
+using NLog.Config;
+using NLog.Targets;
+using Shared;
+using Shared.AppStatus;
+using Shared.Extensions;
+using Shared.i18n;
+using Shared.Messages;
+using Shared.Messages.Impl;
+using Shared.Threading;
+using Shared.Util;
+using Shared.ViewModel;
 
 namespace GARDENOR
 {
     /// <summary>
-    /// The program's start.
+    /// The program's start: the globals and the command line, logging, the single instance, the
+    /// application states, config.db, the view models, the database, the system environments, the
+    /// service, the project builder and the main window, and the shutdown and restart.
     /// </summary>
     public partial class App : Application
     {
+        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+
+        /// <summary>
+        /// The messenger holds its recipients weakly, so the builder lives here.
+        /// </summary>
+        private JalleMexBuilder _builder;
+
         /// <summary>
         /// The main window, once it is shown.
         /// </summary>
         public static MainWindow Wnd { get; set; }
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            DispatcherUnhandledException += (_, args) => Logger.Error(args.Exception);
+
+            GTGlobals.Configure();
+            GTGlobals.Init("pack://application:,,,/GARDENOR;component/Themes/Light.xaml", "pack://application:,,,/GARDENOR;component/Themes/Dark.xaml");
+            var args = GTAbstractGlobals.CmdArgs;
+            ApplyFolderSwitches(args);
+            ConfigureLogging();
+            Logger.Info("Start {0}", args.CommandArgsToString(true));
+
+            GTGlobals.CurrentWindowsLang = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+            GTLangUtil.SwitchLanguage(args.GetCmdArg(GTCommandArgs.Lang).IsEmpty()
+                ? GTAbstractGlobals.Config.Get("lang", GTGlobals.CurrentWindowsLang)
+                : args.GetCmdArg(GTCommandArgs.Lang));
+            GTAbstractGlobals.ThemeManager?.SetDefaultTheme();
+
+            if (HandOnToRunningInstance(args))
+            {
+                Shutdown();
+                return;
+            }
+
+            GTMessenger.Register<GTShutdownMessage>(this, (_, _) => DoShutdown());
+            GTMessenger.Register<GTDoRestartMessage>(this, (_, message) => Restart(message));
+
+            foreach (var state in GetStartStates(args))
+            {
+                GTMessenger.Send(new GTAddAppStatus(state));
+            }
+
+            GTGlobals.GardenorConfigInit();
+            ConfigureServices(GTGlobals.AppStatus.Contains(GTAppStates.Admin));
+
+            var db = GTDataBase.GetInstance();
+            if (args.GetCmdArg(GTCommandArgs.Db).IsEmpty()) db.ChangeDatabase();
+            else db.ChangeDatabase(args.GetCmdArg(GTCommandArgs.Db));
+            if (GTGlobals.AppStatus.Contains(GTAppStates.Admin))
+            {
+                if (!db.TryLockOnMain()) GTMessenger.Send(new GTAddAppStatus(GTAppStates.AdminReadOnly));
+                GTMessenger.Send(new GTAdminModeMessage(true));
+            }
+
+            GTMessenger.Send(new GTAddAppStatus(GTRunModeHelper.GetRunMode(GetMainSyncServerPath())));
+            GTGlobals.ResetSystemEnvs();
+            GTGlobals.StartService();
+            _builder = new JalleMexBuilder();
+            GTMessenger.Send(new GTAddAppStatus(GTAppStates.Init));
+
+            if (GTGlobals.AppStatus.Contains(GTAppStates.Worker) || GTGlobals.AppStatus.Contains(GTAppStates.NoGui))
+            {
+                // Without a window nobody logs in, so the projects are loaded at once.
+                GTMessenger.Send(new GTLoadProjectsMessage());
+            }
+            else
+            {
+                Wnd = new MainWindow { DataContext = Ioc.Default.GetService<GTAbstractMainViewModel>() };
+                MainWindow = Wnd;
+                Wnd.Show();
+            }
+
+            if (GTGlobals.AppStatus.Contains(GTAppStates.SyncMode) && !args.ContainsKey(GTCommandArgs.NoSync))
+            {
+                GTGlobals.StartSynchronization();
+            }
+        }
+
+        /// <summary>
+        /// The states the command line gives at the start: Admin (-gardenor:admin) or Starter, then
+        /// Worker, NoGui, StartMinimized, Debug and Hotline as switched on.
+        /// </summary>
+        internal static GTAppStates[] GetStartStates(GTCmdArgHandler args)
+        {
+            var states = new System.Collections.Generic.List<GTAppStates>
+            {
+                args.ContainsKey(GTCommandArgs.AdminGardenor) ? GTAppStates.Admin : GTAppStates.Starter
+            };
+            if (args.ContainsKey(GTCommandArgs.Worker)) states.Add(GTAppStates.Worker);
+            if (args.ContainsKey(GTCommandArgs.NoGui)) states.Add(GTAppStates.NoGui);
+            if (args.ContainsKey(GTCommandArgs.StartMinimized)) states.Add(GTAppStates.StartMinimized);
+            if (args.ContainsKey(GTCommandArgs.GardenorDebug)) states.Add(GTAppStates.Debug);
+            if (args.ContainsKey(GTCommandArgs.Hotline)) states.Add(GTAppStates.Hotline);
+            return states.ToArray();
+        }
+
+        /// <summary>
+        /// Every view model that a view asks Ioc.Default for, one each; the main view model is the
+        /// configurator's or the starter's.
+        /// </summary>
+        internal static void ConfigureServices(bool admin)
+        {
+            var services = new ServiceCollection()
+                .AddSingleton<JalleMexRegistry>()
+                .AddSingleton<GTComputerGroupEntryViewModel>()
+                .AddSingleton<GTUserGroupEntryViewModel>()
+                .AddSingleton<GTEditModeViewModel>()
+                .AddSingleton<GTCurrentSearchViewModel>()
+                .AddSingleton<GTUnitTreeViewModel>()
+                .AddSingleton<GTSelectedInfoHelper>()
+                .AddSingleton<GTPsfGroupViewModel>()
+                .AddSingleton<GTConfigUserGroupViewModel>()
+                .AddSingleton<GTConfigComputerGroupViewModel>()
+                .AddSingleton<GTPtcLicServerViewModel>()
+                .AddSingleton<JalleMexGroupingViewModel>()
+                .AddSingleton<JalleMexGroupEntryViewModel>()
+                .AddSingleton<GTSyncServerResourceViewModel>()
+                .AddSingleton<GTSwLicServerViewModel>()
+                .AddSingleton<GTGroupingViewModel>()
+                .AddSingleton<GTAuthUserViewModel>()
+                .AddSingleton<GTRoleRightViewModel>()
+                .AddSingleton<GTRoleProjectViewModel>()
+                .AddSingleton<GTMainServerConfigViewModel>()
+                .AddSingleton<GTGroupViewModel>()
+                .AddSingleton<GTDraggableConfigGroupViewModel>()
+                .AddSingleton<GTCreoLicServerViewModel>()
+                .AddSingleton<GTBorrowInfo>()
+                .AddSingleton<GTAllUserGroupsViewModel>()
+                .AddSingleton<GTAllComputerGroupsViewModel>();
+            if (admin) services.AddSingleton<GTAbstractMainViewModel, GTAdminMainViewModel>();
+            else services.AddSingleton<GTAbstractMainViewModel, GTStarterMainViewModel>();
+            Ioc.Default.ConfigureServices(services.BuildServiceProvider());
+        }
+
+        /// <summary>
+        /// The shutdown: the database is copied back and its lock released (GTPreShutdownMessage,
+        /// which may stop the shutdown), the sync stops and the program ends.
+        /// </summary>
+        internal void DoShutdown()
+        {
+            var preShutdown = new GTPreShutdownMessage(() => GTDispatcherHelper.InvokeOnUI(() =>
+            {
+                if (GTGlobals.FileSyncerJob != null) GTGlobals.StopSynchronization();
+                GTGlobals.StarterAppReceiver?.Close();
+                Shutdown();
+            }));
+            GTMessenger.Send(preShutdown);
+        }
+
+        /// <summary>
+        /// Starts the program again with the same command line (as configurator when asked),
+        /// after a delay that lets this instance end, then ends this one.
+        /// </summary>
+        private void Restart(GTDoRestartMessage message)
+        {
+            var arguments = GTAbstractGlobals.CmdArgs.CommandArgsToString(false, 2000);
+            if (message.AsAdmin) arguments += " -" + GTCommandArgs.AdminGardenor;
+            if (message.Minimized) arguments += " -" + GTCommandArgs.StartMinimized;
+            Process.Start(Process.GetCurrentProcess().MainModule?.FileName ?? "GARDENOR.exe", arguments);
+            DoShutdown();
+        }
+
+        /// <summary>
+        /// A second start of the same role hands its project (or just the request to be shown) to
+        /// the instance that runs already; true when there is one.
+        /// </summary>
+        private static bool HandOnToRunningInstance(GTCmdArgHandler args)
+        {
+            var sender = GTGlobals.StarterAppMainSender;
+            if (sender == null || !sender.IsRunning()) return false;
+
+            var project = args.GetCmdArg(GTCommandArgs.ProjectGardenor);
+            if (project.IsEmpty()) sender.BringToForeGround();
+            else sender.StartProject(project, args.FilteredArgsAsString(":"));
+            return true;
+        }
+
+        private static void ApplyFolderSwitches(GTCmdArgHandler args)
+        {
+            if (!args.GetCmdArg(GTCommandArgs.Home).IsEmpty()) GTAppUtil.SetUserHome(args.GetCmdArg(GTCommandArgs.Home));
+            if (!args.GetCmdArg(GTCommandArgs.Appdata).IsEmpty()) GTAppUtil.SetAppData(args.GetCmdArg(GTCommandArgs.Appdata));
+            var temp = args.GetCmdArg(GTCommandArgs.Temp);
+            if (temp.IsEmpty()) return;
+
+            Directory.CreateDirectory(temp);
+            Environment.SetEnvironmentVariable("TEMP", temp);
+            Environment.SetEnvironmentVariable("TMP", temp);
+        }
+
+        /// <summary>
+        /// The log goes to the user's home, in the file GTGlobals.Init named.
+        /// </summary>
+        private static void ConfigureLogging()
+        {
+            var config = new LoggingConfiguration();
+            var file = new FileTarget("file")
+            {
+                FileName = Path.Combine(GTAppUtil.GetUserHome(), GTAbstractGlobals.LogfileName),
+                Layout = "${longdate} ${level:uppercase=true} ${logger} ${message} ${exception:format=tostring}"
+            };
+            config.AddRule(GTAbstractGlobals.CmdArgs.ContainsKey(GTCommandArgs.GardenorDebug) ? LogLevel.Debug : LogLevel.Info, LogLevel.Fatal, file);
+            LogManager.Configuration = config;
+        }
+
+        private static string GetMainSyncServerPath()
+        {
+            try
+            {
+                var servers = GTGlobals.GetSyncServer;
+                return (servers.Find(x => x.IsMain) ?? (servers.Count > 0 ? servers[0] : null))?.TxtPath;
+            }
+            catch (Exception e)
+            {
+                Logger.Debug(e);
+                return null;
+            }
+        }
     }
 }

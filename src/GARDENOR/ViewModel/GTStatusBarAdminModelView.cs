@@ -11,6 +11,12 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     internal class GTStatusBarAdminModelView : GTAbstractClientStatusBarViewModel
     {
+        public GTStatusBarAdminModelView()
+        {
+            global::Shared.Messages.Impl.GTMessenger.Register<GTDatabaseLoaded>(this, DbLoaded);
+            global::Shared.Messages.Impl.GTMessenger.Register<GTSuccessSyncMessage>(this, LastSuccessSyncMessage);
+        }
+
         private void DbLoaded(object recipient, GTDatabaseLoaded obj)
         {
             // Both handlers write InfoMessage, so whichever message arrives last decides what the

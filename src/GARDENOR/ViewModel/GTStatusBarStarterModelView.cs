@@ -10,6 +10,11 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged]
     public class GTStatusBarStarterModelView : GARDENOR.Shared.ViewModel.StatusBar.GTAbstractClientStatusBarViewModel
     {
+        public GTStatusBarStarterModelView()
+        {
+            global::Shared.Messages.Impl.GTMessenger.Register<GTSuccessSyncMessage>(this, LastSuccessSyncMessage);
+        }
+
         protected override void ChangeSetting(string propertyName)
         {
         }

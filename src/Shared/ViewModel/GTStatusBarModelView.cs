@@ -11,6 +11,12 @@ namespace Shared.ViewModel
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public abstract class GTStatusBarModelView : GTBindableBaseNoValidation
     {
+        protected GTStatusBarModelView()
+        {
+            Messages.Impl.GTMessenger.Register<GTFailSafeStartsLeftMessage>(this, ChangeStartsLeft);
+            Messages.Impl.GTMessenger.Register<GTFlexLicErrorMessage>(this, ErrorMessage);
+        }
+
         private string _infoStartsLeft;
         private System.Windows.Visibility _infoStartsLeftVisibility;
 

@@ -153,6 +153,6 @@ namespace GARDENOR.Shared.Config
             context.SaveChanges();
         }
 
-        private static string GetDefaultPath() => Path.Combine(GTAppUtil.GetAppData(), "GARDENOR", "config.db");
+        internal static string GetDefaultPath() => Path.Combine(GTAppUtil.GetAppData(), "GARDENOR", "config.db");
     }
 }

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using NLog;
+using Shared.Messages;
+using Shared.Messages.Impl;
+using Shared.Util;
+
+namespace GARDENOR.Shared.Config
+{
+    /// <summary>
+    /// The messages to the users: the files of the information folder of the installation
+    /// (GTAppUtil.GetRootInformationDir). config.db records which of them this user has read, by
+    /// path, size and change time, so a changed file counts as unread again.
+    /// </summary>
+    public class GTUserMessageService
+    {
+        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+
+        public GTUserMessageService()
+        {
+            GTMessenger.Register<GTRequestAlertMessageCount>(this, Count);
+            GTMessenger.Register<GTShowUserAlertMessage>(this, (_, _) => ShowUnread());
+            GTMessenger.Register<GTStartMessengerMsg>(this, (_, _) => ShowUnread());
+        }
+
+        private static void Count(object recipient, GTRequestAlertMessageCount request)
+        {
+            var files = GetMessageFiles();
+            request.Count = files.Count;
+            request.UnreadCount = GetUnread(files).Count;
+        }
+
+        /// <summary>
+        /// Shows each unread message and records it as read.
+        /// </summary>
+        private static void ShowUnread()
+        {
+            try
+            {
+                var unread = GetUnread(GetMessageFiles());
+                using var context = GTConfigContext.Create(GTConfigDb.GetDefaultPath());
+                foreach (var file in unread)
+                {
+                    GTMessenger.Send(new GTAskUserMessage(Path.GetFileNameWithoutExtension(file.FullName), File.ReadAllText(file.FullName)));
+                    context.TblReadMessages.Add(new Model.GTTblReadMessage
+                    {
+                        MessagePath = file.FullName,
+                        MessengerName = file.Directory?.Name,
+                        LastChanged = file.LastWriteTimeUtc.ToString("o"),
+                        Length = file.Length,
+                        TimeRead = DateTime.UtcNow.ToString("o")
+                    });
+                }
+
+                context.SaveChanges();
+            }
+            catch (Exception e)
+            {
+                Logger.Debug(e);
+            }
+        }
+
+        private static List<FileInfo> GetMessageFiles()
+        {
+            var folder = GTAppUtil.GetRootInformationDir();
+            return Directory.Exists(folder)
+                ? new DirectoryInfo(folder).GetFiles("*", SearchOption.AllDirectories).ToList()
+                : new List<FileInfo>();
+        }
+
+        private static List<FileInfo> GetUnread(List<FileInfo> files)
+        {
+            if (files.Count == 0) return files;
+
+            try
+            {
+                using var context = GTConfigContext.Create(GTConfigDb.GetDefaultPath());
+                var read = context.TblReadMessages.ToList();
+                return files.Where(f => !read.Any(r => r.MessagePath == f.FullName && r.Length == f.Length && r.LastChanged == f.LastWriteTimeUtc.ToString("o"))).ToList();
+            }
+            catch (Exception e)
+            {
+                Logger.Debug(e);
+                return files;
+            }
+        }
+    }
+}

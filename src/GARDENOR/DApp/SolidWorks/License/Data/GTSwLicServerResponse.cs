@@ -16,6 +16,37 @@ namespace GARDENOR.DApp.SolidWorks.License.Data
   [NotifyPropertyChangedAttribute]
   public class GTSwLicServerResponse : GTBindableBaseNoValidation
   {
+    /// <summary>
+    /// Copies the answer; the user list is a new list with the same users, so merging into the
+    /// copy leaves the original unchanged.
+    /// </summary>
+    public GTSwLicServerResponse(GTSwLicServerResponse other)
+    {
+      FeatureName = other.FeatureName;
+      Free = other.Free;
+      Used = other.Used;
+      Version = other.Version;
+      VendorStringSd = other.VendorStringSd;
+      VendorStringSn = other.VendorStringSn;
+      IsBorrowed = other.IsBorrowed;
+      BorrowedTimeLeft = other.BorrowedTimeLeft;
+      BorrowedTimeTotal = other.BorrowedTimeTotal;
+      StartDate = other.StartDate;
+      User = new List<GTPtcLicUser>(other.User ?? new List<GTPtcLicUser>());
+    }
+
+    /// <summary>
+    /// An answer from one "Users of" line. Used comes before free, because Free is stored net of
+    /// Used: free is the count issued.
+    /// </summary>
+    public GTSwLicServerResponse(string featureName, string used, string free)
+    {
+      FeatureName = featureName;
+      User = new List<GTPtcLicUser>();
+      AddUsed(used);
+      AddFree(free);
+    }
+
     public int BorrowedTimeLeft { get; set; }
     public int BorrowedTimeTotal { get; set; }
     public string FeatureName { get; set; }

@@ -19,5 +19,11 @@ namespace GARDENOR.Shared.DApp.Creo.License
         public string Alias { get => _Alias; set => _Alias = value; }
         public string Computer { get => _Computer; set => _Computer = value; }
         public string Name { get => _Name; set => _Name = value; }
+
+        public GTPtcLicUser(string name, string computer)
+        {
+            _Name = name;
+            _Computer = computer;
+        }
     }
 }

@@ -12,9 +12,11 @@ using GARDENOR.DApp.SolidWorks.UI.ViewModel;
 using GARDENOR.Shared;
 using GARDENOR.Shared.DApp.Creo.UI;
 using GARDENOR.Shared.DB;
+using GARDENOR.Shared.Quartz;
 using GARDENOR.Shared.ViewModel;
 using GARDENOR.Shared.ViewModel.Controls;
 using GARDENOR.Shared.ViewModel.Group;
+using GARDENOR.Sync;
 using GARDENOR.ViewModel;
 using Microsoft.Extensions.DependencyInjection;
 using NLog;
@@ -116,6 +118,10 @@ namespace GARDENOR
             if (GTGlobals.AppStatus.Contains(GTAppStates.SyncMode) && !args.ContainsKey(GTCommandArgs.NoSync))
             {
                 GTGlobals.StartSynchronization();
+                // The controller starts the sync on its interval and when one is asked for.
+                var controller = new GTFileSyncControllerJob();
+                GTQuartzScheduler.GetInstance().StartJobAsync(controller.Job, controller.Trigger, true).Wait();
+                GTMessenger.Register<GTForceSynchronizationMessage>(this, (_, _) => GTMessenger.Send(new GTAddAppStatus(GTAppStates.ManualSync)));
             }
         }
 

@@ -276,6 +276,8 @@ namespace MahApps.Metro.Controls
 
         public object Tag { get; set; }
 
+        public System.Windows.Input.ICommand Command { get; set; }
+
         public bool IsEnabled
         {
             get => _isEnabled;

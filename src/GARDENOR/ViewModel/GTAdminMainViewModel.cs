@@ -40,7 +40,7 @@ namespace GARDENOR.ViewModel
         {
             // Cached because the save item is enabled and disabled from several message handlers.
             // First throws if no menu item carries the Save caption.
-            _saveItem = MenuItemList.First(x => x.Caption == GTMenuTypes.Save.Caption);
+            _saveItem = (GTMenuItem)MenuItemList.First(x => x.Caption == GTMenuTypes.Save.Caption);
 
             // Jump lists are cleared here before the tree is built.
             JumpLists.Clear();

@@ -10,7 +10,7 @@ using Shared.Extensions;
 using Shared.i18n;
 using Shared.ViewModel.MenuItem;
 using Shared.ViewModel;
-using MenuItem = Shared.ViewModel.MenuItem.MenuItem;
+using MenuItem = Shared.ViewModel.GTMenuItem;
 using Shared.Messages;
 using Shared.Messages.Impl;
 
@@ -23,7 +23,7 @@ namespace GARDENOR.ViewModel
     public abstract class GTGenericMainViewModel : GTAbstractMainViewModel
     {
 
-        protected readonly List<IGTMenuItem> MenuItemList;
+        protected readonly List<IGTMenuItem> MenuItemList = new List<IGTMenuItem>();
 
         public static GTDelegateCommand OpenHelpSystemCmd { get; } = new GTDelegateCommand(OpenHelpSystem);
 

@@ -25,6 +25,21 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTWindchillViewModel<T> : GTGenericViewModel<T, GTWindchillToolTipViewModel> where T : class
     {
+        /// <summary>
+        /// Loads the Windchill settings of a system template (IGTCreoSystemEnvs) or of a project
+        /// (GTCreoProjectDto). The name is the group or unit shown above a template; projects pass
+        /// null. Edits are written back only after loading has finished.
+        /// </summary>
+        public GTWindchillViewModel(T tbl, string name)
+        {
+            Tbl = tbl;
+            Name = name;
+            ToolTips = new GTWindchillToolTipViewModel();
+            FetchData();
+            System.Windows.WeakEventManager<GTAbstractHasToolTipViewModel<GTWindchillToolTipViewModel>, System.ComponentModel.PropertyChangedEventArgs>.AddHandler(this, nameof(PropertyChanged), GenerateToolTips);
+            IsInit = true;
+        }
+
         private long _envId;
         /// <summary>
         /// Id of the system record being edited. It is set only when loading a system template.

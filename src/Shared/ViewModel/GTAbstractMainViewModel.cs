@@ -75,6 +75,22 @@ public abstract class GTAbstractMainViewModel : GTMenuViewModelBase {
     private GTDelegateCommand? startSyncCommand;
     private string? windowTitle;
 
+    /// <summary>
+    /// Shows the dialogs the program asks for through messages: progress, questions to the user
+    /// and the login; and lists the languages that have a string table.
+    /// </summary>
+    protected GTAbstractMainViewModel() {
+        _dialogCoordinator = DialogCoordinator.Instance;
+        lang = new Dictionary<string, string>();
+        GTMessenger.Register<GTShowProgressDialogMessage>(this, ShowProgress);
+        GTMessenger.Register<GTOpenProgressDialogMessage>(this, OpenProgress);
+        GTMessenger.Register<GTCloseProgressDialogMessage>(this, CloseProgress);
+        GTMessenger.Register<GTAskUserMessage>(this, AskUser);
+        GTMessenger.Register<GTShowLoginMessage>(this, ShowLogin);
+        GTMessenger.Register<GTLangChangedMessage>(this, LangChanged);
+        if (Directory.Exists(GTAppUtil.GetLocalizationDir())) FillLang();
+    }
+
     protected abstract void LangChanged(object recipient, GTLangChangedMessage obj);
 
     protected abstract void OpenAboutCmd();
@@ -240,7 +256,7 @@ public abstract class GTAbstractMainViewModel : GTMenuViewModelBase {
 
     [SuppressMessage("Major Code Smell", "S1172:Unused method parameters should be removed",
         Justification = "<pending>")]
-    internal async Task<bool> LeaveConstructionModeAsync(MenuItem? underConstruction = null) {
+    internal async Task<bool> LeaveConstructionModeAsync(System.Windows.Controls.MenuItem? underConstruction = null) {
         var underToast = await _dialogCoordinator.ShowMessageAsync(this, GTLangUtil.GetTranslation("Leave_SyncPause"),
                 GTLangUtil.GetTranslation("Leave_SyncPause_Text"), MessageDialogStyle.AffirmativeAndNegative,
                 GTAskUserMessage.YesNoDialogSettings)

@@ -15,5 +15,6 @@ namespace Shared.ViewModel
         public List<string> ListToShow { get; set; }
         public Uri NavigationDestination { get; set; }
         public string ToolTipLangKey { get; set; }
+        public string Caption { get; set; } public object PageToOpen { get; set; }
     }
 }

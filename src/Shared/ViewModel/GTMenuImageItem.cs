@@ -14,6 +14,7 @@ namespace Shared.ViewModel
         public List<string> ListToShow { get; set; }
         public Uri NavigationDestination { get; set; }
         public string ToolTipLangKey { get; set; }
+        public string Caption { get; set; } public object PageToOpen { get; set; }
         public object Ui { get; set; }
     }
 }

@@ -12,6 +12,7 @@ namespace Shared.ViewModel
         public string LabelLangKey { get; set; }
         public Uri NavigationDestination { get; set; }
         public string ToolTipLangKey { get; set; }
+        public string Caption { get; set; } public object PageToOpen { get; set; }
 
         /// <summary>
         /// Always visible, so the fallback icon shows and the image stays collapsed.

@@ -12,5 +12,6 @@ namespace Shared.ViewModel
         public string LabelLangKey { get; set; }
         public Uri NavigationDestination { get; set; }
         public string ToolTipLangKey { get; set; }
+        public string Caption { get; set; } public object PageToOpen { get; set; }
     }
 }

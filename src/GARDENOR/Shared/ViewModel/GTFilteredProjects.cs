@@ -1,6 +1,6 @@
 using GongSolutions.Wpf.DragDrop;
 using PostSharp.Patterns.Model;
-using static Api.Enums.ELROTRA;
+using Api.Enums.ELROTRA;
 using Api.Enums;
 using Database.Model.Templates.System;
 using GARDENOR.Configurator.UI;

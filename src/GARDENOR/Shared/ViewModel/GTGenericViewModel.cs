@@ -20,6 +20,8 @@ namespace GARDENOR.Shared.ViewModel
 
         protected bool IsInit;
 
+        protected GTGenericViewModel() => WeakEventManager<GTGenericViewModel<T, U>, PropertyChangedEventArgs>.AddHandler(this, nameof(PropertyChanged), Save);
+
         public abstract void FetchData();
 
         public T Tbl

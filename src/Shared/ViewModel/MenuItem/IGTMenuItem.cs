@@ -14,5 +14,7 @@ namespace Shared.ViewModel.MenuItem
         /// The language key for the ToolTip. The content is in the language resource dictionaries.
         /// </summary>
         string ToolTipLangKey { get; set; }
+
+        string Caption { get; set; } object PageToOpen { get; set; }
     }
 }

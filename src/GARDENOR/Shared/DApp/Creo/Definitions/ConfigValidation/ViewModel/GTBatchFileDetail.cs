@@ -21,6 +21,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel
 	[NotifyPropertyChanged(ExcludeExplicitProperties=true)]
 	public class GTBatchFileDetail : JalleMexDetail
 	{
+		public GTBatchFileDetail(string name, GTDetailLocation location, GTDetailType type, bool used) { Name = name; Location = location; Type = type; Used = used; }
 	}
 
 }

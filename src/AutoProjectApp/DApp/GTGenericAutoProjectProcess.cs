@@ -15,6 +15,7 @@ using GARDENOR.Shared.Util;
 using Shared.License;
 using Database.Model.Templates.System;
 using GARDENOR.Shared.Messages;
+using Shared.Messages.Impl;
 using Shared.DApp;
 using Shared.DApp.Generic;
 using Shared.Util;

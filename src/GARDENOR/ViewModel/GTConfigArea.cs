@@ -9,6 +9,12 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged]
     public class GTConfigArea : GTBindableBaseNoValidation
     {
+        public GTConfigArea(string key)
+        {
+            Key = key;
+            global::Shared.Messages.Impl.GTMessenger.Register<GTLangChangeMessage>(this, LangChanged);
+        }
+
         public string Key { get; set; }
 
         public string Value

@@ -7,12 +7,7 @@ using System.Windows.Input;
 
 using System.IO;
 using PostSharp.Patterns.Model;
-using static GARDENOR.Clients.Client.GTSvcPrgs;
 
-using static GARDENOR.Shared.GTGlobalSettings;
-using static GARDENOR.Shared.Util.Logging.GTLogUtil;
-using static GARDENOR.Shared.Util.GTFileUtil;
-using static GARDENOR.Shared.View.Window.GTMessageBoxWindow;
 using GARDENOR.Shared.ViewModel;
 
 using s = Shared.i18n.GTLangUtil;

@@ -13,6 +13,9 @@ namespace Api.DApp.Creo
     {
         string BorrowBat { get; }
         string CommonFilesLocation { get; }
+        string DisplayName { get; set; }
+        string InstallDir { get; set; }
+        string InstallLocation { get; set; }
         string Release { get; }
         string GetExecFile();
     }

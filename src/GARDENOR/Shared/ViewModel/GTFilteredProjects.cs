@@ -17,7 +17,6 @@ using System.Windows.Data;
 using Shared.AppStatus;
 using Shared.Enums;
 using Shared.Messages;
-using Label = Database.Model.Templates.Label;
 using Shared.Threading;
 using Shared.ViewModel;
 using GARDENOR.Core;

@@ -7,7 +7,6 @@ namespace GARDENOR.Core.DApp.AutoCad
     using App_AutoCad.DApp.AutoCad.Enums;
     using global::Shared.AppStatus;
     using global::Shared.DApp.Generic;
-    using global::Shared.DApp.Generic.ProjectGroup;
     using global::Shared.Enums;
 
     /// <summary> Class to store autocad specific app informations.

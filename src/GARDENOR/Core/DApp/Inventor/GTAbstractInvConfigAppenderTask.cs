@@ -1,3 +1,4 @@
+using ELROTRA = Shared.Enums.ELROTRA;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 using Shared.DB.Enums;
 
@@ -40,6 +41,15 @@ namespace GARDENOR.Shared.UI.Generics
                 default:
                     return GTAccessGroupType.Standard;
             }
+        }
+
+        /// <summary>
+        /// The tooltips show the values of the settings in the other levels; they are read again
+        /// each time a tooltip opens.
+        /// </summary>
+        protected void RefreshToolTipValues(object sender, ToolTipEventArgs e)
+        {
+            (sender as FrameworkElement)?.GetBindingExpression(FrameworkElement.ToolTipProperty)?.UpdateTarget();
         }
     }
 }

@@ -111,7 +111,7 @@ namespace CreoApp.DApp.Creo.UI.Info
                 Cells =
                     {
                         GTFlowDocumentHelper.TableCell(GTLangUtil.GetTranslation("Client_Settings_FilterCreoLanguage"), TextAlignment.Left, FontWeights.Bold),
-                        GTFlowDocumentHelper.TableCell(GTEnumHelperUtil.GetDisplayNameAttribute(GTGlobals.SystemEnvHandler.GetSysEnv<Database.Model.Templates.System.IGTCreoSystemEnvs>().FilterCreoLang), TextAlignment.Left, null),
+                        GTFlowDocumentHelper.TableCell(GTEnumHelperUtil.GetDisplayNameAttribute(GTGlobals.SystemEnvHandler.GetSysEnv<global::Database.Model.Templates.System.IGTCreoSystemEnvs>().FilterCreoLang), TextAlignment.Left, null),
                     }
 
             });

@@ -135,7 +135,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
 
                     // Analysis runs only after the rights check has passed, so a folder without
                     // write access stops validation before any search work.
-                    SearchAndAnalyze(prj, app, logMessages, path);
+                    SearchAndAnalyze(prj, app, logMessages, path, false);
                 }
                 else
                 {

@@ -22,6 +22,17 @@ namespace GARDENOR.Shared.DApp.Creo.App
         private GTConfigValidationResult mValidation;
         private string mValue;
 
+        /// <summary>
+        /// One option of a config file: its position, key, value and the file it stands in.
+        /// </summary>
+        public GTPtcConfigOption(int index, string key, string value, string path)
+        {
+            mIndex = index;
+            mKey = key;
+            mValue = value;
+            mPath = path;
+        }
+
         public string DefaultOption { get => mDefaultOption; set => mDefaultOption = value; }
         /// <summary>
         /// Index, Key and Value have no setter, so outside code can only read them. Within the

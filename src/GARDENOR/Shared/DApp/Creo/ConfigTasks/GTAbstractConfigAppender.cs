@@ -413,7 +413,7 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks
                     AppendConfigs(_globalConfigFiles, isConfigPro ? GTConfigProType.Global : GTConfigProType.GlobalHidden, app, output, s,
                         prj);
                     if (prj.Prj.TbxSearchMode == GTTbxSearchMode.Yes)
-                        AppendConfigs(_searchmodeFiles, isConfigPro  ? GTConfigProType.GlobalSearchmode : GTConfigProType.GlobalSearchmodeHidden, app,
+                        AppendConfigs(_searchmodeFiles, isConfigPro  ? GTConfigProType.Searchmode : GTConfigProType.GlobalSearchmodeHidden, app,
                             output, s, (prj));
 
                     if (GTGlobals.UseUnits())
@@ -635,7 +635,7 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks
             string[] content = GTFileUtil.ReadNonBlocking(cpro);
 
             // Search for project options in current cpro content lines per line.
-            var options = JalleMexOptionsBuilderUtil.SearchForProjectOptions(content);
+            var options = JalleMexOptionsBuilderUtil.SearchForProjectOptions(content, "!");
 
             // Runs before AddToConfigViewModel so the selection and disabled flags are already set
             // when the view model is built.
@@ -915,7 +915,7 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks
             GTCreoApp app, ConcurrentBag<string> logMessages, bool isConfigPro)
         {
             // scan standard folder
-            AnalyzeCpros(_searchmodeFiles, app, isConfigPro ? GTConfigProType.GlobalSearchmode : GTConfigProType.GlobalSearchmodeHidden, logMessages,
+            AnalyzeCpros(_searchmodeFiles, app, isConfigPro ? GTConfigProType.Searchmode : GTConfigProType.GlobalSearchmodeHidden, logMessages,
                 prj);
             AnalyzeCpros(_prjSearchmodeFiles, app, isConfigPro ? GTConfigProType.ProjectSearchmode : GTConfigProType.ProjectSearchmodeHidden, logMessages,
                 (prj));

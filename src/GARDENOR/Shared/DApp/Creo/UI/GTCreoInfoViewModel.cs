@@ -149,6 +149,27 @@ public partial class GTCreoInfoViewModel : GTGenericInfoViewModel, IDisposable
     string? infoNote;
 
     /// <summary>
+    /// The info view model of one Creo project. The project is held weakly; wtUrl is the Windchill
+    /// server URL of the project, origLang the language id the project was loaded with (Lang stores
+    /// a customization only when it differs) and addOnNames the toolkit list shared with the app's
+    /// view model handler.
+    /// </summary>
+    public GTCreoInfoViewModel(GTCreoProject prj, string? wtUrl, string? origLang, ObservableCollection<GTAddOnViewModel> addOnNames)
+    {
+        projectReference = new WeakReference<GTCreoProject>(prj);
+        origLangText = origLang;
+        Windchill = wtUrl;
+        TkNames = addOnNames;
+        TkTextNames = new ObservableCollection<GTAddOnViewModel>();
+        TkAltPathNames = new ObservableCollection<GTAddOnViewModel>();
+        TkAppDataNames = new ObservableCollection<GTAddOnViewModel>();
+        SelectableConfigProViewModelAllFiltered = new ObservableCollection<JalleMexOptionsInfo>();
+        StartKeyList = new ObservableCollection<GTPsfKeyUsageDto>(prj.PsfKeyList ?? new List<GTPsfKeyUsageDto>());
+        installedLangList = new ObservableCollection<GTCreoLangId>(prj.GetLangToShow() ?? new List<GTCreoLangId>());
+        licenseContext = new GTLicenseContextViewModel(prj);
+    }
+
+    /// <summary>
     /// The public names do not match the fields behind them: CompleteStartkey reads
     /// pendingStartKey, CurrentStartKey reads creoDataDirText and DataDir reads creoAltPathText.
     /// Trace the field before changing a binding.

@@ -16,6 +16,22 @@ using global::Shared.Enums.ELROTRA;
 namespace GARDENOR.Shared.DApp.Inventor.UI {
     public partial class GTInventorInfoViewModel : GTGenericInfoViewModel {
         /// <summary>
+        /// The info view model of one Inventor project. The project is held weakly; origLang is the
+        /// language the project was loaded with (Lang stores a customization only when it differs).
+        /// </summary>
+        public GTInventorInfoViewModel( GTInventorProject prj, string origLang ) {
+            Prj = new WeakReference<GTInventorProject>( prj );
+            OrigLang = origLang;
+            SelectableConfigProViewModelAllFiltered = new ObservableCollection<JalleMexOptionsInfo>();
+            GlobalAddInsDependent = new ObservableCollection<global::GARDENOR.ViewModel.GTAddOnViewModel>();
+            GlobalAddInsIndependent = new ObservableCollection<global::GARDENOR.ViewModel.GTAddOnViewModel>();
+            UserAddInsDependent = new ObservableCollection<global::GARDENOR.ViewModel.GTAddOnViewModel>();
+            UserAddInsIndependent = new ObservableCollection<global::GARDENOR.ViewModel.GTAddOnViewModel>();
+            GardenorAddIns = new ObservableCollection<global::GARDENOR.ViewModel.GTAddOnViewModel>();
+            InstalledLang = new ObservableCollection<GTInventorLang>( prj.GetLangToShow() ?? new System.Collections.Generic.List<GTInventorLang>() );
+        }
+
+        /// <summary>
         /// Setting the language always raises the change notification first; it is stored as a
         /// customization only while the project is still alive and the new value's string attribute
         /// differs from OrigLang, so choosing the original language again stores nothing.

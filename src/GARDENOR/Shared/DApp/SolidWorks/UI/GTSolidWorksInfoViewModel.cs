@@ -31,6 +31,20 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
         private int _selectedIndex;
 
         /// <summary>
+        /// The info view model of one SolidWorks project. The project is held weakly; origLang is the
+        /// language the project was loaded with (Lang stores a customization only when it differs);
+        /// addOnNames is the add-in list shared with the app's view model handler.
+        /// </summary>
+        public GTSolidWorksInfoViewModel(GTSolidWorksProject prj, string origLang, ObservableCollection<GTAddOnViewModel> addOnNames)
+        {
+            Prj = new WeakReference<GTSolidWorksProject>(prj);
+            OrigLang = origLang;
+            AddInNames = addOnNames;
+            SelectableConfigProViewModelAllFiltered = new ObservableCollection<JalleMexOptionsInfo>();
+            InstalledLang = new ObservableCollection<GTSolidWorksLang>(prj.GetLangToShow() ?? new System.Collections.Generic.List<GTSolidWorksLang>());
+        }
+
+        /// <summary>
         /// When no error message is set, the warning message is returned instead, so the one
         /// binding shows either; an error always takes precedence over a warning.
         /// </summary>

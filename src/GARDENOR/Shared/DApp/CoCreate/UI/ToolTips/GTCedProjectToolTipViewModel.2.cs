@@ -113,7 +113,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI.ToolTips
 
         internal override GTAdminParameterToolTip GetToolTip(string propertyName)
         {
-            return base.GetToolTip(propertyName);
+            return GetToolTip(this, propertyName);
         }
     }
 }

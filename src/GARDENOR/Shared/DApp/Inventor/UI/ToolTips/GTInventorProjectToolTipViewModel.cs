@@ -15,7 +15,6 @@ using GARDENOR.Shared.ViewModel;
 
 using GARDENOR.ViewModel;
 
-using static GARDENOR.Shared.i18n.GTInventorDispLang;
 
 
 namespace GARDENOR.Shared.DApp.Inventor.UI.ToolTips {

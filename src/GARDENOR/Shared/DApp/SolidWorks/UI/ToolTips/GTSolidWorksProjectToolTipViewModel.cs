@@ -125,7 +125,7 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI.ToolTips
 
         internal override GTAdminParameterToolTip GetToolTip(string propertyName)
         {
-            return base.GetToolTip(propertyName);
+            return GetToolTip(this, propertyName);
         }
     }
 }

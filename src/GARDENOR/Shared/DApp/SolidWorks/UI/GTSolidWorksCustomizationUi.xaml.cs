@@ -1,0 +1,55 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Shared.Enums.ELROTRA;
+using Shared.Messages;
+using Shared.Messages.Impl;
+
+namespace GARDENOR.Shared.DApp.SolidWorks.UI
+{
+    /// <summary>
+    /// The bar of a SolidWorks project in the starter: buttons that open its information flyout
+    /// (GTSolidWorksInformation) at the information, licence or user configuration tab, and its
+    /// language choice.
+    /// </summary>
+    public partial class GTSolidWorksCustomizationUi : UserControl
+    {
+        public GTSolidWorksCustomizationUi(GTSolidWorksInfoViewModel model)
+        {
+            InitializeComponent();
+            DataContext = model;
+
+            // The language box is shown only when the value is exactly Yes.
+            if (model.LangIsSelectable != GTYesNo.Yes) LangSelectable.Visibility = Visibility.Collapsed;
+            PrjInfo.Visibility = GTGlobals.UserRights.CanSeeProjectInformation ? Visibility.Visible : Visibility.Collapsed;
+            LicButton.Visibility = GTGlobals.UserRights.CanSeeLicenses ? Visibility.Visible : Visibility.Collapsed;
+            CustomizationUi.Visibility = GTGlobals.UserRights.CanSeeUserCustomUi ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        private void CustomizationUi_Click(object sender, RoutedEventArgs e)
+        {
+            GTMessenger.Send(new GTShowAppInformation(true, 2));
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// Marks the double click handled so it does not bubble to parent handlers.
+        /// </summary>
+        private void LangSelectable_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            e.Handled = true;
+        }
+
+        private void License_Click(object sender, RoutedEventArgs e)
+        {
+            GTMessenger.Send(new GTShowAppInformation(true, 1));
+            e.Handled = true;
+        }
+
+        private void PrjInfo_Click(object sender, RoutedEventArgs e)
+        {
+            GTMessenger.Send(new GTShowAppInformation(true, 0));
+            e.Handled = true;
+        }
+    }
+}

@@ -6,7 +6,6 @@ namespace GARDENOR.ViewModel
     using global::Database.Model.Templates.System;
     using global::Database.Model.System;
 
-    using global::GTI.Modules.Shared;
 
     using GARDENOR.Properties;
     using GARDENOR.Shared.DB;

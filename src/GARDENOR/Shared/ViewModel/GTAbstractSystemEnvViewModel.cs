@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows;
 using global::Database.Model.Templates.System;
 using global::Shared.DB.Enums;
-using global::Shared.Events;
 using global::Shared.Util;
 using global::Shared.ViewModel;
 using GARDENOR.Shared.DB;

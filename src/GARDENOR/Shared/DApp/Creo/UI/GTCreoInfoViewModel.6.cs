@@ -20,7 +20,6 @@ using static GARDENOR.Core.GTUsingPathsHelper;
 
 namespace GARDENOR.Shared.DApp.Creo.UI
 {
-    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public partial class GTCreoInfoViewModel : GTGenericInfoViewModel, IDisposable
     {
         /// <summary>

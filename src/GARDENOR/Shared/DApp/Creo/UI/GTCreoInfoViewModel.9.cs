@@ -13,7 +13,6 @@ using static GARDENOR.Shared.ELROTRAOptions;
 
 namespace GARDENOR.Shared.DApp.Creo.UI
 {
-    [NotifyPropertyChanged]
     public partial class GTCreoInfoViewModel : GTGenericInfoViewModel, IDisposable
     {
         /// <summary>

@@ -1,5 +1,4 @@
 using PostSharp.Patterns.Model;
-using static GARDENOR.Shared.DApp.Common.Log.GTLoggerHelperTag;
 using System.Net.Mail;
 using System.Dynamic;
 using AutoMapper;

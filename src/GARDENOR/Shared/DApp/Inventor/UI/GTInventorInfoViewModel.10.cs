@@ -16,7 +16,6 @@ namespace GARDENOR.Shared.DApp.Inventor.UI;
 /// <summary>
 ///  Implementation of the view model for inventor info tab.
 /// </summary>
-[NotifyPropertyChanged(ExcludeExplicitProperties = true)]
 public partial class GTInventorInfoViewModel : GTGenericInfoViewModel
 {
 	/// <summary>

@@ -11,7 +11,6 @@ using GARDENOR.Shared.DApp.Generic.ViewModel;
 
 namespace GARDENOR.Shared.DApp.Inventor.UI
 {
-    [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public partial class GTInventorInfoViewModel : GTGenericInfoViewModel
     {
         /// <summary>

@@ -33,7 +33,7 @@ namespace GARDENOR
         {
             _userName = userName;
             _pwd = pwd;
-            var sysEnv = GTDataBase.GetInstance().GetSystemEnv<IGTStandardSystemEnvs>();
+            var sysEnv = GTDataBase.GetInstance().GetSystemEnv<IGTStandardSystemEnvs>(1);
             // With no system settings, the paths stay null and every later call returns early or
             // fails the file check.
             if (sysEnv == null) return;

@@ -89,7 +89,7 @@ namespace GARDENOR
         private void SetAuthProviderHandler()
         {
             IGTAuthProvider authHandler;
-            var provider = GTDataBase.GetInstance().GetSystemEnv<IGTStandardSystemEnvs>()?.AuthProvider;
+            var provider = GTDataBase.GetInstance().GetSystemEnv<IGTStandardSystemEnvs>(1)?.AuthProvider;
             
             if (provider == "Windows User")
             {

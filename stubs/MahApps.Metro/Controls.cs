@@ -449,3 +449,25 @@ namespace MahApps.Metro.Controls
     {
     }
 }
+
+namespace MahApps.Metro.Controls
+{
+    /// <summary>
+    /// Walks the visual tree.
+    /// </summary>
+    public static class TreeHelper
+    {
+        public static System.Collections.Generic.IEnumerable<T> FindChildren<T>(this System.Windows.DependencyObject source)
+            where T : System.Windows.DependencyObject
+        {
+            if (source == null) yield break;
+
+            for (var i = 0; i < System.Windows.Media.VisualTreeHelper.GetChildrenCount(source); i++)
+            {
+                var child = System.Windows.Media.VisualTreeHelper.GetChild(source, i);
+                if (child is T match) yield return match;
+                foreach (var below in FindChildren<T>(child)) yield return below;
+            }
+        }
+    }
+}

@@ -18,6 +18,7 @@ using GARDENOR.Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.DApp;
 using Shared.DApp.Generic;
+using Shared;
 using Shared.Util;
 using Shared.AppStatus;
 

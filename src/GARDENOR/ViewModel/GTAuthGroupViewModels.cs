@@ -128,6 +128,13 @@ namespace GARDENOR.ViewModel
 		private readonly bool _init;
 		private GTSimpleAuthGroupDto _dto;
 
+		public GTAuthGroupViewModel(GTSimpleAuthGroupDto dto, long roleId)
+		{
+			RoleId = roleId;
+			_dto = dto;
+			_init = true;
+		}
+
 		public GTSimpleAuthGroupDto Dto
 		{
 			get => _dto;

@@ -1,5 +1,6 @@
 using CreoApp.Database;
 using GARDENOR.Shared.Const;
+using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.ViewModel;
 using MahApps.Metro.IconPacks;

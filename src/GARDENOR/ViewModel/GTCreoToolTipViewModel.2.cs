@@ -76,7 +76,7 @@ namespace GARDENOR.ViewModel
             catch { }
         }
 
-        internal override GTAdminParameterToolTip GetToolTip(string propertyName) => base.GetToolTip(propertyName);
+        internal override GTAdminParameterToolTip GetToolTip(string propertyName) => GetToolTip(this, propertyName);
 
         private void GenerateGroup(GTAdminParameterToolTip tooltip, string propertyName, string projectValue)
         {

@@ -69,7 +69,7 @@ namespace GARDENOR.ViewModel
 
         internal override GTAdminParameterToolTip GetToolTip(string propertyName)
         {
-            return base.GetToolTip(propertyName);
+            return GetToolTip(this, propertyName);
         }
         private void GenerateGroup(string propertyName, string projectValue, GTAdminParameterToolTip tooltip)
         {

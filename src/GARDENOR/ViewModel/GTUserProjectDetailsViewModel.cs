@@ -5,6 +5,10 @@ using PostSharp.Patterns.Model;
 using Shared.DB.Model;
 using Shared.ViewModel;
 using System.Collections.ObjectModel;
+using System.Linq;
+using CommunityToolkit.Mvvm.DependencyInjection;
+using GARDENOR.Core;
+using GARDENOR.Shared.DB;
 
 namespace GARDENOR.ViewModel
 {
@@ -15,6 +19,24 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged]
     public class GTUserProjectDetailsViewModel : GTBindableBaseNoValidation
     {
+        /// <summary>
+        /// The projects the user may start, by the group that grants them ("" for those without
+        /// groups), as they stand in the project registry.
+        /// </summary>
+        public GTUserProjectDetailsViewModel(long userId)
+        {
+            UserName = GTDataBase.GetInstance().GetUserById(userId)?.TxtUserName;
+            ProjectGroups = new ObservableCollection<GTGroupedProjectViewModel>();
+            if (UserName == null) return;
+
+            var registry = Ioc.Default.GetService<JalleMexRegistry>();
+            foreach (var group in GTDataBase.GetInstance().GetProjectForUser(UserName))
+            {
+                var projects = registry?.Where(p => group.Value.Any(c => c.ProjectId == p.GetKey() && c.ProjectName == p.PrjName)) ?? Enumerable.Empty<global::Shared.DApp.Generic.IGTGenericProject>();
+                ProjectGroups.Add(new GTGroupedProjectViewModel { GroupName = group.Key, Projects = new ObservableCollection<global::Shared.DApp.Generic.IGTGenericProject>(projects) });
+            }
+        }
+
 
         ObservableCollection<GTGroupedProjectViewModel> projectGroups;
         /// <summary>

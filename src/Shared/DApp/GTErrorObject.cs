@@ -14,6 +14,13 @@ namespace Shared.DApp
             Fatal
         }
 
+        /// <summary>
+        /// An error (severity Error).
+        /// </summary>
+        public GTErrorObject(string errorNumber, string error) : this(errorNumber, error, GTSeverity.Error)
+        {
+        }
+
         public GTErrorObject(string errorNumber, string error, GTSeverity severity)
         {
             ErrorNumber = errorNumber;

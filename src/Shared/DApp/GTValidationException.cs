@@ -25,6 +25,13 @@ namespace Shared.DApp
         /// <param name="number">The error number</param>
         /// <param name="error">The error message</param>
         /// <param name="severity">The error severity</param>
+        /// <summary>
+        /// A validation error of severity Error.
+        /// </summary>
+        public GTValidationException(string number, string error) : this(number, error, GTErrorObject.GTSeverity.Error)
+        {
+        }
+
         public GTValidationException(string number, string error, GTErrorObject.GTSeverity severity) : base(error)
         {
             // The message goes to both Exception.Message and ErrorObject, so both carry the same

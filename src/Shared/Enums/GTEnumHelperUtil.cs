@@ -26,6 +26,8 @@ namespace Shared.Enums
 
         public static string GetStringAttribute(this Enum value) => GetAttribute<GTStringAttribute>(value)?.Value ?? string.Empty;
 
+        public static string GetProductId(this Enum value) => GetAttribute<GTProductIdAttribute>(value)?.Value ?? string.Empty;
+
         public static string GetDisplayNameAttribute(this Enum value) => GetAttribute<GTDisplayNameAttribute>(value)?.Value ?? string.Empty;
 
         public static string GetApplicationTypeAttribute(this Enum value) => GetAttribute<GTApplicationTypeAttribute>(value)?.Value ?? string.Empty;

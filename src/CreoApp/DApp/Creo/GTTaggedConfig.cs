@@ -16,6 +16,11 @@ namespace CreoApp.DApp.Creo
         /// case, so "ABC" and "abc" count as the same configuration.
         /// </summary>
         private readonly String _tag;
+
+        public GTTaggedConfig(string tag)
+        {
+            _tag = tag;
+        }
         public Boolean Custom { get; set; }
 
         public Boolean Enabled { get; set; }

@@ -62,7 +62,7 @@ namespace GARDENOR.Configurator.UI
             _licServerView.SortDescriptions.Add(new SortDescription("IntId", ListSortDirection.Ascending));
             // The Update button only serves the custom login service, so it is hidden when the
             // configured auth provider is "Windows User"; a missing system env leaves it visible.
-            if (GTDataBase.GetInstance().GetSystemEnv<IGTStandardSystemEnvs>()?.AuthProvider == "Windows User")
+            if (GTDataBase.GetInstance().GetSystemEnv<IGTStandardSystemEnvs>(1)?.AuthProvider == "Windows User")
             {
                 UpdateBtn.Visibility = Visibility.Collapsed;
             }
@@ -429,7 +429,7 @@ namespace GARDENOR.Configurator.UI
                         // the reload and close messages are never sent.
                         GTGlobals.CustomAuthRequester.GetAllGroupsAndSaveUserAssoc();
                         GTMessenger.Send(new GTReloadCustomAuthGroupsMessage());
-                        GTMessenger.Send(new GTCloseProgressDialogMessage());
+                        GTMessenger.Send(new GTCloseProgressDialogMessage(GTShowMessageConst.None));
                     }));
         }
     }

@@ -19,7 +19,7 @@ namespace GARDENOR.Configurator.UI
 		/// Builds the configurator page for one client. Parent ids become the path switch, e.g. [3,
 		/// 7, 12] gives "-gardenor:units=3,7,12".
 		/// </summary>
-		public GTStoolsClientControl(long id, global::Shared.DB.Enums.GTAccessGroupType type, string name, List<long> parentIdList)
+		public GTStoolsClientControl(long id, global::Shared.DB.Enums.GTAccessGroupType type, string name, List<long> parentIdList = null)
 			: base(id, type)
 		{
 			InitializeComponent();

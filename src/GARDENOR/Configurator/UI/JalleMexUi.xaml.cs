@@ -61,7 +61,7 @@ namespace GARDENOR.Configurator.UI
             
             GtGroups.ItemsSource = _groups;
 
-            var nds = new GTFilteredProjects();
+            var nds = new GTFilteredProjects(Ioc.Default.GetService<JalleMexRegistry>());
             JalleMexGrid.DataContext = nds;
             FilterBox.DataContext = nds;
 

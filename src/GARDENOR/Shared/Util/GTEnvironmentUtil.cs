@@ -9,7 +9,7 @@ namespace GARDENOR.Shared.Util
 {
     public static class GTEnvironmentUtil
     {
-        public static void SetUnitEnvironmentVariables(string applicationFolder)
+        public static void SetUnitEnvironmentVariables(string applicationFolder = "")
         {
             // The variables are set for the current process, so processes started from it
             // afterwards inherit them.

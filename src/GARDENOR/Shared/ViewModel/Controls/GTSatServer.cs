@@ -11,6 +11,15 @@ namespace GARDENOR.Shared.ViewModel.Controls
     [NotifyPropertyChanged]
     public class GTSatServer : GTBindableBaseNoValidation
     {
+        /// <summary>
+        /// A satellite of the main server, with the status it last reported there.
+        /// </summary>
+        public GTSatServer(GTSyncServerDto syncServerDto, string mainServer)
+        {
+            SyncServerDto = syncServerDto;
+            ReadResultJson(mainServer);
+        }
+
 
 
         #region Properties

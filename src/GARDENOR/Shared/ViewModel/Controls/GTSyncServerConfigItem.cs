@@ -18,6 +18,17 @@ namespace GARDENOR.Shared.ViewModel.Controls
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTSyncServerConfigItem : GTBindableBaseNoValidation
     {
+        /// <summary>
+        /// One key of a service configuration file; a later edit marks it as changed.
+        /// </summary>
+        public GTSyncServerConfigItem(string configKey, string configValue, bool isCommented)
+        {
+            _configKey = configKey;
+            _configValue = configValue;
+            _isCommented = isCommented;
+            PropertyChanged += OnChange;
+        }
+
         public bool Changed
         {
             get;

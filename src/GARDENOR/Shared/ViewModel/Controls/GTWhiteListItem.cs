@@ -9,6 +9,11 @@ namespace GARDENOR.Shared.ViewModel.Controls
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTWhiteListItem : GTBindableBaseNoValidation
     {
+        public GTWhiteListItem(string item)
+        {
+            Item = item;
+        }
+
         public bool IsSelected { get; set; }
         [SilentChange]
         public string Item { get; set; }

@@ -403,7 +403,7 @@ public class JalleMexGroupingViewModel : GTBindableBaseNoValidation, IGTHasFetch
     private static string OpenFileDialogForImg()
     {
         string str;
-        var syncServers = GTDataBase.GetInstance().GetSyncServer();
+        var syncServers = GTDataBase.GetInstance().GetSyncServer(1);
         var projectsImageFolder = GTAppUtil.GetProjectsImageFolder();
         // The sync server's folder is used only when the server has a path, is active, and the app
         // is not in both the Local and Network states at once.

@@ -19,6 +19,18 @@ namespace GARDENOR.Starter.UI.Dialogs
 
         private GTTreeViewUnitItemDto _currentItem;
 
+        /// <summary>
+        /// The units below ancestorId at one level of the unit choice; the callback hears the
+        /// choice of the level.
+        /// </summary>
+        public GTComboboxUnitsViewModel(long ancestorId, int level, Action<int, GTTreeViewUnitItemDto> callback)
+        {
+            _ancestorId = ancestorId;
+            _level = level;
+            _callback = callback;
+            Items = new ObservableCollection<GTTreeViewUnitItemDto>();
+        }
+
         public GTTreeViewUnitItemDto CurrentItem
         {
             get => _currentItem;

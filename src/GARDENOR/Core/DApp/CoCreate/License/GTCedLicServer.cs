@@ -9,6 +9,11 @@ namespace GARDENOR.Core.DApp.CoCreate.License
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTCedLicServer : GTBindableBaseNoValidation
     {
+        public GTCedLicServer(string name)
+        {
+            _name = name;
+        }
+
         private bool _up = false;
 
         #region Bindable Props

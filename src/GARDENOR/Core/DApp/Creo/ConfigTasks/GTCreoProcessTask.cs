@@ -32,6 +32,7 @@ using Shared.DB.Model;
 using Shared.Messages.Impl;
 using Shared.Util;
 using Database.Model.Templates.System;
+using Database.Model.System;
 using CreoApp.Database;
 
 namespace GARDENOR.Core.DApp.Creo.ConfigTasks

@@ -1,3 +1,4 @@
+using GARDENOR.ViewModel;
 using System.Collections.Concurrent;
 using GARDENOR.Shared.DApp.Generic.ConfigTasks;
 using GARDENOR.Shared.DApp.ViewModel;

@@ -12,6 +12,13 @@ namespace GARDENOR.DApp.Inventor.UI.ViewModel
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTActiveGroupItem : GTBindableBaseNoValidation
     {
+        public GTActiveGroupItem(string name, long sysEnvId, GTAccessGroupType accessType)
+        {
+            _name = name;
+            SysEnvId = sysEnvId;
+            AccessType = accessType;
+        }
+
         #region Member
 
         private String _name;

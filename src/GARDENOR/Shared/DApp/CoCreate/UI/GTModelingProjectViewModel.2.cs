@@ -89,7 +89,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
 
             // Loaded after the record, so the system-wide values come from a separate database
             // read and not from the project record.
-            GlobalValues = new GTCedDatabase().GetSystemEnv();
+            GlobalValues = new GTCedDatabase().GetSystemEnv(1);
             var selectableLanguages = _tblProject.GetSelectableLangs();
             SelectableLangs = 
                 new ObservableCollection<string>( selectableLanguages );
@@ -165,7 +165,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
             // keeps its full path. For example, with the apps folder at C:\Apps, C:\Apps\corp1 is
             // stored as corp1 and D:\corp1 stays D:\corp1.
             CorpDir = newDir.StartsWith(corpDir) ? 
-                Path.GetFileName(newDir) : newDir;
+                System.IO.Path.GetFileName(newDir) : newDir;
         }
 
         private void ChangeImage()
@@ -202,7 +202,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
 
             // This follows the same rule as CorpDir, but is measured against the data folder. A
             // pick under it is stored only by its last name.
-            SiteDir = newDir.StartsWith(corpDir) ? Path.GetFileName(newDir) : newDir;
+            SiteDir = newDir.StartsWith(corpDir) ? System.IO.Path.GetFileName(newDir) : newDir;
         }
 
         private void ChangeSolidPowerParts()

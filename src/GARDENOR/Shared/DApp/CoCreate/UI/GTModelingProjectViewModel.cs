@@ -259,7 +259,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
                     if(_projectImage.IsEmpty() == false)
                     {
                         // sync server connected?
-                        var syncServer = GARDENOR.Shared.DB.GTDataBase.GetInstance().GetSyncServer();
+                        var syncServer = GARDENOR.Shared.DB.GTDataBase.GetInstance().GetSyncServer(1);
                         var folderPath = Utils.GTAppUtil.GetProjectsImageFolder();
 
                         // The sync server's image folder replaces the local one only when the

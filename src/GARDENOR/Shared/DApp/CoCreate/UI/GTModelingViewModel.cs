@@ -113,7 +113,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
             SdDir = p.SysEnv.InstallDir;
             // For CoCreo an install folder set on the project wins over the system one; other
             // products fall back to the application path only when it is empty.
-            if (p.Prj.Version == GTProductType.CoCreo && !p.Prj.InstallDir.IsEmpty())
+            if (p.Prj.Version == App_CED.DApp.CoCreate.Enum.GTCedVersion.Path && !p.Prj.InstallDir.IsEmpty())
             {
                 SdDir = p.Prj.InstallDir;
             }

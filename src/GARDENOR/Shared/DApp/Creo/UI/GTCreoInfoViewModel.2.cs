@@ -127,7 +127,7 @@ namespace GARDENOR.Shared.DApp.Creo.UI {
 						// field; revalidation must follow so the project state matches the new
 						// key.
 						prj.Prj.TxtProeKey = _selectedStartKey.PsfKey;
-						ReValidateProject();
+						ReValidateProject(true);
 					}
 
 				}

@@ -76,7 +76,7 @@ namespace GARDENOR.Shared.DApp.Inventor.UI.ToolTips
         internal override GTAdminParameterToolTip GetToolTip(string propertyName)
         {
             // Only forwards to the base lookup.
-            return base.GetToolTip(propertyName);
+            return GetToolTip(this, propertyName);
         }
 
         //*************************************************************************************************

@@ -12,6 +12,13 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTEnvironmentSettingCompare : global::Shared.ViewModel.GTBindableBaseNoValidation
     {
+        public GTEnvironmentSettingCompare(string key, string value, bool isEquals)
+        {
+            Key = key;
+            Value = value;
+            IsEquals = isEquals;
+        }
+
         /// <summary>
         /// Starts false, so a setting counts as mismatched until something sets it.
         /// </summary>

@@ -18,9 +18,8 @@ namespace Shared.Util
 
         public static IEnumerable<Type> GetClassesOfType(Type baseType)
         {
-            return typeof(GTClassUtil).Assembly.GetTypes()
-                                      .Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters
-                                                  && !typeof(Attribute).IsAssignableFrom(t) && baseType.IsAssignableFrom(t))
+            return LoadableTypes()
+                                      .Where(t => Is(t, baseType))
                                       .OrderBy(t => t.FullName, StringComparer.Ordinal);
         }
 
@@ -39,6 +38,35 @@ namespace Shared.Util
         public static List<T> GetInstancesForProjectBuilder<T>()
         {
             return CreateAll<T>(GetClassesOfType(typeof(T)).Where(t => t.GetCustomAttribute<JalleMexBuilderAttribute>() != null));
+        }
+
+        /// <summary>
+        /// The types of the program; where some of them can't be loaded (a framework part that is
+        /// missing), the others.
+        /// </summary>
+        private static IEnumerable<Type> LoadableTypes()
+        {
+            try
+            {
+                return typeof(GTClassUtil).Assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
+        }
+
+        private static bool Is(Type t, Type baseType)
+        {
+            try
+            {
+                return t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters
+                       && !typeof(Attribute).IsAssignableFrom(t) && baseType.IsAssignableFrom(t);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         private static List<T> CreateAll<T>(IEnumerable<Type> types)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using Shared.i18n;
 
@@ -86,7 +85,7 @@ namespace Shared.Messages
         /// <summary>
         /// Browsers hidden while the dialog is open: a WebBrowser draws over every other control.
         /// </summary>
-        public List<WebBrowser> WebBrowser { get; } = new List<WebBrowser>();
+        public List<object> WebBrowser { get; } = new List<object>();
 
         /// <summary>
         /// Set by a receiver that shows a browser, so that it does not hide it.

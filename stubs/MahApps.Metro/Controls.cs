@@ -432,6 +432,15 @@ namespace MahApps.Metro.Controls
                 return;
             }
 
+            // An entry's command runs when its button is clicked, even where the button handled the click.
+            listBox.AddHandler(System.Windows.Controls.Primitives.ButtonBase.ClickEvent, new RoutedEventHandler((s, e) =>
+            {
+                if ((e.OriginalSource as FrameworkElement)?.DataContext is HamburgerMenuItem { IsEnabled: true, Command: { } command } && command.CanExecute(null))
+                {
+                    command.Execute(null);
+                }
+            }), true);
+
             listBox.MouseLeftButtonUp += (s, e) =>
             {
                 if (listBox.SelectedItem != null)

@@ -38,6 +38,9 @@ namespace GARDENOR.ViewModel
 
         public GTAdminMainViewModel()
         {
+            CreateMenuItems();
+            GTMessenger.Register<GTChangeSaveButtonStatusMessage>(this, ChangeSaveButtonStatus);
+            GTMessenger.Register<GTDbAfterSaveMessage>(this, ActivateSaveItem);
             // Cached because the save item is enabled and disabled from several message handlers.
             // First throws if no menu item carries the Save caption.
             _saveItem = (GTMenuItem)MenuItemList.First(x => x.Caption == GTMenuTypes.Save.Caption);
@@ -342,6 +345,47 @@ namespace GARDENOR.ViewModel
                 user.Name, user.Name, user.AlternateUserName1, user.FullName, "", user.Email,
                 user.Locked == GTYesNo.Yes, false, GTGroupType.User, 0L, -1L, "")).Id;
             GTDataBase.GetInstance().AddNamedUserToAdmin(userId);
+        }
+
+        /// <summary>
+        /// The menu's entries: the start page with the configuration's tree, saving, and the
+        /// configurator's pages; the tree's entries without a page of their own open nothing.
+        /// </summary>
+        private void CreateMenuItems()
+        {
+            Menu.Add(new GTMenuItem
+            {
+                Caption = GTMenuTypes.Main.Caption, LabelLangKey = "Wizard_Welcome", Label = GTLangUtil.GetTranslation("Wizard_Welcome"),
+                Icon = new MahApps.Metro.IconPacks.PackIconEntypo { Kind = MahApps.Metro.IconPacks.PackIconEntypoKind.Home },
+                NavigationDestination = new Uri("Shared/UI/Pages/GardenorMainPage.xaml", UriKind.Relative), PageToOpen = new GardenorMainPage()
+            });
+            Menu.Add(new GTMenuItem
+            {
+                Caption = GTMenuTypes.Save.Caption, LabelLangKey = "Menu_Save", Label = GTLangUtil.GetTranslation("Menu_Save"),
+                Icon = new MahApps.Metro.IconPacks.PackIconEntypo { Kind = MahApps.Metro.IconPacks.PackIconEntypoKind.Archive },
+                Command = new GTDelegateCommand(SaveCmd)
+            });
+            foreach (var (key, page) in new[]
+                     {
+                         ("Menu_GlobalConfig", "GTConfigGlobal"), ("Menu_Groups", "GTConfigGroups"), ("Menu_Units", "GTOrgChart"),
+                         ("Menu_Projects", "JalleMexUi"), ("Menu_Grouping", "GTGroupingUI"), ("Menu_SyncServers", "GTSyncServers")
+                     })
+                Menu.Add(new GTMenuItem
+                {
+                    LabelLangKey = key, Label = GTLangUtil.GetTranslation(key),
+                    NavigationDestination = new Uri("Configurator/UI/" + page + ".xaml", UriKind.Relative)
+                });
+            MenuItemList.AddRange(Menu);
+            foreach (var type in new[]
+                     {
+                         GTMenuTypes.ViewConfig, GTMenuTypes.SearchConfig, GTMenuTypes.Weights, GTMenuTypes.Log, GTMenuTypes.ComputerGroup,
+                         GTMenuTypes.DbUpdate, GTMenuTypes.Authentication, GTMenuTypes.SchedMessage, GTMenuTypes.Users,
+                         GTMenuTypes.OpenOther, GTMenuTypes.License
+                     })
+                MenuItemList.Add(new GTMenuItem
+                {
+                    Caption = type.Caption, PageToOpen = type == GTMenuTypes.ComputerGroup ? Menu[3].NavigationDestination : null
+                });
         }
 
         public void AddSettingMenu(GTMenuIconItem item)

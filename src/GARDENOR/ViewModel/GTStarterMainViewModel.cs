@@ -33,6 +33,31 @@ namespace GARDENOR.ViewModel
 
         private bool _projectLoadSend;
 
+        /// <summary>
+        /// The option entries: the user (refreshed at every login, when the projects load), the
+        /// settings and, once the projects are built, the messages.
+        /// </summary>
+        public GTStarterMainViewModel()
+        {
+            _openMessage = new global::Shared.ViewModel.GTDelegateCommand(OpenAdminMessagesCmd);
+            GTMessenger.Register<GTAppDefinitionBuildedMessage>(this, SetMessageMenuItem);
+            GTMessenger.Register<GTLoadProjectsMessage>(this, (r, m) => GTDispatcherHelper.CheckBeginInvokeOnUI(() => AddUserImage(CreateUserItem())));
+            // The user's entry is listed in both lists, so that they keep the same order.
+            var userItem = CreateUserItem();
+            AddUserImage(userItem);
+            MenuItemList.Add(userItem);
+            AddSettingMenu(new global::Shared.ViewModel.GTMenuIconItem
+            {
+                Icon = new PackIconMaterialLight { Kind = PackIconMaterialLightKind.Cog },
+                Label = GTLangUtil.GetTranslation("Menu_Settings"),
+                ToolTip = GTLangUtil.GetTranslation("Menu_Settings_Tooltip"),
+                LabelLangKey = "Menu_Settings",
+                ToolTipLangKey = "Menu_Settings_Tooltip",
+                Ui = new global::GARDENOR.Starter.UI.GTStarterSettingsMenu(this),
+                Tag = "SettingsMenu"
+            });
+        }
+
         protected override void OpenAboutCmd()
         {
             GTAbout about = new GTAbout();
@@ -119,6 +144,26 @@ namespace GARDENOR.ViewModel
         public void ThrottleReload()
         {
             _projectLoadSend = false;
+        }
+
+        /// <summary>
+        /// The user's entry: login name, short, alias and long name from the database, and the
+        /// user's picture from the user data folder where there is one.
+        /// </summary>
+        private static global::Shared.ViewModel.GTMenuIconItem CreateUserItem()
+        {
+            string userName = GTAppUtil.GetUserName();
+            var user = GTDataBase.GetInstance().GetUserByName(userName);
+            string image = Path.Combine(GTAppUtil.GetUserData(), userName + ".png");
+            return new global::Shared.ViewModel.GTMenuIconItem
+            {
+                Icon = new PackIconMaterial { Kind = PackIconMaterialKind.Account },
+                Label = user?.TxtElrotraAliasLong ?? userName,
+                Ui = new global::GARDENOR.Starter.UI.GTUserMenuItem(
+                    new[] { userName, user?.TxtElrotraAliasShort, user?.TxtElrotraAlias, user?.TxtElrotraAliasLong },
+                    File.Exists(image) ? image : null),
+                Tag = "User"
+            };
         }
 
         internal void AddUserImage(HamburgerMenuItem item)

@@ -15,7 +15,7 @@ namespace GARDENOR.Shared.UI.Pages
         {
             InitializeComponent();
             Welcome.Text = GTLangUtil.GetTranslation("Wizard_Welcome");
-            DataContext = App.Wnd?.DataContext;
+            Loaded += (s, e) => DataContext = App.Wnd?.DataContext;
         }
 
         private void Page_OnSelectionChanged(object sender, SelectionChangedEventArgs e)

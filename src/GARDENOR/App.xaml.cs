@@ -80,7 +80,7 @@ namespace GARDENOR
             GTMessenger.Register<GTShutdownMessage>(this, (_, _) => DoShutdown());
             GTMessenger.Register<GTDoRestartMessage>(this, (_, message) => Restart(message));
 
-            foreach (var state in GetStartStates(args))
+            foreach (var state in GTRunModeHelper.GetStartStates(args))
             {
                 GTMessenger.Send(new GTAddAppStatus(state));
             }
@@ -123,24 +123,6 @@ namespace GARDENOR
                 GTQuartzScheduler.GetInstance().StartJobAsync(controller.Job, controller.Trigger, true).Wait();
                 GTMessenger.Register<GTForceSynchronizationMessage>(this, (_, _) => GTMessenger.Send(new GTAddAppStatus(GTAppStates.ManualSync)));
             }
-        }
-
-        /// <summary>
-        /// The states the command line gives at the start: Admin (-gardenor:admin) or Starter, then
-        /// Worker, NoGui, StartMinimized, Debug and Hotline as switched on.
-        /// </summary>
-        internal static GTAppStates[] GetStartStates(GTCmdArgHandler args)
-        {
-            var states = new System.Collections.Generic.List<GTAppStates>
-            {
-                args.ContainsKey(GTCommandArgs.AdminGardenor) ? GTAppStates.Admin : GTAppStates.Starter
-            };
-            if (args.ContainsKey(GTCommandArgs.Worker)) states.Add(GTAppStates.Worker);
-            if (args.ContainsKey(GTCommandArgs.NoGui)) states.Add(GTAppStates.NoGui);
-            if (args.ContainsKey(GTCommandArgs.StartMinimized)) states.Add(GTAppStates.StartMinimized);
-            if (args.ContainsKey(GTCommandArgs.GardenorDebug)) states.Add(GTAppStates.Debug);
-            if (args.ContainsKey(GTCommandArgs.Hotline)) states.Add(GTAppStates.Hotline);
-            return states.ToArray();
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Shared;
 using Shared.AppStatus;
 using Shared.Extensions;
 using Shared.Util;
@@ -37,6 +38,24 @@ namespace GARDENOR.Shared
             if (!CheckIsLocal(GTAppUtil.GetRootDir())) return GTAppStates.Network;
 
             return CheckIsLocal(syncServerPath) ? GTAppStates.Local : GTAppStates.SyncMode;
+        }
+
+        /// <summary>
+        /// The states the command line gives at the start: Admin (-gardenor:admin) or Starter, then
+        /// Worker, NoGui, StartMinimized, Debug and Hotline as switched on.
+        /// </summary>
+        public static GTAppStates[] GetStartStates(GTCmdArgHandler args)
+        {
+            var states = new System.Collections.Generic.List<GTAppStates>
+            {
+                args.ContainsKey(GTCommandArgs.AdminGardenor) ? GTAppStates.Admin : GTAppStates.Starter
+            };
+            if (args.ContainsKey(GTCommandArgs.Worker)) states.Add(GTAppStates.Worker);
+            if (args.ContainsKey(GTCommandArgs.NoGui)) states.Add(GTAppStates.NoGui);
+            if (args.ContainsKey(GTCommandArgs.StartMinimized)) states.Add(GTAppStates.StartMinimized);
+            if (args.ContainsKey(GTCommandArgs.GardenorDebug)) states.Add(GTAppStates.Debug);
+            if (args.ContainsKey(GTCommandArgs.Hotline)) states.Add(GTAppStates.Hotline);
+            return states.ToArray();
         }
     }
 }

@@ -135,7 +135,7 @@ namespace GARDENOR.Sync
         private static List<GTAbstractFileSyncer> CreateSynchers(bool projectOnly)
         {
             var synchers = GTClassUtil.GetInstancesForType<GTAbstractFileSyncer>(typeof(GTAbstractFileSyncer));
-            var genericTypes = typeof(GTAbstractFileSyncer).Assembly.GetTypes()
+            var genericTypes = GTClassUtil.LoadableTypes()
                 .Where(t => t.IsClass && !t.IsAbstract && t.IsGenericTypeDefinition && t.GetGenericArguments().Length == 2 &&
                             t.IsSubclassOf(typeof(GTAbstractFileSyncer)))
                 .OrderBy(t => t.FullName, StringComparer.Ordinal);

@@ -44,7 +44,7 @@ namespace Shared.Util
         /// The types of the program; where some of them can't be loaded (a framework part that is
         /// missing), the others.
         /// </summary>
-        private static IEnumerable<Type> LoadableTypes()
+        internal static IEnumerable<Type> LoadableTypes()
         {
             try
             {

@@ -14,14 +14,9 @@ namespace GARDENOR.Tests
         [Fact]
         public void TheScheduledSyncCopiesTheServersFilesForAllUsers()
         {
-            var root = Path.Combine(Path.GetTempPath(), "gardenor-sync-" + Path.GetRandomFileName());
+            var root = GTTestProgramRoot.Create("sync");
             var server = Path.Combine(root, "server");
             var client = Path.Combine(root, "client");
-            // The program's root is the folder holding software\GARDENOR.exe; its name is the environment's.
-            var programRoot = Path.Combine(root, "cad");
-            Directory.CreateDirectory(Path.Combine(programRoot, "software"));
-            File.WriteAllText(Path.Combine(programRoot, "software", "GARDENOR.exe"), string.Empty);
-            Directory.SetCurrentDirectory(programRoot);
             var serverFolder = Path.Combine(server, GTAppUtil.GetAppSystem(), "userdata", "allusers", "templates");
             Directory.CreateDirectory(serverFolder);
             File.WriteAllText(Path.Combine(serverFolder, "start.prt"), "part");

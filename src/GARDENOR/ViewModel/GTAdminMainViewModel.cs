@@ -384,7 +384,8 @@ namespace GARDENOR.ViewModel
                      })
                 MenuItemList.Add(new GTMenuItem
                 {
-                    Caption = type.Caption, PageToOpen = type == GTMenuTypes.ComputerGroup ? Menu[3].NavigationDestination : null
+                    Caption = type.Caption,
+                    PageToOpen = type == GTMenuTypes.ComputerGroup ? new Uri("Configurator/UI/GTConfigGroups.xaml", UriKind.Relative) : null
                 });
         }
 

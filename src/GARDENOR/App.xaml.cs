@@ -71,7 +71,8 @@ namespace GARDENOR
                 : args.GetCmdArg(GTCommandArgs.Lang));
             GTAbstractGlobals.ThemeManager?.SetDefaultTheme();
 
-            if (HandOnToRunningInstance(args))
+            // The worker writes its project's configuration itself instead of handing it on.
+            if (!args.ContainsKey(GTCommandArgs.Worker) && HandOnToRunningInstance(args))
             {
                 Shutdown();
                 return;
@@ -91,18 +92,14 @@ namespace GARDENOR
             var db = GTDataBase.GetInstance();
             if (args.GetCmdArg(GTCommandArgs.Db).IsEmpty()) db.ChangeDatabase();
             else db.ChangeDatabase(args.GetCmdArg(GTCommandArgs.Db));
-            if (GTGlobals.AppStatus.Contains(GTAppStates.Admin))
-            {
-                if (!db.TryLockOnMain()) GTMessenger.Send(new GTAddAppStatus(GTAppStates.AdminReadOnly));
-                GTMessenger.Send(new GTAdminModeMessage(true));
-            }
-
-            GTMessenger.Send(new GTAddAppStatus(GTRunModeHelper.GetRunMode(GetMainSyncServerPath())));
-            GTGlobals.ResetSystemEnvs();
+            GTRunModeHelper.ApplyDatabaseSettings(GTGlobals.AppStatus.Contains(GTAppStates.Admin));
             GTGlobals.StartService();
             _builder = new JalleMexBuilder();
             GTMessenger.Send(new GTAddAppStatus(GTAppStates.Init));
 
+            // The main view model also serves the worker: it runs the project start behind the
+            // progress dialog.
+            var mainViewModel = Ioc.Default.GetService<GTAbstractMainViewModel>();
             if (GTGlobals.AppStatus.Contains(GTAppStates.Worker) || GTGlobals.AppStatus.Contains(GTAppStates.NoGui))
             {
                 // Without a window nobody logs in, so the projects are loaded at once.
@@ -110,7 +107,7 @@ namespace GARDENOR
             }
             else
             {
-                Wnd = new MainWindow { DataContext = Ioc.Default.GetService<GTAbstractMainViewModel>() };
+                Wnd = new MainWindow { DataContext = mainViewModel };
                 MainWindow = Wnd;
                 Wnd.Show();
             }
@@ -164,18 +161,17 @@ namespace GARDENOR
         }
 
         /// <summary>
-        /// The shutdown: the database is copied back and its lock released (GTPreShutdownMessage,
-        /// which may stop the shutdown), the sync stops and the program ends.
+        /// The shutdown: in the configurator the database is copied back and its lock released
+        /// first, which may stop the shutdown; then the sync stops and the program ends.
         /// </summary>
         internal void DoShutdown()
         {
-            var preShutdown = new GTPreShutdownMessage(() => GTDispatcherHelper.InvokeOnUI(() =>
+            GTRunModeHelper.PreShutdown(() => GTDispatcherHelper.InvokeOnUI(() =>
             {
                 if (GTGlobals.FileSyncerJob != null) GTGlobals.StopSynchronization();
                 GTGlobals.StarterAppReceiver?.Close();
                 Shutdown();
             }));
-            GTMessenger.Send(preShutdown);
         }
 
         /// <summary>
@@ -219,32 +215,22 @@ namespace GARDENOR
         }
 
         /// <summary>
-        /// The log goes to the user's home, in the file GTGlobals.Init named.
+        /// The log goes to the user's home, in the file GTGlobals.Init named; the sync classes
+        /// (namespaces ending in Sync) write to the sync log beside it.
         /// </summary>
         private static void ConfigureLogging()
         {
             var config = new LoggingConfiguration();
-            var file = new FileTarget("file")
-            {
-                FileName = Path.Combine(GTAppUtil.GetUserHome(), GTAbstractGlobals.LogfileName),
-                Layout = "${longdate} ${level:uppercase=true} ${logger} ${message} ${exception:format=tostring}"
-            };
-            config.AddRule(GTAbstractGlobals.CmdArgs.ContainsKey(GTCommandArgs.GardenorDebug) ? LogLevel.Debug : LogLevel.Info, LogLevel.Fatal, file);
+            var level = GTAbstractGlobals.CmdArgs.ContainsKey(GTCommandArgs.GardenorDebug) ? LogLevel.Debug : LogLevel.Info;
+            config.AddRule(level, LogLevel.Fatal, CreateFileTarget("sync", GTGlobals.SyncLogfileName), "*Sync.*", true);
+            config.AddRule(level, LogLevel.Fatal, CreateFileTarget("file", GTAbstractGlobals.LogfileName));
             LogManager.Configuration = config;
         }
 
-        private static string GetMainSyncServerPath()
+        private static FileTarget CreateFileTarget(string name, string fileName) => new FileTarget(name)
         {
-            try
-            {
-                var servers = GTGlobals.GetSyncServer;
-                return (servers.Find(x => x.IsMain) ?? (servers.Count > 0 ? servers[0] : null))?.TxtPath;
-            }
-            catch (Exception e)
-            {
-                Logger.Debug(e);
-                return null;
-            }
-        }
+            FileName = Path.Combine(GTAppUtil.GetUserHome(), fileName),
+            Layout = "${longdate} ${level:uppercase=true} ${logger} ${message} ${exception:format=tostring}"
+        };
     }
 }

@@ -1,6 +1,15 @@
+using System.Collections.Generic;
+using System.IO;
 using GARDENOR.Shared;
+using GARDENOR.Shared.DB;
+using MahApps.Metro.Controls.Dialogs;
 using Shared;
 using Shared.AppStatus;
+using Shared.DB.DTO;
+using Shared.DB.Model;
+using Shared.Messages;
+using Shared.Messages.Impl;
+using Shared.Util;
 using Xunit;
 
 namespace GARDENOR.Tests
@@ -19,15 +28,64 @@ namespace GARDENOR.Tests
         {
             Assert.Equal(new[] { GTAppStates.Admin, GTAppStates.Worker },
                 GTRunModeHelper.GetStartStates(Parse(@"C:\GARDENOR\GARDENOR.exe", "-gardenor:admin", "-gardenor:worker")));
+            // The hotline's rights come only from its login, not from the switch.
             Assert.Equal(new[] { GTAppStates.Starter, GTAppStates.NoGui },
-                GTRunModeHelper.GetStartStates(Parse(@"C:\GARDENOR\GARDENOR.exe", "-gardenor:noGui", "-gardenor:p=Creo 11")));
+                GTRunModeHelper.GetStartStates(Parse(@"C:\GARDENOR\GARDENOR.exe", "-gardenor:noGui", "-gardenor:p=Creo 11", "-gardenor:hotline")));
         }
 
         [Fact]
-        public void ALocalProgramSyncsOnlyFromASyncServerOnTheNetwork()
+        public void AMainSyncServerOnTheNetworkGivesSyncModeAndHoldsTheConfiguratorsLock()
         {
-            Assert.Equal(GTAppStates.SyncMode, GTRunModeHelper.GetRunMode(@"\\syncserver\GTSTARTER\caddepot"));
-            Assert.Equal(GTAppStates.Local, GTRunModeHelper.GetRunMode(null));
+            GTTestProgramRoot.Create("runmode");
+            // A share on the network; here a folder of that name in the current one.
+            const string server = @"\\syncserver\GTSTARTER\caddepot";
+            var lockFile = Path.Combine(GTAppUtil.GetDatabaseFolder(server, true), ".lock");
+            Directory.CreateDirectory(Path.GetDirectoryName(lockFile));
+            GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server, IsMain = true } }, new GTTblSystemEnv());
+
+            GTRunModeHelper.ApplyDatabaseSettings(true);
+
+            Assert.True(GTGlobals.AppStatus.Contains(GTAppStates.SyncMode));
+            Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.AdminReadOnly));
+            Assert.True(File.Exists(lockFile));
+            GTGlobals.AppStatus.Remove(GTAppStates.SyncMode);
+        }
+
+        [Fact]
+        public void TheStarterEndsAtOnceAndTheConfiguratorStaysWhenItsDatabaseIsNotSaved()
+        {
+            var ended = 0;
+            GTRunModeHelper.PreShutdown(() => ended++);
+            Assert.Equal(1, ended);
+
+            var root = GTTestProgramRoot.Create("shutdown");
+            var server = Path.Combine(root, "server");
+            GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server, IsMain = true } }, new GTTblSystemEnv());
+            var database = Path.Combine(GTAppUtil.GetDatabaseFolder(server, true), "elrotra.db");
+            Directory.CreateDirectory(Path.GetDirectoryName(database));
+            File.WriteAllText(database, string.Empty);
+            GTAppUtil.SetAppData(Path.Combine(root, "appdata"));
+            GTDataBase.GetInstance().ChangeDatabase(database);
+            Assert.True(GTDataBase.GetInstance().TryLockOnMain());
+            GTGlobals.AppStatus.Add(GTAppStates.Admin);
+            GTMessenger.Send(new GTAdminModeMessage(true));
+            GTMessenger.Send(new GTDbAfterSaveMessage());
+            // Save the changes: yes; the copy fails; close anyway: no.
+            var answers = new Queue<MessageDialogResult>(new[] { MessageDialogResult.Affirmative, MessageDialogResult.Negative });
+            var admin = new object();
+            GTMessenger.Register<GTAskUserMessage>(admin, (_, m) => m.Callback(answers.Dequeue()));
+            try
+            {
+                GTRunModeHelper.PreShutdown(() => ended++);
+            }
+            finally
+            {
+                GTMessenger.Unregister<GTAskUserMessage>(admin);
+                GTGlobals.AppStatus.Remove(GTAppStates.Admin);
+            }
+
+            Assert.Empty(answers);
+            Assert.Equal(1, ended);
         }
     }
 }

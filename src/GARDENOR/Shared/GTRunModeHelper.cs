@@ -1,8 +1,12 @@
 using System;
 using System.IO;
+using GARDENOR.Shared.DB;
+using NLog;
 using Shared;
 using Shared.AppStatus;
 using Shared.Extensions;
+using Shared.Messages;
+using Shared.Messages.Impl;
 using Shared.Util;
 
 namespace GARDENOR.Shared
@@ -13,6 +17,8 @@ namespace GARDENOR.Shared
     /// </summary>
     public static class GTRunModeHelper
     {
+        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+
         /// <summary>
         /// An empty path, or one on a local drive, is local; UNC paths, URLs and mapped network
         /// drives are not.
@@ -42,7 +48,8 @@ namespace GARDENOR.Shared
 
         /// <summary>
         /// The states the command line gives at the start: Admin (-gardenor:admin) or Starter, then
-        /// Worker, NoGui, StartMinimized, Debug and Hotline as switched on.
+        /// Worker, NoGui, StartMinimized and Debug as switched on. Hotline comes only from the
+        /// hotline login.
         /// </summary>
         public static GTAppStates[] GetStartStates(GTCmdArgHandler args)
         {
@@ -54,8 +61,53 @@ namespace GARDENOR.Shared
             if (args.ContainsKey(GTCommandArgs.NoGui)) states.Add(GTAppStates.NoGui);
             if (args.ContainsKey(GTCommandArgs.StartMinimized)) states.Add(GTAppStates.StartMinimized);
             if (args.ContainsKey(GTCommandArgs.GardenorDebug)) states.Add(GTAppStates.Debug);
-            if (args.ContainsKey(GTCommandArgs.Hotline)) states.Add(GTAppStates.Hotline);
             return states.ToArray();
+        }
+
+        /// <summary>
+        /// Once the database is chosen: its system settings, then in the configurator the lock on
+        /// the main server (read-only where another holds it) and the admin mode, then the run mode
+        /// from the sync servers those settings give.
+        /// </summary>
+        public static void ApplyDatabaseSettings(bool admin)
+        {
+            GTGlobals.ResetSystemEnvs();
+            if (admin)
+            {
+                if (!GTDataBase.GetInstance().TryLockOnMain()) GTMessenger.Send(new GTAddAppStatus(GTAppStates.AdminReadOnly));
+                GTMessenger.Send(new GTAdminModeMessage(true));
+            }
+
+            GTMessenger.Send(new GTAddAppStatus(GetRunMode(GetMainSyncServerPath())));
+        }
+
+        /// <summary>
+        /// The configurator asks its database first (copy back, lock release), which may stop the
+        /// shutdown; the starter and the worker end at once.
+        /// </summary>
+        public static void PreShutdown(Action shutdown)
+        {
+            GTPreShutdownMessage message = null;
+            message = new GTPreShutdownMessage(() =>
+            {
+                if (!message.StopShutdown) shutdown();
+            });
+            if (GTGlobals.AppStatus.Contains(GTAppStates.Admin)) GTMessenger.Send(message);
+            else message.InvokeCallback();
+        }
+
+        private static string GetMainSyncServerPath()
+        {
+            try
+            {
+                var servers = GTGlobals.GetSyncServer;
+                return (servers.Find(x => x.IsMain) ?? (servers.Count > 0 ? servers[0] : null))?.TxtPath;
+            }
+            catch (Exception e)
+            {
+                Logger.Debug(e);
+                return null;
+            }
         }
     }
 }

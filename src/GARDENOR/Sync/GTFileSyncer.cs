@@ -28,9 +28,10 @@ namespace GARDENOR.Sync
     /// stage ends when all have signalled. A syncher that throws out of a stage takes no part in
     /// the later ones. While ProjectSyncerOnly is set only the project synchers (IJalleMexSyncher)
     /// run. Around a run SyncRunning is set, SyncServerNotReachable tells whether the server folder
-    /// was found, and ManualSync, ProjectSyncerOnly and (after a run) InitSync are cleared. A
-    /// finished run is told with GTSuccessSyncMessage. Nothing runs while the sync is paused or
-    /// disabled.
+    /// was found (if not, Syncalert and SyncAlertServerUpdate are set), and ManualSync,
+    /// ProjectSyncerOnly and (after a run) InitSync, Syncalert and SyncAlertServerUpdate are
+    /// cleared, which enables the sync. A finished run is told with GTSuccessSyncMessage. Nothing
+    /// runs while the sync is paused or disabled.
     /// </summary>
     [DisallowConcurrentExecution]
     public class GTFileSyncer : IJob
@@ -96,6 +97,9 @@ namespace GARDENOR.Sync
                 {
                     Logger.Warn("Sync server folder {0} is not reachable", source);
                     GTMessenger.Send(new GTAddAppStatus(GTAppStates.SyncServerNotReachable));
+                    // An alert, and the server's update is still to come.
+                    GTMessenger.Send(new GTAddAppStatus(GTAppStates.Syncalert));
+                    GTMessenger.Send(new GTAddAppStatus(GTAppStates.SyncAlertServerUpdate));
                     return;
                 }
 
@@ -117,6 +121,9 @@ namespace GARDENOR.Sync
                 var time = DateTime.Now.ToString(CultureInfo.CurrentCulture);
                 Logger.Info("Synchronization finished at {0}", time);
                 GTMessenger.Send(new GTRemoveAppStatus(GTAppStates.InitSync));
+                // The alert ends; with the server's update done the sync is enabled (GTSyncVoter).
+                GTMessenger.Send(new GTRemoveAppStatus(GTAppStates.Syncalert));
+                GTMessenger.Send(new GTRemoveAppStatus(GTAppStates.SyncAlertServerUpdate));
                 GTMessenger.Send(new GTSuccessSyncMessage(time));
             }
             finally

@@ -8,6 +8,7 @@ using System.Linq;
 using Shared.Messages.Impl;
 using Shared.Messages;
 using Shared.Enums.ELROTRA;
+using Shared.AppStatus;
 
 namespace GARDENOR.Sync
 {
@@ -26,6 +27,9 @@ namespace GARDENOR.Sync
             // The start message is sent before any trigger exists, so listeners hear it even if
             // building the schedule throws.
             GTMessenger.Send<GTStartMessengerMsg>();
+            // Until the first sync has run, the server's update is still to come.
+            GTMessenger.Send(new GTAddAppStatus(GTAppStates.InitSync));
+            GTMessenger.Send(new GTAddAppStatus(GTAppStates.SyncAlertServerUpdate));
             int interval;
             // Daily mode always fires at 01:59; these values are fixed and not read from the
             // settings.

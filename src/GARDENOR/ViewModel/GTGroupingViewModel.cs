@@ -22,6 +22,13 @@ namespace GARDENOR.ViewModel
 
         private JalleMexGroupingDto _selectedGroup;
 
+        public GTGroupingViewModel()
+        {
+            _projectInGrouping = new ConcurrentDictionary<long, ConcurrentBag<GTCustomProjectGroupAssocEntity>>();
+            _projectGroupingAssoc = new List<GTCustomProjectGroupAssocEntity>();
+            ProjectGrouping = new ObservableCollection<JalleMexGroupingDto>();
+        }
+
         public ObservableCollection<JalleMexGroupingDto> ProjectGrouping { get; set; }
 
         public JalleMexGroupingDto SelectedGroup

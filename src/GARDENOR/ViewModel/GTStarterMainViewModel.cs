@@ -42,9 +42,10 @@ namespace GARDENOR.ViewModel
             _openMessage = new global::Shared.ViewModel.GTDelegateCommand(OpenAdminMessagesCmd);
             GTMessenger.Register<GTAppDefinitionBuildedMessage>(this, SetMessageMenuItem);
             GTMessenger.Register<GTLoadProjectsMessage>(this, (r, m) => GTDispatcherHelper.CheckBeginInvokeOnUI(() => AddUserImage(CreateUserItem())));
-            // The user's entry is listed in both lists, so that they keep the same order.
+            // The user's entry is listed in both lists, so that they keep the same order; it takes
+            // slot 0, which AddUserImage replaces at every login.
             var userItem = CreateUserItem();
-            AddUserImage(userItem);
+            OptionsMenu.Add(userItem);
             MenuItemList.Add(userItem);
             AddSettingMenu(new global::Shared.ViewModel.GTMenuIconItem
             {

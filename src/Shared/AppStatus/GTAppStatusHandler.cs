@@ -22,8 +22,16 @@ namespace Shared.AppStatus
         public GTAppStatusHandler()
         {
             _voters = GTClassUtil.GetInstancesForType<IGTAppStatusVoter>(typeof(IGTAppStatusVoter));
-            GTMessenger.Register<GTAddAppStatus>(this, (_, msg) => msg.Callback?.Invoke(Add(msg.NewState)));
-            GTMessenger.Register<GTRemoveAppStatus>(this, (_, msg) => msg.Callback?.Invoke(Remove(msg.RemoveState)));
+            GTMessenger.Register<GTAddAppStatus>(this, (_, msg) =>
+            {
+                var added = Add(msg.NewState);
+                msg.Callback?.Invoke(added);
+            });
+            GTMessenger.Register<GTRemoveAppStatus>(this, (_, msg) =>
+            {
+                var removed = Remove(msg.RemoveState);
+                msg.Callback?.Invoke(removed);
+            });
         }
 
         public bool Add(GTAppStates state) => Change(state, true);

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Windows;
+using GARDENOR;
+using Shared.AppStatus;
 
 namespace Shared.Themes
 {
@@ -28,11 +30,16 @@ namespace Shared.Themes
         public void DarkTheme() => Apply(_dark, "DarkTheme");
 
         /// <summary>
-        /// The theme kept in the settings, the light one when none is.
+        /// The theme kept in the settings, the light one when none is. The hotline works in the
+        /// dark theme, which is not kept, so the user's choice stays.
         /// </summary>
         public void SetDefaultTheme()
         {
-            if (GTAbstractGlobals.Config?.Get(ConfigKey, null) == "DarkTheme")
+            if (GTGlobals.AppStatus.Contains(GTAppStates.Hotline))
+            {
+                Apply(_dark, null);
+            }
+            else if (GTAbstractGlobals.Config?.Get(ConfigKey, null) == "DarkTheme")
             {
                 DarkTheme();
             }
@@ -55,7 +62,7 @@ namespace Shared.Themes
                 resources.MergedDictionaries.Add(theme);
             }
 
-            GTAbstractGlobals.Config?.Set(ConfigKey, name);
+            if (name != null) GTAbstractGlobals.Config?.Set(ConfigKey, name);
         }
     }
 }

@@ -11,13 +11,13 @@ namespace Shared.Threading
     public static class GTDispatcherHelper
     {
         /// <summary>
-        /// Queues the action on the UI dispatcher, also when called on the UI thread, so that what
-        /// the caller is doing finishes first. Gives null when the action ran at once.
+        /// Runs the action at once when called on the UI thread (or without one), else queues it
+        /// on the UI dispatcher. Gives null when the action ran at once.
         /// </summary>
         public static DispatcherOperation CheckBeginInvokeOnUI(Action action)
         {
             var dispatcher = Application.Current?.Dispatcher;
-            if (dispatcher == null)
+            if (dispatcher == null || dispatcher.CheckAccess())
             {
                 action();
                 return null;

@@ -77,11 +77,22 @@ public abstract class GTAbstractMainViewModel : GTMenuViewModelBase {
 
     /// <summary>
     /// Shows the dialogs the program asks for through messages: progress, questions to the user
-    /// and the login; and lists the languages that have a string table.
+    /// and the login; lists the languages that have a string table; and gives the window its
+    /// commands.
     /// </summary>
     protected GTAbstractMainViewModel() {
         _dialogCoordinator = DialogCoordinator.Instance;
         lang = new Dictionary<string, string>();
+        openAbout = new GTDelegateCommand(OpenAboutCmd);
+        openAdminMessages = new GTDelegateCommand(OpenAdminMessagesCmd);
+        openAdminStarter = new GTDelegateCommand(OpenTheOther);
+        openOpenLogFile = new GTDelegateCommand(OpenLogFileCmd);
+        openSyncLogFile = new GTDelegateCommand(OpenSyncLogFileCmd);
+        pauseResumeSync = new GTDelegateCommand(PauseResumeSyncCmd);
+        quitCommand = new GTDelegateCommand(QuitCommandCmd);
+        refreshProjects = new GTDelegateCommand(RefreshCmd);
+        saveCommand = new GTDelegateCommand(SaveCmd);
+        startSyncCommand = new GTDelegateCommand(StartSyncCmd);
         GTMessenger.Register<GTShowProgressDialogMessage>(this, ShowProgress);
         GTMessenger.Register<GTOpenProgressDialogMessage>(this, OpenProgress);
         GTMessenger.Register<GTCloseProgressDialogMessage>(this, CloseProgress);

@@ -920,12 +920,13 @@ namespace GARDENOR.Shared.DB
                         MessageDialogStyle.AffirmativeAndNegative,
                         res =>
                         {
-                            // Declining "close anyway" sets StopShutdown and keeps the lock. The
-                            // callback is still invoked so the shutdown sequence can see the stop
-                            // request.
+                            // Declining "close anyway" sets StopShutdown, keeps the lock and lets
+                            // the admin close again later. The callback is still invoked so the
+                            // shutdown sequence can see the stop request.
                             if (res != MessageDialogResult.Affirmative)
                             {
                                 obj.StopShutdown = true;
+                                _wasEntered = false;
                             }
                             else
                             {

@@ -26,7 +26,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
             Prj = new WeakReference<GTModelingProject>(project);
             Name = project.Name;
             LicServers = new ObservableCollection<GTCedLicServer>();
-            SelectableLangs = new ObservableCollection<string>();
+            SelectableLangs = new ObservableCollection<string>(project.Prj.GetSelectableLangs());
         }
 
         private string _lang;

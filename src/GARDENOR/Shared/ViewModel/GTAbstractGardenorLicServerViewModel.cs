@@ -16,6 +16,9 @@ namespace GARDENOR.Shared.ViewModel
 
         protected GARDENORLicServer TblLicServer;
 
+        protected GTAbstractGardenorLicServerViewModel() =>
+            WeakEventManager<GTAbstractGardenorLicServerViewModel, PropertyChangedEventArgs>.AddHandler(this, nameof(PropertyChanged), Save);
+
         public string Title
         {            
             get => _title;

@@ -23,6 +23,9 @@ namespace GARDENOR.Shared.ViewModel
         }
         protected bool IsInit = false;
 
+        protected GTAbstractProjectViewModel() =>
+            WeakEventManager<GTAbstractProjectViewModel<T>, PropertyChangedEventArgs>.AddHandler(this, "PropertyChanged", Save);
+
         public string Title { get; set; }
         /// <summary>
         /// Derived screens persist a change here; its handler removal goes through WeakEventManager

@@ -17,6 +17,9 @@ namespace GARDENOR.Shared.ViewModel
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public abstract class GTAbstractSyncServerViewModel : GTBindableBase
     {
+        protected GTAbstractSyncServerViewModel() =>
+            WeakEventManager<GTAbstractSyncServerViewModel, PropertyChangedEventArgs>.AddHandler(this, "PropertyChanged", Save);
+
         #region fields
 
         internal GTQuartzScheduler Scheduler { get; }

@@ -22,6 +22,10 @@ namespace GARDENOR.Shared.ViewModel
         protected bool IsInit;
         protected I TblSystemEnv;
 
+        protected GTAbstractSystemEnvViewModel() =>
+            WeakEventManager<GTAbstractSystemEnvViewModel<I, T>, PropertyChangedEventArgs>
+                .AddHandler(this, "PropertyChanged", Save);
+
         public string Title { get; set; }
 
         public virtual void FetchData(long id,

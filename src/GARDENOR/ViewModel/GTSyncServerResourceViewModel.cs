@@ -27,7 +27,7 @@ namespace GARDENOR.ViewModel
         protected static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
         private GTSyncServerDto _mainServer;
-        private ObservableCollection<GTSatServer> _satServer;
+        private ObservableCollection<GTSatServer> _satServer = new ObservableCollection<GTSatServer>();
         private bool _askUser;
         private bool _disableSatServer;
         private bool _initDisableSatServer;

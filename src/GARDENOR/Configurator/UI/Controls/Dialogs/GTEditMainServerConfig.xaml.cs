@@ -26,6 +26,7 @@ namespace GARDENOR.Configurator.UI.Controls.Dialogs
             Init(HelpBrowser);
             GTMessenger.Send(new GTHelpBrowseMessage("sat_main_config.html"));
             _model = Ioc.Default.GetService<GTMainServerConfigViewModel>();
+            DataContext = _model;
             _model?.DoReadConfigFile(serverName);
             _baseExpanded = HelpExpander.IsExpanded;
             // Collapsed on open regardless of the XAML default; the column stays 26 wide until the

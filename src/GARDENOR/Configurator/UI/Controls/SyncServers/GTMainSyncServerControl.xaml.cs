@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using CommunityToolkit.Mvvm.DependencyInjection;
 using GARDENOR.Configurator.UI.Controls.Dialogs;
 using GARDENOR.Shared.UI.Generics;
 using GARDENOR.ViewModel;
@@ -31,6 +32,7 @@ namespace GARDENOR.Configurator.UI.Controls.SyncServers
 		public GTMainSyncServerControl() : base(1, GTAccessGroupType.Standard)
 		{
 			InitializeComponent();
+			DataContext = Ioc.Default.GetService<GTSyncServerResourceViewModel>();
 
 			GTMessenger.Send(new GTHelpBrowseMessage("sat_main.html"));
 			var vm = DataContext as GTSyncServerResourceViewModel;

@@ -5,6 +5,7 @@ using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using PostSharp.Patterns.Threading;
+using Shared.Threading;
 using Shared.DB.DTO;
 using Shared.DB.Enums;
 using Shared.DB.Model;
@@ -80,7 +81,7 @@ namespace GARDENOR.Auth
         [Dispatched]
         private GTSimpleGroupEntryDto ToSimpleGroupEntry(GTShadowCustomUserEntity user)
         {
-            return new GTSimpleGroupEntryDto(user.Name,
+            return GTDispatcherHelper.InvokeOnUI(() => new GTSimpleGroupEntryDto(user.Name,
                 user.Name,
                 user.AlternateUserName1,
                 user.FullName,
@@ -89,7 +90,7 @@ namespace GARDENOR.Auth
                 user.Locked == GTYesNo.Yes,
                 false,
                 GTGroupType.User,
-                user.IntId);
+                user.IntId));
         }
     }
 }

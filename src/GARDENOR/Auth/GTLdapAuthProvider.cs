@@ -8,6 +8,7 @@ using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using GARDENOR.Shared.Ldap;
 using PostSharp.Patterns.Threading;
+using Shared.Threading;
 using Shared.DB.DTO;
 using Shared.DB.Enums;
 using Shared.DB.Model;
@@ -111,7 +112,7 @@ namespace GARDENOR.Auth
         [Dispatched]
         private GTSimpleGroupEntryDto ToSimpleGroupEntry(UserPrincipal p, GTShadowUserEntity shadowUser)
         {
-            return new GTSimpleGroupEntryDto(p.SamAccountName,
+            return GTDispatcherHelper.InvokeOnUI(() => new GTSimpleGroupEntryDto(p.SamAccountName,
                 shadowUser.TxtElrotraAlias,
                 shadowUser.TxtElrotraAliasShort,
                 shadowUser.TxtElrotraAliasLong,
@@ -120,7 +121,7 @@ namespace GARDENOR.Auth
                 shadowUser.BlnLocked == GTYesNo.Yes,
                 false,
                 GTGroupType.User,
-                shadowUser.IntId);
+                shadowUser.IntId));
         }
 
         private List<GTSimpleGroupEntryDto> SearchByGroupName(string query)

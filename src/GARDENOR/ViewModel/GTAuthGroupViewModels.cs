@@ -7,6 +7,7 @@ using Shared.DB.Model;
 using Shared.Enums.ELROTRA;
 using Shared.Extensions;
 using Shared.Messages.Impl;
+using Shared.Threading;
 using Shared.ViewModel;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -113,10 +114,10 @@ namespace GARDENOR.ViewModel
 		/// Runs on the UI thread because Fetch clears and refills this bound collection.
 		/// </summary>
 		[Dispatched]
-		private void ReloadGroups(object recipient, GTReloadCustomAuthGroupsMessage message)
+		private void ReloadGroups(object recipient, GTReloadCustomAuthGroupsMessage message) => GTDispatcherHelper.InvokeOnUI(() =>
 		{
 			Fetch(_roleId);
-		}
+		});
 	}
 
 	/// <summary>

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using PostSharp.Patterns.Threading;
+using Shared.Threading;
 using System.Collections.Generic;
 
 namespace GARDENOR.ViewModel
@@ -53,7 +54,7 @@ namespace GARDENOR.ViewModel
 		}
 
 		[Dispatched]
-		private void FillList(IEnumerable<GTSimpleGroupEntryDto> entries, long roleId, string groupName)
+		private void FillList(IEnumerable<GTSimpleGroupEntryDto> entries, long roleId, string groupName) => GTDispatcherHelper.InvokeOnUI(() =>
 		{
 			if (_roleId != roleId) return;
 
@@ -81,7 +82,7 @@ namespace GARDENOR.ViewModel
 					Add(entry);
 				}
 			}
-		}
+		});
 
 	}
 }

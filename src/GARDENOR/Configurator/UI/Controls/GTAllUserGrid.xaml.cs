@@ -185,7 +185,7 @@ namespace GARDENOR.Configurator.UI.Controls {
         /// inside the progress dialog callback.
         /// </summary>
         [Dispatched]
-        private void SaveUserItems(GTShadowCustomUserEntity user, GTUserGroupEntryViewModel vm) {
+        private void SaveUserItems(GTShadowCustomUserEntity user, GTUserGroupEntryViewModel vm) => GTDispatcherHelper.InvokeOnUI(() => {
             // Matching is by exact name first. Otherwise the placeholder entry with Id 0 is filled
             // in, so an imported user can take over the empty "new user" slot. A new entry is
             // created only when neither exists.
@@ -206,7 +206,7 @@ namespace GARDENOR.Configurator.UI.Controls {
             }
 
             vm.OnSave(entry.Id);
-        }
+        });
 
         private void SelectList(object sender, RoutedEventArgs e) {
             ListButton.IsChecked = true;

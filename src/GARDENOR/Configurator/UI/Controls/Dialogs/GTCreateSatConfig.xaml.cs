@@ -5,6 +5,7 @@ using GARDENOR.Shared.ViewModel.Controls;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using GARDENOR.ViewModel;
 using PostSharp.Patterns.Threading;
+using Shared.Threading;
 using Shared.Extensions;
 using Shared.Messages;
 using Shared.Messages.Impl;
@@ -37,12 +38,12 @@ namespace GARDENOR.Configurator.UI.Controls.Dialogs
         }
 
         [Dispatched]
-        void Close()
+        void Close() => GTDispatcherHelper.InvokeOnUI(() =>
         {
             HelpExpander.IsExpanded = _baseExpanded;
             GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top));
             GTMessenger.Send(new GTHelpBrowseMessage("sat_act.html"));
-        }
+        });
 
         void DoSave(ContentControl control)
         {

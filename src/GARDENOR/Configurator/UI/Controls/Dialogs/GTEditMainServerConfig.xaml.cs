@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using GARDENOR.Shared.ViewModel.Controls;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using PostSharp.Patterns.Threading;
+using Shared.Threading;
 using Shared.Extensions;
 using Shared.Messages;
 using Shared.Messages.Impl;
@@ -44,12 +45,12 @@ namespace GARDENOR.Configurator.UI.Controls.Dialogs
         /// the UI thread.
         /// </summary>
         [Dispatched]
-        void Close()
+        void Close() => GTDispatcherHelper.InvokeOnUI(() =>
         {
             HelpExpander.IsExpanded = _baseExpanded;
             GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top));
             GTMessenger.Send(new GTHelpBrowseMessage("sat_main.html"));
-        }
+        });
 
         void DeletePushItem(object sender, RoutedEventArgs e)
         {

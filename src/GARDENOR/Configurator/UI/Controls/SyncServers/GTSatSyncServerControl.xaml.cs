@@ -174,7 +174,7 @@ namespace GARDENOR.Configurator.UI.Controls.SyncServers
         [Background]
         private void DoSave(GTSatServer sat, GTSyncServerResourceViewModel model)
         {
-            sat.SatConfig.SaveAsFile(model.MainServer.TxtServername);
+            Task.Run(() => sat.SatConfig.SaveAsFile(model.MainServer.TxtServername));
         }
 
         private void Reload(object recipient, GTDatabaseLoaded message)

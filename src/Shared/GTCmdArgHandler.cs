@@ -72,12 +72,12 @@ namespace Shared
         }
 
         /// <summary>
-        /// The arguments that do not contain filter, e.g. with ":" those that are no
-        /// -gardenor: switch, to be handed on to a CAD program.
+        /// The arguments but the switches that contain filter, e.g. with ":" every argument but the
+        /// -gardenor: switches, to be handed on to a CAD program; paths such as C:\trail.txt stay.
         /// </summary>
         public string FilteredArgsAsString(string filter)
         {
-            return string.Join(" ", _rawArgs.Where(x => x.IndexOf(filter, StringComparison.Ordinal) < 0).Select(Quote));
+            return string.Join(" ", _rawArgs.Where(x => x[0] != '-' && x[0] != '/' || x.IndexOf(filter, StringComparison.Ordinal) < 0).Select(Quote));
         }
 
         private static bool IsSwitch(string arg, string key)

@@ -36,10 +36,10 @@ namespace GARDENOR.Tests
         }
 
         [Fact]
-        public void FilteredArgumentsLeaveOutTheProgramsOwnSwitches()
+        public void ArgumentsHandedOnToCreoKeepTheirPathsAndLeaveOutTheSwitches()
         {
-            var args = Parse("GARDENOR.exe", "-gardenor:p=prj", "trail.txt", "-g:no_graphics");
-            Assert.Equal("trail.txt", args.FilteredArgsAsString(":"));
+            var args = Parse("GARDENOR.exe", "-gardenor:p=prj", @"C:\Trails\trail.txt", "-g:no_graphics", "model.prt");
+            Assert.Equal(@"C:\Trails\trail.txt model.prt", args.FilteredArgsAsString(":"));
         }
     }
 }

@@ -40,6 +40,8 @@ namespace GARDENOR.Core.DApp.CoCreate
             Release = app.GetRelease();
             DoCustomizations();
             DecideImage(app, prj);
+            CreateViewModel(app);
+            ValidateOnBuild();
         }
 
         /// <summary>

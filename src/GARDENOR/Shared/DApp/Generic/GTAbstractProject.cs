@@ -263,6 +263,24 @@ namespace GARDENOR.Shared.DApp.Generic
             App.OnValidate(this);
         }
 
+        /// <summary>
+        /// A starter validates the project as it builds it, as for Creo, Inventor and SolidWorks:
+        /// the validation sets the folders, variables and licence context that the start reads.
+        /// The configurator skips it; a validation error stays on the project.
+        /// </summary>
+        protected void ValidateOnBuild()
+        {
+            if (GTGlobals.AppStatus.Contains(GTAppStates.Admin)) return;
+            try
+            {
+                App.OnValidate(this);
+            }
+            catch (GTValidationException e)
+            {
+                ErrorObject = e.ErrorObject;
+            }
+        }
+
         public virtual void ReValidateSelectables()
         {
             Model.ReValidateSelectables();

@@ -99,6 +99,7 @@ namespace GARDENOR.Shared.DApp.Project
             IsLocked = GetLocked();
             CreateViewModel(app);
             _uiCreator = (C)Activator.CreateInstance(typeof(C), Model.GetAppViewModel());
+            ValidateOnBuild();
         }
 
         public override void CreateViewModel(A app)

@@ -41,6 +41,7 @@ namespace GARDENOR.Core.DApp.CoCreate
             ViewModelHandler = new GTModelingViewModelHandler();
             _workingLogic = new Queue<GTGenericModelingTask>();
             _workingLogic.Enqueue(new GTModelingFileHandlerTask());
+            _workingLogic.Enqueue(new GTModelingPlotdefHandlerTask());
         }
 
         public override string GetExecutionDir()

@@ -69,9 +69,12 @@ namespace GARDENOR.Core.DApp.Inventor
                 return; 
             }
             // Queue order is execution order in every phase: clean-up first (it decides the option
-            // destinations), then the project file, the add-ins and the Content Center.
+            // destinations and deletes the old files), then the options and UI files written there,
+            // the project file, the add-ins and the Content Center.
             _workingLogic = new Queue<GTGenericInventorTask>();
             _workingLogic.Enqueue(new GTInventorCleanUpTask());
+            _workingLogic.Enqueue(new GTInvConfigAppenderTask(false));
+            _workingLogic.Enqueue(new GTInvConfigAppenderTask(true));
             _workingLogic.Enqueue(new GTInvProjectFileTask());
             _workingLogic.Enqueue(new GTInventorAddInTask());
             _workingLogic.Enqueue(new GTInvContentCenterTask());

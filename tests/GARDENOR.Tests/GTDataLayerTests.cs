@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Database.Model.Templates.System;
+using GARDENOR.Shared.DB.Model;
 using GARDENOR.Shared.DB;
 using Shared.DB.DTO;
 using Shared.DB.Model;
+using Shared.Messages;
+using Shared.Messages.Impl;
 using Shared.Util;
 using Shared.Enums.ELROTRA;
 using Xunit;
@@ -41,6 +44,28 @@ namespace GARDENOR.Tests
 
             File.WriteAllText(lockFile, "someone@elsewhere");
             Assert.False(GTDataBase.GetInstance().TryLockOnMain());
+        }
+
+        [Fact]
+        public void TheConfigurationIsNotCopiedToAServerWhoseProgramIsNewer()
+        {
+            var root = GTTestProgramRoot.Create("older");
+            var server = Path.Combine(root, "server", "cad");
+            Directory.CreateDirectory(Path.Combine(server, "software"));
+            File.Copy(typeof(GTGlobals).Assembly.Location, Path.Combine(server, "software", "GARDENOR.exe"));
+            var local = Path.Combine(root, "local", "elrotra.db");
+            Directory.CreateDirectory(Path.GetDirectoryName(local));
+            File.WriteAllText(local, "db");
+            var answers = new List<string>();
+            var recipient = new object();
+            GTMessenger.Register<GTAskUserMessage>(recipient, (r, m) => answers.Add(m.Title));
+
+            var copied = ElrotraEntities.CopyDbToServer(local, server, true);
+            GTMessenger.UnregisterAll(recipient);
+
+            Assert.False(copied);
+            Assert.Equal(new[] { "Config_Software_Too_Old" }, answers);
+            Assert.False(File.Exists(Path.Combine(server, "elrotra.db")));
         }
     }
 }

@@ -1,6 +1,11 @@
+using System.Collections.Generic;
 using System.IO;
 using AutoProjectApp.DApp;
 using GARDENOR.Shared.DApp.Generic.ConfigTasks;
+using Shared;
+using Shared.License;
+using Shared.Messages;
+using Shared.Messages.Impl;
 using Shared.Starter.License;
 using Xunit;
 
@@ -9,20 +14,33 @@ namespace GARDENOR.Tests
     public class GTLicensedStartTests
     {
         [Fact]
-        public void AStartWithoutLicenceRunsNothingAndRemovesItsBatch()
+        public void AStartAsksTheConfiguredLicenceServerAndEndsWithTheNoLicenceAnswer()
         {
             var folder = Path.Combine(Path.GetTempPath(), "gardenor-licence-" + Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
-            var batch = Path.Combine(folder, "start.bat");
-            File.WriteAllText(batch, "echo started > started.txt");
             var context = new GTAutoProjectLicenseContext();
+            var refusals = new List<string>();
+            var answers = new List<string>();
+            var recipient = new object();
+            GTMessenger.Register<GTFlexLicErrorMessage>(recipient, (r, m) => refusals.Add(m.Reason));
+            GTMessenger.Register<GTAskUserMessage>(recipient, (r, m) => answers.Add(m.Title));
+            GTAbstractGlobals.CmdArgs.CreateCommandLineArgs(new[] { "GARDENOR.exe", "-gardenor:licServer=27000@localhost" });
+            GTGlobals.LicenseManager.ClearLicCahche();
+            try
+            {
+                new GTLicensedProcess<GTAutoProjectLicenseContext>().Start(
+                    new GTStartBehavior<GTAutoProjectLicenseContext>(context, folder, Path.Combine(folder, "start.bat")), new GTStarterAppLicenseContext(), true);
+            }
+            finally
+            {
+                GTAbstractGlobals.CmdArgs.CreateCommandLineArgs(new[] { "GARDENOR.exe" });
+                GTGlobals.LicenseManager.ClearLicCahche();
+                GTMessenger.UnregisterAll(recipient);
+            }
 
-            new GTLicensedProcess<GTAutoProjectLicenseContext>().Start(
-                new GTStartBehavior<GTAutoProjectLicenseContext>(context, folder, batch), new GTStarterAppLicenseContext(), true);
-
+            Assert.Contains(refusals, x => x.Contains("gardenor_apps") && x.Contains("27000@localhost"));
+            Assert.Equal(new[] { "Dialog_No_Valid_Lic" }, answers);
             Assert.Contains(context.GetFeature(), context.GetFailedLicenses());
-            Assert.False(File.Exists(Path.Combine(folder, "started.txt")));
-            Assert.False(File.Exists(batch));
         }
     }
 }

@@ -34,6 +34,7 @@ namespace GARDENOR.Configurator.UI
         {
             InitializeComponent();
             UnitUsage.DataContext = Ioc.Default.GetService<GTUnitTreeViewModel>();
+            GtConfigGroup.ItemsSource = Ioc.Default.GetService<GTDraggableConfigGroupViewModel>();
 
             GTMessenger.Register<GTDatabaseLoaded>(this, Refresh);
             GTMessenger.Register<GTConfigGroupChangedMessage>(this, ReloadUnits);

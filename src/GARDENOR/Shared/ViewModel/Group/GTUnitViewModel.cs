@@ -25,7 +25,7 @@ namespace GARDENOR.Shared.ViewModel.Group
         #region Field
 
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
-        private ObservableCollection<GTTblAccessGroupDto> _accessGroup;
+        private ObservableCollection<GTTblAccessGroupDto> _accessGroup = new ObservableCollection<GTTblAccessGroupDto>();
         private ObservableCollection<string> _allUnitTyps;
         private bool _isInit;
         private bool _isMultiUnit;

@@ -152,6 +152,7 @@ namespace GARDENOR
                 .AddSingleton<GTGroupViewModel>()
                 .AddSingleton<GTDraggableConfigGroupViewModel>()
                 .AddSingleton<GTCreoLicServerViewModel>()
+                .AddSingleton<GTCreoPsfKeysViewModel>()
                 .AddSingleton<GTBorrowInfo>()
                 .AddSingleton<GTAllUserGroupsViewModel>()
                 .AddSingleton<GTAllComputerGroupsViewModel>();

@@ -17,6 +17,15 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class GTAuthorizationGroupViewModel : GTBindableBaseNoValidation, IGTHasFetch
     {
+        /// <summary>
+        /// The groups are read by FetchData, which the groups page calls once its role view
+        /// listens for the chosen group.
+        /// </summary>
+        public GTAuthorizationGroupViewModel()
+        {
+            AccessGroups = new ObservableCollection<GTTblAccessGroupDto>();
+        }
+
         public ObservableCollection<GTTblAccessGroupDto> AccessGroups { get; set; }
 
         private GTTblAccessGroupDto _currentGroup;

@@ -14,6 +14,13 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged]
     public class GTCreoLicServerViewModel : GTBindableBaseNoValidation, IGTHasFetch, IDropTarget
     {
+        public GTCreoLicServerViewModel()
+        {
+            LicServer = new System.Collections.ObjectModel.ObservableCollection<GTCreoLicServerDto>();
+            LicServerWithEmpty = new System.Collections.ObjectModel.ObservableCollection<GTCreoLicServerDto>();
+            FetchData();
+        }
+
         public GTCreoLicServerDto CurrentLicServer { get; set; }
         public System.Collections.ObjectModel.ObservableCollection<GTCreoLicServerDto> LicServer { get; set; }
         public System.Collections.ObjectModel.ObservableCollection<GTCreoLicServerDto> LicServerWithEmpty { get; set; }

@@ -325,6 +325,8 @@ namespace GARDENOR.Configurator.UI
                     // A new view instance is created on every load, so the content is rebuilt each
                     // time a category is clicked or the database reloads.
                     Datagrid.Content = new GTRoleView();
+                    // The groups are read now that the view listens for GTCurrentGroupChanged.
+                    (AuthorizationGroupGrid.DataContext as GTAuthorizationGroupViewModel)?.FetchData();
                     Datagrid.Visibility = Visibility.Visible;
                     break;
                 case GTGroupType.AllUsers:

@@ -1,9 +1,11 @@
+using CommunityToolkit.Mvvm.DependencyInjection;
 using GARDENOR.Core;
 using GARDENOR.Messages;
 using GARDENOR.Shared.DB;
 using PostSharp.Patterns.Model;
 using Shared.DApp.Generic;
 using Shared.DB.Model;
+using Shared.Messages.Impl;
 using Shared.ViewModel;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -26,6 +28,18 @@ namespace GARDENOR.ViewModel
         private ObservableCollection<GTRoleProjectDto> _projects;
 
         #endregion
+
+        /// <summary>
+        /// Lists the projects of the registry; the ones the chosen group holds pass FilterFunc.
+        /// The group follows GTCurrentGroupChanged.
+        /// </summary>
+        public GTRoleProjectViewModel()
+        {
+            _registry = Ioc.Default.GetService<JalleMexRegistry>();
+            _prjList = new ObservableCollection<IGTGenericProject>();
+            _projects = new ObservableCollection<GTRoleProjectDto>();
+            GTMessenger.Register<GTCurrentGroupChanged>(this, OnGroupChanged);
+        }
 
         #region Properties
         public bool DeleteIsEnabled

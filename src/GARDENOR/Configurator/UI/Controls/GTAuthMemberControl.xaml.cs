@@ -43,6 +43,8 @@ namespace GARDENOR.Configurator.UI.Controls
     public GTAuthMemberControl (long groupId, bool editable)
     {
       InitializeComponent();
+      // The members of the group's directory or custom groups, which the group view model fills.
+      UserList.ItemsSource=CommunityToolkit.Mvvm.DependencyInjection.Ioc.Default.GetService<GTAuthUserViewModel>();
       Fetch(groupId);
 
       UserPic.Visibility=editable ? Visibility.Visible : Visibility.Collapsed;

@@ -49,6 +49,9 @@ namespace GARDENOR.Configurator.UI
 		{
 			InitializeComponent();
 			UnitUsage.ItemsSource = (GTUnitTreeViewModel)(UnitUsage.DataContext = Ioc.Default.GetService<GTUnitTreeViewModel>());
+			GtPropertyGroup.ItemsSource = new GTConfigAreaViewModel();
+			GtComputerGroup.ItemsSource = Ioc.Default.GetService<GTConfigComputerGroupViewModel>();
+			GtUserGroup.ItemsSource = Ioc.Default.GetService<GTConfigUserGroupViewModel>();
 
 			_userControls = new List<GTUserControl>();
 			_currentArea = "Config_Area_Client";

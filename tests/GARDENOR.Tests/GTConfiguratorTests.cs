@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Reflection;
+using GARDENOR.Auth;
+using GARDENOR.Shared.DB;
+using GARDENOR.ViewModel;
+using Shared.DB.Enums;
+using Shared.DB.Model;
+using Xunit;
+
+namespace GARDENOR.Tests
+{
+    public class GTConfiguratorTests
+    {
+        [Fact]
+        public void AGroupsRoleRowsGiveItsRightsInTheConfiguratorAndToItsMembers()
+        {
+            // Role 7 is everybody's (a user member with id -1); role 9 has no member.
+            // Without a database the data layer reads its cache; the rights rows are put there.
+            var db = GTDataBase.GetInstance();
+            var cache = (GTDataBaseCache)typeof(GTAbstractDataBase).GetField("Cache", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(db);
+            cache.RoleRightDto = new List<GTRoleRightDto>
+            {
+                new GTRoleRightDto { RoleId = 7, RightId = 1, TxtValue = true },
+                new GTRoleRightDto { RoleId = 7, RightId = 4, TxtValue = false },
+                new GTRoleRightDto { RoleId = 7, RightId = 8, TxtValue = true },
+                new GTRoleRightDto { RoleId = 9, RightId = 2, TxtValue = true },
+            };
+            db.GetAllGroupMembers().Add(new GTAccessGroupMemberEntity { IntId = 70, IntGroupId = 7, AccessType = GTAccessType.User, IntMemberId = -1 });
+            GTGlobals.AuthProviderHandler = new GTLdapAuthProvider();
+            try
+            {
+                var role = new GTRoleRightViewModel();
+                role.Fetch(7);
+                Assert.True(role.PauseSyncRight);
+                Assert.True(role.CanSeeLicenses);
+                Assert.False(role.CanBorrowLicenses);
+                Assert.False(role.GtfcAdminRight);
+
+                var rights = new GTUserRights();
+                Assert.True(rights.CanPauseSync);
+                Assert.True(rights.CanSeeLicenses);
+                Assert.False(rights.CanBorrowLicenses);
+                Assert.False(rights.IsGtfcAdmin);
+            }
+            finally
+            {
+                cache.RoleRightDto = null;
+                db.GetAllGroupMembers().RemoveAll(x => x.IntId == 70);
+            }
+        }
+    }
+}

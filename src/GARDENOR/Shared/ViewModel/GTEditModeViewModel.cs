@@ -1,4 +1,5 @@
 using Shared.Messages;
+using Shared.Messages.Impl;
 using Shared.ViewModel;
 using System.Data.Entity;
 using System.DirectoryServices;
@@ -10,8 +11,9 @@ using PostSharp.Patterns.Model;
 namespace GARDENOR.Shared.ViewModel
 {
   /// <summary>
-  /// Base for editing screens; IsEnabled starts false, and these handlers only change it when the
-  /// admin read-only state is added or removed.
+  /// Base for editing screens; IsEnabled follows the database lock: it starts from whether the
+  /// admin is read-only, and these handlers only change it when the admin read-only state is added
+  /// or removed.
   /// </summary>
   [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
   public class GTEditModeViewModel : GTBindableBaseNoValidation
@@ -23,6 +25,13 @@ namespace GARDENOR.Shared.ViewModel
     public bool IsHelpExpanded { get; set; }
 
     #endregion
+
+    public GTEditModeViewModel()
+    {
+      IsEnabled = !GTGlobals.AppStatus.Contains(GTAppStates.AdminReadOnly);
+      GTMessenger.Register<GTAddAppStatus>(this, CheckIsEnabled);
+      GTMessenger.Register<GTRemoveAppStatus>(this, CheckIsEnabled);
+    }
 
     private void CheckIsEnabled(object recipient, GTRemoveAppStatus message)
     {

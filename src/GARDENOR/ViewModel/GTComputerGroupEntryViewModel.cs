@@ -52,9 +52,9 @@ namespace GARDENOR.ViewModel
         {
             _isInit = false;
             FillList(GTDataBase.GetInstance().GetAllComputerAsList());
-            // A blank entry with id -1 stands for "no computer" in the list.
+            // A blank entry with id 0 is the row a new computer is entered in (see OnSave).
             if (addEmpty)
-                Add(new GTSimpleGroupEntryDto("", GTGroupType.Computer, -1L));
+                Add(new GTSimpleGroupEntryDto("", GTGroupType.Computer, 0L));
             _isInit = true;
         }
 

@@ -38,9 +38,9 @@ namespace GARDENOR.ViewModel
         public void LoadAllUsers(bool addEmpty)
         {
             FillList(GARDENOR.Shared.DB.GTDataBase.GetInstance().GetAllUsersAsList());
-            // The placeholder with id -1 is appended after the users, giving the list an empty
-            // choice.
-            if (addEmpty) Add(new GTSimpleGroupEntryDto(string.Empty, GTGroupType.User, -1));
+            // The blank row with id 0, appended after the users, is where a new user is entered
+            // (see OnSave).
+            if (addEmpty) Add(new GTSimpleGroupEntryDto(string.Empty, GTGroupType.User, 0));
         }
 
         public void LoadAllUsersNotInGroup(GTSimpleGroupDto group)

@@ -46,6 +46,8 @@ public partial class GTFilteredProjects : GTBindableBaseNoValidation, IDropTarge
         // data as the rest of the application.
         _groupingViewModel = (GTGroupingViewModel)GTGlobals.GlobalSingletonHandler.GetSingleton(typeof(GTGroupingViewModel));
         pcb();
+        // The projects page asks for the alphabetical order with GTResetProjectSort.
+        GTMessenger.Register<GTResetProjectSort>(this, ResetSortOrder);
     }
 
     public string Filter

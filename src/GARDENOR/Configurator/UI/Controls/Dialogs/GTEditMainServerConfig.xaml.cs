@@ -9,6 +9,7 @@ using Shared.Threading;
 using Shared.Extensions;
 using Shared.Messages;
 using Shared.Messages.Impl;
+using GARDENOR.Messages;
 
 namespace GARDENOR.Configurator.UI.Controls.Dialogs
 {
@@ -87,8 +88,11 @@ namespace GARDENOR.Configurator.UI.Controls.Dialogs
         void Save(object sender, RoutedEventArgs e)
         {
             if (this.DataContext is not GTMainServerConfigViewModel model) return;
-            // A null result means the save failed; the dialog then stays open.
-            if (model.SaveAsFile(model.ServerName) != null) Close();
+            // A null result means the save failed; the dialog then stays open. The satellites'
+            // configurations beside the main server's are read again.
+            if (model.SaveAsFile(model.ServerName) == null) return;
+            GTMessenger.Send(new GTNewSyncServerConfigMessage());
+            Close();
         }
     }
 }

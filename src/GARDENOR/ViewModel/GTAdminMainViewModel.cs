@@ -112,10 +112,14 @@ namespace GARDENOR.ViewModel
             {
                 var translationKey = item.Item1;
 
-                OptionsMenu.Add(new GTMenuIconItem()
+                // A GTMenuItem with the page's NavigationDestination, which MainWindow navigates
+                // to; headings have none.
+                OptionsMenu.Add(new GTMenuItem()
                 {
                     Caption = GTLangUtil.GetTranslation(translationKey),
+                    Label = GTLangUtil.GetTranslation(translationKey),
                     PageToOpen = item.Item2?.PageToOpen,
+                    NavigationDestination = (item.Item2 as GTMenuItem)?.NavigationDestination,
                     Icon = index == 0
                         ? GTResourceGetter.GetMetroIcon("information-solid", MetroIconSize.Is16x16Icon)
                         : null,
@@ -349,7 +353,8 @@ namespace GARDENOR.ViewModel
 
         /// <summary>
         /// The menu's entries: the start page with the configuration's tree, saving, and the
-        /// configurator's pages; the tree's entries without a page of their own open nothing.
+        /// configurator's pages; the tree's entries open their pages, those without a page of
+        /// their own (README) open nothing.
         /// </summary>
         private void CreateMenuItems()
         {
@@ -382,11 +387,15 @@ namespace GARDENOR.ViewModel
                          GTMenuTypes.DbUpdate, GTMenuTypes.Authentication, GTMenuTypes.SchedMessage, GTMenuTypes.Users,
                          GTMenuTypes.OpenOther, GTMenuTypes.License
                      })
-                MenuItemList.Add(new GTMenuItem
-                {
-                    Caption = type.Caption,
-                    PageToOpen = type == GTMenuTypes.ComputerGroup ? new Uri("Configurator/UI/GTConfigGroups.xaml", UriKind.Relative) : null
-                });
+            {
+                var page = type == GTMenuTypes.ComputerGroup ? new Uri("Configurator/UI/GTConfigGroups.xaml", UriKind.Relative)
+                    : type == GTMenuTypes.Users ? new Uri("Shared/UI/Pages/Users/GTUsersPage.xaml", UriKind.Relative)
+                    : type == GTMenuTypes.Authentication ? new Uri("Shared/UI/Pages/Authentication/GTAuthenticationPage.xaml", UriKind.Relative)
+                    : type == GTMenuTypes.License ? new Uri("Shared/UI/Pages/License/GTLicensePage.xaml", UriKind.Relative)
+                    : type == GTMenuTypes.OpenOther ? new Uri("Shared/UI/Pages/UpdateSourceFile/GTOpenOtherConfigPage.xaml", UriKind.Relative)
+                    : null;
+                MenuItemList.Add(new GTMenuItem { Caption = type.Caption, PageToOpen = page, NavigationDestination = page });
+            }
         }
 
         public void AddSettingMenu(GTMenuIconItem item)

@@ -206,10 +206,11 @@ public abstract class GTAbstractMainViewModel : GTMenuViewModelBase {
     }
 
     /// <summary>
-    /// Returns null for a null uri or when no menu entry has that destination.
+    /// Returns null for a null uri or when no menu entry has that destination; entries without a
+    /// destination (Save) never match.
     /// </summary>
     public object? GetItem(object? uri) {
-        return uri == null ? null : Menu.FirstOrDefault(m => m.NavigationDestination.Equals(uri));
+        return uri == null ? null : Menu.FirstOrDefault(m => m.NavigationDestination?.Equals(uri) == true);
     }
 
     public object? GetOptionsItem(object uri) {

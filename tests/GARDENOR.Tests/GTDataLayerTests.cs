@@ -9,6 +9,7 @@ using Shared.DB.Model;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Util;
+using Shared.i18n;
 using Shared.Enums.ELROTRA;
 using Xunit;
 
@@ -64,7 +65,7 @@ namespace GARDENOR.Tests
             GTMessenger.UnregisterAll(recipient);
 
             Assert.False(copied);
-            Assert.Equal(new[] { "Config_Software_Too_Old" }, answers);
+            Assert.Equal(new[] { GTLangUtil.GetTranslation("Config_Software_Too_Old") }, answers);
             Assert.False(File.Exists(Path.Combine(server, "elrotra.db")));
         }
     }

@@ -3,6 +3,7 @@ using System.IO;
 using AutoProjectApp.DApp;
 using GARDENOR.Shared.DApp.Generic.ConfigTasks;
 using Shared;
+using Shared.i18n;
 using Shared.License;
 using Shared.Messages;
 using Shared.Messages.Impl;
@@ -39,7 +40,7 @@ namespace GARDENOR.Tests
             }
 
             Assert.Contains(refusals, x => x.Contains("gardenor_apps") && x.Contains("27000@localhost"));
-            Assert.Equal(new[] { "Dialog_No_Valid_Lic" }, answers);
+            Assert.Equal(new[] { GTLangUtil.GetTranslation("Dialog_No_Valid_Lic") }, answers);
             Assert.Contains(context.GetFeature(), context.GetFailedLicenses());
         }
     }

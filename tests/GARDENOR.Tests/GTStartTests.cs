@@ -82,6 +82,9 @@ namespace GARDENOR.Tests
             {
                 GTMessenger.Unregister<GTAskUserMessage>(admin);
                 GTGlobals.AppStatus.Remove(GTAppStates.Admin);
+                // EF builds no model of the program's entities under Mono: the other tests read
+                // the data layer's cache without a database.
+                ((GTAbstractDataBase)GTDataBase.GetInstance()).Entities = null;
             }
 
             Assert.Empty(answers);

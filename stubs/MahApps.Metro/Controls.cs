@@ -165,6 +165,43 @@ namespace MahApps.Metro.Controls
     }
 
     /// <summary>
+    /// The command of a text box's button and its parameter. The stand-in's text box shows no
+    /// button: a double click into the text box runs the command instead.
+    /// </summary>
+    public static class TextBoxHelper
+    {
+        public static readonly DependencyProperty ButtonCommandProperty =
+            DependencyProperty.RegisterAttached("ButtonCommand", typeof(System.Windows.Input.ICommand), typeof(TextBoxHelper),
+                new PropertyMetadata(null, OnButtonCommandChanged));
+
+        public static readonly DependencyProperty ButtonCommandParameterProperty =
+            DependencyProperty.RegisterAttached("ButtonCommandParameter", typeof(object), typeof(TextBoxHelper));
+
+        public static System.Windows.Input.ICommand GetButtonCommand(DependencyObject d) => (System.Windows.Input.ICommand)d.GetValue(ButtonCommandProperty);
+
+        public static void SetButtonCommand(DependencyObject d, System.Windows.Input.ICommand value) => d.SetValue(ButtonCommandProperty, value);
+
+        public static object GetButtonCommandParameter(DependencyObject d) => d.GetValue(ButtonCommandParameterProperty);
+
+        public static void SetButtonCommandParameter(DependencyObject d, object value) => d.SetValue(ButtonCommandParameterProperty, value);
+
+        private static void OnButtonCommandChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (!(d is Control control)) return;
+            control.MouseDoubleClick -= RunButtonCommand;
+            if (e.NewValue != null) control.MouseDoubleClick += RunButtonCommand;
+        }
+
+        private static void RunButtonCommand(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            var d = (DependencyObject)sender;
+            var command = GetButtonCommand(d);
+            var parameter = GetButtonCommandParameter(d);
+            if (command?.CanExecute(parameter) == true) command.Execute(parameter);
+        }
+    }
+
+    /// <summary>
     /// An on/off switch.
     /// </summary>
     public class ToggleSwitch : CheckBox

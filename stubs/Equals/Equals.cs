@@ -1,5 +1,7 @@
 // Stand-in for the attributes of the Equals weaver (not served here). It weaves nothing: the
-// classes that carry them compare by value where the program needs it, in their own code.
+// definitions that hold the woven equality in their own code compare by value; those that carry
+// only the attribute (GTCreo11Definition, GTCreo10PlusDefinition, GTInventor2021Definition)
+// compare by reference.
 using System;
 
 namespace Equals

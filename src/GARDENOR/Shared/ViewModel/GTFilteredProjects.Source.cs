@@ -1,15 +1,16 @@
 using System.Windows.Data;
 
-namespace GARDENOR.Shared.ViewModel;
-
-public partial class GTFilteredProjects
+namespace GARDENOR.Shared.ViewModel
 {
-    /// <summary>
-    /// Puts the registry's projects behind the filtered view.
-    /// </summary>
-    private void pcb()
+    public partial class GTFilteredProjects
     {
-        FilteredProjects = new CollectionViewSource { Source = _projects };
-        FilteredProjects.Filter += ApplyFilter;
+        /// <summary>
+        /// Puts the registry's projects behind the filtered view.
+        /// </summary>
+        private void pcb()
+        {
+            FilteredProjects = new CollectionViewSource { Source = _projects };
+            FilteredProjects.Filter += ApplyFilter;
+        }
     }
 }

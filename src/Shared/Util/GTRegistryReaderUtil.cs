@@ -41,7 +41,7 @@ namespace Shared.Util
 
         /// <summary>
         /// Copies a key of HKEY_CURRENT_USER below the parent key, with all it holds, to a key of
-        /// the new name beside it.
+        /// the new name beside it; a key of that name is replaced, so none of its values stay.
         /// </summary>
         public static void CopyRegKey(string parentKey, string sourceKey, string targetKey)
         {
@@ -53,6 +53,7 @@ namespace Shared.Util
                     throw new ArgumentException($"Registry key {parentKey}\\{sourceKey} not found");
                 }
 
+                parent.DeleteSubKeyTree(targetKey, false);
                 using (var target = parent.CreateSubKey(targetKey))
                 {
                     CopyKey(source, target);

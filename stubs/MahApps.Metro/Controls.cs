@@ -90,7 +90,8 @@ namespace MahApps.Metro.Controls
     }
 
     /// <summary>
-    /// A panel at an edge of the window, shown while it is open.
+    /// A panel at an edge of the window, shown while it is open; the button in its header closes
+    /// it.
     /// </summary>
     public class Flyout : HeaderedContentControl
     {
@@ -102,9 +103,29 @@ namespace MahApps.Metro.Controls
             DependencyProperty.Register(nameof(Position), typeof(Position), typeof(Flyout),
                 new PropertyMetadata(Position.Left, (d, e) => ((Flyout)d).UpdateState()));
 
+        private const string TemplateXaml =
+            "<ControlTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' " +
+            "xmlns:m='clr-namespace:MahApps.Metro.Controls;assembly=MahApps.Metro' TargetType='m:Flyout'>" +
+            "<Border Background='{TemplateBinding Background}'><DockPanel>" +
+            "<DockPanel DockPanel.Dock='Top'>" +
+            "<Button x:Name='PART_CloseButton' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' DockPanel.Dock='Right' " +
+            "Content='X' Width='28' Margin='4' ToolTip='Close'/>" +
+            "<ContentPresenter ContentSource='Header' Margin='8,4' VerticalAlignment='Center'/></DockPanel>" +
+            "<ContentPresenter/></DockPanel></Border></ControlTemplate>";
+
         public Flyout()
         {
+            Template = (ControlTemplate)XamlReader.Parse(TemplateXaml);
             UpdateState();
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            if (GetTemplateChild("PART_CloseButton") is Button close)
+            {
+                close.Click += (s, e) => IsOpen = false;
+            }
         }
 
         public bool IsOpen
@@ -498,21 +519,36 @@ namespace MahApps.Metro.Controls
 
 namespace MahApps.Metro.Controls
 {
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Windows.Media;
+    using System.Windows.Media.Media3D;
+
     /// <summary>
-    /// Walks the visual tree.
+    /// Walks the visual tree and the logical one, so that it also finds the children of content
+    /// that has not been shown yet (the tabs of a flyout opened for the first time).
     /// </summary>
     public static class TreeHelper
     {
-        public static System.Collections.Generic.IEnumerable<T> FindChildren<T>(this System.Windows.DependencyObject source)
-            where T : System.Windows.DependencyObject
+        public static IEnumerable<T> FindChildren<T>(this DependencyObject source)
+            where T : DependencyObject
         {
-            if (source == null) yield break;
+            return source == null ? Enumerable.Empty<T>() : FindChildren<T>(source, new HashSet<DependencyObject>());
+        }
 
-            for (var i = 0; i < System.Windows.Media.VisualTreeHelper.GetChildrenCount(source); i++)
+        private static IEnumerable<T> FindChildren<T>(DependencyObject source, HashSet<DependencyObject> seen)
+            where T : DependencyObject
+        {
+            var children = LogicalTreeHelper.GetChildren(source).OfType<DependencyObject>().ToList();
+            if (source is Visual || source is Visual3D)
             {
-                var child = System.Windows.Media.VisualTreeHelper.GetChild(source, i);
+                children.AddRange(Enumerable.Range(0, VisualTreeHelper.GetChildrenCount(source)).Select(i => VisualTreeHelper.GetChild(source, i)));
+            }
+
+            foreach (var child in children.Where(seen.Add))
+            {
                 if (child is T match) yield return match;
-                foreach (var below in FindChildren<T>(child)) yield return below;
+                foreach (var below in FindChildren<T>(child, seen)) yield return below;
             }
         }
     }

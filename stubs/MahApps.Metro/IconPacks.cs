@@ -53,6 +53,8 @@ namespace MahApps.Metro.IconPacks
         protected PackIconBase()
         {
             VerticalAlignment = VerticalAlignment.Center;
+            // The change callback does not run for a kind equal to the default (the first one).
+            Text = Kind?.ToString();
         }
 
         public TKind Kind

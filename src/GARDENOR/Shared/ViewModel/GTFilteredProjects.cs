@@ -213,8 +213,10 @@ public partial class GTFilteredProjects : GTBindableBaseNoValidation, IDropTarge
     public void GetProjectsForGroup(System.Int64 groupingId, JalleMexGrouping groupType, bool showHidden)
     {
         _showHidden = showHidden;
-        GroupingId = groupingId;
+        // The type is stored before the id because setting GroupingId refreshes the view, and the
+        // filter reads the type.
         GroupingType = groupType;
+        GroupingId = groupingId;
         // Every currently visible project gets the grouping id as its start group position; the
         // cast to int truncates ids above int.MaxValue.
         foreach (var prj in AllProjects.Cast<object>().Select(prj => prj as IGTGenericProject))

@@ -1,19 +1,20 @@
 using System.Windows;
+using System.Windows.Input;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using GARDENOR.Core;
 using GARDENOR.Shared.ViewModel;
 using GARDENOR.ViewModel;
 using Shared.DApp.Generic;
-using Shared.DB.Model;
 using Shared.Messages;
 using Shared.Messages.Impl;
+using Shared.Threading;
 using Shared.Starter.License;
 
 namespace GARDENOR.Starter.UI
 {
     /// <summary>
-    /// The start page of the starter: a project starts with a click, its information opens in the
-    /// right flyout.
+    /// The start page of the starter: the projects of the selected group, each with its bar
+    /// (CustomizationUi); a project starts with a click, its information opens in the right flyout.
     /// </summary>
     public partial class GTUserClient
     {
@@ -21,13 +22,42 @@ namespace GARDENOR.Starter.UI
         {
             InitializeComponent();
             DataContext = new GTFilteredProjects(Ioc.Default.GetService<JalleMexRegistry>());
-            Groups.ItemsSource = Ioc.Default.GetService<GTGroupingViewModel>()?.ProjectGrouping;
+            Groups.DataContext = Ioc.Default.GetService<GTGroupingViewModel>();
+            GTMessenger.Register<GTGroupingSelectionChanged>(this, GroupingSelectionChanged);
+            ShowSelectedGroup();
         }
 
-        private void Groups_OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        private void GroupingSelectionChanged(object recipient, GTGroupingSelectionChanged msg)
         {
-            if (Groups.SelectedItem is JalleMexGroupingDto group && DataContext is GTFilteredProjects projects)
+            GTDispatcherHelper.CheckBeginInvokeOnUI(ShowSelectedGroup);
+        }
+
+        /// <summary>
+        /// Shows the projects of the group selected in the grouping view model.
+        /// </summary>
+        private void ShowSelectedGroup()
+        {
+            if ((Groups.DataContext as GTGroupingViewModel)?.SelectedGroup is { } group && DataContext is GTFilteredProjects projects)
                 projects.GetProjectsForGroup(group.IntId, group.GroupType, false);
+        }
+
+        /// <summary>
+        /// The right flyout gets the project's information, which MainWindow shows once
+        /// GTShowAppInformation opens it at a tab.
+        /// </summary>
+        private static void SetInformation(IGTGenericProject project)
+        {
+            GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Right, true) { InformationUi = project.InformationUi });
+        }
+
+        /// <summary>
+        /// The buttons of a project's bar open the flyout at their tab, so the flyout holds the
+        /// information of that project before their click.
+        /// </summary>
+        private void Customization_OnPreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            if ((sender as FrameworkElement)?.DataContext is IGTGenericProject project)
+                SetInformation(project);
         }
 
         private void Start_OnClick(object sender, RoutedEventArgs e)
@@ -38,8 +68,10 @@ namespace GARDENOR.Starter.UI
 
         private void Info_OnClick(object sender, RoutedEventArgs e)
         {
-            if ((sender as FrameworkElement)?.DataContext is IGTGenericProject project)
-                GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Right, true, project.InformationUi));
+            if ((sender as FrameworkElement)?.DataContext is not IGTGenericProject project) return;
+
+            SetInformation(project);
+            GTMessenger.Send(new GTShowAppInformation());
         }
     }
 }

@@ -28,6 +28,7 @@ namespace GARDENOR
             Width = 1120;
             Model = model;
             Registry = registry;
+            DataContext = new GARDENOR.ViewModel.GTAnalyzeCreoMainViewModel();
             
             if (GTGlobals.AppStatus.Contains(GTAppStates.Admin))
             {
@@ -90,7 +91,7 @@ namespace GARDENOR
 
         private void NavigateStartPage(object sender, RoutedEventArgs e)
         {
-            GTCompareNavigation.Navigate(new Uri("DApp/Creo/Definitions/ConfigValidation/UI/JalleMexInformation.xaml", UriKind.RelativeOrAbsolute));
+            GTCompareNavigation.Navigate(new Uri("Shared/DApp/Creo/Definitions/ConfigValidation/UI/JalleMexInformation.xaml", UriKind.RelativeOrAbsolute));
             // Unsubscribes so the start page is only shown on the first load.
             Loaded -= NavigateStartPage;
         }

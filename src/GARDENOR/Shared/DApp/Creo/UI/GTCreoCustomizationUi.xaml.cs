@@ -1,6 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using CommunityToolkit.Mvvm.DependencyInjection;
+using GARDENOR.Core;
 using Shared.Enums.ELROTRA;
 using Shared.Messages;
 using Shared.Messages.Impl;
@@ -9,7 +11,8 @@ namespace GARDENOR.Shared.DApp.Creo.UI
 {
     /// <summary>
     /// The bar of a Creo project in the starter: buttons that open its information flyout
-    /// (GTCreoInformation) at the information or licence tab, and its language choice.
+    /// (GTCreoInformation) at the information or licence tab and, for a user who may analyse
+    /// projects, its configuration analysis (AnalyzeMainWindow), and its language choice.
     /// </summary>
     public partial class GTCreoCustomizationUi : UserControl
     {
@@ -22,6 +25,13 @@ namespace GARDENOR.Shared.DApp.Creo.UI
             if (model.LangIsSelectable != GTYesNo.Yes) LangSelectable.Visibility = Visibility.Collapsed;
             PrjInfo.Visibility = GTGlobals.UserRights.CanSeeProjectInformation ? Visibility.Visible : Visibility.Collapsed;
             LicButton.Visibility = GTGlobals.UserRights.CanSeeLicenses ? Visibility.Visible : Visibility.Collapsed;
+            AnalyzeButton.Visibility = GTGlobals.UserRights.CanSeeAnalyze ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        private void Analyze_Click(object sender, RoutedEventArgs e)
+        {
+            new AnalyzeMainWindow((GTCreoInfoViewModel)DataContext, Ioc.Default.GetService<JalleMexRegistry>()).Show();
+            e.Handled = true;
         }
 
         /// <summary>

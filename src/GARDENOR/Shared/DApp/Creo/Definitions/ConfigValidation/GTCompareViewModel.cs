@@ -12,6 +12,18 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
     {
         private Dictionary<string, GTPtcConfigOption> _helpDictLeft;
         private Dictionary<string, GTPtcConfigOption> _helpDictRight;
+
+        /// <summary>
+        /// Compares the config options of two Creo projects of the registry, chosen as SelectedLeft
+        /// and SelectedRight.
+        /// </summary>
+        public GTCompareViewModel(IEnumerable<IGTGenericProject> registry)
+        {
+            Left = new ObservableCollection<GTPtcConfigOption>();
+            Right = new ObservableCollection<GTPtcConfigOption>();
+            Registry = new ObservableCollection<IGTGenericProject>(registry.OfType<GARDENOR.Core.DApp.Creo.GTCreoProject>());
+        }
+
         public ObservableCollection<GTPtcConfigOption> Left { get; set; }
 
         public ObservableCollection<IGTGenericProject> Registry { get; set; }

@@ -24,6 +24,18 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
 
         private GTCreoProject _selectedRight;
 
+        /// <summary>
+        /// Compares the environment of this program (left) with the start environment of the Creo
+        /// project of the registry chosen as SelectedRight.
+        /// </summary>
+        public GTEnvSettingsAnalyzeViewModel(IEnumerable<IGTGenericProject> registry)
+        {
+            Left = new ObservableCollection<GTEnvironmentSettingCompare>();
+            Right = new ObservableCollection<GTEnvironmentSettingCompare>();
+            Registry = new ObservableCollection<IGTGenericProject>(registry.OfType<GTCreoProject>());
+            LoadLeftSide();
+        }
+
         public ObservableCollection<GTEnvironmentSettingCompare> Left { get; set; }
 
         public ObservableCollection<IGTGenericProject> Registry { get; set; }

@@ -4,13 +4,57 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
     using System.Linq;
     using System.Collections.ObjectModel;
     using GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation.ViewModel;
+    using GARDENOR.Core.DApp.Creo;
+    using GARDENOR.Shared.DApp.Creo.UI;
     using GARDENOR.Shared.DApp.ViewModel;
     using PostSharp.Patterns.Model;
+    using Api.Enums.ELROTRA;
+    using global::Shared.Util;
     using global::Shared.ViewModel;
 
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public class JalleMexDetailViewModel : GTBindableBaseNoValidation
     {
+        /// <summary>
+        /// The files a start of the project reads: its config.pro and config.sup files by where
+        /// they come from (search-mode files are used only in search mode), and the prestart,
+        /// start and stop batches of the folders the start searches.
+        /// </summary>
+        public JalleMexDetailViewModel(GTCreoInfoViewModel model)
+        {
+            Batches = new ObservableCollection<GTBatchFileDetail>();
+            ConfigPros = new ObservableCollection<GTConfgProDetail>();
+            ProjectName = model.Name;
+            if (!model.Prj.TryGetTarget(out GTCreoProject prj)) return;
+
+            var searchMode = prj.Prj.TbxSearchMode == GTTbxSearchMode.Yes;
+            AddConfigProOrSub(model.GlobalCproViewModel, GTDetailLocation.Standard, GTDetailType.ConfigPro, true);
+            AddConfigProOrSub(model.SearchModeCproViewModel, GTDetailLocation.Standard, GTDetailType.ConfigPro, searchMode);
+            AddConfigProOrSub(model.UnitCproViewModel, GTDetailLocation.Unit, GTDetailType.ConfigPro, true);
+            AddConfigProOrSub(model.UnitSearchmodeCproViewModel, GTDetailLocation.Unit, GTDetailType.ConfigPro, searchMode);
+            AddConfigProOrSub(model.ProjectCproViewModel, GTDetailLocation.Project, GTDetailType.ConfigPro, true);
+            AddConfigProOrSub(model.PrjSearchModeCproViewModel, GTDetailLocation.Project, GTDetailType.ConfigPro, searchMode);
+            AddConfigProOrSub(model.UserFolderCproViewModel, GTDetailLocation.UserServer, GTDetailType.ConfigPro, true);
+            AddConfigProOrSub(model.UserSearchmodeCproViewModel, GTDetailLocation.UserServer, GTDetailType.ConfigPro, searchMode);
+            AddConfigProOrSub(model.PrivateCproViewModel, GTDetailLocation.User, GTDetailType.ConfigPro, true);
+            AddConfigProOrSub(model.GlobalCsupViewModel, GTDetailLocation.Standard, GTDetailType.ConfigSup, true);
+            AddConfigProOrSub(model.SearchModeCsupViewModel, GTDetailLocation.Standard, GTDetailType.ConfigSup, searchMode);
+            AddConfigProOrSub(model.UnitCsupViewModel, GTDetailLocation.Unit, GTDetailType.ConfigSup, true);
+            AddConfigProOrSub(model.UnitSearchModeCsupViewModel, GTDetailLocation.Unit, GTDetailType.ConfigSup, searchMode);
+            AddConfigProOrSub(model.ProjectCsupViewModel, GTDetailLocation.Project, GTDetailType.ConfigSup, true);
+            AddConfigProOrSub(model.PrjSearchModeCsupViewModel, GTDetailLocation.Project, GTDetailType.ConfigSup, searchMode);
+
+            foreach (var (prefix, type) in new[] { ("prestart", GTDetailType.PreStartBatch), ("start", GTDetailType.StartBatch), ("stop", GTDetailType.StopBatch) })
+            {
+                AddBatchFile(GTAppUtil.GetStandardFolder("parametric"), prefix + "*.bat", GTDetailLocation.Standard, type);
+                if (GTGlobals.UseUnits())
+                    foreach (var unitFolder in GTAppUtil.GetCurrentUnitFolders("parametric"))
+                        AddBatchFile(unitFolder, prefix + "*.bat", GTDetailLocation.Unit, type);
+                AddBatchFile(GTAppUtil.GetCurrentUserFolder("parametric"), prefix + "*.bat", GTDetailLocation.UserServer, type);
+                AddBatchFile(GTAppUtil.GetProjectFolder(prj.Prj.TxtApplprojectdir, "parametric"), prefix + "*.bat", GTDetailLocation.Project, type);
+            }
+        }
+
         public ObservableCollection<GTBatchFileDetail> Batches { get; set; }
         public ObservableCollection<GTConfgProDetail> ConfigPros { get; set; }
         public string ProjectName { get; set; }

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Entity;
 using System.IO;
 using System.Linq;
 using System.DirectoryServices.AccountManagement;
 using GARDENOR.Shared.Config.Model;
+using NLog;
 using Shared.DB.DTO;
+using Shared.Messages.Impl;
 using Shared.Util;
 
 namespace GARDENOR.Shared.Config
@@ -16,6 +19,8 @@ namespace GARDENOR.Shared.Config
     /// </summary>
     public sealed class GTConfigDb
     {
+        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+
         private static readonly Lazy<GTConfigDb> LazyInstance = new Lazy<GTConfigDb>(() => new GTConfigDb(GetDefaultPath()));
 
         private readonly string _db;
@@ -25,6 +30,7 @@ namespace GARDENOR.Shared.Config
             _db = db;
             Directory.CreateDirectory(Path.GetDirectoryName(db));
             GTConfigDbUpdater.DoWork(db);
+            GTMessenger.Register<JalleMexStartMessage>(this, (_, msg) => SaveProjectStart(msg.Id));
         }
 
         public static GTConfigDb Instance => LazyInstance.Value;
@@ -115,6 +121,43 @@ namespace GARDENOR.Shared.Config
             context.TblLastSyncServer.RemoveRange(context.TblLastSyncServer);
             context.TblLastSyncServer.Add(new GTTblLastSyncServer { ServerPath = server.TxtPath, CheckSumValid = (short)server.CheckSumValidate });
             context.SaveChanges();
+        }
+
+        /// <summary>
+        /// Records a start of a CAD program (JalleMexStartMessage) in TblProjectStarts. A failing
+        /// write is logged; the program has started all the same.
+        /// </summary>
+        public void SaveProjectStart(long pid)
+        {
+            try
+            {
+                using var context = GTConfigContext.Create(_db);
+                context.TblProjectStarts.Where(x => x.Pid == pid).Load();
+                CountStart(context.TblProjectStarts.Local, pid, DateTime.UtcNow);
+                context.SaveChanges();
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e, "The start of {0} was not recorded", pid);
+            }
+        }
+
+        /// <summary>
+        /// The row of the id gets one start more and the time of this one (in ticks); its first
+        /// start adds the row.
+        /// </summary>
+        internal static GTTblProjectStarts CountStart(ICollection<GTTblProjectStarts> rows, long pid, DateTime time)
+        {
+            var row = rows.FirstOrDefault(x => x.Pid == pid);
+            if (row == null)
+            {
+                row = new GTTblProjectStarts { Pid = pid };
+                rows.Add(row);
+            }
+
+            row.Count++;
+            row.LastStartTime = time.Ticks;
+            return row;
         }
 
         public GTCreoPrjAnalysis SearchAnalysisContext(string cproPath)

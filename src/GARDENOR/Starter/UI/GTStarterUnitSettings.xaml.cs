@@ -165,8 +165,11 @@ public partial class GTStarterUnitSettings : UserControl
                                                                 return;
                                                             }
 
+                                                            // The one unit assigned is no choice, so the
+                                                            // selection is hidden.
                                                             if (allCurrenList.Count(x => x.BlnLocked != GTYesNo.Yes) == 1)
                                                             {
+                                                                GTMessenger.Send<GTHideUnitSelectionMsg>();
                                                                 return;
                                                             }
 

@@ -166,10 +166,11 @@ public partial class GTStarterUnitSettings : UserControl
                                                             }
 
                                                             // The one unit assigned is no choice, so the
-                                                            // selection is hidden.
+                                                            // selection is hidden once the header below is
+                                                            // rebuilt.
                                                             if (allCurrenList.Count(x => x.BlnLocked != GTYesNo.Yes) == 1)
                                                             {
-                                                                GTMessenger.Send<GTHideUnitSelectionMsg>();
+                                                                Dispatcher.BeginInvoke(new Action(GTMessenger.Send<GTHideUnitSelectionMsg>));
                                                                 return;
                                                             }
 

@@ -1,9 +1,6 @@
+using GARDENOR.Shared.Lics;
 using NLog;
-using Shared.Extensions;
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Text;
 
 namespace GARDENOR.DApp.SolidWorks.License.impl
 {
@@ -14,9 +11,6 @@ namespace GARDENOR.DApp.SolidWorks.License.impl
     public abstract class GTAbstractSwLicAnalyzer : IGTSwLicAnalyzer
     {
         private static readonly Logger AnalyzerLogger = LogManager.GetCurrentClassLogger();
-
-        /// <summary>The timeout used when none is set, as AsMilliseconds gives for an unset one.</summary>
-        private const int DefaultTimeoutMs = 60000;
 
         private Action<bool> _callback;
         private string _lmUtilExe;
@@ -61,55 +55,7 @@ namespace GARDENOR.DApp.SolidWorks.License.impl
 
         private string RunLmStat(out bool success)
         {
-            success = false;
-            if (_lmUtilExe.IsEmpty() || !File.Exists(_lmUtilExe))
-            {
-                AnalyzerLogger.Warn("lmutil not found: {0}", _lmUtilExe);
-                return null;
-            }
-
-            var timeout = Context?.TimeoutMs > 0 ? Context.TimeoutMs : DefaultTimeoutMs;
-            var output = new StringBuilder();
-            using (var process = new Process
-                   {
-                       StartInfo =
-                       {
-                           FileName = _lmUtilExe,
-                           Arguments = "lmstat -a -c \"" + _server + "\"",
-                           UseShellExecute = false,
-                           RedirectStandardOutput = true,
-                           RedirectStandardError = true,
-                           CreateNoWindow = true,
-                           WindowStyle = ProcessWindowStyle.Hidden
-                       }
-                   })
-            {
-                process.OutputDataReceived += (s, e) =>
-                {
-                    if (e.Data == null) return;
-                    lock (output) output.AppendLine(e.Data);
-                };
-                // Standard error is read only so that a full pipe cannot block lmutil.
-                process.ErrorDataReceived += (s, e) => { };
-
-                process.Start();
-                process.BeginOutputReadLine();
-                process.BeginErrorReadLine();
-
-                if (!process.WaitForExit(timeout))
-                {
-                    AnalyzerLogger.Warn("lmstat of {0} took longer than {1} ms", _server, timeout);
-                    try { process.Kill(); }
-                    catch { }
-                    return null;
-                }
-
-                // Waits until the redirected output has been read to the end.
-                process.WaitForExit();
-                success = process.ExitCode == 0;
-            }
-
-            lock (output) return output.ToString();
+            return GTLicToolRunner.Run(_lmUtilExe, "lmstat -a -c \"" + _server + "\"", Context?.TimeoutMs ?? 0, out success);
         }
     }
 }

@@ -1,11 +1,8 @@
+using GARDENOR.Shared.Lics;
 using NLog;
-using Shared.Extensions;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Text;
 
 namespace GARDENOR.Shared.DApp.Creo.License
 {
@@ -17,9 +14,6 @@ namespace GARDENOR.Shared.DApp.Creo.License
     public abstract class GTAbstractLicAnalyzer : IGTLicAnalyzer
     {
         private static readonly Logger AnalyzerLogger = LogManager.GetCurrentClassLogger();
-
-        /// <summary>The timeout used when none is set, as AsMilliseconds gives for an unset one.</summary>
-        private const int DefaultTimeoutMs = 60000;
 
         private static readonly ConcurrentDictionary<string, bool> Options = new ConcurrentDictionary<string, bool>();
 
@@ -82,55 +76,7 @@ namespace GARDENOR.Shared.DApp.Creo.License
 
         private string RunStatusTool(out bool success)
         {
-            success = false;
-            if (PfPlStatusExe.IsEmpty() || !File.Exists(PfPlStatusExe))
-            {
-                AnalyzerLogger.Warn("Licence status tool not found: {0}", PfPlStatusExe);
-                return null;
-            }
-
-            var timeout = Context?.TimeoutMs > 0 ? Context.TimeoutMs : DefaultTimeoutMs;
-            var output = new StringBuilder();
-            using (var process = new Process
-                   {
-                       StartInfo =
-                       {
-                           FileName = PfPlStatusExe,
-                           Arguments = "lmstat -a -c \"" + Server + "\"",
-                           UseShellExecute = false,
-                           RedirectStandardOutput = true,
-                           RedirectStandardError = true,
-                           CreateNoWindow = true,
-                           WindowStyle = ProcessWindowStyle.Hidden
-                       }
-                   })
-            {
-                process.OutputDataReceived += (s, e) =>
-                {
-                    if (e.Data == null) return;
-                    lock (output) output.AppendLine(e.Data);
-                };
-                // Standard error is read only so that a full pipe cannot block the tool.
-                process.ErrorDataReceived += (s, e) => { };
-
-                process.Start();
-                process.BeginOutputReadLine();
-                process.BeginErrorReadLine();
-
-                if (!process.WaitForExit(timeout))
-                {
-                    AnalyzerLogger.Warn("Licence status of {0} took longer than {1} ms", Server, timeout);
-                    try { process.Kill(); }
-                    catch { }
-                    return null;
-                }
-
-                // Waits until the redirected output has been read to the end.
-                process.WaitForExit();
-                success = process.ExitCode == 0;
-            }
-
-            lock (output) return output.ToString();
+            return GTLicToolRunner.Run(PfPlStatusExe, "lmstat -a -c \"" + Server + "\"", Context?.TimeoutMs ?? 0, out success);
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Threading;
 
@@ -16,7 +18,7 @@ namespace Shared.Threading
         /// </summary>
         public static DispatcherOperation CheckBeginInvokeOnUI(Action action)
         {
-            var dispatcher = Application.Current?.Dispatcher;
+            var dispatcher = AppDispatcher();
             if (dispatcher == null || dispatcher.CheckAccess())
             {
                 action();
@@ -31,7 +33,7 @@ namespace Shared.Threading
         /// </summary>
         public static void InvokeOnUI(Action action)
         {
-            var dispatcher = Application.Current?.Dispatcher;
+            var dispatcher = AppDispatcher();
             if (dispatcher == null || dispatcher.CheckAccess())
             {
                 action();
@@ -46,8 +48,28 @@ namespace Shared.Threading
         /// </summary>
         public static T InvokeOnUI<T>(Func<T> function)
         {
-            var dispatcher = Application.Current?.Dispatcher;
+            var dispatcher = AppDispatcher();
             return dispatcher == null || dispatcher.CheckAccess() ? function() : dispatcher.Invoke(function);
         }
+
+        /// <summary>
+        /// The dispatcher of the WPF application; null without one, also where WPF itself is not
+        /// there (the tests under Mono).
+        /// </summary>
+        private static Dispatcher AppDispatcher()
+        {
+            try
+            {
+                return CurrentAppDispatcher();
+            }
+            catch (FileNotFoundException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>A method of its own, so that only calling it needs WPF's assembly.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Dispatcher CurrentAppDispatcher() => Application.Current?.Dispatcher;
     }
 }

@@ -71,11 +71,11 @@ namespace GARDENOR.Core.DApp
 
             ConnectStoolsLwTask();
 
-            // Managers are created lazily for normal users; any other non-Admin case, including
-            // Worker, drops them to null.
+            // Managers are created once for normal users and kept, since they hold the licence
+            // servers' message handlers; a Worker session drops them to null.
             if (!GTGlobals.AppStatus.Contains(GTAppStates.Admin) && !GTGlobals.AppStatus.Contains(GTAppStates.Worker) && _licManagers == null)
                 _licManagers = GTClassUtil.GetInstancesForType<IGTDAppLicManager>(typeof(IGTDAppLicManager));
-            else if (!GTGlobals.AppStatus.Contains(GTAppStates.Admin))
+            else if (GTGlobals.AppStatus.Contains(GTAppStates.Worker))
                 _licManagers = null;
 
             // Admin, Worker and Education count as licensed without a checkout; the checkout only

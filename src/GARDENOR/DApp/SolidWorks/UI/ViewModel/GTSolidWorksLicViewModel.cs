@@ -38,6 +38,26 @@ namespace GARDENOR.DApp.SolidWorks.UI.ViewModel
         private int _freeLicCount;
         private int _requestAge;
 
+        /// <summary>
+        /// The licence status of one SolidWorks project, which is held weakly. The age of the last
+        /// analysis counts up once a minute.
+        /// </summary>
+        public GTSolidWorksLicViewModel(GTSolidWorksProject prj)
+        {
+            _prj = new WeakReference<GTSolidWorksProject>(prj);
+            _dict = new Dictionary<string, GTSwLicServerResponse>();
+            _responseList = new List<GTSwLicServerResponse>();
+            User = new List<GTPtcLicUser>();
+            Lics = new ObservableCollection<GTSwLicServerResponse>();
+            Options = new ObservableCollection<GTSwLicServerResponse>();
+            LastAnalyze = GTLangUtil.GetTranslation("PTC_Lic_Analyze_Age_Now");
+
+            _timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(60) };
+            // A weak handler keeps the running timer from holding this view model alive.
+            WeakEventManager<DispatcherTimer, EventArgs>.AddHandler(_timer, nameof(DispatcherTimer.Tick), Timer_Tick);
+            _timer.Start();
+        }
+
         public int FreeLicCount
         {
             get { return _freeLicCount; }

@@ -15,9 +15,9 @@ namespace GARDENOR.DApp.SolidWorks.UI.ViewModel
     {
         public GTSolidWorksLicServer AddServer(GTSolidWorksLicServer server)
         {
-            // Names are compared ignoring case, so a name differing only in case counts as a
-            // duplicate.
-            if (!this.Any(x => string.Equals(x.Name, server.Name, StringComparison.OrdinalIgnoreCase) || server.Name.IsEmpty()))
+            // Empty names are not added; names are compared ignoring case, so a name differing only
+            // in case counts as a duplicate.
+            if (!server.Name.IsEmpty() && !this.Any(x => string.Equals(x.Name, server.Name, StringComparison.OrdinalIgnoreCase)))
                 this.Add(server);
 
             // Returned even when it was not added.

@@ -82,7 +82,7 @@ namespace GARDENOR.Shared.DApp.Creo.License
             return ret;
         }
 
-        private void AddServerToViewModel()
+        internal void AddServerToViewModel()
         {
             var viewModel = Ioc.Default.GetService<GTPtcLicServerViewModel>();
             viewModel?.AddServer(this);

@@ -42,6 +42,7 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
             AddInNames = addOnNames;
             SelectableConfigProViewModelAllFiltered = new ObservableCollection<JalleMexOptionsInfo>();
             InstalledLang = new ObservableCollection<GTSolidWorksLang>(prj.GetLangToShow() ?? new System.Collections.Generic.List<GTSolidWorksLang>());
+            LicenseViewModel = new GTSolidWorksLicViewModel(prj);
         }
 
         /// <summary>

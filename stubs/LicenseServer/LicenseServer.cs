@@ -27,8 +27,9 @@ namespace LicenseServer
 
     /// <summary>
     /// Client side of the maker's licence server for one server list (port@host entries separated
-    /// by ';'). Check asks whether a feature could be had, CheckOut takes it, CheckIn gives it back.
-    /// Here Check and CheckOut always refuse, and CheckIn has nothing to give back.
+    /// by ';'). Check asks whether a feature could be had, CheckOut takes it, CheckIn gives it back;
+    /// Borrow takes it for some days away from the network, Return gives a borrowed one back early.
+    /// Here Check, CheckOut, Borrow and Return always refuse, and CheckIn has nothing to give back.
     /// </summary>
     public sealed class LicenseServerClient
     {
@@ -46,5 +47,9 @@ namespace LicenseServer
         public void CheckIn(string feature)
         {
         }
+
+        public LicenseAnswer Borrow(string feature, string version, double days) => LicenseAnswer.Refuse(feature, Servers);
+
+        public LicenseAnswer Return(string feature) => LicenseAnswer.Refuse(feature, Servers);
     }
 }

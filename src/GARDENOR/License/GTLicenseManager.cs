@@ -113,6 +113,28 @@ namespace GARDENOR.License
         }
 
         /// <summary>
+        /// Borrows the feature of the context from the licence server for the given days, so that
+        /// it can be used away from the network. A refusal is shown in the status bar.
+        /// </summary>
+        public bool BorrowLicense(IGTLicenseContext ctx, double days)
+        {
+            var servers = ResolveServers();
+            Log("Borrow {0} for {1} days at {2}", ctx.GetFeature(), days, servers);
+            return Granted(servers.IsEmpty() ? null : new LicenseServerClient(servers).Borrow(ctx.GetFeature(), ctx.GetVersion(), days));
+        }
+
+        /// <summary>
+        /// Gives the borrowed feature of the context back to the licence server before its end
+        /// date. A refusal is shown in the status bar.
+        /// </summary>
+        public bool ReturnBorrowedLicense(IGTLicenseContext ctx)
+        {
+            var servers = ResolveServers();
+            Log("Return {0} at {1}", ctx.GetFeature(), servers);
+            return Granted(servers.IsEmpty() ? null : new LicenseServerClient(servers).Return(ctx.GetFeature()));
+        }
+
+        /// <summary>
         /// True while a process registered for the feature of the context is still running.
         /// </summary>
         public bool CheckProcessHoldsLicense(IGTLicenseContext ctx)
@@ -163,6 +185,16 @@ namespace GARDENOR.License
         {
             if (!ctx.GetFailedLicenses().Split(new[] { ", " }, System.StringSplitOptions.None).Contains(feature))
                 ctx.AddFailedLicense(feature);
+        }
+
+        /// <summary>Whether the server granted the request; a refusal is shown in the status bar.</summary>
+        private static bool Granted(LicenseAnswer answer)
+        {
+            if (answer != null && answer.Granted)
+                return true;
+
+            GTMessenger.Send(new GTFlexLicErrorMessage(answer?.Reason ?? "No licence server defined"));
+            return false;
         }
 
         private static bool CheckEducation(IGTLicenseContext ctx)

@@ -1,5 +1,6 @@
 using NLog;
 using Shared.Extensions;
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -19,7 +20,8 @@ namespace GARDENOR.Shared.Lics
 
         /// <summary>
         /// Runs the tool and waits for it, at most timeoutMs (0 or less: one minute). A tool that
-        /// is missing or runs too long gives null. success tells whether it ended with exit code 0.
+        /// is missing, does not start or runs too long gives null. success tells whether it ended
+        /// with exit code 0.
         /// </summary>
         public static string Run(string exe, string arguments, int timeoutMs, out bool success)
         {
@@ -54,7 +56,16 @@ namespace GARDENOR.Shared.Lics
                 // Standard error is read only so that a full pipe cannot block the tool.
                 process.ErrorDataReceived += (s, e) => { };
 
-                process.Start();
+                try
+                {
+                    process.Start();
+                }
+                catch (Exception e)
+                {
+                    Logger.Warn("{0} does not start: {1}", exe, e.Message);
+                    return null;
+                }
+
                 process.BeginOutputReadLine();
                 process.BeginErrorReadLine();
 

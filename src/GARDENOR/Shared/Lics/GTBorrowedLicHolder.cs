@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.Util;
+using NLog;
 using Shared.AppStatus;
 using Shared.DApp.Generic;
 using Shared.Messages;
@@ -30,6 +31,8 @@ namespace GARDENOR.Shared.Lics
             { "ptc_d", GTLicType.Ptc },
             { "SW_D", GTLicType.SolidWorks }
         };
+
+        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
         private readonly object _lock = new object();
         private List<GTBorrowedLic> _borrowed = new List<GTBorrowedLic>();
@@ -150,11 +153,23 @@ namespace GARDENOR.Shared.Lics
                 : new[] { cadContext };
         }
 
-        /// <summary>lmutil from the program's resources, written to the temp folder.</summary>
+        /// <summary>
+        /// lmutil from the program's resources, written to the temp folder; empty when the copy
+        /// cannot be written or its signature does not verify, so that none is run.
+        /// </summary>
         private static string LmUtilExe()
         {
-            GTResourceExtractor.Extract(Properties.Resources.lmutil, GTAppUtil.GetTempFolder(), "lmutil.exe", true);
-            return Path.Combine(GTAppUtil.GetTempFolder(), "lmutil.exe");
+            try
+            {
+                return GTResourceExtractor.Extract(Properties.Resources.lmutil, GTAppUtil.GetTempFolder(), "lmutil.exe", true)
+                    ? Path.Combine(GTAppUtil.GetTempFolder(), "lmutil.exe")
+                    : string.Empty;
+            }
+            catch (Exception e)
+            {
+                Logger.Warn("lmutil can not be used: {0}", e.Message);
+                return string.Empty;
+            }
         }
 
         private static bool StartsWith(GTBorrowedLic lic, string feature)

@@ -23,7 +23,7 @@ namespace GARDENOR.Tests
                     .AddSingleton<GTSwLicServerViewModel>()
                     .BuildServiceProvider());
             }
-            catch (System.InvalidOperationException)
+            catch (InvalidOperationException)
             {
                 // Another test configured the services already.
             }

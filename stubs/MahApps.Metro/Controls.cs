@@ -368,17 +368,6 @@ namespace MahApps.Metro.Controls
 
     public class HamburgerMenuGlyphItem : HamburgerMenuItem
     {
-        private string _glyph;
-
-        public string Glyph
-        {
-            get => _glyph;
-            set
-            {
-                _glyph = value;
-                OnPropertyChanged(nameof(Glyph));
-            }
-        }
     }
 
     public class HamburgerMenuItemInvokedEventArgs : RoutedEventArgs

@@ -11,8 +11,6 @@ namespace PostSharp.Extensibility
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
     public abstract class MulticastAttribute : Attribute
     {
-        public long AttributeId { get; set; }
-        public int AttributePriority { get; set; }
     }
 }
 
@@ -168,58 +166,10 @@ namespace PostSharp.Aspects.Internals
         {
         }
     }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class HasOnInstanceConstructedAttribute : Attribute
-    {
-    }
-
-    /// <summary>Reads and writes one field or property of an instance.</summary>
-    public abstract class LocationBinding<T>
-    {
-        public abstract Reflection.DeclarationIdentifier DeclarationIdentifier { get; }
-        public abstract Reflection.LocationInfo LocationInfo { get; }
-        public abstract T GetValue(ref object instance, Arguments index, object aspectArgs);
-        public abstract void SetValue(ref object instance, Arguments index, T value, object aspectArgs);
-    }
-
-    public class LocationBindingCollection : List<object>
-    {
-    }
 }
 
 namespace PostSharp.Reflection
 {
-    public struct DeclarationIdentifier
-    {
-        public DeclarationIdentifier(long id)
-        {
-            Id = id;
-        }
-
-        public long Id { get; }
-    }
-
-    /// <summary>A field or a property, given by its accessors.</summary>
-    public class LocationInfo
-    {
-        public LocationInfo(Type declaringType, MethodInfo getter, MethodInfo setter)
-        {
-            DeclaringType = declaringType;
-            Getter = getter;
-            Setter = setter;
-        }
-
-        public Type DeclaringType { get; }
-        public MethodInfo Getter { get; }
-        public MethodInfo Setter { get; }
-    }
-
-    public static class ReflectionHelper
-    {
-        public static LocationInfo GetLocation(Type type, MethodInfo getter, MethodInfo setter) => new LocationInfo(type, getter, setter);
-    }
-
     /// <summary>How to build an object: the data of a custom attribute.</summary>
     public sealed class ObjectConstruction
     {

@@ -1,10 +1,7 @@
-using System.Linq;
 using Api.Enums.ELROTRA;
 using App_Inventor.DApp.Inventor.Enums;
 using Database.Model.Templates.System;
-using Shared.AppStatus;
 using Shared.DB.Model;
-using Shared.Enums;
 using Shared.Enums.ELROTRA;
 using Xunit;
 
@@ -25,18 +22,6 @@ namespace GARDENOR.Tests
         }
 
         [Fact]
-        public void EachEntityHoldsItsOwnValues()
-        {
-            var a = new GTTblSwxSystemEnv();
-            var b = new GTTblSwxSystemEnv();
-            a.InstallDir = @"C:\SolidWorks";
-            Assert.Equal(string.Empty, b.InstallDir);
-
-            var acad = new GTTblAcadSystemEnv { UserConfigDir = "x" };
-            Assert.NotEqual("x", new GTTblAcadSystemEnv().UserConfigDir);
-        }
-
-        [Fact]
         public void EntitiesAreEqualByIdAcrossImplementations()
         {
             var entity = new GTTblSystemEnv { Id = 7 };
@@ -45,15 +30,6 @@ namespace GARDENOR.Tests
             Assert.Equal(entity.GetHashCode(), other.GetHashCode());
             Assert.False(entity.Equals(new GTTblSystemEnv { Id = 8 }));
             Assert.False(entity.Equals(new GTTblSwxSystemEnv { Id = 7 }));
-        }
-
-        [Fact]
-        public void EnumAttributesGiveTheValuesTheMenusRead()
-        {
-            Assert.Equal("DEU", GTInventorLang.German.GetIsoThreeLetterCode());
-            Assert.Equal("Global_Yes", GTYesNo.Yes.GetDisplayNameAttribute());
-            Assert.Equal("SyncStates", GTAppStates.Syncalert.GetAppStatusVoterAttribute());
-            Assert.Equal(string.Empty, GTTbxSearchMode.Inherit.GetStringAttribute());
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using Shared.ViewModel;
 
 namespace GARDENOR.ViewModel
@@ -32,11 +31,5 @@ namespace GARDENOR.ViewModel
         public string ClassId => Name;
 
         public bool Active { get; set; }
-
-        /// <summary>
-        /// The name of the add-in's library as it is registered: the name of the file without its
-        /// extension.
-        /// </summary>
-        public string GTAddInComRegInfo => Path.GetFileNameWithoutExtension(File);
     }
 }

@@ -41,7 +41,6 @@ namespace GARDENOR.ViewModel
 
     private string _projectImage;
 
-    private bool _projectNameFocus;
 
     public string ContentCenterDir { get; set; }
 
@@ -53,19 +52,11 @@ namespace GARDENOR.ViewModel
 
     public GTYesNo UseReadOnlyMode { get; set; }
 
-    public bool CommentFocus { get; set; }
-
     public string DataDir { get; set; }
 
     public string ExternStartCmd { get; set; }
 
     public string ExternStartCmdArgs { get; set; }
-
-    public string GlobalDataDir { get; set; }
-
-    public string GlobalInstallDir { get; set; }
-
-    public string GlobalStartupFolder { get; set; }
 
     public int GroupPos { get; set; }
 
@@ -170,15 +161,6 @@ namespace GARDENOR.ViewModel
     }
 
 
-    public bool ProjectNameFocus
-    {
-      get => _projectNameFocus;
-      set
-      {
-        if (!CommentFocus)
-          SetProperty(ref _projectNameFocus, value);
-      }
-    }
 
     public string Comment
     {

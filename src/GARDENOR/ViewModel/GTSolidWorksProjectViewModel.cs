@@ -41,7 +41,6 @@ namespace GARDENOR.ViewModel
 
     private string _projectImage;
 
-    private bool _projectNameFocus;
 
     public short? FilterLang { get; set; }
 
@@ -49,19 +48,11 @@ namespace GARDENOR.ViewModel
 
     public GTYesNo Pdm { get; set; }
 
-    public bool CommentFocus { get; set; }
-
     public string DataDir { get; set; }
 
     public string ExternStartCmd { get; set; }
 
     public string ExternStartCmdArgs { get; set; }
-
-    public string GlobalDataDir { get; set; }
-
-    public string GlobalInstallDir { get; set; }
-
-    public string GlobalStartupFolder { get; set; }
 
     public int GroupPos { get; set; }
 
@@ -166,15 +157,6 @@ namespace GARDENOR.ViewModel
     }
 
 
-    public bool ProjectNameFocus
-    {
-      get => _projectNameFocus;
-      set
-      {
-        if (!CommentFocus)
-          SetProperty(ref _projectNameFocus, value);
-      }
-    }
 
     public string Comment
     {

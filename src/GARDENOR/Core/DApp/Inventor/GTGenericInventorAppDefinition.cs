@@ -65,14 +65,10 @@ namespace GARDENOR.Core.DApp.Inventor
 
         public string GetExecutionDir() => Strategy.GetExecutionDir();
 
-        public string GetInstallDir() => Strategy.GetInstallDir();
-
         public string GetRegistryVersion() => Strategy.GetRegistryVersion();
 
         public List<GTInventorLang> GetAllLang() => Strategy.GetAllLangs();
 
         public List<GTInventorLang> GetInstalledLang() => Strategy.GetInstalledLangs();
-
-        public void InitByPath(string path) => Strategy.SetByPath(path);
     }
 }

@@ -21,10 +21,6 @@ namespace GARDENOR.DApp.SolidWorks.License.Data
 
         public bool Offline { get; set; }
 
-        public string Ping { get; set; }
-
-        public bool Reachable { get; set; }
-
         public GTSolidWorksLicContext Requester { get; set; } = new GTSolidWorksLicContext();
 
         public string ResponseTime { get; set; }

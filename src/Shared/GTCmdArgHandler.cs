@@ -73,7 +73,8 @@ namespace Shared
 
         /// <summary>
         /// The arguments but the switches that contain filter, e.g. with ":" every argument but the
-        /// -gardenor: switches, to be handed on to a CAD program; paths such as C:\trail.txt stay.
+        /// switches holding a ':' (-gardenor:..., -g:...), to be handed on to a CAD program; paths
+        /// such as C:\trail.txt stay.
         /// </summary>
         public string FilteredArgsAsString(string filter)
         {

@@ -26,6 +26,7 @@ namespace GARDENOR.Tests
                 new GTRoleRightDto { RoleId = 9, RightId = 2, TxtValue = true },
             };
             db.GetAllGroupMembers().Add(new GTAccessGroupMemberEntity { IntId = 70, IntGroupId = 7, AccessType = GTAccessType.User, IntMemberId = -1 });
+            var provider = GTGlobals.AuthProviderHandler;
             GTGlobals.AuthProviderHandler = new GTLdapAuthProvider();
             try
             {
@@ -46,6 +47,7 @@ namespace GARDENOR.Tests
             {
                 cache.RoleRightDto = null;
                 db.GetAllGroupMembers().RemoveAll(x => x.IntId == 70);
+                GTGlobals.AuthProviderHandler = provider;
             }
         }
     }

@@ -25,7 +25,7 @@ namespace GARDENOR.Tests
             }
             catch (InvalidOperationException)
             {
-                // Another test configured the services already.
+                // The services are configured once for the test run; a second time throws.
             }
         }
 

@@ -28,10 +28,17 @@ namespace GARDENOR.Tests
             Environment.SetEnvironmentVariable("GT_TEST_BOTH", "environment");
             Environment.SetEnvironmentVariable("GT_TEST_ENV_ONLY", "environment");
             task.Set("GT_TEST_SELF", "%GT_TEST_SELF%x");
-
-            Assert.Equal("C:\\cad\\data", task.ResolveSetting("%GT_TEST_DIR%"));
-            Assert.Equal("start environment", task.ResolveSetting("%GT_TEST_BOTH% %GT_TEST_ENV_ONLY%"));
-            Assert.Equal("%GT_TEST_SELF% %GT_TEST_UNKNOWN%", task.ResolveSetting("%GT_TEST_SELF% %GT_TEST_UNKNOWN%"));
+            try
+            {
+                Assert.Equal("C:\\cad\\data", task.ResolveSetting("%GT_TEST_DIR%"));
+                Assert.Equal("start environment", task.ResolveSetting("%GT_TEST_BOTH% %GT_TEST_ENV_ONLY%"));
+                Assert.Equal("%GT_TEST_SELF% %GT_TEST_UNKNOWN%", task.ResolveSetting("%GT_TEST_SELF% %GT_TEST_UNKNOWN%"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GT_TEST_BOTH", null);
+                Environment.SetEnvironmentVariable("GT_TEST_ENV_ONLY", null);
+            }
         }
 
         [Fact]

@@ -43,12 +43,19 @@ namespace GARDENOR.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(lockFile));
             GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server, IsMain = true } }, new GTTblSystemEnv());
 
-            GTRunModeHelper.ApplyDatabaseSettings(true);
+            try
+            {
+                GTRunModeHelper.ApplyDatabaseSettings(true);
 
-            Assert.True(GTGlobals.AppStatus.Contains(GTAppStates.SyncMode));
-            Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.AdminReadOnly));
-            Assert.True(File.Exists(lockFile));
-            GTGlobals.AppStatus.Remove(GTAppStates.SyncMode);
+                Assert.True(GTGlobals.AppStatus.Contains(GTAppStates.SyncMode));
+                Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.AdminReadOnly));
+                Assert.True(File.Exists(lockFile));
+            }
+            finally
+            {
+                GTGlobals.AppStatus.Remove(GTAppStates.SyncMode);
+                GTMessenger.Send(new GTAdminModeMessage(false));
+            }
         }
 
         [Fact]
@@ -82,6 +89,7 @@ namespace GARDENOR.Tests
             {
                 GTMessenger.Unregister<GTAskUserMessage>(admin);
                 GTGlobals.AppStatus.Remove(GTAppStates.Admin);
+                GTMessenger.Send(new GTAdminModeMessage(false));
                 // EF builds no model of the program's entities under Mono: the other tests read
                 // the data layer's cache without a database.
                 ((GTAbstractDataBase)GTDataBase.GetInstance()).Entities = null;

@@ -28,26 +28,31 @@ namespace GARDENOR.Tests
             IGTStandardSystemEnvs env = new GTTblSystemEnv { SyncDestination = client, SyncInterval = 60 };
             GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server } }, env);
             GTGlobals.AppStatus.Add(GTAppStates.SyncMode);
-
-            // The server folder is looked for within this time; the test runner's first seconds are slow.
-            GTFileUtil.Timeout = 20000;
-            GTGlobals.StartSynchronization();
-            WaitFor(() => GTGlobals.AppStatus.Contains(GTAppStates.Syncalert));
-            GTGlobals.StopSynchronization();
-            Assert.True(GTGlobals.AppStatus.Contains(GTAppStates.Syncalert));
-            Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.SyncEnabled));
-
-            Directory.CreateDirectory(serverFolder);
-            File.WriteAllText(Path.Combine(serverFolder, "start.prt"), "part");
-            GTGlobals.StartSynchronization();
             var copy = Path.Combine(client, "userdata", "allusers", "templates", "start.prt");
-            WaitFor(() => GTGlobals.AppStatus.Contains(GTAppStates.SyncEnabled));
-            GTGlobals.StopSynchronization();
-            GTGlobals.AppStatus.Remove(GTAppStates.SyncMode);
+            try
+            {
+                // The server folder is looked for within this time; the test runner's first seconds are slow.
+                GTFileUtil.Timeout = 20000;
+                GTGlobals.StartSynchronization();
+                WaitFor(() => GTGlobals.AppStatus.Contains(GTAppStates.Syncalert));
+                GTGlobals.StopSynchronization();
+                Assert.True(GTGlobals.AppStatus.Contains(GTAppStates.Syncalert));
+                Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.SyncEnabled));
 
-            Assert.Equal("part", File.ReadAllText(copy));
-            Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.Syncalert));
-            Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.InitSync));
+                Directory.CreateDirectory(serverFolder);
+                File.WriteAllText(Path.Combine(serverFolder, "start.prt"), "part");
+                GTGlobals.StartSynchronization();
+                WaitFor(() => GTGlobals.AppStatus.Contains(GTAppStates.SyncEnabled));
+                GTGlobals.StopSynchronization();
+
+                Assert.Equal("part", File.ReadAllText(copy));
+                Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.Syncalert));
+                Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.InitSync));
+            }
+            finally
+            {
+                GTGlobals.AppStatus.Remove(GTAppStates.SyncMode);
+            }
         }
     }
 }

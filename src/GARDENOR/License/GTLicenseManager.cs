@@ -94,10 +94,9 @@ namespace GARDENOR.License
                     LicServer = servers;
             }
 
-            if (answer != null && answer.Granted)
+            if (Granted(answer))
                 return true;
 
-            GTMessenger.Send(new GTFlexLicErrorMessage(answer?.Reason ?? "No licence server defined"));
             AddFailed(ctx, feature);
             return false;
         }

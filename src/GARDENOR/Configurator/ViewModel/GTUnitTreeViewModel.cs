@@ -56,7 +56,7 @@ public class GTUnitTreeViewModel : ObservableCollection<GTTreeViewUnitItem>, IDr
     /// of its ancestors shows the unit (so no unit lies below itself, no node moves into its own
     /// branch and the pseudo root never moves) and the node holds no other node of the unit.
     /// </summary>
-    public bool CanDrop(object data, GTTreeViewUnitItem target)
+    internal bool CanDrop(object data, GTTreeViewUnitItem target)
     {
         var unitId = (data as GTTreeViewUnitItem)?.UnitId ?? (data as IGTConfigGroup)?.Id;
         if (target == null || unitId == null) return false;
@@ -73,7 +73,7 @@ public class GTUnitTreeViewModel : ObservableCollection<GTTreeViewUnitItem>, IDr
     /// Puts a new node for a unit of the list, or the dragged node with its subtree, below the
     /// target where CanDrop allows it; gives whether the tree changed.
     /// </summary>
-    public bool Put(object data, GTTreeViewUnitItem target)
+    internal bool Put(object data, GTTreeViewUnitItem target)
     {
         if (!CanDrop(data, target)) return false;
 

@@ -146,7 +146,7 @@ namespace GARDENOR.Shared.Config
         /// The row of the id gets one start more and the time of this one (in ticks); its first
         /// start adds the row.
         /// </summary>
-        internal static GTTblProjectStarts CountStart(ICollection<GTTblProjectStarts> rows, long pid, DateTime time)
+        internal static void CountStart(ICollection<GTTblProjectStarts> rows, long pid, DateTime time)
         {
             var row = rows.FirstOrDefault(x => x.Pid == pid);
             if (row == null)
@@ -157,7 +157,6 @@ namespace GARDENOR.Shared.Config
 
             row.Count++;
             row.LastStartTime = time.Ticks;
-            return row;
         }
 
         public GTCreoPrjAnalysis SearchAnalysisContext(string cproPath)

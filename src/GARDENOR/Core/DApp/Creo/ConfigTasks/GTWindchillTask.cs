@@ -67,7 +67,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
         public override void OnBeforeDo(IGTBasicProject<GTCreoProjectDto, IGTCreoSystemEnvs, GTCreoLicenseContext> prj, GTCreoApp app)
         {
             var p = prj.Prj;
-            if (p.TbxSearchMode != GTTbxSearchMode.Yes || p.ElrotraWcSrvName.IsEmpty()) return;
+            if (p.TbxSearchMode != GTTbxSearchMode.Yes || p.ElrotraWcSrvName.IsEmpty() || p.PtcWfRoot.IsEmpty()) return;
 
             var logMessages = new List<string> { new string('*', 10), "\tStart register Windchill server " + p.ElrotraWcSrvName };
             var workingDir = Path.Combine(app.ResolveSetting(p.PtcWfRoot ?? string.Empty), ".Settings");
@@ -141,7 +141,8 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
                 return;
             }
 
-            var text = new StreamReader(stream).ReadToEnd();
+            using var reader = new StreamReader(stream);
+            var text = reader.ReadToEnd();
             foreach (var pair in session.OrderByDescending(x => x.Key.Length))
                 text = text.Replace("${" + pair.Key + "}", pair.Value).Replace("$" + pair.Key, pair.Value);
             Directory.CreateDirectory(Path.GetDirectoryName(target));

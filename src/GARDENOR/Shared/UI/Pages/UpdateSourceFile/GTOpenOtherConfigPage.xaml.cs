@@ -10,8 +10,8 @@ namespace GARDENOR.Shared.UI.Pages.UpdateSourceFile
 {
     /// <summary>
     /// The configurator's page to open another configuration (tree entry
-    /// MainMenu_OpenOtherConfigPage): the chosen database file is opened as the program opens one
-    /// given with -gardenor:db, and the pages reload on GTDatabaseLoaded.
+    /// MainMenu_OpenOtherConfigPage): the chosen database file is opened (ChangeDatabase), and
+    /// the pages reload on GTDatabaseLoaded.
     /// </summary>
     public partial class GTOpenOtherConfigPage
     {

@@ -9,6 +9,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
     using GARDENOR.Shared.DApp.ViewModel;
     using PostSharp.Patterns.Model;
     using Api.Enums.ELROTRA;
+    using global::Shared.Enums.ELROTRA;
     using global::Shared.Util;
     using global::Shared.ViewModel;
 
@@ -44,14 +45,19 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
             AddConfigProOrSub(model.ProjectCsupViewModel, GTDetailLocation.Project, GTDetailType.ConfigSup, true);
             AddConfigProOrSub(model.PrjSearchModeCsupViewModel, GTDetailLocation.Project, GTDetailType.ConfigSup, searchMode);
 
+            // As the start searches them: the user's folder only with the extension licence, stop
+            // batches only where they are enabled, no prestart batch of the project in search mode.
             foreach (var (prefix, type) in new[] { ("prestart", GTDetailType.PreStartBatch), ("start", GTDetailType.StartBatch), ("stop", GTDetailType.StopBatch) })
             {
+                if (type == GTDetailType.StopBatch && prj.SysEnv.EnableStopBatches != GTYesNo.Yes) continue;
                 AddBatchFile(GTAppUtil.GetStandardFolder("parametric"), prefix + "*.bat", GTDetailLocation.Standard, type);
                 if (GTGlobals.UseUnits())
                     foreach (var unitFolder in GTAppUtil.GetCurrentUnitFolders("parametric"))
                         AddBatchFile(unitFolder, prefix + "*.bat", GTDetailLocation.Unit, type);
-                AddBatchFile(GTAppUtil.GetCurrentUserFolder("parametric"), prefix + "*.bat", GTDetailLocation.UserServer, type);
-                AddBatchFile(GTAppUtil.GetProjectFolder(prj.Prj.TxtApplprojectdir, "parametric"), prefix + "*.bat", GTDetailLocation.Project, type);
+                if (GTGlobals.HasAdvExtLic)
+                    AddBatchFile(GTAppUtil.GetCurrentUserFolder("parametric"), prefix + "*.bat", GTDetailLocation.UserServer, type);
+                if (!searchMode || type != GTDetailType.PreStartBatch)
+                    AddBatchFile(GTAppUtil.GetProjectFolder(prj.Prj.TxtApplprojectdir, "parametric"), prefix + "*.bat", GTDetailLocation.Project, type);
             }
         }
 

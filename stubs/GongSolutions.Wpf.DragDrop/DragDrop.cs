@@ -132,7 +132,9 @@ namespace GongSolutions.Wpf.DragDrop
         private static void OnMove(object sender, MouseEventArgs e)
         {
             var control = (ItemsControl)sender;
-            if (_pressedItem == null || e.LeftButton != MouseButtonState.Pressed) return;
+            // A press that ended without a drag leaves nothing to drag.
+            if (e.LeftButton != MouseButtonState.Pressed) _pressedItem = null;
+            if (_pressedItem == null) return;
             var distance = e.GetPosition(control) - _pressPoint;
             if (Math.Abs(distance.X) < SystemParameters.MinimumHorizontalDragDistance &&
                 Math.Abs(distance.Y) < SystemParameters.MinimumVerticalDragDistance) return;

@@ -42,19 +42,19 @@ namespace MahApps.Metro.IconPacks
     }
 
     /// <summary>
-    /// An icon of the kind given, shown as its name.
+    /// An icon of the kind given, shown as its name; a control, as MahApps' icons are.
     /// </summary>
-    public abstract class PackIconBase<TKind> : TextBlock
+    public abstract class PackIconBase<TKind> : ContentControl
     {
         public static readonly DependencyProperty KindProperty =
             DependencyProperty.Register(nameof(Kind), typeof(TKind), typeof(PackIconBase<TKind>),
-                new PropertyMetadata(default(TKind), (d, e) => ((TextBlock)d).Text = e.NewValue?.ToString()));
+                new PropertyMetadata(default(TKind), (d, e) => ((ContentControl)d).Content = e.NewValue?.ToString()));
 
         protected PackIconBase()
         {
             VerticalAlignment = VerticalAlignment.Center;
             // The change callback does not run for a kind equal to the default (the first one).
-            Text = Kind?.ToString();
+            Content = Kind?.ToString();
         }
 
         public TKind Kind

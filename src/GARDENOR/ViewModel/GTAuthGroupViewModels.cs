@@ -33,6 +33,11 @@ namespace GARDENOR.ViewModel
 		public ObservableCollection<GTSimpleAuthGroupDto> GroupList =>
 			new ObservableCollection<GTSimpleAuthGroupDto>(_allGroups.Where(x => this.All(y => y.Dto?.IntId != x.IntId)));
 
+		/// <summary>
+		/// The members of the groups, which the user view model fills.
+		/// </summary>
+		public GTAuthUserViewModel Members => Ioc.Default.GetService<GTAuthUserViewModel>();
+
 		public GTAuthGroupEntryViewModel()
 		{
 			GTMessenger.Register<GTCustomAuthGroupChangedMessage>(this, OnSelectedGroupChanged);

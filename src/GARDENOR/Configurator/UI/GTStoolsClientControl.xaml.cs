@@ -73,7 +73,8 @@ namespace GARDENOR.Configurator.UI
 
 		private void WarnUser(object sender, EventArgs e)
 		{
-			if (!(sender is ToggleSwitch toggleSwitch)) return;
+			// The value loaded while the page is built is no switch of the admin's.
+			if (!(sender is ToggleSwitch { IsLoaded: true } toggleSwitch)) return;
 			// Only switching on needs confirmation; any answer other than Affirmative turns the
 			// switch back off.
 			if (toggleSwitch.IsOn)

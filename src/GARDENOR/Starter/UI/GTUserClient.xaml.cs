@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using GARDENOR.Core;
@@ -48,6 +49,18 @@ namespace GARDENOR.Starter.UI
         private static void SetInformation(IGTGenericProject project)
         {
             GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Right, true) { InformationUi = project.InformationUi });
+        }
+
+        /// <summary>
+        /// A project's bar (CustomizationUi, in the tile's Tag) is one element: a tile made anew
+        /// (after a search or a change of group) takes it from the tile before.
+        /// </summary>
+        private void Customization_OnLoaded(object sender, RoutedEventArgs e)
+        {
+            if (sender is not ContentControl { Tag: UIElement bar } tile) return;
+            if (LogicalTreeHelper.GetParent(bar) is ContentControl before && before != tile)
+                before.Content = null;
+            tile.Content = bar;
         }
 
         /// <summary>

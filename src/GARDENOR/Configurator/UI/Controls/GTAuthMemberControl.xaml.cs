@@ -43,8 +43,6 @@ namespace GARDENOR.Configurator.UI.Controls
     public GTAuthMemberControl (long groupId, bool editable)
     {
       InitializeComponent();
-      // The members of the group's directory or custom groups, which the group view model fills.
-      UserList.ItemsSource=CommunityToolkit.Mvvm.DependencyInjection.Ioc.Default.GetService<GTAuthUserViewModel>();
       Fetch(groupId);
 
       UserPic.Visibility=editable ? Visibility.Visible : Visibility.Collapsed;
@@ -129,7 +127,8 @@ namespace GARDENOR.Configurator.UI.Controls
 
     private void SaveGroup (object sender, RoutedEventArgs e)
     {
-      if(!(sender is Control ctrl)) return;
+      // Values the bindings set while a row is built are no edits.
+      if(!(sender is Control { IsLoaded: true } ctrl)) return;
       if(!(ctrl.DataContext is GTAuthGroupViewModel ctx)) return;
       // Groups without a name are never saved, which keeps empty new rows from being stored.
       if(ctx.Dto==null||ctx.Dto.GroupName.IsEmpty()) return;

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Threading.Tasks;
 using System.Windows;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using CreoApp.DApp.Creo.UI.Starter.Helper;
@@ -78,7 +79,6 @@ namespace GARDENOR
                 return;
             }
 
-            GTMessenger.Register<GTShutdownMessage>(this, (_, _) => DoShutdown());
             GTMessenger.Register<GTDoRestartMessage>(this, (_, message) => Restart(message));
 
             foreach (var state in GTRunModeHelper.GetStartStates(args))
@@ -89,11 +89,22 @@ namespace GARDENOR
             GTGlobals.GardenorConfigInit();
             ConfigureServices(GTGlobals.AppStatus.Contains(GTAppStates.Admin));
 
+            // A database that fails to open sends GTShutdownMessage: the start stops there.
+            var dbFailed = false;
+            GTMessenger.Register<GTShutdownMessage>(this, (_, _) => dbFailed = true);
             var db = GTDataBase.GetInstance();
             if (args.GetCmdArg(GTCommandArgs.Db).IsEmpty()) db.ChangeDatabase();
             else db.ChangeDatabase(args.GetCmdArg(GTCommandArgs.Db));
+            if (dbFailed)
+            {
+                Shutdown();
+                return;
+            }
+
+            GTMessenger.Register<GTShutdownMessage>(this, (_, _) => DoShutdown());
             GTRunModeHelper.ApplyDatabaseSettings(GTGlobals.AppStatus.Contains(GTAppStates.Admin));
-            GTGlobals.StartService();
+            // The worker serves no pipe: a Starter started meanwhile does not hand it its project.
+            if (!GTGlobals.AppStatus.Contains(GTAppStates.Worker)) GTGlobals.StartService();
             _builder = new JalleMexBuilder();
             GTMessenger.Send(new GTAddAppStatus(GTAppStates.Init));
 
@@ -102,8 +113,9 @@ namespace GARDENOR
             var mainViewModel = Ioc.Default.GetService<GTAbstractMainViewModel>();
             if (GTGlobals.AppStatus.Contains(GTAppStates.Worker) || GTGlobals.AppStatus.Contains(GTAppStates.NoGui))
             {
-                // Without a window nobody logs in, so the projects are loaded at once.
-                GTMessenger.Send(new GTLoadProjectsMessage());
+                // Without a window nobody logs in, so the projects are loaded at once, off the UI
+                // thread, which the worker's auto start keeps asleep until its end.
+                Task.Run(() => GTMessenger.Send(new GTLoadProjectsMessage()));
             }
             else
             {

@@ -34,26 +34,33 @@ namespace GARDENOR.Tests
         }
 
         [Fact]
-        public void AMainSyncServerOnTheNetworkGivesSyncModeAndHoldsTheConfiguratorsLock()
+        public void AMainSyncServerOnTheNetworkGivesSyncModeAndAnotherAdminsLockStaysAfterTheEnd()
         {
             GTTestProgramRoot.Create("runmode");
             // A share on the network; here a folder of that name in the current one.
             const string server = @"\\syncserver\GTSTARTER\caddepot";
             var lockFile = Path.Combine(GTAppUtil.GetDatabaseFolder(server, true), ".lock");
             Directory.CreateDirectory(Path.GetDirectoryName(lockFile));
+            File.WriteAllText(lockFile, "someone@elsewhere");
             GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server, IsMain = true } }, new GTTblSystemEnv());
 
             try
             {
                 GTRunModeHelper.ApplyDatabaseSettings(true);
+                GTGlobals.AppStatus.Add(GTAppStates.Admin);
+                var ended = 0;
+                GTRunModeHelper.PreShutdown(() => ended++);
 
                 Assert.True(GTGlobals.AppStatus.Contains(GTAppStates.SyncMode));
-                Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.AdminReadOnly));
-                Assert.True(File.Exists(lockFile));
+                Assert.True(GTGlobals.AppStatus.Contains(GTAppStates.AdminReadOnly));
+                Assert.Equal(1, ended);
+                Assert.Equal("someone@elsewhere", File.ReadAllText(lockFile));
             }
             finally
             {
                 GTGlobals.AppStatus.Remove(GTAppStates.SyncMode);
+                GTGlobals.AppStatus.Remove(GTAppStates.AdminReadOnly);
+                GTGlobals.AppStatus.Remove(GTAppStates.Admin);
                 GTMessenger.Send(new GTAdminModeMessage(false));
             }
         }

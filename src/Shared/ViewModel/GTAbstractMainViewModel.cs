@@ -430,9 +430,15 @@ public abstract class GTAbstractMainViewModel : GTMenuViewModelBase {
     /// <summary>
     /// Opens or joins the single shared progress dialog. Each id gets one message queue, and a
     /// second open with the same id is ignored. The callback runs in the finally block, so the
-    /// sender is notified even when opening throws.
+    /// sender is notified even when opening throws. As in ShowProgress, the worker shows no dialog
+    /// and only runs the callback.
     /// </summary>
     private void OpenProgress(object recipient, GTOpenProgressDialogMessage obj) {
+        if (GTAbstractGlobals.CmdArgs.ContainsKey("gardenor:worker")) {
+            obj.DoCallback();
+            return;
+        }
+
         _ = Task.Run(() => {
             try {
                 _ = Semaphore.Wait(100);

@@ -838,15 +838,15 @@ namespace GARDENOR.Shared.DB
         private void CopyDbBack(object recipient, GTPreShutdownMessage obj)
         {
             // The save prompt appears only when a save notification arrived after the last load or
-            // copy and this session holds the lock. Otherwise the lock is released and shutdown
-            // continues straight away.
+            // copy and this session holds the lock. Otherwise shutdown continues straight away,
+            // and the lock is released only by its owner.
             if (_hasChanges && !_isReadOnly)
             {
                 AskSaveDataBase(obj);
             }
             else
             {
-                DeleteLockFile();
+                if (!_isReadOnly) DeleteLockFile();
 
                 obj.InvokeCallback();
             }

@@ -277,6 +277,8 @@ namespace GARDENOR
 
         private static void LoadProjects()
         {
+            // The rights are those of the user who logged in.
+            GTGlobals.UserRights.ReadRights(true);
             GTMessenger.Send(new GTWindowRenderedMessage());
             GTMessenger.Send(new GTLoadProjectsMessage());
         }

@@ -27,6 +27,13 @@ namespace GARDENOR.ViewModel
             _projectInGrouping = new ConcurrentDictionary<long, ConcurrentBag<GTCustomProjectGroupAssocEntity>>();
             _projectGroupingAssoc = new List<GTCustomProjectGroupAssocEntity>();
             ProjectGrouping = new ObservableCollection<JalleMexGroupingDto>();
+            // Once the projects and their groups are known, the selection is announced again: the
+            // projects built since it was made learn it, and the start page shows the group's
+            // projects.
+            GTMessenger.Register<JalleMexValidationFinished>(this, (_, _) =>
+            {
+                if (SelectedGroup != null) GTMessenger.Send(new GTGroupingSelectionChanged(SelectedGroup.IntId));
+            });
         }
 
         public ObservableCollection<JalleMexGroupingDto> ProjectGrouping { get; set; }

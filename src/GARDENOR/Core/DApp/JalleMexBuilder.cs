@@ -277,7 +277,6 @@ namespace GARDENOR.Core.DApp
             {
                 var registry = Ioc.Default.GetService<JalleMexRegistry>();
                 Logger.Info("Searching prj {0}", obj.ProjectName);
-                var ctx = new GTStarterAppLicenseContext();
                 // First throws when no name matches; the outer catch swallows that, so an unknown
                 // name starts nothing.
                 IGTGenericProject prj = registry?.First(x =>
@@ -287,18 +286,28 @@ namespace GARDENOR.Core.DApp
                     return string.Equals(x.PrjName, obj.ProjectName, StringComparison.OrdinalIgnoreCase);
                 });
 
-                if (prj is Creo.GTCreoProject)
-                    GTGlobals.LicenseManager.CheckOutLicense(ctx);
-
                 if (prj != null && obj.CmdArgs != null)
                     prj.PrjCmdArgs = obj.CmdArgs;
 
-                prj?.Start(ctx);
+                Start(prj);
             }
             catch
             {
                 // ignored
             }
+        }
+
+        /// <summary>
+        /// Every start of a project, from outside or from the start page, runs in the starter's
+        /// licence context, which a Creo project checks out first.
+        /// </summary>
+        internal static void Start(IGTGenericProject prj)
+        {
+            var ctx = new GTStarterAppLicenseContext();
+            if (prj is Creo.GTCreoProject)
+                GTGlobals.LicenseManager.CheckOutLicense(ctx);
+
+            prj?.Start(ctx);
         }
     }
 }

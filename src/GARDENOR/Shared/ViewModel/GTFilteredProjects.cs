@@ -221,6 +221,8 @@ public partial class GTFilteredProjects : GTBindableBaseNoValidation, IDropTarge
         // cast to int truncates ids above int.MaxValue.
         foreach (var prj in AllProjects.Cast<object>().Select(prj => prj as IGTGenericProject))
         {
+            // The positions in the custom groups, as the admin set them.
+            prj.RefreshCustomGroups();
             prj.StarterGroupPos = (int)groupingId;
             prj.StarterGroupPos = (int)groupingId;
         }

@@ -1,21 +1,26 @@
+using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using GARDENOR.Core;
+using GARDENOR.Core.DApp;
+using GARDENOR.Shared.DApp.Creo.UI;
+using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.Shared.ViewModel;
 using GARDENOR.ViewModel;
 using Shared.DApp.Generic;
+using Shared.Enums;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Threading;
-using Shared.Starter.License;
 
 namespace GARDENOR.Starter.UI
 {
     /// <summary>
     /// The start page of the starter: the projects of the selected group, each with its bar
-    /// (CustomizationUi); a project starts with a click, its information opens in the right flyout.
+    /// (CustomizationUi) and the pages of its selectable configurations; a project starts with a
+    /// click, its information opens in the right flyout.
     /// </summary>
     public partial class GTUserClient
     {
@@ -38,8 +43,9 @@ namespace GARDENOR.Starter.UI
         /// </summary>
         private void ShowSelectedGroup()
         {
+            // A custom group's projects are those assigned to it, whatever their type.
             if ((Groups.DataContext as GTGroupingViewModel)?.SelectedGroup is { } group && DataContext is GTFilteredProjects projects)
-                projects.GetProjectsForGroup(group.IntId, group.GroupType, false);
+                projects.GetProjectsForGroup(group.IntId, group.GroupType == JalleMexGrouping.Custom ? JalleMexGrouping.None : group.GroupType, false);
         }
 
         /// <summary>
@@ -73,18 +79,19 @@ namespace GARDENOR.Starter.UI
                 SetInformation(project);
         }
 
+        /// <summary>
+        /// A page of the project's selectable configurations and keys: their tick boxes.
+        /// </summary>
+        private void SelectionPage_OnLoaded(object sender, RoutedEventArgs e)
+        {
+            if (sender is ContentControl { Content: null, DataContext: ObservableCollection<JalleMexOptionsInfo> page } host)
+                host.Content = new GTSelectableItems(page);
+        }
+
         private void Start_OnClick(object sender, RoutedEventArgs e)
         {
             if ((sender as FrameworkElement)?.DataContext is IGTGenericProject project)
-                project.Start(new GTStarterAppLicenseContext());
-        }
-
-        private void Info_OnClick(object sender, RoutedEventArgs e)
-        {
-            if ((sender as FrameworkElement)?.DataContext is not IGTGenericProject project) return;
-
-            SetInformation(project);
-            GTMessenger.Send(new GTShowAppInformation());
+                JalleMexBuilder.Start(project);
         }
     }
 }

@@ -210,7 +210,8 @@ namespace GARDENOR.Shared.DApp.ViewModel {
         }
 
         prj.ReValidateSelectables();
-        prj.ReassignTemplate();
+        // Only a project shown in a tile has a template to choose again.
+        prj.ReassignTemplate?.Invoke();
       }
       catch {
         Thread.Sleep(10);

@@ -8,6 +8,7 @@ using GARDENOR.Shared.Logging;
 using Shared.Const;
 using Shared.DApp.Generic;
 using Shared.Enums;
+using App_AutoCad.DApp.AutoCad.Enums;
 using Shared.Messages.Impl;
 using GARDENOR.Shared.Messages;
 
@@ -28,7 +29,9 @@ namespace GARDENOR.Core.DApp.AutoCad
         public override IGTGenericProject DoCreateOne(IGTAcadProject prj)
         {
             var name = GTEnumHelperUtil.GetStringAttribute(prj.AppId);
-            var definition = Newest<GTGenericAutoCadAppDefinition>(GTAppDefinitionRegistry.GetRegistry().GetAllByName(name));
+            // The configurator builds the project also where the program is not installed.
+            var definition = Newest<GTGenericAutoCadAppDefinition>(GTAppDefinitionRegistry.GetRegistry().GetAllByName(name))
+                             ?? (IsAdmin ? prj.AppId == GTAutoCadAppId.AutoCadLt ? new GTAutoCadLt2024Definition() : (GTGenericAutoCadAppDefinition)new GTAutoCad2024Definition(prj.AppId) : null);
             if (definition == null)
             {
                 JalleMexLogger.GetInstance().AddMessage(prj.ProjectId, JalleMexType.AutoCad, "No installed application found");

@@ -90,7 +90,7 @@ namespace GARDENOR.Core.DApp.CedDrafting {
                 // empty string.
                 var userEnvFile = GTGlobals.HasAdvExtLic ? GTAppUtil.GetCurrentUserFolder("ced_drafting") : string.Empty;
 
-                WriteBatchFile(false, executionDir, randomBatchFile, app.GetExecutionFile(), prjLogFile, prjEnvFile, stdFolder, paths, userEnvFile, string.Empty, "Creo Elements/Direct Drafting", false);
+                WriteBatchFile(false, executionDir, randomBatchFile, "call \"" + app.GetExecutionFile() + "\"", prjLogFile, prjEnvFile, stdFolder, paths, userEnvFile, string.Empty, "Creo Elements/Direct Drafting", false);
 
                 // Removes doubled and trailing PATH separators left by the added entries. The
                 // null-conditional keeps a missing PATH null.

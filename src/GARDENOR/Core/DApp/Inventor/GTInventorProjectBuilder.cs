@@ -28,7 +28,9 @@ namespace GARDENOR.Core.DApp.Inventor
 
         public override IGTGenericProject DoCreateOne(IGTInvProject prj)
         {
-            var definition = Newest<GTGenericInventorAppDefinition>(GTAppDefinitionRegistry.GetRegistry().GetAllByName("Inventor"));
+            // The configurator builds the project also where the program is not installed.
+            var definition = Newest<GTGenericInventorAppDefinition>(GTAppDefinitionRegistry.GetRegistry().GetAllByName("Inventor"))
+                             ?? (IsAdmin ? new GTInventor2024Definition() : null);
             if (definition == null)
             {
                 JalleMexLogger.GetInstance().AddMessage(prj.ProjectId, JalleMexType.Inventor, "No installed application found");

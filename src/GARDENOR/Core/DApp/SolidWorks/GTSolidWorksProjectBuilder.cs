@@ -28,7 +28,9 @@ namespace GARDENOR.Core.DApp.SolidWorks
 
         public override IGTGenericProject DoCreateOne(IGTSwxProject prj)
         {
-            var definition = Newest<GTGenericSolidWorksAppDefinition>(GTAppDefinitionRegistry.GetRegistry().GetAllByName("SolidWorks"));
+            // The configurator builds the project also where the program is not installed.
+            var definition = Newest<GTGenericSolidWorksAppDefinition>(GTAppDefinitionRegistry.GetRegistry().GetAllByName("SolidWorks"))
+                             ?? (IsAdmin ? new GTSolidWorks2024Definition() : null);
             if (definition == null)
             {
                 JalleMexLogger.GetInstance().AddMessage(prj.ProjectId, JalleMexType.SolidWorks, "No installed application found");

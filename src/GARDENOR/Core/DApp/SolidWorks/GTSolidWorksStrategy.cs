@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using App_SolidWorks.DApp.SolidWorks.Enums;
 using Shared.DApp.Generic;
+using Shared.Enums;
 using Shared.Util;
 
 namespace GARDENOR.Core.DApp.SolidWorks
@@ -33,12 +34,22 @@ namespace GARDENOR.Core.DApp.SolidWorks
         protected GTGenericSolidWorksAppDefinition Definition { get; set; }
 
         /// <summary>
-        /// The languages known here are None and System; every installation offers both.
+        /// None and System are always offered; a language when the installation holds its folder
+        /// (lang\&lt;name&gt;, matched without case). A missing folder leaves None and System.
         /// </summary>
         public void ApplyLangValues()
         {
             AllLang = Enum.GetValues(typeof(GTSolidWorksLang)).Cast<GTSolidWorksLang>().ToList();
             InstalledLang = new List<GTSolidWorksLang> { GTSolidWorksLang.None, GTSolidWorksLang.System };
+            try
+            {
+                var folders = Directory.GetDirectories(Path.Combine(GetInstallDir(), "lang")).Select(Path.GetFileName).ToList();
+                InstalledLang.AddRange(AllLang.Skip(2).Where(lang => folders.Exists(f => string.Equals(f, lang.GetStringAttribute(), StringComparison.OrdinalIgnoreCase))));
+            }
+            catch
+            {
+                // no language folders
+            }
         }
 
         /// <summary>

@@ -11,9 +11,9 @@ namespace App_SolidWorks.DApp.SolidWorks.ConfigTasks.impl
 {
     /// <summary>
     /// The start language of SolidWorks. It runs last in the queue, after the project language has
-    /// been taken over from the starter (GTSolidWorksApp.DoBeforeStart). The languages known here
-    /// (GTSolidWorksLang) are None and System, which both leave SolidWorks in the language of the
-    /// system, so the task only records the choice in the project log.
+    /// been taken over from the starter (GTSolidWorksApp.DoBeforeStart). Nothing of the start
+    /// (the registry values it imports) sets SolidWorks' language, so the task only records the
+    /// choice in the log.
     /// </summary>
     public class GTSolidWorksLangTask : GTGenericSolidWorksTask
     {

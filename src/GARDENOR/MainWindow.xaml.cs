@@ -539,7 +539,7 @@ namespace GARDENOR
             e.Handled = true;
             var originalSourceBtn = (e.OriginalSource as Button)?.DataContext;
             // The configurator's tree entries in the options menu open their pages.
-            if (originalSourceBtn is GTMenuItem { IsNavigation: true } navigationItem)
+            if (originalSourceBtn is GTMenuIconItem { IsNavigation: true } navigationItem)
                 GTNavigation.Navigate(navigationItem.NavigationDestination, navigationItem);
             if (originalSourceBtn is not IGTMenuHasUi userMenuItem) return;
 

@@ -55,7 +55,7 @@ namespace GARDENOR.Tests
         [Fact]
         public void ANodeGoesOnlyBelowANodeWhosePathAndChildrenLackItsUnit()
         {
-            var tree = new GTUnitTreeViewModel { GTUnitTreeViewModel.Read() };
+            var tree = new GTUnitTreeViewModel();
             var root = tree[0];
             var a = root.Children[0];
             var b = root.Children[1];

@@ -44,6 +44,35 @@ namespace GARDENOR.ViewModel
             // Cached because the save item is enabled and disabled from several message handlers.
             // First throws if no menu item carries the Save caption.
             _saveItem = (GTMenuItem)MenuItemList.First(x => x.Caption == GTMenuTypes.Save.Caption);
+            CreateTree();
+            // The tree follows the rights: the hotline login lists the entries that need them.
+            GTMessenger.Register<GTAppStatusChangedMessage>(this, (_, _) =>
+            {
+                if (TreeRights() != _treeRights) GTDispatcherHelper.CheckBeginInvokeOnUI(CreateTree);
+            });
+        }
+
+        #endregion
+
+        private (bool Weights, bool Users) _treeRights;
+
+        private static (bool Weights, bool Users) TreeRights() =>
+            (GTGlobals.UserRights.CanSeeAny(GTRightRequirement<GardenorRights>.Builder.Add(GardenorRights.WeightResources)),
+             GTGlobals.UserRights.CanSeeAny(GTRightRequirement<GardenorRights>.Builder.Add(GardenorRights.UsersRoot, GardenorRights.UsersManage)));
+
+        /// <summary>
+        /// The configuration's tree, built again (in place of the last one, before the other
+        /// options) when the rights it depends on change.
+        /// </summary>
+        private void CreateTree()
+        {
+            _treeRights = TreeRights();
+            TreeViewItems.Clear();
+            foreach (var entry in OptionsMenu.OfType<GTMenuIconItem>().Where(x => (x.Tag as string)?.StartsWith("Option") == true).ToList())
+            {
+                OptionsMenu.Remove(entry);
+                MenuItemList.Remove(entry);
+            }
 
             // Jump lists are cleared here before the tree is built.
             JumpLists.Clear();
@@ -112,11 +141,12 @@ namespace GARDENOR.ViewModel
             {
                 var translationKey = item.Item1;
 
-                // A GTMenuItem with the page's NavigationDestination, which MainWindow navigates
-                // to; headings have none.
-                OptionsMenu.Add(new GTMenuItem()
+                // The page's NavigationDestination, which MainWindow navigates to (headings have
+                // none), and the label's key, which a change of language translates again.
+                var entry = new GTMenuIconItem()
                 {
                     Caption = GTLangUtil.GetTranslation(translationKey),
+                    LabelLangKey = translationKey,
                     Label = GTLangUtil.GetTranslation(translationKey),
                     PageToOpen = item.Item2?.PageToOpen,
                     NavigationDestination = (item.Item2 as GTMenuItem)?.NavigationDestination,
@@ -124,12 +154,12 @@ namespace GARDENOR.ViewModel
                         ? GTResourceGetter.GetMetroIcon("information-solid", MetroIconSize.Is16x16Icon)
                         : null,
                     Tag = "Option" + index
-                });
+                };
+                OptionsMenu.Insert(index, entry);
+                MenuItemList.Add(entry);
                 index++;
             }
         } 
-
-        #endregion
 
 
         private void ChangeSaveButtonStatus(object recipient, GTChangeSaveButtonStatusMessage obj)

@@ -3,6 +3,8 @@ using System.Linq;
 using System.Windows;
 using GARDENOR.Shared.DB;
 using GongSolutions.Wpf.DragDrop;
+using Shared.Messages;
+using Shared.Messages.Impl;
 using Shared.Threading;
 using Shared.ViewModel;
 
@@ -15,6 +17,15 @@ namespace GARDENOR.Configurator.ViewModel;
 /// </summary>
 public class GTUnitTreeViewModel : ObservableCollection<GTTreeViewUnitItem>, IDropTarget
 {
+    /// <summary>
+    /// The tree is read when it is first asked for, and again for each database loaded.
+    /// </summary>
+    public GTUnitTreeViewModel()
+    {
+        Reload();
+        GTMessenger.Register<GTDatabaseLoaded>(this, (_, _) => Reload());
+    }
+
     public void Reload()
     {
         var root = Read();

@@ -164,6 +164,9 @@ namespace GARDENOR.Configurator.UI.Controls
 		{
 			//skip if initializing
 			if (!_isInit) return;
+			// Only the user's own edits save: a focused box or check box, or a combo box whose
+			// drop-down is open; rows being built fire their events too.
+			if (sender is TextBox { IsFocused: false } || sender is CheckBox { IsFocused: false } || sender is ComboBox { IsDropDownOpen: false }) return;
 			if (!(sender is Control btn)) return;
 
 			GTSimpleGroupEntryDto ctx = btn.DataContext as GTSimpleGroupEntryDto;

@@ -155,6 +155,8 @@ namespace GARDENOR.Configurator.UI.Controls
     {
       if(!_isInit) return;
       if(!(sender is TextBox textBox)) return;
+      // Only the user's own edit saves: a box being built has no focus.
+      if(!textBox.IsFocused) return;
       if(!(textBox.DataContext is GTSimpleGroupEntryDto up)) return;
       // Each change is written straight away on every keystroke, to the custom or directory shadow
       // store depending on the active auth provider.

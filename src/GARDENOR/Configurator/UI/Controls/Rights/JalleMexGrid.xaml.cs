@@ -6,6 +6,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
+using CommunityToolkit.Mvvm.DependencyInjection;
 using GARDENOR.Configurator.UI.Controls.Dialogs;
 using GARDENOR.ViewModel;
 using Shared.DApp.Generic;
@@ -28,8 +29,9 @@ namespace GARDENOR.Configurator.UI.Controls.Rights
     public JalleMexGrid () : base(0, GTAccessGroupType.Standard)
     {
       InitializeComponent();
-      // Taken from the DataContext set in XAML. The rest of the class depends on it being a
-      // GTRoleProjectViewModel.
+      // The container's view model, which the add flyout refreshes. The rest of the class
+      // depends on it being a GTRoleProjectViewModel.
+      DataContext=Ioc.Default.GetService<GTRoleProjectViewModel>();
       _context=DataContext as GTRoleProjectViewModel;
       _cv=CollectionViewSource.GetDefaultView(JalleMexList.ItemsSource);
       _cv.Filter=GroupFilterFunc;

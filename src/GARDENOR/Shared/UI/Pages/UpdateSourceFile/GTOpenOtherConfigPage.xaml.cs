@@ -1,6 +1,7 @@
 using System.Windows;
 using GARDENOR.Shared.DB;
 using Microsoft.Win32;
+using Shared.AppStatus;
 using Shared.i18n;
 using Shared.Messages;
 using Shared.Messages.Impl;
@@ -10,8 +11,8 @@ namespace GARDENOR.Shared.UI.Pages.UpdateSourceFile
 {
     /// <summary>
     /// The configurator's page to open another configuration (tree entry
-    /// MainMenu_OpenOtherConfigPage): the chosen database file is opened (ChangeDatabase), and
-    /// the pages reload on GTDatabaseLoaded.
+    /// MainMenu_OpenOtherConfigPage): the chosen database file is opened (ChangeDatabase) with
+    /// its settings, and the pages reload on GTDatabaseLoaded.
     /// </summary>
     public partial class GTOpenOtherConfigPage
     {
@@ -28,6 +29,11 @@ namespace GARDENOR.Shared.UI.Pages.UpdateSourceFile
             var dlg = new OpenFileDialog { Filter = "Database (*.db)|*.db" };
             if (dlg.ShowDialog() != true) return;
             GTDataBase.GetInstance().ChangeDatabase(dlg.FileName);
+            // As at the start: the other configuration's sync servers, system settings, lock and
+            // run mode are the ones in force.
+            GTGlobals.ResetSyncServer();
+            GTMessenger.Send(new GTRemoveAppStatus(GTAppStates.AdminReadOnly));
+            GTRunModeHelper.ApplyDatabaseSettings(true);
         }
 
         private void ShowPath()

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using GARDENOR.Auth;
 using GARDENOR.Shared.DB;
 using GARDENOR.ViewModel;
 using Shared.DB.Enums;
 using Shared.DB.Model;
+using Shared.i18n;
 using Xunit;
 
 namespace GARDENOR.Tests
@@ -49,6 +51,18 @@ namespace GARDENOR.Tests
                 db.GetAllGroupMembers().RemoveAll(x => x.IntId == 70);
                 GTGlobals.AuthProviderHandler = provider;
             }
+        }
+
+        [Fact]
+        public void ASettingsTooltipHoldsATipPerSettingWithItsParameterAndTheChosenValue()
+        {
+            var tips = new GTStoolsClientToolTipViewModel();
+
+            Assert.All(typeof(GTStoolsClientToolTipViewModel).GetProperties().Where(x => x.PropertyType == typeof(GTAdminParameterToolTip)),
+                x => Assert.NotNull(x.GetValue(tips)));
+            tips.GenerateTooltip(nameof(tips.ShowLics), "Yes", false);
+            Assert.Equal(GTLangUtil.GetTranslation("Tooltip_Parameter") + ": ShowLics", tips.ShowLics.Parameter);
+            Assert.Equal(GTLangUtil.GetTranslation("Tooltip_Group_Choosed") + ": Yes", tips.ShowLics.Value);
         }
     }
 }

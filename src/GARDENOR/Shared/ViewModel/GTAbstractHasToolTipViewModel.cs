@@ -1,3 +1,4 @@
+using System;
 using GARDENOR.ViewModel;
 using System.ComponentModel;
 using System.Reflection;
@@ -17,6 +18,14 @@ namespace GARDENOR.Shared.ViewModel
         T _toolTips;
         string _changedProperty;
         bool _isGlobal;
+
+        /// <summary>
+        /// Each view model holds its own tooltip view model.
+        /// </summary>
+        protected GTAbstractHasToolTipViewModel()
+        {
+            _toolTips = Activator.CreateInstance<T>();
+        }
 
         public T ToolTips
         {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using GARDENOR.ViewModel;
 using PostSharp.Patterns.Model;
 using Shared.Extensions;
@@ -11,6 +12,20 @@ namespace GARDENOR.Shared.ViewModel
     public abstract class GTAbstractToolTipViewModel : GTBindableBaseNoValidation
     {
         protected readonly Dictionary<string, GTTranslationObj> ParameterTranslation;
+
+        /// <summary>
+        /// One tip for each setting (each GTAdminParameterToolTip property), and the translation
+        /// of each parameter: its name, read from the record's property of the same name.
+        /// </summary>
+        protected GTAbstractToolTipViewModel()
+        {
+            ParameterTranslation = new Dictionary<string, GTTranslationObj>();
+            foreach (var property in GetType().GetProperties().Where(x => x.PropertyType == typeof(GTAdminParameterToolTip) && x.CanWrite))
+            {
+                property.SetValue(this, new GTAdminParameterToolTip());
+                ParameterTranslation[property.Name] = new GTTranslationObj(property.Name, property.Name);
+            }
+        }
 
         internal abstract void GenerateTooltip(string propertyName,
             string projectValue,

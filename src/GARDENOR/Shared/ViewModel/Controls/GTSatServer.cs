@@ -17,6 +17,12 @@ namespace GARDENOR.Shared.ViewModel.Controls
         public GTSatServer(GTSyncServerDto syncServerDto, string mainServer)
         {
             SyncServerDto = syncServerDto;
+            // Its configuration file on the main server, as its kind says; a satellite stored
+            // without a file takes its server's name.
+            var cfg = syncServerDto.ConfigFileName.IsEmpty() ? syncServerDto.TxtServername : syncServerDto.ConfigFileName;
+            SatConfig = IsActive
+                ? new GTActiveSatConfigViewModel(cfg, mainServer, syncServerDto.TxtPath)
+                : new GTPassiveSatConfigViewModel(cfg, mainServer, syncServerDto.TxtPath);
             ReadResultJson(mainServer);
         }
 

@@ -64,7 +64,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI.ToolTips
 		public GARDENOR.ViewModel.GTAdminParameterToolTip WmdtDirCustom { get; set; }
 
 		/// <summary>
-		/// Leaves every tooltip null until it is assigned, so bindings show nothing before then.
+		/// Every tooltip is made by the base class, empty until GenerateTooltip fills it.
 		/// </summary>
 		public GTCedToolTipViewModel()
 		{

@@ -6,13 +6,10 @@ namespace LicenseServer
     /// <summary>The answer to one licence request. From this stand-in it is always a refusal.</summary>
     public sealed class LicenseAnswer
     {
-        private LicenseAnswer(string feature, string reason)
+        private LicenseAnswer(string reason)
         {
-            Feature = feature;
             Reason = reason;
         }
-
-        public string Feature { get; }
 
         /// <summary>Always false: the stand-in grants nothing.</summary>
         public bool Granted => false;
@@ -20,8 +17,7 @@ namespace LicenseServer
         public string Reason { get; }
 
         internal static LicenseAnswer Refuse(string feature, string servers) =>
-            new LicenseAnswer(feature,
-                              "No licence for feature '" + feature + "' (servers: " + (servers ?? "") +
+            new LicenseAnswer("No licence for feature '" + feature + "' (servers: " + (servers ?? "") +
                               "): stand-in for the maker's licence server, which always refuses.");
     }
 

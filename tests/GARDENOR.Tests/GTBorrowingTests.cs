@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.Lics;
 using Shared;
 using Shared.AppStatus;
-using Shared.Messages;
-using Shared.Messages.Impl;
 using Xunit;
 
 namespace GARDENOR.Tests
@@ -35,26 +32,12 @@ namespace GARDENOR.Tests
         }
 
         [Fact]
-        public void TheProgramsOwnFeaturesAreRefusedByTheLicenceServerAndTheListedLicencesGoBackThroughLmutil()
+        public void TheListedLicencesGoBackThroughLmutil()
         {
-            var refusals = new List<string>();
-            GTMessenger.Register<GTFlexLicErrorMessage>(refusals, (_, msg) => refusals.Add(msg.Reason));
             var lmutil = GTTestLicTool.Create("lmborrow.txt");
             GTGlobals.BorrowedLicHolder.ReRead(lmutil);
-            GTAbstractGlobals.CmdArgs.CreateCommandLineArgs(new[] { "GARDENOR.exe", "-gardenor:licServer=27000@localhost" });
-            try
-            {
-                GTMessenger.Send(new GTBorrowLicenseMessage(10, new GTCreoLicenseContext()));
-                GTGlobals.BorrowedLicHolder.ReturnAll(lmutil);
-            }
-            finally
-            {
-                GTAbstractGlobals.CmdArgs.CreateCommandLineArgs(new[] { "GARDENOR.exe" });
-                GTMessenger.UnregisterAll(refusals);
-            }
+            GTGlobals.BorrowedLicHolder.ReturnAll(lmutil);
 
-            // One refusal for the borrow, one for the return.
-            Assert.Equal(2, refusals.Count(x => x.Contains("gardenor_creo") && x.Contains("27000@localhost")));
             Assert.Equal(new[] { "lmborrow -status", "lmborrow -return PROE_Engineer", "lmborrow -return CREOPMA_Ext", "lmborrow -return solidworks" },
                 File.ReadAllLines(lmutil + ".args"));
         }

@@ -5,7 +5,7 @@ namespace GARDENOR.Tests
 {
     public class GTCmdArgHandlerTests
     {
-        private static GTCmdArgHandler Parse(params string[] args)
+        internal static GTCmdArgHandler Parse(params string[] args)
         {
             var handler = new GTCmdArgHandler();
             handler.CreateCommandLineArgs(args);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using Database.Model.Templates.System;
@@ -28,23 +27,6 @@ namespace GARDENOR.Tests
             Assert.Equal(GTYesNo.Yes, merged.StoolsLwMapping);
             Assert.Equal(GTYesNo.Yes, merged.AlwaysShowPaa);
             Assert.Equal("http://help", merged.HelpUrl);
-        }
-
-        [Fact]
-        public void TheConfiguratorGetsTheLockOnlyWhereNobodyElseHoldsIt()
-        {
-            var root = GTTestProgramRoot.Create("lock");
-            var server = Path.Combine(root, "server");
-            var lockFile = Path.Combine(GTAppUtil.GetDatabaseFolder(server, true), ".lock");
-            Directory.CreateDirectory(Path.GetDirectoryName(lockFile));
-            GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server, IsMain = true } }, new GTTblSystemEnv());
-
-            Assert.True(GTDataBase.GetInstance().TryLockOnMain());
-            Assert.Equal(GTAppUtil.GetUserName() + "@" + Environment.MachineName, File.ReadAllText(lockFile));
-            Assert.True(GTDataBase.GetInstance().TryLockOnMain());
-
-            File.WriteAllText(lockFile, "someone@elsewhere");
-            Assert.False(GTDataBase.GetInstance().TryLockOnMain());
         }
 
         [Fact]

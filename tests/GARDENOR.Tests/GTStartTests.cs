@@ -3,7 +3,6 @@ using System.IO;
 using GARDENOR.Shared;
 using GARDENOR.Shared.DB;
 using MahApps.Metro.Controls.Dialogs;
-using Shared;
 using Shared.AppStatus;
 using Shared.DB.DTO;
 using Shared.DB.Model;
@@ -16,21 +15,14 @@ namespace GARDENOR.Tests
 {
     public class GTStartTests
     {
-        private static GTCmdArgHandler Parse(params string[] args)
-        {
-            var handler = new GTCmdArgHandler();
-            handler.CreateCommandLineArgs(args);
-            return handler;
-        }
-
         [Fact]
         public void TheCommandLineChoosesConfiguratorOrStarterAndTheirFlags()
         {
             Assert.Equal(new[] { GTAppStates.Admin, GTAppStates.Worker },
-                GTRunModeHelper.GetStartStates(Parse(@"C:\GARDENOR\GARDENOR.exe", "-gardenor:admin", "-gardenor:worker")));
+                GTRunModeHelper.GetStartStates(GTCmdArgHandlerTests.Parse(@"C:\GARDENOR\GARDENOR.exe", "-gardenor:admin", "-gardenor:worker")));
             // The hotline's rights come only from its login, not from the switch.
             Assert.Equal(new[] { GTAppStates.Starter, GTAppStates.NoGui },
-                GTRunModeHelper.GetStartStates(Parse(@"C:\GARDENOR\GARDENOR.exe", "-gardenor:noGui", "-gardenor:p=Creo 11", "-gardenor:hotline")));
+                GTRunModeHelper.GetStartStates(GTCmdArgHandlerTests.Parse(@"C:\GARDENOR\GARDENOR.exe", "-gardenor:noGui", "-gardenor:p=Creo 11", "-gardenor:hotline")));
         }
 
         [Fact]

@@ -7,8 +7,8 @@ using System.Windows.Threading;
 namespace Shared.Threading
 {
     /// <summary>
-    /// Runs code on the UI thread of the application. Without an application (the worker, tests)
-    /// the code runs at once on the calling thread.
+    /// Runs code on the UI thread of the application. Without an application (the tests) the code
+    /// runs at once on the calling thread.
     /// </summary>
     public static class GTDispatcherHelper
     {
@@ -64,6 +64,7 @@ namespace Shared.Threading
             }
             catch (FileNotFoundException)
             {
+                // Only under Mono (the tests), which has no WPF assembly.
                 return null;
             }
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
 using System.IO;
 using System.Linq;
 using System.DirectoryServices.AccountManagement;
@@ -124,39 +123,30 @@ namespace GARDENOR.Shared.Config
         }
 
         /// <summary>
-        /// Records a start of a CAD program (JalleMexStartMessage) in TblProjectStarts. A failing
-        /// write is logged; the program has started all the same.
+        /// Records a start of a CAD program (JalleMexStartMessage) in TblProjectStarts: the row of
+        /// the id gets one start more and the time of this one (in ticks); its first start adds the
+        /// row. A failing write is logged; the program has started all the same.
         /// </summary>
         public void SaveProjectStart(long pid)
         {
             try
             {
                 using var context = GTConfigContext.Create(_db);
-                context.TblProjectStarts.Where(x => x.Pid == pid).Load();
-                CountStart(context.TblProjectStarts.Local, pid, DateTime.UtcNow);
+                var row = context.TblProjectStarts.FirstOrDefault(x => x.Pid == pid);
+                if (row == null)
+                {
+                    row = new GTTblProjectStarts { Pid = pid };
+                    context.TblProjectStarts.Add(row);
+                }
+
+                row.Count++;
+                row.LastStartTime = DateTime.UtcNow.Ticks;
                 context.SaveChanges();
             }
             catch (Exception e)
             {
                 Logger.Error(e, "The start of {0} was not recorded", pid);
             }
-        }
-
-        /// <summary>
-        /// The row of the id gets one start more and the time of this one (in ticks); its first
-        /// start adds the row.
-        /// </summary>
-        internal static void CountStart(ICollection<GTTblProjectStarts> rows, long pid, DateTime time)
-        {
-            var row = rows.FirstOrDefault(x => x.Pid == pid);
-            if (row == null)
-            {
-                row = new GTTblProjectStarts { Pid = pid };
-                rows.Add(row);
-            }
-
-            row.Count++;
-            row.LastStartTime = time.Ticks;
         }
 
         public GTCreoPrjAnalysis SearchAnalysisContext(string cproPath)

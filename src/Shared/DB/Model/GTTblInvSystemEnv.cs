@@ -41,201 +41,168 @@ namespace Shared.DB.Model {
 		[NonSerialized]
 		private readonly GTInvSystemEnvsAspect aspect = CreateAspect();
 
-		private static GTInvSystemEnvsAspect CreateAspect()
-		{
+		private static GTInvSystemEnvsAspect CreateAspect() {
 			var aspect = new GTInvSystemEnvsAspect();
 			aspect.RuntimeInitializeInstance();
 			return aspect;
 		}
 
-		public GTInvAddInLocation AddInLocation
-		{
+		public GTInvAddInLocation AddInLocation {
 			get => aspect.AddInLocation;
 			set => aspect.AddInLocation = value;
 		}
 
-		public GTYesNo CanSelectMode
-		{
+		public GTYesNo CanSelectMode {
 			get => aspect.CanSelectMode;
 			set => aspect.CanSelectMode = value;
 		}
 
-		public GTInvConfigFileLocation ConfigLocation
-		{
+		public GTInvConfigFileLocation ConfigLocation {
 			get => aspect.ConfigLocation;
 			set => aspect.ConfigLocation = value;
 		}
 
-		public string ConfigPath
-		{
+		public string ConfigPath {
 			get => aspect.ConfigPath;
 			set => aspect.ConfigPath = value;
 		}
 
-		public string ContentCenterDir
-		{
+		public string ContentCenterDir {
 			get => aspect.ContentCenterDir;
 			set => aspect.ContentCenterDir = value;
 		}
 
-		public GTYesNo CopyAddIns
-		{
+		public GTYesNo CopyAddIns {
 			get => aspect.CopyAddIns;
 			set => aspect.CopyAddIns = value;
 		}
 
-		public GTYesNo CopyApplConfig
-		{
+		public GTYesNo CopyApplConfig {
 			get => aspect.CopyApplConfig;
 			set => aspect.CopyApplConfig = value;
 		}
 
-		public GTYesNo CopyContentCenterLibs
-		{
+		public GTYesNo CopyContentCenterLibs {
 			get => aspect.CopyContentCenterLibs;
 			set => aspect.CopyContentCenterLibs = value;
 		}
 
-		public GTYesNo CopyCustomFile
-		{
+		public GTYesNo CopyCustomFile {
 			get => aspect.CopyCustomFile;
 			set => aspect.CopyCustomFile = value;
 		}
 
-		public GTYesNo CopyPrjFile
-		{
+		public GTYesNo CopyPrjFile {
 			get => aspect.CopyPrjFile;
 			set => aspect.CopyPrjFile = value;
 		}
 
-		public string Data
-		{
+		public string Data {
 			get => aspect.Data;
 			set => aspect.Data = value;
 		}
 
-		public int? DefaultLicBorrowDuration
-		{
+		public int? DefaultLicBorrowDuration {
 			get => aspect.DefaultLicBorrowDuration;
 			set => aspect.DefaultLicBorrowDuration = value;
 		}
 
-		public GTYesNo DelAddInsDependent
-		{
+		public GTYesNo DelAddInsDependent {
 			get => aspect.DelAddInsDependent;
 			set => aspect.DelAddInsDependent = value;
 		}
 
-		public GTYesNo DelAddInsIndependent
-		{
+		public GTYesNo DelAddInsIndependent {
 			get => aspect.DelAddInsIndependent;
 			set => aspect.DelAddInsIndependent = value;
 		}
 
-		public GTYesNo DelApplConfig
-		{
+		public GTYesNo DelApplConfig {
 			get => aspect.DelApplConfig;
 			set => aspect.DelApplConfig = value;
 		}
 
-		public GTYesNo DelContentCenterLibs
-		{
+		public GTYesNo DelContentCenterLibs {
 			get => aspect.DelContentCenterLibs;
 			set => aspect.DelContentCenterLibs = value;
 		}
 
-		public GTYesNo DelCustomFile
-		{
+		public GTYesNo DelCustomFile {
 			get => aspect.DelCustomFile;
 			set => aspect.DelCustomFile = value;
 		}
 
-		public GTYesNo DelPrjFile
-		{
+		public GTYesNo DelPrjFile {
 			get => aspect.DelPrjFile;
 			set => aspect.DelPrjFile = value;
 		}
 
-		public GTYesNo EnableStopBatches
-		{
+		public GTYesNo EnableStopBatches {
 			get => aspect.EnableStopBatches;
 			set => aspect.EnableStopBatches = value;
 		}
 
-		public GTYesNo FilterLang
-		{
+		public GTYesNo FilterLang {
 			get => aspect.FilterLang;
 			set => aspect.FilterLang = value;
 		}
 
-		public string InstallDir
-		{
+		public string InstallDir {
 			get => aspect.InstallDir;
 			set => aspect.InstallDir = value;
 		}
 
-		public GTInventorLang Lang
-		{
+		public GTInventorLang Lang {
 			get => aspect.Lang;
 			set => aspect.Lang = value;
 		}
 
-		public int? MaxLicBorrowDuration
-		{
+		public int? MaxLicBorrowDuration {
 			get => aspect.MaxLicBorrowDuration;
 			set => aspect.MaxLicBorrowDuration = value;
 		}
 
-		public string StartupFolder
-		{
+		public string StartupFolder {
 			get => aspect.StartupFolder;
 			set => aspect.StartupFolder = value;
 		}
 
-		public GTYesNo SyncBeforeProjectStart
-		{
+		public GTYesNo SyncBeforeProjectStart {
 			get => aspect.SyncBeforeProjectStart;
 			set => aspect.SyncBeforeProjectStart = value;
 		}
 
-		public GTInvConfigFileLocation UiLocation
-		{
+		public GTInvConfigFileLocation UiLocation {
 			get => aspect.UiLocation;
 			set => aspect.UiLocation = value;
 		}
 
-		public string UiPath
-		{
+		public string UiPath {
 			get => aspect.UiPath;
 			set => aspect.UiPath = value;
 		}
 
-		public string UserApplConfig
-		{
+		public string UserApplConfig {
 			get => aspect.UserApplConfig;
 			set => aspect.UserApplConfig = value;
 		}
 
-		public string UserConfigDir
-		{
+		public string UserConfigDir {
 			get => aspect.UserConfigDir;
 			set => aspect.UserConfigDir = value;
 		}
 
-		public string UserCustomFile
-		{
+		public string UserCustomFile {
 			get => aspect.UserCustomFile;
 			set => aspect.UserCustomFile = value;
 		}
 
-		public IGTStandardSystemEnvs StandardSystemEnvs
-		{
+		public IGTStandardSystemEnvs StandardSystemEnvs {
 			get => aspect.StandardSystemEnvs;
 			set => aspect.StandardSystemEnvs = value;
 		}
 
-		public long SystemEnvId
-		{
+		public long SystemEnvId {
 			get => aspect.SystemEnvId;
 			set => aspect.SystemEnvId = value;
 		}

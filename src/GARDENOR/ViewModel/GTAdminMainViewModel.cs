@@ -90,7 +90,7 @@ namespace GARDENOR.ViewModel
             // The weights page is listed only in SA mode and only for users who may see weight
             // resources.
             if (GTGlobals.GardenorConfig.Mode == GTConfigXml.GenesisMode.SA &&
-                GTGlobals.UserRights.CanSeeAny(GTRightRequirement<GardenorRights>.Builder.Add(GardenorRights.WeightResources)))
+                _treeRights.Weights)
                 TreeViewItems.Add(Tuple.Create<string, IGTMenuItem>("MainMenu_GeniusWeightPage",
                     MenuItemList.First(x => x.Caption == GTMenuTypes.Weights.Caption)));
             TreeViewItems.Add(Tuple.Create<string, IGTMenuItem>("MainMenu_LogConfigPage",
@@ -116,8 +116,7 @@ namespace GARDENOR.ViewModel
             // User management needs SA mode plus at least one of the users root or users manage
             // rights.
             if (GTGlobals.GardenorConfig.Mode == GTConfigXml.GenesisMode.SA &&
-                GTGlobals.UserRights.CanSeeAny(
-                    GTRightRequirement<GardenorRights>.Builder.Add(GardenorRights.UsersRoot, GardenorRights.UsersManage)))
+                _treeRights.Users)
             {
                 TreeViewItems.Add(
                     Tuple.Create<string, IGTMenuItem>("MainMenu_Users", MenuItemList.First(x => x.Caption == GTMenuTypes.Users.Caption)));

@@ -108,16 +108,11 @@ namespace GARDENOR
             _builder = new JalleMexBuilder();
             GTMessenger.Send(new GTAddAppStatus(GTAppStates.Init));
 
-            // The main view model also serves the worker: it runs the project start behind the
-            // progress dialog.
+            // The main view model also serves the worker: without a window it loads the projects
+            // and runs the project start, with no dialog shown.
             var mainViewModel = Ioc.Default.GetService<GTAbstractMainViewModel>();
-            if (GTGlobals.AppStatus.Contains(GTAppStates.Worker) || GTGlobals.AppStatus.Contains(GTAppStates.NoGui))
-            {
-                // Without a window nobody logs in, so the projects are loaded at once, off the UI
-                // thread, which the worker's auto start keeps asleep until its end.
-                Task.Run(() => GTMessenger.Send(new GTLoadProjectsMessage()));
-            }
-            else
+            var windowless = GTGlobals.AppStatus.Contains(GTAppStates.Worker) || GTGlobals.AppStatus.Contains(GTAppStates.NoGui);
+            if (!windowless)
             {
                 Wnd = new MainWindow { DataContext = mainViewModel };
                 MainWindow = Wnd;
@@ -132,6 +127,11 @@ namespace GARDENOR
                 GTQuartzScheduler.GetInstance().StartJobAsync(controller.Job, controller.Trigger, true).Wait();
                 GTMessenger.Register<GTForceSynchronizationMessage>(this, (_, _) => GTMessenger.Send(new GTAddAppStatus(GTAppStates.ManualSync)));
             }
+
+            // Without a window nobody logs in, so the projects are loaded as the last step of the
+            // start, after the sync has read its settings, off the UI thread, which the worker's
+            // auto start keeps asleep until its end.
+            if (windowless) Task.Run(() => GTMessenger.Send(new GTLoadProjectsMessage()));
         }
 
         /// <summary>

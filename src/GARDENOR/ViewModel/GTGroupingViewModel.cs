@@ -29,11 +29,13 @@ namespace GARDENOR.ViewModel
             ProjectGrouping = new ObservableCollection<JalleMexGroupingDto>();
             // Once the projects and their groups are known, the selection is announced again: the
             // projects built since it was made learn it, and the start page shows the group's
-            // projects.
-            GTMessenger.Register<JalleMexValidationFinished>(this, (_, _) =>
+            // projects. A selected group that is not shown gives way to the first shown one.
+            GTMessenger.Register<JalleMexValidationFinished>(this, (_, _) => GTDispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
-                if (SelectedGroup != null) GTMessenger.Send(new GTGroupingSelectionChanged(SelectedGroup.IntId));
-            });
+                var shown = ProjectGrouping.FirstOrDefault(x => x.ShowInApp);
+                if (SelectedGroup?.ShowInApp != true && shown != null) SelectedGroup = shown;
+                else if (SelectedGroup != null) GTMessenger.Send(new GTGroupingSelectionChanged(SelectedGroup.IntId));
+            }));
         }
 
         public ObservableCollection<JalleMexGroupingDto> ProjectGrouping { get; set; }

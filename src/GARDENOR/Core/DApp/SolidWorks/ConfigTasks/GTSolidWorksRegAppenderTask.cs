@@ -216,11 +216,11 @@ namespace GARDENOR.Core.DApp.SolidWorks.ConfigTasks
                         {
                             var prjRelease = app.GetRelease();
                             var list = ((GTSolidWorksVersion[])Enum.GetValues(typeof(GTSolidWorksVersion)))
-                                .Select(x => x.GetDisplayNameAttribute());
+                                .Select(x => x.GetDisplayNameAttribute()).Where(x => x.StartsWith("SOLIDWORKS "));
                             var temp = utfString;
-                            // Every known version display name other than the project's release is
-                            // rewritten to the project's release, e.g. a path naming another
-                            // release becomes "SOLIDWORKS " plus the release from GetRelease.
+                            // Every release name other than the project's release is rewritten to
+                            // the project's release, e.g. a path naming another release becomes
+                            // "SOLIDWORKS " plus the release from GetRelease.
                             foreach (var version in list.Where(version => !version.Contains(prjRelease) && temp.Contains(version)))
                             {
                                 utfString = utfString.Replace(version, "SOLIDWORKS " + prjRelease);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using GARDENOR.Shared;
@@ -54,6 +55,43 @@ namespace GARDENOR.Tests
                 GTGlobals.AppStatus.Remove(GTAppStates.AdminReadOnly);
                 GTGlobals.AppStatus.Remove(GTAppStates.Admin);
                 GTMessenger.Send(new GTAdminModeMessage(false));
+            }
+        }
+
+        [Fact]
+        public void OpeningAnotherConfigurationReleasesThisAdminsLockAndLeavesOnlyItsRunMode()
+        {
+            var root = GTTestProgramRoot.Create("openother");
+            var current = Environment.CurrentDirectory;
+            Directory.SetCurrentDirectory(root);
+            // The first configuration's main server is a share on the network (here a folder of
+            // that name in the test's root, where its lock is); the other names no server.
+            const string server = @"\\syncserver\GTSTARTER\caddepot";
+            var lockFile = Path.Combine(GTAppUtil.GetDatabaseFolder(server, true), ".lock");
+            Directory.CreateDirectory(Path.GetDirectoryName(lockFile));
+            var other = Path.Combine(root, "other.db");
+            File.WriteAllText(other, string.Empty);
+            GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server, IsMain = true } }, new GTTblSystemEnv());
+            GTGlobals.AppStatus.Add(GTAppStates.Admin);
+            try
+            {
+                GTRunModeHelper.ApplyDatabaseSettings(true);
+                Assert.True(File.Exists(lockFile));
+
+                GTRunModeHelper.OpenOtherConfiguration(other);
+
+                Assert.False(File.Exists(lockFile));
+                Assert.True(GTGlobals.AppStatus.Contains(GTAppStates.Local));
+                Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.SyncMode));
+            }
+            finally
+            {
+                GTGlobals.AppStatus.Remove(GTAppStates.Local);
+                GTGlobals.AppStatus.Remove(GTAppStates.SyncMode);
+                GTGlobals.AppStatus.Remove(GTAppStates.Admin);
+                GTMessenger.Send(new GTAdminModeMessage(false));
+                ((GTAbstractDataBase)GTDataBase.GetInstance()).Entities = null;
+                Directory.SetCurrentDirectory(current);
             }
         }
 

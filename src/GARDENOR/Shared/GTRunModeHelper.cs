@@ -78,7 +78,34 @@ namespace GARDENOR.Shared
                 GTMessenger.Send(new GTAdminModeMessage(true));
             }
 
-            GTMessenger.Send(new GTAddAppStatus(GetRunMode(GetMainSyncServerPath())));
+            // The run mode of a configuration opened before gives way to this one's.
+            var runMode = GetRunMode(GetMainSyncServerPath());
+            foreach (var other in new[] { GTAppStates.Local, GTAppStates.Network, GTAppStates.SyncMode })
+            {
+                if (other != runMode) GTMessenger.Send(new GTRemoveAppStatus(other));
+            }
+
+            GTMessenger.Send(new GTAddAppStatus(runMode));
+        }
+
+        /// <summary>
+        /// The configurator opens another configuration as the end closes this one (it asks to save
+        /// the changes and releases this admin's lock; Abort keeps this one open), then with the
+        /// other's sync servers, system settings, lock and run mode, as at the start; in sync mode
+        /// the scheduled sync starts again for it.
+        /// </summary>
+        public static void OpenOtherConfiguration(string databaseFile)
+        {
+            PreShutdown(() =>
+            {
+                GTDataBase.GetInstance().ChangeDatabase(databaseFile);
+                GTGlobals.ResetSyncServer();
+                GTMessenger.Send(new GTRemoveAppStatus(GTAppStates.AdminReadOnly));
+                ApplyDatabaseSettings(true);
+                if (GTGlobals.FileSyncerJob != null) GTGlobals.StopSynchronization();
+                if (GTGlobals.AppStatus.Contains(GTAppStates.SyncMode) && !GTAbstractGlobals.CmdArgs.ContainsKey(GTCommandArgs.NoSync))
+                    GTGlobals.StartSynchronization();
+            });
         }
 
         /// <summary>

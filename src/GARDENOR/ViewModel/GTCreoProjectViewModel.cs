@@ -28,6 +28,14 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
     public partial class GTCreoProjectViewModel : GTAbstractProjectViewModel<GTCreoProjectToolTipViewModel>, IGTIsSortable
     {
+        /// <summary>
+        /// The choices of the minimum and maximum version; FetchData adds the project's own.
+        /// </summary>
+        public GTCreoProjectViewModel()
+        {
+            _creoVersions = new List<string>();
+            CreoVersions = _creoVersions;
+        }
 
         public   string ApplProjectDir { get; set; }  
         public  GTCreoAppId AppType { get; set; }  

@@ -865,6 +865,8 @@ namespace GARDENOR.Shared.DB
                 // listener fails.
                 Entities = ElrotraEntities.Create(GTFileUtil.NormalizePath(dbPath));
                 _hasChanges = false;
+                // The save prompt may ask again for the database now opened.
+                _wasEntered = false;
 
                 try
                 {

@@ -129,8 +129,9 @@ namespace GARDENOR.Configurator.UI.Controls.Rights
     private void LoadProjectGroup(object recipient = null, object obj = null)
     {
       // Messages can arrive off the UI thread, so the refresh is marshalled onto the dispatcher
-      // before the view is touched.
-      GTDispatcherHelper.CheckBeginInvokeOnUI(()=>FetchData(_context.GroupId));
+      // before the view is touched. The group's projects are fetched again (another database, a
+      // revert), since setting the same GroupId fetches nothing.
+      GTDispatcherHelper.CheckBeginInvokeOnUI(()=>{ _context.Fetch(); _cv.Refresh(); });
     }
 
     private void RemoveProject (object sender, RoutedEventArgs e)

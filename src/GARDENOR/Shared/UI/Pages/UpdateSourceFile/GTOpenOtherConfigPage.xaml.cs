@@ -1,7 +1,6 @@
 using System.Windows;
 using GARDENOR.Shared.DB;
 using Microsoft.Win32;
-using Shared.AppStatus;
 using Shared.i18n;
 using Shared.Messages;
 using Shared.Messages.Impl;
@@ -11,8 +10,8 @@ namespace GARDENOR.Shared.UI.Pages.UpdateSourceFile
 {
     /// <summary>
     /// The configurator's page to open another configuration (tree entry
-    /// MainMenu_OpenOtherConfigPage): the chosen database file is opened (ChangeDatabase) with
-    /// its settings, and the pages reload on GTDatabaseLoaded.
+    /// MainMenu_OpenOtherConfigPage): the open one is closed as the end does, the chosen database
+    /// file is opened (ChangeDatabase) with its settings, and the pages reload on GTDatabaseLoaded.
     /// </summary>
     public partial class GTOpenOtherConfigPage
     {
@@ -28,12 +27,7 @@ namespace GARDENOR.Shared.UI.Pages.UpdateSourceFile
         {
             var dlg = new OpenFileDialog { Filter = "Database (*.db)|*.db" };
             if (dlg.ShowDialog() != true) return;
-            GTDataBase.GetInstance().ChangeDatabase(dlg.FileName);
-            // As at the start: the other configuration's sync servers, system settings, lock and
-            // run mode are the ones in force.
-            GTGlobals.ResetSyncServer();
-            GTMessenger.Send(new GTRemoveAppStatus(GTAppStates.AdminReadOnly));
-            GTRunModeHelper.ApplyDatabaseSettings(true);
+            GTRunModeHelper.OpenOtherConfiguration(dlg.FileName);
         }
 
         private void ShowPath()

@@ -150,6 +150,7 @@ namespace GARDENOR.ViewModel
                 {
                     if (fileName == "gt_service_" + hostname.ToLower() + ".cfg")
                     {
+                        this.MainServer.ConfigFileName = fileName;
                         TryGetMainWebUrl(fileName, cfgPath);
                     }
                     else if (fileName != "gt_service_main.cfg" && fileName != "gt_service_satellite.cfg" && fileName != "gt_service_share.cfg")

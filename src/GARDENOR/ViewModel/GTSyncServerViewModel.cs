@@ -170,6 +170,7 @@ namespace GARDENOR.ViewModel
         TblSystemEnv.SyncInterval = (TblSystemEnv.Id == 1 && Interval == 0) ? 120 : Interval;
         TblSyncServer.CheckSumValidate = ChecksumCheck;
         TblSystemEnv.SendResult = SendResult;
+        TblSystemEnv.SyncCronType = SyncType;
       }
     }
 

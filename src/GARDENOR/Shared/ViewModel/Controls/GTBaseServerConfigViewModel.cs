@@ -134,6 +134,8 @@ public abstract class GTBaseServerConfigViewModel : ObservableCollection<GTSyncS
             // been written.
             if (!string.Equals(_originalFileName, ConfigFileName, StringComparison.OrdinalIgnoreCase))
                 GTFileUtil.Delete(@"\\" + mainServer + @"\GTSTARTER\installdepot\gardenor-service-latest\conf" + @"\" + _originalFileName, true, true);
+            // The name saved is the one the next save looks its record and old file up by.
+            _originalFileName = ConfigFileName;
             ResetChanged();
             return dbRet;
         }

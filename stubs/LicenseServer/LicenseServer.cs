@@ -34,7 +34,7 @@ namespace LicenseServer
             Servers = servers;
         }
 
-        public string Servers { get; }
+        private string Servers { get; }
 
         public LicenseAnswer Check(string feature, string version) => LicenseAnswer.Refuse(feature, Servers);
 

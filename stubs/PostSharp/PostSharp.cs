@@ -58,12 +58,7 @@ namespace PostSharp.Aspects
     {
         public AspectInstance(object targetElement, IAspect aspect)
         {
-            TargetElement = targetElement;
-            Aspect = aspect;
         }
-
-        public object TargetElement { get; }
-        public IAspect Aspect { get; }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Interface, AllowMultiple = true, Inherited = true)]
@@ -94,10 +89,7 @@ namespace PostSharp.Aspects
     {
         public CustomAttributeIntroductionAspect(Reflection.ObjectConstruction attribute)
         {
-            CustomAttribute = attribute;
         }
-
-        public Reflection.ObjectConstruction CustomAttribute { get; }
     }
 }
 
@@ -117,10 +109,7 @@ namespace PostSharp.Aspects.Advices
     {
         public IntroduceInterfaceAttribute(Type interfaceType)
         {
-            InterfaceType = interfaceType;
         }
-
-        public Type InterfaceType { get; }
     }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Event)]
@@ -175,10 +164,7 @@ namespace PostSharp.Reflection
     {
         public ObjectConstruction(CustomAttributeData attributeData)
         {
-            AttributeData = attributeData;
         }
-
-        public CustomAttributeData AttributeData { get; }
     }
 }
 
@@ -194,10 +180,7 @@ namespace PostSharp.Serialization
     {
         public SerializerAttribute(Type serializerType)
         {
-            SerializerType = serializerType;
         }
-
-        public Type SerializerType { get; }
     }
 
     public sealed class PortableFormatterConstructorContext
@@ -257,10 +240,7 @@ namespace PostSharp.Patterns.Model
     {
         public DependsOnAttribute(params string[] dependencies)
         {
-            Dependencies = dependencies;
         }
-
-        public string[] Dependencies { get; }
     }
 
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]

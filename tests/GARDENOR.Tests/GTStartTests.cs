@@ -29,16 +29,19 @@ namespace GARDENOR.Tests
         [Fact]
         public void AMainSyncServerOnTheNetworkGivesSyncModeAndAnotherAdminsLockStaysAfterTheEnd()
         {
-            GTTestProgramRoot.Create("runmode");
-            // A share on the network; here a folder of that name in the current one.
-            const string server = @"\\syncserver\GTSTARTER\caddepot";
-            var lockFile = Path.Combine(GTAppUtil.GetDatabaseFolder(server, true), ".lock");
-            Directory.CreateDirectory(Path.GetDirectoryName(lockFile));
-            File.WriteAllText(lockFile, "someone@elsewhere");
-            GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server, IsMain = true } }, new GTTblSystemEnv());
-
+            var root = GTTestProgramRoot.Create("runmode");
+            var current = Environment.CurrentDirectory;
+            Directory.SetCurrentDirectory(root);
             try
             {
+                // A share on the network; here a folder of that name in the test's root, which
+                // holds the lock.
+                const string server = @"\\syncserver\GTSTARTER\caddepot";
+                var lockFile = Path.Combine(GTAppUtil.GetDatabaseFolder(server, true), ".lock");
+                Directory.CreateDirectory(Path.GetDirectoryName(lockFile));
+                File.WriteAllText(lockFile, "someone@elsewhere");
+                GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server, IsMain = true } }, new GTTblSystemEnv());
+
                 GTRunModeHelper.ApplyDatabaseSettings(true);
                 GTGlobals.AppStatus.Add(GTAppStates.Admin);
                 var ended = 0;
@@ -55,6 +58,7 @@ namespace GARDENOR.Tests
                 GTGlobals.AppStatus.Remove(GTAppStates.AdminReadOnly);
                 GTGlobals.AppStatus.Remove(GTAppStates.Admin);
                 GTMessenger.Send(new GTAdminModeMessage(false));
+                Directory.SetCurrentDirectory(current);
             }
         }
 
@@ -64,17 +68,17 @@ namespace GARDENOR.Tests
             var root = GTTestProgramRoot.Create("openother");
             var current = Environment.CurrentDirectory;
             Directory.SetCurrentDirectory(root);
-            // The first configuration's main server is a share on the network (here a folder of
-            // that name in the test's root, where its lock is); the other names no server.
-            const string server = @"\\syncserver\GTSTARTER\caddepot";
-            var lockFile = Path.Combine(GTAppUtil.GetDatabaseFolder(server, true), ".lock");
-            Directory.CreateDirectory(Path.GetDirectoryName(lockFile));
-            var other = Path.Combine(root, "other.db");
-            File.WriteAllText(other, string.Empty);
-            GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server, IsMain = true } }, new GTTblSystemEnv());
-            GTGlobals.AppStatus.Add(GTAppStates.Admin);
             try
             {
+                // The first configuration's main server is a share on the network (here a folder
+                // of that name in the test's root, where its lock is); the other names no server.
+                const string server = @"\\syncserver\GTSTARTER\caddepot";
+                var lockFile = Path.Combine(GTAppUtil.GetDatabaseFolder(server, true), ".lock");
+                Directory.CreateDirectory(Path.GetDirectoryName(lockFile));
+                var other = Path.Combine(root, "other.db");
+                File.WriteAllText(other, string.Empty);
+                GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server, IsMain = true } }, new GTTblSystemEnv());
+                GTGlobals.AppStatus.Add(GTAppStates.Admin);
                 GTRunModeHelper.ApplyDatabaseSettings(true);
                 Assert.True(File.Exists(lockFile));
 

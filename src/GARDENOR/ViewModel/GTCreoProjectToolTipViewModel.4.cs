@@ -1,5 +1,9 @@
-using Shared.Extensions;
+using GARDENOR.Clients;
+using GARDENOR.Shared.Extensions;
+using GARDENOR.Shared.Helper;
 using GARDENOR.Shared.ViewModel;
+using GARDENOR.ViewModel.Basic;
+using GARDENORModelTools;
 
 namespace GARDENOR.ViewModel;
 

@@ -1,6 +1,7 @@
 using PostSharp.Patterns.Model;
 using CommunityToolkit.Mvvm.Input;
 using GARDENOR.Shared.ViewModel;
+using GARDENOR.Clients.Shared.Model.GTCDXmlDataModel;
 
 namespace GARDENOR.ViewModel {
     public partial class GTCreoProjectToolTipViewModel : GTAbstractToolTipViewModel {

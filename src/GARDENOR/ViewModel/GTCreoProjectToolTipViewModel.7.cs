@@ -1,3 +1,6 @@
+using GARDENOR.BusinessLayer;
+using GARDENOR.BusinessLayer.Manager;
+using GARDENOR.View;
 using PostSharp.Patterns.Model;
 
 namespace GARDENOR.ViewModel

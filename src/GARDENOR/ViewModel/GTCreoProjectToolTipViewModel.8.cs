@@ -1,3 +1,5 @@
+using GARDENOR.Clients.ViewModel;
+using GARDENOR.Clients.Shared.Messaging;
 using PostSharp.Patterns.Model;
 
 namespace GARDENOR.ViewModel

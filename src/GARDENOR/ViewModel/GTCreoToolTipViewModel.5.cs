@@ -1,3 +1,4 @@
+using GARDENOR.Shared.Model;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Aspects;
 using PostSharp.Extensibility;

@@ -1,3 +1,6 @@
+using GARDENOR.Clients;
+using GARDENOR.Modules.CreoNG.Models;
+using GARDENOR.Shared.Framework;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Model;
 

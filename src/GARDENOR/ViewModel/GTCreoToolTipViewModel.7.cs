@@ -1,3 +1,4 @@
+using GARDENOR.Model;
 using GARDENOR.Shared.ViewModel;
 using NLog;
 using System;

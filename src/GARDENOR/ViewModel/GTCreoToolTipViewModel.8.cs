@@ -1,3 +1,5 @@
+using GARDENOR.Clients.Interface;
+using GARDENOR.Delivery;
 using GARDENOR.Shared.ViewModel;
 using PostSharp.Patterns.Contracts;
 using PostSharp.Patterns.Model;

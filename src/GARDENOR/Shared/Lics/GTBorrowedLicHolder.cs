@@ -190,9 +190,8 @@ namespace GARDENOR.Shared.Lics
 
         /// <summary>
         /// The licences that the licence client on this computer lists as borrowed ("lmutil
-        /// lmborrow -status": vendor, feature and end date a line), those of the PTC and SolidWorks
-        /// vendors. The program's own features are borrowed from its licence server, whose
-        /// stand-in refuses every borrow, so none of them is listed here.
+        /// lmborrow -status": vendor, feature and end date a line), those of the vendors in
+        /// Vendors: PTC (ptc_d) and SolidWorks (SW_D).
         /// </summary>
         private static List<GTBorrowedLic> ReadBorrowRecords(string lmUtilExe)
         {

@@ -8,6 +8,7 @@ using PostSharp.Aspects;
 using PostSharp.Aspects.Advices;
 using PostSharp.Aspects.Internals;
 using PostSharp.Extensibility;
+using PostSharp.Patterns.Utilities;
 using PostSharp.Reflection;
 using PostSharp.Serialization;
 

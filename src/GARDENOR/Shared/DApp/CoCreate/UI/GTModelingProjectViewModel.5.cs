@@ -1,8 +1,12 @@
 using GARDENOR.Shared.DApp.CoCreate.UI.ToolTips;
+using GARDENOR.Shared.MessageCenter.UI.ViewModel;
 using GARDENOR.Shared.ViewModel;
 using Microsoft.Extensions.DependencyInjection;
 using PostSharp.Patterns.Model;
+using Shared.DApp.ErrorHandling.Logging;
 using Shared.DApp.Generic;
+using Shared.DApp.Popups.Helpers;
+using Shared.Domain.Objects.ELROTRA.Archive;
 using Shared.Enums.ELROTRA;
 
 namespace GARDENOR.Shared.DApp.CoCreate.UI

@@ -1,6 +1,11 @@
 using AutoMapper;
+using GARDENOR.Clients;
+using GARDENOR.ClientServer.Shared.API.GTFileApiHandler;
 using GARDENOR.Core.DApp.Creo;
+using GARDENOR.Core.DApp.Creo.Config;
+using GARDENOR.ServiceModel.Service.FileApiService;
 using GARDENOR.Shared.DApp.Creo.UI;
+using GARDENOR.Shared.NonPersist;
 using GARDENOR.ViewModel;
 using LanguageContext = GARDENOR.Clients.LanguageContext;
 using PostSharp.Aspects;
@@ -12,6 +17,9 @@ using System.Collections.Generic;
 using System.Linq;
 using GARDENOR.Core.DApp;
 using GARDENOR.Shared.DApp.ViewModel;
+using GARDENOR.ViewModel.Interface;
+using GARDENOR.ViewModel.Mdm;
+using GARDENOR.Core.DApp.Utils;
 
 namespace GARDENOR.Shared.DApp.Creo.UI
 {

@@ -330,9 +330,8 @@ namespace GARDENOR.Shared.DApp.Creo.UI
         #region -> Change hooks
 
         /// <summary>
-        /// Runs after bRelease has stored its value. Nothing in the other pieces says what else a
-        /// change of bRelease must do, so it does nothing; the change notification itself comes from
-        /// the class-level notification like for every other property.
+        /// Runs after bRelease has stored its value and does nothing more; the change notification
+        /// comes from the class-level notification, as for every other property.
         /// </summary>
         private void _releasechanged()
         {

@@ -5,11 +5,15 @@ using System.Windows.Controls;
 using System.Xml.Serialization;
 using App_Inventor.DApp.Inventor.Enums;
 using GARDENOR;
+using GARDENOR.Enums.Inventor;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
+using GARDENOR.Shared.DApp.Helper;
 using GARDENOR.Shared.DApp.ViewModel;
+using GARDENOR.Shared.Generic.Helper;
 using GARDENOR.ViewModel;
 using NLog;
 using PostSharp.Patterns.Model;
+using PostSharp.Patterns.Xaml;
 using Enum = System.Enum;
 
 namespace GARDENOR.Shared.DApp.Inventor.UI

@@ -1,8 +1,14 @@
+using Autodesk.Inventor;
 
 using GARDENOR.Core.DApp.Inventor;
+using GARDENOR.Core.DApp.Inventor.Config.Extensions;
+using GARDENOR.Core.DApp.Inventor.Model;
+using GARDENOR.Core.DApp.Inventor.SkpParser.Extensions;
+using GARDENOR.Shared.DApp.Events;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
+using GARDENOR.Shared.DApp.Inventor.Extensions;
 using GARDENOR.Shared.DApp.ViewModel;
-using Shared.Extensions;
+using GARDENOR.Shared.Extensions;
 
 using PostSharp.Patterns.Model;
 

@@ -3,6 +3,7 @@ namespace GARDENOR.Shared.DApp.Inventor.UI
 	using GARDENOR.Shared.DApp.Generic.ViewModel;
 	using GARDENOR.Shared.DApp.ViewModel;
 	using GARDENOR.ViewModel;
+	using PostSharp.Patterns.Collections;
 	using PostSharp.Patterns.Model;
 	using System;
 	using System.Collections.Concurrent;

@@ -11,8 +11,11 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using GARDENOR.Core.DApp.SolidWorks;
+using GARDENOR.NETFramework;
 using GARDENOR.Shared.DApp.Creo;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
+using GARDENOR.Shared.DApp.Services;
+using GARDENOR.Shared.DApp.ViewModel.Extensions;
 using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.ViewModel;
 

@@ -1,7 +1,14 @@
 using App_SolidWorks.DApp.SolidWorks.Enums;
+using App_SolidWorks.Shared.Addon.Generic.Item;
+using App_SolidWorks.Shared.Addon.Generic.View;
+using GARDENOR.Clt.Addons.Generic.Item;
+using GARDENOR.Clt.Newt;
+using GARDENOR.Core.DApp.Generic.File;
 using GARDENOR.Core.DApp.SolidWorks;
+using GARDENOR.Core.DApp.SolidWorks.Enums;
 using GARDENOR.DApp.SolidWorks.UI;
 using GARDENOR.DApp.SolidWorks.UI.ViewModel;
+using GARDENOR.Shared.DApp.Generic.Enums;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
 using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.ViewModel;

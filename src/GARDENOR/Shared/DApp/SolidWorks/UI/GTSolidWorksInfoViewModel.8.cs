@@ -1,6 +1,7 @@
 using App_SolidWorks.DApp.SolidWorks.Enums;
 using GARDENOR.DApp.SolidWorks.UI.ViewModel;
 using GARDENOR.Shared.DApp.Generic.ViewModel;
+using GARDENOR.Shared.DApp.Util;
 using GARDENOR.Shared.DApp.ViewModel;
 using GARDENOR.ViewModel;
 using NLog;

@@ -1,5 +1,6 @@
 using PostSharp.Patterns.Model;
 using GARDENOR.ViewModel;
+using GTCedProject.Config;
 using PostSharp.Patterns.Threading;
 using GARDENOR.Shared.ViewModel;
 

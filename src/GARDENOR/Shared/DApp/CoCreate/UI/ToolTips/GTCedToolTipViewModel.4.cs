@@ -1,3 +1,5 @@
+using GARDENOR.Shared.Application;
+using GARDENOR.Shared.Localization;
 using GARDENOR.ViewModel;
 using PostSharp.Patterns.Contracts;
 using PostSharp.Patterns.Model;

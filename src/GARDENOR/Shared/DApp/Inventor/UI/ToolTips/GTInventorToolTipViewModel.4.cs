@@ -1,5 +1,16 @@
+using GARDENOR.Base.Logging;
+using GARDENOR.Base.Localization;
+using GARDENOR.Base.Security;
+using GARDENOR.Base.Security.Permission;
+using GARDENOR.Base.ViewModel;
+using GARDENOR.DevTools;
+using GARDENOR.Shared.BLL.Command;
+using GARDENOR.Shared.DApp.Inventor.AddIn.Commands;
+using GARDENOR.Shared.DApp.Inventor.Settings;
 using GARDENOR.Shared.ViewModel;
 using GARDENOR.ViewModel;
+using GARDENOR.ViewModel.Enums;
+using GARDENOR.ViewModel.Shared;
 using PostSharp.Patterns.Model;
 using PostSharp.Patterns.Threading;
 

@@ -108,8 +108,9 @@ namespace GARDENOR
             _builder = new JalleMexBuilder();
             GTMessenger.Send(new GTAddAppStatus(GTAppStates.Init));
 
-            // The main view model also serves the worker: without a window it loads the projects
-            // and runs the project start, with no dialog shown.
+            // The main view model also serves the worker: without a window it answers the progress
+            // and question messages with no dialog shown (GTAppDefinitionBuilder and JalleMexBuilder
+            // load the projects and start one).
             var mainViewModel = Ioc.Default.GetService<GTAbstractMainViewModel>();
             var windowless = GTGlobals.AppStatus.Contains(GTAppStates.Worker) || GTGlobals.AppStatus.Contains(GTAppStates.NoGui);
             if (!windowless)
@@ -129,8 +130,9 @@ namespace GARDENOR
             }
 
             // Without a window nobody logs in, so the projects are loaded as the last step of the
-            // start, after the sync has read its settings, off the UI thread, which the worker's
-            // auto start keeps asleep until its end.
+            // start, after the sync has read its settings, on a pool thread; JalleMexRegistry posts
+            // the build's callback, and with it the worker's auto start and its wait, to the UI
+            // thread.
             if (windowless) Task.Run(() => GTMessenger.Send(new GTLoadProjectsMessage()));
         }
 
@@ -189,11 +191,13 @@ namespace GARDENOR
 
         /// <summary>
         /// Starts the program again with the same command line (as configurator when asked),
-        /// after a delay that lets this instance end, then ends this one.
+        /// after a delay that lets this instance end, then ends this one. The new instance does not
+        /// start the command line's project again.
         /// </summary>
         private void Restart(GTDoRestartMessage message)
         {
             var arguments = GTAbstractGlobals.CmdArgs.CommandArgsToString(false, 2000);
+            if (!GTAbstractGlobals.CmdArgs.ContainsKey(GTCommandArgs.NoProjectAutostart)) arguments += " -" + GTCommandArgs.NoProjectAutostart;
             if (message.AsAdmin) arguments += " -" + GTCommandArgs.AdminGardenor;
             if (message.Minimized) arguments += " -" + GTCommandArgs.StartMinimized;
             Process.Start(Process.GetCurrentProcess().MainModule?.FileName ?? "GARDENOR.exe", arguments);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using NLog;
+using Shared.AppStatus;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Util;
@@ -33,10 +34,12 @@ namespace GARDENOR.Shared.Config
         }
 
         /// <summary>
-        /// Shows each unread message and records it as read.
+        /// Shows each unread message and records it as read. A window-less start (worker or
+        /// NoGui) has no window to show them in, so it leaves them unread.
         /// </summary>
         private static void ShowUnread()
         {
+            if (GTGlobals.AppStatus.Contains(GTAppStates.Worker) || GTGlobals.AppStatus.Contains(GTAppStates.NoGui)) return;
             try
             {
                 var unread = GetUnread(GetMessageFiles());

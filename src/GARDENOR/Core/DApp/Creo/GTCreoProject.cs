@@ -390,6 +390,7 @@ namespace GARDENOR.Core.DApp.Creo
 			if (this.Model == null)
 			{
 				this.Model = app.ViewModelHandler;
+				this.Model.TagList = TagList;
 			}
 
 			if (this.Model.AppViewModel == null)

@@ -124,6 +124,7 @@ namespace GARDENOR.Core.DApp.Inventor {
             // Both assignments use ??= so repeated calls from validation and revalidation keep the
             // existing handler and view model.
             Model ??= app.ViewModelHandler;
+            Model.TagList = TagList;
             Model.AppViewModel ??= new GTInventorInfoViewModel(this, _origLang);
         }
 

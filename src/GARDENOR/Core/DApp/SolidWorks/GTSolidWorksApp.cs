@@ -91,13 +91,20 @@ namespace GARDENOR.Core.DApp.SolidWorks
         }
         /// <summary>
         /// Extracts the embedded lmutil into the temp folder each call, overwriting any old copy;
-        /// returns an empty string if the file is not there afterwards.
+        /// returns an empty string if the copy cannot be written or its signature does not verify.
         /// </summary>
         public string GetLmUtilExe()
         {
             string lmUtilPath = Path.Combine(GTAppUtil.GetTempFolder(), "lmutil.exe");
-            GTResourceExtractor.Extract(GARDENOR.Properties.Resources.lmutil,GTAppUtil.GetTempFolder(),"lmutil.exe", true);
-            return File.Exists((lmUtilPath)) ? lmUtilPath : string.Empty;
+            try
+            {
+                return GTResourceExtractor.Extract(GARDENOR.Properties.Resources.lmutil,GTAppUtil.GetTempFolder(),"lmutil.exe", true) && File.Exists((lmUtilPath)) ? lmUtilPath : string.Empty;
+            }
+            catch (System.Exception e)
+            {
+                Logger.Warn("lmutil can not be used: {0}", e.Message);
+                return string.Empty;
+            }
         }
         public bool LoadDefaultConfig(IGTBasicProject<IGTSwxProject, IGTSwxSystemEnvs, GTSolidWorksLicenseContext> prj, GTSolidWorksApp app)
         {

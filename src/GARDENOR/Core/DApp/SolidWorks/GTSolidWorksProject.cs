@@ -198,6 +198,7 @@ namespace GARDENOR.Core.DApp.SolidWorks
             // Model is only taken from the app when it is unset, and the AppViewModel is only
             // created once. Repeated calls therefore keep the first instance.
             if (Model == null) Model = app.ViewModelHandler;
+            Model.TagList = TagList;
             if (Model.AppViewModel == null)
             {
                 Model.AppViewModel = new GTSolidWorksInfoViewModel(this, _origLang, Model.AddOnNames);

@@ -48,6 +48,8 @@ namespace GARDENOR.Shared.DApp.Generic
         protected GTAbstractProject()
         {
             GroupPosHolder = new Dictionary<long, int>();
+            ProjectChooseKeys = new ObservableCollection<JalleMexOptionsInfo>();
+            TagList = new GTTagList();
             Logger = LogManager.GetCurrentClassLogger(GetType());
         }
 

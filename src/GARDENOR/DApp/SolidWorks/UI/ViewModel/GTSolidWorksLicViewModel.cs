@@ -40,7 +40,8 @@ namespace GARDENOR.DApp.SolidWorks.UI.ViewModel
 
         /// <summary>
         /// The licence status of one SolidWorks project, which is held weakly. The age of the last
-        /// analysis counts up once a minute.
+        /// analysis counts up once a minute, on the UI thread's dispatcher, as the view model is
+        /// built on the project builder's pool thread.
         /// </summary>
         public GTSolidWorksLicViewModel(GTSolidWorksProject prj)
         {
@@ -52,7 +53,7 @@ namespace GARDENOR.DApp.SolidWorks.UI.ViewModel
             Options = new ObservableCollection<GTSwLicServerResponse>();
             LastAnalyze = GTLangUtil.GetTranslation("PTC_Lic_Analyze_Age_Now");
 
-            _timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(60) };
+            _timer = new DispatcherTimer(DispatcherPriority.Background, Application.Current.Dispatcher) { Interval = TimeSpan.FromSeconds(60) };
             // A weak handler keeps the running timer from holding this view model alive.
             WeakEventManager<DispatcherTimer, EventArgs>.AddHandler(_timer, nameof(DispatcherTimer.Tick), Timer_Tick);
             _timer.Start();

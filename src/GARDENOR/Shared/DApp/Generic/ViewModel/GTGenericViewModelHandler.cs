@@ -643,8 +643,8 @@ namespace GARDENOR.Shared.DApp.Generic.ViewModel
                                                         // of any enabled entry in TagList, compared
                                                         // case-insensitively. Other options stay in
                                                         // SelectableConfigProsAll but get no column. TagList
-                                                        // must be set before this runs, because the filter
-                                                        // reads it for every option.
+                                                        // is the project's, set when the project takes this
+                                                        // handler as its Model.
                                                         var skippedConfigs =
                                                             new ObservableCollection<JalleMexOptionsInfo>(
                                                                                                            SelectableConfigProsAll

@@ -126,9 +126,9 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
                 SelectableConfigProViewModelAll =  prj.App.GetViewModel(GTConfigProType.SelectableAll);
                 SelectableConfigProsPaged = prj.Model.SelectableConfigProsPaged;
                 // start license
-                LicServers = prj.App.LicServers;
+                LicServers = prj.App.LicServers ?? string.Empty;
                 // One license context message is sent per server; the semicolon list skips empty
-                // parts, so "a;;b;" yields two servers and an empty string sends none.
+                // parts, so "a;;b;" yields two servers, and no server or an empty string sends none.
                 foreach (var server in LicServers.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                     GTMessenger.Send(new GTAddSwLicContextMessage(server,prj.App.GetLmUtilExe(), prj.SysEnv.TimeoutFlexNetServer.AsMilliseconds()));
                 LicCalc = prj.SysEnv.ShowLics == GTYesNo.Yes;

@@ -28,10 +28,11 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI.Starter
             InitializeComponent();
             _model = model;
             DataContext = model;
-            // The registry key name is the version's display name, or for a path-based install
-            // "SOLIDWORKS " plus the release; the backup lives next to it with " Old" appended.
+            // The registry key name is the version's display name where it names a release, else
+            // "SOLIDWORKS " plus the project's release; the backup lives next to it with " Old"
+            // appended.
             var ver = model.Version.GetDisplayNameAttribute();
-            if (model.Version == GTSolidWorksVersion.Path)
+            if (model.Version is GTSolidWorksVersion.Global or GTSolidWorksVersion.Path or GTSolidWorksVersion.UserSelectable)
             {
                 _model.Prj.TryGetTarget(out GTSolidWorksProject prj);
                 if(prj is not null) ver = "SOLIDWORKS "+prj.App.GetRelease();

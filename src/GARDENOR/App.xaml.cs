@@ -120,14 +120,7 @@ namespace GARDENOR
                 Wnd.Show();
             }
 
-            if (GTGlobals.AppStatus.Contains(GTAppStates.SyncMode) && !args.ContainsKey(GTCommandArgs.NoSync))
-            {
-                GTGlobals.StartSynchronization();
-                // The controller starts the sync on its interval and when one is asked for.
-                var controller = new GTFileSyncControllerJob();
-                GTQuartzScheduler.GetInstance().StartJobAsync(controller.Job, controller.Trigger, true).Wait();
-                GTMessenger.Register<GTForceSynchronizationMessage>(this, (_, _) => GTMessenger.Send(new GTAddAppStatus(GTAppStates.ManualSync)));
-            }
+            GTRunModeHelper.StartSynchronizationInSyncMode();
 
             // Without a window nobody logs in, so the projects are loaded as the last step of the
             // start, after the sync has read its settings, on a pool thread; JalleMexRegistry posts

@@ -359,6 +359,7 @@ namespace GARDENOR
 		public static void StopSynchronization()
 		{
 			FileSyncerJob.Stop();
+			FileSyncerJob = null;
 		}
 
 		public static bool UseUnits()

@@ -7,6 +7,7 @@ using MahApps.Metro.Controls.Dialogs;
 using Shared.AppStatus;
 using Shared.DB.DTO;
 using Shared.DB.Model;
+using Shared.Enums.ELROTRA;
 using Shared.Messages;
 using Shared.Messages.Impl;
 using Shared.Util;
@@ -63,7 +64,7 @@ namespace GARDENOR.Tests
         }
 
         [Fact]
-        public void OpeningAnotherConfigurationReleasesThisAdminsLockAndLeavesOnlyItsRunMode()
+        public void OpeningAnotherConfigurationReleasesThisAdminsLockAndLeavesOnlyItsRunModeAndSync()
         {
             var root = GTTestProgramRoot.Create("openother");
             var current = Environment.CurrentDirectory;
@@ -77,19 +78,29 @@ namespace GARDENOR.Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(lockFile));
                 var other = Path.Combine(root, "other.db");
                 File.WriteAllText(other, string.Empty);
-                GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server, IsMain = true } }, new GTTblSystemEnv());
+                var servers = new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server, IsMain = true } };
+                GTGlobals.SetTestEnv(servers, new GTTblSystemEnv());
                 GTGlobals.AppStatus.Add(GTAppStates.Admin);
                 GTRunModeHelper.ApplyDatabaseSettings(true);
                 Assert.True(File.Exists(lockFile));
+                // Its sync as the start sets it up in sync mode, daily, so that it does not run here.
+                GTGlobals.SetTestEnv(servers, new GTTblSystemEnv { SyncCronType = GTSyncCronType.Daily });
+                GTRunModeHelper.StartSynchronizationInSyncMode();
 
                 GTRunModeHelper.OpenOtherConfiguration(other);
 
                 Assert.False(File.Exists(lockFile));
                 Assert.True(GTGlobals.AppStatus.Contains(GTAppStates.Local));
                 Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.SyncMode));
+                // Nothing is left to trigger the first one's sync, and none can be asked for.
+                Assert.Null(GTGlobals.FileSyncerJob);
+                GTMessenger.Send(new GTForceSynchronizationMessage());
+                Assert.False(GTGlobals.AppStatus.Contains(GTAppStates.ManualSync));
             }
             finally
             {
+                GTGlobals.AppStatus.Remove(GTAppStates.InitSync);
+                GTGlobals.AppStatus.Remove(GTAppStates.SyncAlertServerUpdate);
                 GTGlobals.AppStatus.Remove(GTAppStates.Local);
                 GTGlobals.AppStatus.Remove(GTAppStates.SyncMode);
                 GTGlobals.AppStatus.Remove(GTAppStates.Admin);

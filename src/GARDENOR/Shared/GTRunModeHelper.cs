@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using GARDENOR.Shared.DB;
+using GARDENOR.Shared.Quartz;
+using GARDENOR.Sync;
 using NLog;
 using Shared;
 using Shared.AppStatus;
@@ -18,6 +20,9 @@ namespace GARDENOR.Shared
     public static class GTRunModeHelper
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+
+        /// <summary>The recipient of the sync requests, kept for the program's life.</summary>
+        private static readonly object SyncRecipient = new object();
 
         /// <summary>
         /// An empty path, or one on a local drive, is local; UNC paths, URLs and mapped network
@@ -91,8 +96,9 @@ namespace GARDENOR.Shared
         /// <summary>
         /// The configurator opens another configuration as the end closes this one (it asks to save
         /// the changes and releases this admin's lock; Abort keeps this one open), then with the
-        /// other's sync servers, system settings, lock and run mode, as at the start; in sync mode
-        /// the scheduled sync starts again for it.
+        /// other's sync servers, system settings, lock and run mode, as at the start, without the
+        /// first's change of authentication provider; the first's sync stops, and in sync mode the
+        /// other's starts as at the start.
         /// </summary>
         public static void OpenOtherConfiguration(string databaseFile)
         {
@@ -101,11 +107,27 @@ namespace GARDENOR.Shared
                 GTDataBase.GetInstance().ChangeDatabase(databaseFile);
                 GTGlobals.ResetSyncServer();
                 GTMessenger.Send(new GTRemoveAppStatus(GTAppStates.AdminReadOnly));
+                GTGlobals.AuthChanged = false;
                 ApplyDatabaseSettings(true);
                 if (GTGlobals.FileSyncerJob != null) GTGlobals.StopSynchronization();
-                if (GTGlobals.AppStatus.Contains(GTAppStates.SyncMode) && !GTAbstractGlobals.CmdArgs.ContainsKey(GTCommandArgs.NoSync))
-                    GTGlobals.StartSynchronization();
+                StartSynchronizationInSyncMode();
             });
+        }
+
+        /// <summary>
+        /// In sync mode (unless -gardenor:noSync) the file sync starts, with its controller, which
+        /// starts it on this configuration's interval and when one is asked for
+        /// (GTForceSynchronizationMessage). In another run mode no sync can be asked for.
+        /// </summary>
+        public static void StartSynchronizationInSyncMode()
+        {
+            GTMessenger.Unregister<GTForceSynchronizationMessage>(SyncRecipient);
+            if (!GTGlobals.AppStatus.Contains(GTAppStates.SyncMode) || GTAbstractGlobals.CmdArgs.ContainsKey(GTCommandArgs.NoSync)) return;
+
+            GTGlobals.StartSynchronization();
+            var controller = new GTFileSyncControllerJob();
+            GTQuartzScheduler.GetInstance().StartJobAsync(controller.Job, controller.Trigger, true).Wait();
+            GTMessenger.Register<GTForceSynchronizationMessage>(SyncRecipient, (_, _) => GTMessenger.Send(new GTAddAppStatus(GTAppStates.ManualSync)));
         }
 
         /// <summary>

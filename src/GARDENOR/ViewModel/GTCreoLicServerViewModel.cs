@@ -14,11 +14,14 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged]
     public class GTCreoLicServerViewModel : GTBindableBaseNoValidation, IGTHasFetch, IDropTarget
     {
+        private GTDatabaseLoaded _fetchedFor;
+
         public GTCreoLicServerViewModel()
         {
             LicServer = new System.Collections.ObjectModel.ObservableCollection<GTCreoLicServerDto>();
             LicServerWithEmpty = new System.Collections.ObjectModel.ObservableCollection<GTCreoLicServerDto>();
             FetchData();
+            GTMessenger.Register<GTDatabaseLoaded>(this, (_, loaded) => FetchFor(loaded));
         }
 
         public GTCreoLicServerDto CurrentLicServer { get; set; }
@@ -88,6 +91,17 @@ namespace GARDENOR.ViewModel
 
             OnPropertyChanged(nameof(LicServer));
             OnPropertyChanged(nameof(LicServerWithEmpty));
+        }
+
+        /// <summary>
+        /// Fetches once for each loaded database, for the first to ask: this view model's own
+        /// handler or a page that reads the list in its handler of the same load.
+        /// </summary>
+        public void FetchFor(GTDatabaseLoaded loaded)
+        {
+            if (ReferenceEquals(loaded, _fetchedFor)) return;
+            _fetchedFor = loaded;
+            FetchData();
         }
 
         public void CreateNew()

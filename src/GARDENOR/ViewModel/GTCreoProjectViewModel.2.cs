@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Input;
 using Api.Enums.ELROTRA;
+using CommunityToolkit.Mvvm.DependencyInjection;
 using CreoApp.Database;
 using GARDENOR.Core;
 using GARDENOR.Shared.DApp.Generic;
@@ -154,7 +155,10 @@ namespace GARDENOR.ViewModel {
             MaxBorrowDuration = _tblProject.MaxLicBorrowDuration;
             DefaultBorrowDuration = _tblProject.DefaultLicBorrowDuration;
             SyncBeforeProjectStart = _tblProject.SyncBeforeProjectStart;
-            LicServer = new GTCreoDatabase().GetPtcLicServerById(_tblProject.PtcDefaultLicServer);
+            // The entry of the Creo licence servers' list with the project's id, which the page's
+            // choice lists.
+            var licSrv = new GTCreoDatabase().GetPtcLicServerById(_tblProject.PtcDefaultLicServer);
+            LicServer = Ioc.Default.GetService<GTCreoLicServerViewModel>()?.LicServerWithEmpty.FirstOrDefault(x => x.IntId == licSrv.IntId) ?? licSrv;
 
             GlobalValues = new GTCreoDatabase().GetSystemEnv(1);
             GlobalLicServer = new GTCreoDatabase().GetPtcLicServerById((long?)GlobalValues.PTCDefaultLicServer);

@@ -205,7 +205,7 @@ namespace GARDENOR.ViewModel
       TxtServerName = TblSyncServer.TxtServername;
       TxtComment = TblSyncServer.TxtComment;
       Url = TblSyncServer.TxtPathDisplay;
-      SyncActive = TblSyncServer.Active;
+      SyncActive = TblSystemEnv.SyncActive;
       ChecksumCheck = TblSyncServer.CheckSumValidate;
       ServerActive = TblSyncServer.Active;
       Type = TblSyncServer.SyncType;

@@ -32,6 +32,7 @@ public abstract class GTBaseServerConfigViewModel : ObservableCollection<GTSyncS
     protected string _originalFileName;
 
     private string _serverName;
+    private bool _settingWhiteList;
 
     #endregion
 
@@ -175,8 +176,11 @@ public abstract class GTBaseServerConfigViewModel : ObservableCollection<GTSyncS
         // This is recorded even when the file does not exist yet, so a later save can tell whether
         // the server was renamed.
         _originalFileName = ConfigFileName;
+        // The environments are the file's alone: a file without them, or none, means all.
+        EnvWhiteList.ConfigValue = string.Empty;
         if (!File.Exists(path))
         {
+            InitWhiteList();
             _readRunning = false;
             return;
         }
@@ -253,6 +257,10 @@ public abstract class GTBaseServerConfigViewModel : ObservableCollection<GTSyncS
 
     private void InitWhiteList()
     {
+        // The ticks are set from the value alone, which they leave as it is; earlier ticks go.
+        _settingWhiteList = true;
+        foreach (var item in WhiteList)
+            item.IsSelected = false;
         // An empty whitelist value means all environments.
         if (EnvWhiteList.ConfigValue.IsEmpty())
             WhiteList.First(x => x.Item == AllEnvs).IsSelected = true;
@@ -270,6 +278,7 @@ public abstract class GTBaseServerConfigViewModel : ObservableCollection<GTSyncS
                     // ignored
                 }
         }
+        _settingWhiteList = false;
     }
 
     /// <summary>
@@ -309,27 +318,26 @@ public abstract class GTBaseServerConfigViewModel : ObservableCollection<GTSyncS
 
     private void WhiteListItem_PropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-        if (sender is not GTWhiteListItem w)
+        if (sender is not GTWhiteListItem w || _settingWhiteList)
             return;
+
+        // Selecting "all environments" clears every other choice, and selecting any other item
+        // clears "all environments". Those changes leave the value to this call, so one tick sets
+        // it once.
+        _settingWhiteList = true;
+        if (w.IsSelected && w.Item == AllEnvs)
+        {
+            foreach (var allEnv in WhiteList.Where(item => item != w))
+                allEnv.IsSelected = false;
+        }
+        else if (w.IsSelected)
+            WhiteList.First(x => x.Item == AllEnvs).IsSelected = false;
+        _settingWhiteList = false;
 
         // Selected items are joined into the value, with "all environments" contributing an empty
         // string. For example, A and B selected gives "A,B", and "all environments" alone gives
         // "".
         EnvWhiteList.ConfigValue = string.Join(",", WhiteList.Where(x => x.IsSelected).Select(x => x.Item == AllEnvs ? string.Empty : x.Item));
-
-        if (!w.IsSelected)
-            return;
-
-        // Selecting "all environments" clears every other choice, and selecting any other item
-        // clears "all environments". Each change fires this handler again, which recomputes the
-        // value.
-        if (w.Item == AllEnvs)
-        {
-            foreach (var allEnv in WhiteList.Where(item => item != w))
-                allEnv.IsSelected = false;
-        }
-        else
-            WhiteList.First(x => x.Item == AllEnvs).IsSelected = false;
     }
 
     private void WriteFile(string confDir, string content)

@@ -40,6 +40,8 @@ namespace GARDENOR.Configurator.UI.Controls.Rights
       _cv.SortDescriptions.Add(new SortDescription("DisplayName", ListSortDirection.Ascending));
       GTMessenger.Register<GTDatabaseLoaded>(this, LoadProjectGroup);
       GTMessenger.Register<GTReloadProjectGridMessage>(this, LoadProjectGroup);
+      // The reloaded database's projects are built after its load: the list is fetched again then.
+      GTMessenger.Register<JalleMexValidationFinished>(this, LoadProjectGroup);
 
       // A weak handler, so the view model's event does not keep this control alive.
       WeakEventManager<GTRoleProjectViewModel, PropertyChangedEventArgs>.AddHandler(_context, "PropertyChanged", CheckGroupIdChanged);

@@ -127,6 +127,8 @@ namespace GARDENOR.Configurator.UI.Controls.SyncServers
             if(model == null)
                 return;
 
+            // The satellite left is saved before the new one is read.
+            SaveLastSelected(model, e);
             var current = Satellites.SelectedItem as GTSatServer;
             if(current == null)
                 Splitter.Visibility = Visibility.Collapsed;
@@ -142,6 +144,11 @@ namespace GARDENOR.Configurator.UI.Controls.SyncServers
                     WeakEventManager<GTSyncServerConfigItem,PropertyChangedEventArgs>.RemoveHandler(item, "PropertyChanged", OnChanged);
                     WeakEventManager<GTSyncServerConfigItem,PropertyChangedEventArgs>.AddHandler(item, "PropertyChanged", OnChanged);
                 }
+                // An active satellite's name left in its field is saved as the values are, once its
+                // file name follows it (a passive one's follows its share name, a value).
+                PropertyChangedEventManager.RemoveHandler(current.SatConfig, OnChanged, nameof(current.SatConfig.ConfigFileName));
+                if(current.IsActive)
+                    PropertyChangedEventManager.AddHandler(current.SatConfig, OnChanged, nameof(current.SatConfig.ConfigFileName));
                 SatContent.Content = new GTEditSatConfig(current);
                 Splitter.Visibility = Visibility.Visible;
             }
@@ -161,8 +168,8 @@ namespace GARDENOR.Configurator.UI.Controls.SyncServers
             if(current == null)
                 return;
             // No save while the file is still being read, or when neither the config nor any item
-            // is marked changed.
-            if(current.SatConfig._readRunning || current.SatConfig.All(x => !x.Changed)&&!current.SatConfig.Changed)
+            // is marked changed; a new name (its file name) is a change.
+            if(current.SatConfig._readRunning || e.PropertyName != nameof(current.SatConfig.ConfigFileName) && current.SatConfig.All(x => !x.Changed)&&!current.SatConfig.Changed)
                 return;
             DoSave(current, model);
         }

@@ -1,5 +1,6 @@
 using CreoApp.Database;
 using GongSolutions.Wpf.DragDrop;
+using GARDENOR.Shared.DB;
 using GARDENOR.Shared.DB.DTO;
 using PostSharp.Patterns.Model;
 using Shared.Messages;
@@ -14,14 +15,14 @@ namespace GARDENOR.ViewModel
     [NotifyPropertyChanged]
     public class GTCreoLicServerViewModel : GTBindableBaseNoValidation, IGTHasFetch, IDropTarget
     {
-        private GTDatabaseLoaded _fetchedFor;
+        private object _fetchedFor;
 
         public GTCreoLicServerViewModel()
         {
             LicServer = new System.Collections.ObjectModel.ObservableCollection<GTCreoLicServerDto>();
             LicServerWithEmpty = new System.Collections.ObjectModel.ObservableCollection<GTCreoLicServerDto>();
-            FetchData();
-            GTMessenger.Register<GTDatabaseLoaded>(this, (_, loaded) => FetchFor(loaded));
+            FetchForLoadedDatabase();
+            GTMessenger.Register<GTDatabaseLoaded>(this, (_, _) => FetchForLoadedDatabase());
         }
 
         public GTCreoLicServerDto CurrentLicServer { get; set; }
@@ -94,14 +95,16 @@ namespace GARDENOR.ViewModel
         }
 
         /// <summary>
-        /// Fetches once for each loaded database, for the first to ask: this view model's own
-        /// handler or a page that reads the list in its handler of the same load.
+        /// Fetches once for each loaded database (its context), for the first to ask after the
+        /// load: this view model's own handler or a page that reads the list in its handler.
         /// </summary>
-        public void FetchFor(GTDatabaseLoaded loaded)
+        public GTCreoLicServerViewModel FetchForLoadedDatabase()
         {
-            if (ReferenceEquals(loaded, _fetchedFor)) return;
+            var loaded = ((GTAbstractDataBase)GTDataBase.GetInstance()).Entities;
+            if (ReferenceEquals(loaded, _fetchedFor)) return this;
             _fetchedFor = loaded;
             FetchData();
+            return this;
         }
 
         public void CreateNew()

@@ -158,7 +158,7 @@ namespace GARDENOR.ViewModel {
             // The entry of the Creo licence servers' list with the project's id, which the page's
             // choice lists.
             var licSrv = new GTCreoDatabase().GetPtcLicServerById(_tblProject.PtcDefaultLicServer);
-            LicServer = Ioc.Default.GetService<GTCreoLicServerViewModel>()?.LicServerWithEmpty.FirstOrDefault(x => x.IntId == licSrv.IntId) ?? licSrv;
+            LicServer = Ioc.Default.GetService<GTCreoLicServerViewModel>()?.FetchForLoadedDatabase().LicServerWithEmpty.FirstOrDefault(x => x.IntId == licSrv.IntId) ?? licSrv;
 
             GlobalValues = new GTCreoDatabase().GetSystemEnv(1);
             GlobalLicServer = new GTCreoDatabase().GetPtcLicServerById((long?)GlobalValues.PTCDefaultLicServer);

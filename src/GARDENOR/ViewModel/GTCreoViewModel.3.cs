@@ -376,7 +376,7 @@ namespace GARDENOR.ViewModel
           // A stored null licence server id is passed on as a null long instead of being cast.
           var licSrv = licHelper.GetPtcLicServerById(creoEnv.PTCDefaultLicServer == null ? (long?) null : (long)creoEnv.PTCDefaultLicServer);
           // set properties
-          LicServer = Ioc.Default.GetService<GTCreoLicServerViewModel>()?.LicServerWithEmpty.First(x => x.IntId == licSrv.IntId);
+          LicServer = Ioc.Default.GetService<GTCreoLicServerViewModel>()?.FetchForLoadedDatabase().LicServerWithEmpty.First(x => x.IntId == licSrv.IntId);
           ShowNewVersionNotification = creoEnv.ShowNewVersionNotification;
           AltPath = creoEnv.AltPath;
           UseAltPath = creoEnv.UseAltPath;

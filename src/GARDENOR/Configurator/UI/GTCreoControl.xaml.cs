@@ -79,8 +79,6 @@ namespace GARDENOR.Configurator.UI
 		/// </summary>
 		private void FetchData(object recipient = null, GTDatabaseLoaded obj = null)
 		{
-			// The Creo licence servers the view model selects from are the loaded database's.
-			if (obj != null) Ioc.Default.GetService<GTCreoLicServerViewModel>()?.FetchFor(obj);
 			(DataContext as GTCreoViewModel)?.FetchData(_id, _type);
 		}
 

@@ -42,10 +42,7 @@ namespace PostSharp.Aspects
     {
         public AdviceArgs(object instance)
         {
-            Instance = instance;
         }
-
-        public object Instance { get; }
     }
 
     /// <summary>Argument list of a location binding.</summary>
@@ -251,13 +248,6 @@ namespace PostSharp.Patterns.Model
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class HasInheritedAttribute : Attribute
     {
-        public HasInheritedAttribute()
-        {
-        }
-
-        public HasInheritedAttribute(long[] ids)
-        {
-        }
     }
 }
 
@@ -267,13 +257,6 @@ namespace PostSharp.Patterns.Threading
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class DispatchedAttribute : Attribute
     {
-        public DispatchedAttribute()
-        {
-        }
-
-        public DispatchedAttribute(bool isAsync)
-        {
-        }
     }
 
     /// <summary>The weaver ran the method on a background thread.</summary>

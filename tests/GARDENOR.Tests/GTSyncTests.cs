@@ -29,6 +29,7 @@ namespace GARDENOR.Tests
             GTGlobals.SetTestEnv(new List<GTSyncServerDto> { new GTSyncServerDto { TxtPath = server } }, env);
             GTGlobals.AppStatus.Add(GTAppStates.SyncMode);
             var copy = Path.Combine(client, "userdata", "allusers", "templates", "start.prt");
+            var timeout = GTFileUtil.Timeout;
             try
             {
                 // The server folder is looked for within this time; the test runner's first seconds are slow.
@@ -51,6 +52,7 @@ namespace GARDENOR.Tests
             }
             finally
             {
+                GTFileUtil.Timeout = timeout;
                 GTGlobals.AppStatus.Remove(GTAppStates.SyncMode);
             }
         }

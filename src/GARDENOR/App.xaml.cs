@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Globalization;
+using System.Linq;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
@@ -64,7 +65,7 @@ namespace GARDENOR
             var args = GTAbstractGlobals.CmdArgs;
             ApplyFolderSwitches(args);
             ConfigureLogging();
-            Logger.Info("Start {0}", args.CommandArgsToString(true));
+            Logger.Info("Start {0}", string.Join(" ", Environment.GetCommandLineArgs().Skip(1)));
 
             GTGlobals.CurrentWindowsLang = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
             GTLangUtil.SwitchLanguage(args.GetCmdArg(GTCommandArgs.Lang).IsEmpty()
@@ -108,9 +109,9 @@ namespace GARDENOR
             _builder = new JalleMexBuilder();
             GTMessenger.Send(new GTAddAppStatus(GTAppStates.Init));
 
-            // The main view model also serves the worker: without a window it answers the progress
-            // and question messages with no dialog shown (GTAppDefinitionBuilder and JalleMexBuilder
-            // load the projects and start one).
+            // The main view model also serves the worker: without a window it runs the progress
+            // messages' work with no dialog shown (GTAppDefinitionBuilder and JalleMexBuilder load
+            // the projects and start one); a question is refused and dropped, its callback not run.
             var mainViewModel = Ioc.Default.GetService<GTAbstractMainViewModel>();
             var windowless = GTGlobals.AppStatus.Contains(GTAppStates.Worker) || GTGlobals.AppStatus.Contains(GTAppStates.NoGui);
             if (!windowless)
@@ -184,13 +185,12 @@ namespace GARDENOR
 
         /// <summary>
         /// Starts the program again with the same command line (as configurator when asked),
-        /// after a delay that lets this instance end, then ends this one. The new instance does not
-        /// start the command line's project again.
+        /// after a delay that lets this instance end, then ends this one. The command line leaves out
+        /// the project, so the new instance does not start it again.
         /// </summary>
         private void Restart(GTDoRestartMessage message)
         {
             var arguments = GTAbstractGlobals.CmdArgs.CommandArgsToString(false, 2000);
-            if (!GTAbstractGlobals.CmdArgs.ContainsKey(GTCommandArgs.NoProjectAutostart)) arguments += " -" + GTCommandArgs.NoProjectAutostart;
             if (message.AsAdmin) arguments += " -" + GTCommandArgs.AdminGardenor;
             if (message.Minimized) arguments += " -" + GTCommandArgs.StartMinimized;
             Process.Start(Process.GetCurrentProcess().MainModule?.FileName ?? "GARDENOR.exe", arguments);

@@ -53,13 +53,14 @@ namespace Shared
         public string GetCmdArg(string key) => _args.TryGetValue(key, out var value) ? value : string.Empty;
 
         /// <summary>
-        /// The command line to start the program again: every argument but the admin switch
-        /// (unless withAdmin) and the restart delay; a restartDelay of 0 or more adds
-        /// -gardenor:restartDelay with that many milliseconds.
+        /// The command line to start the program again: every argument but the project switches
+        /// (gardenor:p, p), the admin switch (unless withAdmin) and the restart delay; a
+        /// restartDelay of 0 or more adds -gardenor:restartDelay with that many milliseconds.
         /// </summary>
         public string CommandArgsToString(bool withAdmin = false, int restartDelay = -1)
         {
             var args = _rawArgs.Where(x => !IsSwitch(x, GTCommandArgs.RestartDelay)
+                                           && !IsSwitch(x, GTCommandArgs.ProjectGardenor) && !IsSwitch(x, GTCommandArgs.Project)
                                            && (withAdmin || !IsSwitch(x, GTCommandArgs.AdminGardenor)))
                                .Select(Quote)
                                .ToList();

@@ -27,9 +27,9 @@ namespace GARDENOR.Tests
         }
 
         [Fact]
-        public void RestartCommandLineDropsTheProgramTheAdminSwitchAndAnOldDelay()
+        public void RestartCommandLineDropsTheProgramTheProjectTheAdminSwitchAndAnOldDelay()
         {
-            var args = Parse(@"C:\GARDENOR\GARDENOR.exe", "-gardenor:admin", "-gardenor:restartDelay=500", "-gardenor:home=C:\\My Home", "-gardenor:noSync");
+            var args = Parse(@"C:\GARDENOR\GARDENOR.exe", "-gardenor:admin", "-gardenor:p=Creo 11", "-p=prj", "-gardenor:restartDelay=500", "-gardenor:home=C:\\My Home", "-gardenor:noSync");
 
             Assert.Equal("\"-gardenor:home=C:\\My Home\" -gardenor:noSync", args.CommandArgsToString(false, -1));
             Assert.Equal("-gardenor:admin \"-gardenor:home=C:\\My Home\" -gardenor:noSync -gardenor:restartDelay=2000", args.CommandArgsToString(true, 2000));

@@ -76,7 +76,7 @@ namespace GARDENOR.ViewModel
             NotFoundCollection = new ObservableCollection<GTLicServerResponse>();
 
             // Ticks every 60 seconds, so _requestAge counts minutes since the last check.
-            _timer = new DispatcherTimer();
+            _timer = new DispatcherTimer(DispatcherPriority.Background, Application.Current.Dispatcher);
             _timer.Interval = TimeSpan.FromSeconds(60);
             // A weak handler keeps the running timer from holding this view model alive.
             WeakEventManager<DispatcherTimer, EventArgs>.AddHandler(_timer, nameof(DispatcherTimer.Tick), Timer_Tick);

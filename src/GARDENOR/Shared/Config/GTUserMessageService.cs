@@ -22,8 +22,8 @@ namespace GARDENOR.Shared.Config
         public GTUserMessageService()
         {
             GTMessenger.Register<GTRequestAlertMessageCount>(this, Count);
-            GTMessenger.Register<GTShowUserAlertMessage>(this, (_, _) => ShowUnread());
-            GTMessenger.Register<GTStartMessengerMsg>(this, (_, _) => ShowUnread());
+            GTMessenger.Register<GTShowUserAlertMessage>(this, (_, _) => Show(true));
+            GTMessenger.Register<GTStartMessengerMsg>(this, (_, _) => Show(false));
         }
 
         private static void Count(object recipient, GTRequestAlertMessageCount request)
@@ -34,19 +34,22 @@ namespace GARDENOR.Shared.Config
         }
 
         /// <summary>
-        /// Shows each unread message and records it as read. A window-less start (worker or
-        /// NoGui) has no window to show them in, so it leaves them unread.
+        /// Shows every message (all, the Messages entry) or the unread ones (the start) and records
+        /// the unread ones as read. A window-less start (worker or NoGui) has no window to show
+        /// them in, so it leaves them unread.
         /// </summary>
-        private static void ShowUnread()
+        private static void Show(bool all)
         {
             if (GTGlobals.AppStatus.Contains(GTAppStates.Worker) || GTGlobals.AppStatus.Contains(GTAppStates.NoGui)) return;
             try
             {
-                var unread = GetUnread(GetMessageFiles());
+                var files = GetMessageFiles();
+                var unread = GetUnread(files);
                 using var context = GTConfigContext.Create(GTConfigDb.GetDefaultPath());
-                foreach (var file in unread)
+                foreach (var file in all ? files : unread)
                 {
                     GTMessenger.Send(new GTAskUserMessage(Path.GetFileNameWithoutExtension(file.FullName), File.ReadAllText(file.FullName)));
+                    if (!unread.Contains(file)) continue;
                     context.TblReadMessages.Add(new Model.GTTblReadMessage
                     {
                         MessagePath = file.FullName,

@@ -74,6 +74,7 @@ namespace GARDENOR.Core.DApp.Creo
 			CalcPsfKeys(prj);
 			DoCustomizations();
 			DecideImage(app, prj);
+			CreateViewModel(app);
 		}
 
 		private string borrowEndDate;

@@ -22,11 +22,11 @@ namespace GARDENOR.Shared.DApp.Creo
         UnitSupSearchmode,
         UserFolder,
         SelectableAll,
-        GlobalHidden,
-        GlobalSearchmodeHidden,
-        ProjectHidden,
-        ProjectSearchmodeHidden,
-        UnitHidden,
-        UnitSearchmodeHidden
+        GlobalHidden = GlobalSup,
+        GlobalSearchmodeHidden = SearchmodeSup,
+        ProjectHidden = ProjectSup,
+        ProjectSearchmodeHidden = ProjectSearchmodeSup,
+        UnitHidden = UnitSup,
+        UnitSearchmodeHidden = UnitSupSearchmode
     }
 }

@@ -131,8 +131,9 @@ namespace GARDENOR
         }
 
         /// <summary>
-        /// Every view model that a view asks Ioc.Default for, one each; the main view model is the
-        /// configurator's or the starter's.
+        /// Every view model that a view asks Ioc.Default for, one each (the main server's dialog
+        /// gets a new one each time it opens); the main view model is the configurator's or the
+        /// starter's.
         /// </summary>
         internal static void ConfigureServices(bool admin)
         {
@@ -156,7 +157,7 @@ namespace GARDENOR
                 .AddSingleton<GTAuthUserViewModel>()
                 .AddSingleton<GTRoleRightViewModel>()
                 .AddSingleton<GTRoleProjectViewModel>()
-                .AddSingleton<GTMainServerConfigViewModel>()
+                .AddTransient<GTMainServerConfigViewModel>()
                 .AddSingleton<GTGroupViewModel>()
                 .AddSingleton<GTDraggableConfigGroupViewModel>()
                 .AddSingleton<GTCreoLicServerViewModel>()

@@ -2,6 +2,7 @@
 // with the members GARDENOR's XAML and code use. Their look is WPF's own.
 using System;
 using System.Collections;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -499,10 +500,16 @@ namespace MahApps.Metro.Controls
     }
 
     /// <summary>
-    /// A choice of a colour.
+    /// A choice of a colour: one of WPF's named colours picked from the list, or a colour typed in
+    /// a form ColorConverter reads (e.g. #RRGGBB); its Text holds the choice.
     /// </summary>
     public class ColorPicker : ComboBox
     {
+        public ColorPicker()
+        {
+            IsEditable = true;
+            ItemsSource = typeof(System.Windows.Media.Colors).GetProperties().Select(x => x.Name).ToList();
+        }
     }
 }
 

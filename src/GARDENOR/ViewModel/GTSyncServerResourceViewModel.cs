@@ -32,6 +32,9 @@ namespace GARDENOR.ViewModel
         private bool _disableSatServer;
         private bool _initDisableSatServer;
 
+        // Every assignment reaches the setter, so loading an unchanged value still takes the flag
+        // _initDisableSatServer that FetchData sets, and the admin's next change is saved.
+        [PropertyChanged.DoNotCheckEquality]
         public bool DisableSatServer
         {
             get

@@ -72,6 +72,7 @@ namespace GARDENOR.Configurator.UI
 
 			GTMessenger.Register<GTDetailChangedMessage>(this, ChangeDetail);
 			GTMessenger.Register<GTXmlImportedMsg>(this, FetchGroups);
+			GTMessenger.Register<GTDatabaseLoaded>(this, OnDatabaseLoaded);
 
 			GtPropertyGroup.SelectedIndex = 0;
 		}
@@ -218,6 +219,26 @@ namespace GARDENOR.Configurator.UI
 			//refresh imported groups
 			if (message.IsUserImport) Ioc.Default.GetService<GTConfigUserGroupViewModel>()?.Fetch();
 			else Ioc.Default.GetService<GTConfigComputerGroupViewModel>()?.Fetch();
+		}
+
+		/// <summary>
+		///     The group lists are read again from the database now open, and the page forgets its
+		///     selection, which that database may not hold, and shows its current area again.
+		/// </summary>
+		private void OnDatabaseLoaded(object recipient, GTDatabaseLoaded message)
+		{
+			GTDispatcherHelper.CheckBeginInvokeOnUI(() =>
+			{
+				Ioc.Default.GetService<GTConfigComputerGroupViewModel>()?.Fetch();
+				Ioc.Default.GetService<GTConfigUserGroupViewModel>()?.Fetch();
+				_selectedItem = null;
+				_configGroup = null;
+				_computerGroup = null;
+				_userGroup = null;
+				EditUserGroupBtn.IsEnabled = DeleteUserGroupBtn.IsEnabled = false;
+				EditComputerGroupBtn.IsEnabled = DeleteComputerGroupBtn.IsEnabled = false;
+				LoadSubPage(_currentArea);
+			});
 		}
 
 		private List<long> GeneratePathOfIds(GTTreeViewUnitItem item)

@@ -69,6 +69,8 @@ public abstract class GTBaseServerConfigViewModel : ObservableCollection<GTSyncS
         // The "all environments" entry comes first. Every subfolder of the depot then becomes one
         // selectable environment, named after the folder.
         WhiteList = new ObservableCollection<GTWhiteListItem> { CreateItem(AllEnvs) };
+        // A new configuration opens as a file without environments does: all of them.
+        InitWhiteList();
         // The main sync server's path is preferred. Without it, the parent of the application root
         // is used as the depot.
         var cadDepot = GTGlobals.GetSyncServer.FirstOrDefault(x => x.IsMain)?.TxtPath;

@@ -18,6 +18,7 @@ using Shared.DB.DTO;
 using Shared.Extensions;
 using Shared.Messages;
 using Shared.Messages.Impl;
+using Shared.Threading;
 
 namespace GARDENOR.Configurator.UI.Controls.SyncServers
 {
@@ -171,17 +172,25 @@ namespace GARDENOR.Configurator.UI.Controls.SyncServers
             // is marked changed; a new name (its file name) is a change.
             if(current.SatConfig._readRunning || e.PropertyName != nameof(current.SatConfig.ConfigFileName) && current.SatConfig.All(x => !x.Changed)&&!current.SatConfig.Changed)
                 return;
+            // An empty name is not saved, as the dialog that creates a satellite refuses it.
+            if(current.SatConfig.ServerName.IsEmpty())
+                return;
             DoSave(current, model);
         }
 
         /// <summary>
         /// Writing the file runs off the UI thread so that network share access does not freeze the
-        /// screen.
+        /// screen. The row then takes the record written, on the UI thread.
         /// </summary>
         [Background]
         private void DoSave(GTSatServer sat, GTSyncServerResourceViewModel model)
         {
-            Task.Run(() => sat.SatConfig.SaveAsFile(model.MainServer.TxtServername));
+            Task.Run(() =>
+            {
+                var dto = sat.SatConfig.SaveAsFile(model.MainServer.TxtServername);
+                if(dto != null)
+                    GTDispatcherHelper.CheckBeginInvokeOnUI(() => sat.SyncServerDto = dto);
+            });
         }
 
         private void Reload(object recipient, GTDatabaseLoaded message)
@@ -201,10 +210,10 @@ namespace GARDENOR.Configurator.UI.Controls.SyncServers
         private void SaveLastSelected(GTSyncServerResourceViewModel model, System.Windows.Controls.SelectionChangedEventArgs e)
         {
             // Only acts when a satellite was deselected and it or one of its items has unsaved
-            // changes.
+            // changes, and it has a name.
             if(e.RemovedItems.Count < 1 || !(e.RemovedItems[0] is GTSatServer gridSelected))
                 return;
-            if(gridSelected.SatConfig.All(x => !x.Changed) && !gridSelected.SatConfig.Changed)
+            if(gridSelected.SatConfig.All(x => !x.Changed) && !gridSelected.SatConfig.Changed || gridSelected.SatConfig.ServerName.IsEmpty())
                 return;
 
             // The returned DTO replaces the stored one so the row reflects what was written.

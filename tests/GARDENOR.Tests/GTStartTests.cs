@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using GARDENOR.Shared;
 using GARDENOR.Shared.DB;
+using GARDENOR.Shared.Quartz;
 using MahApps.Metro.Controls.Dialogs;
+using Quartz;
 using Shared.AppStatus;
 using Shared.DB.DTO;
 using Shared.DB.Model;
@@ -99,6 +101,7 @@ namespace GARDENOR.Tests
             }
             finally
             {
+                GTQuartzScheduler.GetInstance().StopJob(new JobKey("SyncController", "SyncController"));
                 GTGlobals.AppStatus.Remove(GTAppStates.InitSync);
                 GTGlobals.AppStatus.Remove(GTAppStates.SyncAlertServerUpdate);
                 GTGlobals.AppStatus.Remove(GTAppStates.Local);

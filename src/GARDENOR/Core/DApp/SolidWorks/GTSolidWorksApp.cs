@@ -91,14 +91,16 @@ namespace GARDENOR.Core.DApp.SolidWorks
         }
         /// <summary>
         /// Extracts the embedded lmutil into the temp folder each call, overwriting any old copy;
-        /// returns an empty string if the copy cannot be written or its signature does not verify.
+        /// returns an empty string if the file is not there afterwards or the extraction throws
+        /// (a copy that can't be written, a signer certificate that can't be read).
         /// </summary>
         public string GetLmUtilExe()
         {
             string lmUtilPath = Path.Combine(GTAppUtil.GetTempFolder(), "lmutil.exe");
             try
             {
-                return GTResourceExtractor.Extract(GARDENOR.Properties.Resources.lmutil,GTAppUtil.GetTempFolder(),"lmutil.exe", true) && File.Exists((lmUtilPath)) ? lmUtilPath : string.Empty;
+                GTResourceExtractor.Extract(GARDENOR.Properties.Resources.lmutil,GTAppUtil.GetTempFolder(),"lmutil.exe", true);
+                return File.Exists((lmUtilPath)) ? lmUtilPath : string.Empty;
             }
             catch (System.Exception e)
             {

@@ -222,15 +222,13 @@ namespace GARDENOR.Configurator.UI
 		}
 
 		/// <summary>
-		///     The group lists are read again from the database now open, and the page forgets its
-		///     selection, which that database may not hold, and shows its current area again.
+		///     The page forgets its selection, which the database now open may not hold, and shows
+		///     its current area again; the group lists read themselves again.
 		/// </summary>
 		private void OnDatabaseLoaded(object recipient, GTDatabaseLoaded message)
 		{
 			GTDispatcherHelper.CheckBeginInvokeOnUI(() =>
 			{
-				Ioc.Default.GetService<GTConfigComputerGroupViewModel>()?.Fetch();
-				Ioc.Default.GetService<GTConfigUserGroupViewModel>()?.Fetch();
 				_selectedItem = null;
 				_configGroup = null;
 				_computerGroup = null;

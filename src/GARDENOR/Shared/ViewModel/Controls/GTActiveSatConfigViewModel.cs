@@ -47,6 +47,8 @@ namespace GARDENOR.Shared.ViewModel.Controls
 
         private void SaveServerPath()
         {
+            // A satellite without a name is not saved; its path is stored when it is saved named.
+            if (ServerName.IsEmpty()) return;
             try
             {
                 var list = GTDataBase.GetInstance().GetSyncServers();

@@ -7,6 +7,9 @@ namespace GARDENOR.Shared.ViewModel.Group
     using global::Shared.DB.Enums;
     using global::Shared.DB.Model;
     using global::Shared.Enums.ELROTRA;
+    using global::Shared.Messages;
+    using global::Shared.Messages.Impl;
+    using global::Shared.Threading;
     using global::Shared.ViewModel;
 
     public class GTAllComputerGroupsViewModel : ObservableCollection<string>, IGTHasFetch
@@ -57,6 +60,7 @@ namespace GARDENOR.Shared.ViewModel.Group
         public GTConfigUserGroupViewModel()
         {
             this.Fetch();
+            GTMessenger.Register<GTDatabaseLoaded>(this, (_, _) => GTDispatcherHelper.CheckBeginInvokeOnUI(this.Fetch));
         }
 
         public void Fetch()
@@ -91,6 +95,7 @@ namespace GARDENOR.Shared.ViewModel.Group
         public GTConfigComputerGroupViewModel()
         {
             this.Fetch();
+            GTMessenger.Register<GTDatabaseLoaded>(this, (_, _) => GTDispatcherHelper.CheckBeginInvokeOnUI(this.Fetch));
         }
 
         public void Fetch()

@@ -128,11 +128,10 @@ namespace App_CED.DApp.CoCreate.ConfigTasks.impl
                 // source path stays empty and OnDo skips the copy.
                 if (prj.Prj.SiteDir.IsEmpty())
                 {
-                    // A relative corp directory is resolved against the apps folder. The rooted
-                    // check uses the resolved setting, but the unresolved value is what gets
-                    // combined.
+                    // A relative corp directory is resolved against the apps folder. A rooted
+                    // setting is used in its resolved form.
                     var corpDir = !prj.Prj.CorpDir.IsEmpty() && Path.IsPathRooted(app.ResolveSetting(prj.Prj.CorpDir))
-                        ? prj.Prj.CorpDir
+                        ? app.ResolveSetting(prj.Prj.CorpDir)
                         : Path.Combine(GTAppUtil.GetAppsFolder("elements_direct"), prj.Prj.CorpDir ?? "");
 
                     _plotdefSourcePath = prj.Prj.CorpDir.IsEmpty()
@@ -142,7 +141,7 @@ namespace App_CED.DApp.CoCreate.ConfigTasks.impl
                 else
                 {
                     var siteDir = Path.IsPathRooted(app.ResolveSetting(prj.Prj.SiteDir))
-                        ? prj.Prj.SiteDir
+                        ? app.ResolveSetting(prj.Prj.SiteDir)
                         : Path.Combine(GTAppUtil.GetAppsFolder("elements_direct"), prj.Prj.SiteDir);
 
                     _plotdefSourcePath = Path.Combine(siteDir, PowerXStyles, Plotdefs);

@@ -53,9 +53,9 @@ public abstract class GTGenericAppUiCreator<Csd, Inf, M> : IGTAppUiCreator
         // Admin mode has no custom view, so null is returned.
         if(GTGlobals.AppStatus.Contains(AppStatus.GTAppStates.Admin)) return default;
         
-        while (Model == null)
+        if (Model == null)
         {
-            Thread.Sleep(10);
+            throw new System.InvalidOperationException("Model is not set.");
         }
         return (Csd)System.Activator.CreateInstance(typeof(Csd),Model);
     }

@@ -16,10 +16,11 @@ namespace CreoApp.DApp.Creo.UI.Starter.Helper
         }
 
         /// <summary>
-        /// The serialization constructor reads nothing from info, so a deserialized instance starts
-        /// empty.
+        /// The serialization constructor passes info to the base dictionary, which restores the
+        /// entries.
         /// </summary>
         protected GTSelectedInfoHelper(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
         }
     }

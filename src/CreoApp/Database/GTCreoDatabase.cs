@@ -225,7 +225,7 @@ namespace CreoApp.Database
 
 		public GTCreoProjectDto DeleteProjectByName(string projectName)
 		{
-			var project = _creoProjectDto.First(x => x.Equals(projectName));
+			var project = _creoProjectDto.First(x => x.TxtProjectName == projectName);
 			GTDataBase.GetInstance().Delete(GTAbstractDataBase.MapTo<GTCreoProjectDto, GTTblProject>(project));
 			GTDataBase.GetInstance().ResetCache<GTCreoProjectDto>(project.GetType());
 			return project;

@@ -368,7 +368,7 @@ namespace Database.Model.Templates.System
 	        try
 	        {
 		        var old = GTDataBase.GetInstance().GetCache<GTTblInvProjectPathLibDto>()
-			        .First(x => x.PathType == GTInvLibType.Workspace && x.UsageId == sysEnvId);
+			        .First(x => x.PathType == GTInvLibType.Workspace && x.UsageId == sysEnvId && x.UsageType == dto.UsageType);
 		        dto.Id = old.Id;
 	        }
 	        catch

@@ -103,7 +103,10 @@ namespace GARDENOR.Comm
             {
                 try
                 {
-                    SendDatabaseSelected();
+                    Thread.Sleep(300);
+                    GTMessenger.Send(new GTDbSelectedMessage(
+                        Path.GetDirectoryName(GTDataBase.GetInstance().DatabasePath),
+                        Path.GetFileName(GTDataBase.GetInstance().DatabasePath)));
                 }
                 catch
                 {

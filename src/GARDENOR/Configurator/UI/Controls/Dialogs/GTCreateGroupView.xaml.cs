@@ -119,8 +119,8 @@ namespace GARDENOR.Configurator.UI.Controls.Dialogs
         private void Close(object sender, RoutedEventArgs e) => GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top));
 
         /// <summary>
-        /// The flyout is hidden before creation starts, so a failure is only written to the debug
-        /// log.
+        /// The flyout is hidden before creation starts, so a failure is written to the debug log
+        /// and shown in a message box.
         /// </summary>
         private void Create(object sender, RoutedEventArgs e) {
             GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top));
@@ -158,6 +158,7 @@ namespace GARDENOR.Configurator.UI.Controls.Dialogs
             catch (Exception ex)
             {
                 Logger.Debug(ex);
+                MessageBox.Show(ex.Message);
             }
         }
 

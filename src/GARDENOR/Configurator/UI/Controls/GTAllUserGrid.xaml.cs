@@ -395,7 +395,7 @@ namespace GARDENOR.Configurator.UI.Controls {
         private void AddUser(object sender, RoutedEventArgs e) {
             var vm = UserCards?.ItemsSource as GTUserGroupEntryViewModel;
             // The add flyout edits the placeholder entry with Id 0.
-            var dto = vm?.First(x => x.Id == 0L);
+            var dto = vm?.FirstOrDefault(x => x.Id == 0L);
             if (dto == null)
                 return;
 

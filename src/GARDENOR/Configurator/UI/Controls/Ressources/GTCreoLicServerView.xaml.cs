@@ -38,7 +38,7 @@ namespace GARDENOR.Configurator.UI.Controls.Ressources
         private void Save()
         {
             var model = this.DataContext as GTCreoLicServerViewModel;
-            if (model == null)
+            if (model?.CurrentLicServer == null)
                 return;
 
             try
@@ -47,12 +47,13 @@ namespace GARDENOR.Configurator.UI.Controls.Ressources
                 model.CurrentLicServer.DisplayName = GroupName.Text;
                 model.CurrentLicServer.Comment = Comment.Text;
                 model.CurrentLicServer.CreoLicServer = KeyName.Text;
-                // Any exception while saving is swallowed, so a failed update leaves no visible
-                // trace and the fields keep the typed values.
+                // Any exception while saving is shown to the user, and the fields keep the
+                // typed values.
                 new CreoApp.Database.GTCreoDatabase().UpdateCreoLicServer(model.CurrentLicServer);
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
     }

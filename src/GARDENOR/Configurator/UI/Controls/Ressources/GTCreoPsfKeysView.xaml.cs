@@ -38,7 +38,7 @@ namespace GARDENOR.Configurator.UI.Controls.Ressources
         private void Save()
         {
             var model = this.DataContext as GTCreoPsfKeysViewModel;
-            if (model == null)
+            if (model?.CurrentPsf == null)
                 return;
 
             try
@@ -48,12 +48,13 @@ namespace GARDENOR.Configurator.UI.Controls.Ressources
                 model.CurrentPsf.DisplayName = GroupName.Text;
                 model.CurrentPsf.Comment = Comment.Text;
                 model.CurrentPsf.PsfKeyName = KeyName.Text;
-                // Any exception while saving is swallowed, so a failed update leaves no visible
-                // trace and the fields keep the typed values.
+                // Any exception while saving is shown to the user, and the fields keep the typed
+                // values.
                 new CreoApp.Database.GTCreoDatabase().UpdateCreoPsfFile(model.CurrentPsf);
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
     }

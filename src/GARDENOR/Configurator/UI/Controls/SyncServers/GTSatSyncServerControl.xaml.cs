@@ -77,7 +77,7 @@ namespace GARDENOR.Configurator.UI.Controls.SyncServers
                 {
                     // Failures of both attempts are only logged at debug level, so the double
                     // click silently does nothing.
-                    var info = new ProcessStartInfo("%windir%\\system32\\notepad.exe")
+                    var info = new ProcessStartInfo(Environment.ExpandEnvironmentVariables("%windir%\\system32\\notepad.exe"))
                                {
                                    Arguments = $"\"{file}\""
                                };

@@ -289,10 +289,10 @@ namespace GARDENOR.Configurator.UI
 			_userControls.Clear();
 
 			if (_configGroup == null) _configGroup = GTDataBase.GetInstance().GetConfigGroups().First();
-			// _envId is always re-derived from the selected tree item here, so a value set by
-			// OnConfigGroupTypeFocused is overwritten; First throws if no config group has the
-			// item's UnitId.
-			_envId = new GTConfigGroupsViewModel().First(x => x.Id == _selectedItem.UnitId).SystemEnvId;
+			// _envId is re-derived from the selected tree item here when there is one, so a value
+			// set by OnConfigGroupTypeFocused is overwritten; without a selected item or a matching
+			// config group the environment of the current config group is used.
+			_envId = _selectedItem == null ? _configGroup.SystemEnvId : new GTConfigGroupsViewModel().FirstOrDefault(x => x.Id == _selectedItem.UnitId)?.SystemEnvId ?? _configGroup.SystemEnvId;
 
 			//add additional Unit settings
 			GTConfigGroupsViewModel configGroups = new GTConfigGroupsViewModel();
@@ -630,10 +630,9 @@ namespace GARDENOR.Configurator.UI
 
 			try
 			{
-				// Math.Abs lets a negative UnitId select the same config group as its positive
-				// value; if no group matches, First throws and the catch still reloads the page
-				// with the previous selection.
-				_configGroup = new GTConfigGroupsViewModel().First(x => x.Id == Math.Abs(newSelection.UnitId));
+				// The root's UnitId -1 selects the global group; if no group matches, First throws
+				// and the catch still reloads the page with the previous selection.
+				_configGroup = new GTConfigGroupsViewModel().First(x => x.Id == newSelection.UnitId);
 				// First never returns null, so the fallback of 0 is not reached on this path.
 				_envId = _configGroup?.SystemEnvId ?? 0;
 				_selectedItem = newSelection;

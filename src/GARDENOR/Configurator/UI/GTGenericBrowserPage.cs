@@ -60,9 +60,13 @@ namespace GARDENOR.Configurator.UI
 
         private void GTGenericBrowserPage_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Only the help-browse registration is dropped. The prompt, flyout, progress and
-            // language messages still reach this page after it unloads.
+            // All message registrations are dropped, so no message reaches this page after it unloads.
             GTMessenger.Unregister<GTHelpBrowseMessage>(this);
+            GTMessenger.Unregister<GTAskUserMessage>(this);
+            GTMessenger.Unregister<GTShowFlyout>(this);
+            GTMessenger.Unregister<GTCloseProgressDialogMessage>(this);
+            GTMessenger.Unregister<GTOpenProgressDialogMessage>(this);
+            GTMessenger.Unregister<GTLangChangedMessage>(this);
             Unloaded -= GTGenericBrowserPage_Unloaded;
         }
 

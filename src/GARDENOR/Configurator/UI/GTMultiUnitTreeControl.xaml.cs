@@ -375,7 +375,8 @@ namespace GARDENOR.Configurator.UI
         private void UnitUsage_OnKeyUp(object sender, KeyEventArgs e)
         {
             if (e.Key != Key.Delete) return;
-            if (!(UnitUsage.SelectedItem is GTTreeViewUnitItem item)) return;
+            if (!(UnitUsage.SelectedItem is GTTreeViewUnitItem item) || item.Id == -1) return;
+            if (!(Ioc.Default.GetService<GTEditModeViewModel>()?.IsEnabled ?? false)) return;
 
             var model = Ioc.Default.GetService<GTUnitTreeViewModel>();
             model?.RemoveFromTree(item);
@@ -389,6 +390,7 @@ namespace GARDENOR.Configurator.UI
             if (!(selectedItem is GTTreeViewUnitItem item))
             {
                 DeleteBtn.IsEnabled = false;
+                _uid = default;
                 return;
             }
 

@@ -30,8 +30,8 @@ namespace GARDENOR.Configurator.UI
         #region Fields
 
         /// <summary>
-        /// Null until a project is loaded or selected; copy and delete read it without a null
-        /// check.
+        /// Null until a project is loaded or selected; copy and delete do nothing while it is
+        /// null.
         /// </summary>
         IGTGenericProject _currentSelectedProject;
 
@@ -104,6 +104,7 @@ namespace GARDENOR.Configurator.UI
         /// </summary>
         private void CopyProjectAction( object sender, RoutedEventArgs e )
         {
+            if ( _currentSelectedProject == null ) return;
             var group = GtGroups.SelectedItem as JalleMexGroup;
             var newProject =
                 _currentSelectedProject is GTCreoProject ? @group?.Creator.Copy( new CreoApp.Database.GTCreoDatabase().GetProjectById( _currentSelectedProject.GetKey() ) ) :
@@ -132,6 +133,7 @@ namespace GARDENOR.Configurator.UI
         {
             // Nothing is deleted until the user confirms; the database row and the registry entry
             // are removed together in every branch.
+            if ( _currentSelectedProject == null ) return;
             GTMessenger.Send( new GTAskUserMessage( "Delete_Project", "Delete_Project_Permanent", null, _currentSelectedProject.DisplayName,
                 MessageDialogStyle.AffirmativeAndNegative, ret =>
                 {

@@ -9,8 +9,11 @@ namespace GARDENOR.Core.DApp.AutoCad
 {
     internal class GTAutoCadDefinitionBuilder : GARDENOR.Shared.DApp.Generic.GTAutoProjectDefinitionBuilder
     {
+        private readonly List<Type> resolvedTypes = new List<Type>();
+
         protected override List<IGTAppDefinition> DoCreate()
         {
+            resolvedTypes.Clear();
             // Every value of GTAutoCadAppId is visited, including AutoCadLt, which is skipped
             // below.
             Array appIds = Enum.GetValues(typeof(GTAutoCadAppId));
@@ -37,7 +40,7 @@ namespace GARDENOR.Core.DApp.AutoCad
 
         private void CreateAndAddToList(List<IGTAppDefinition> list, IEnumerable<Type> autoCadDefs, GTAutoCadAppId v)
         {
-            List<Type> resolved = new List<Type>();
+            List<Type> resolved = resolvedTypes;
             foreach (var type in autoCadDefs)
             {
                 // A type whose constructor does not take the app id makes CreateInstance throw.

@@ -22,10 +22,10 @@ namespace GARDENOR.Core.DApp.CedDrafting {
                 try {
                     var fullKey = item + RegVersion;
                     var reg = GTRegistryReaderUtil.ReadLocalMachine(fullKey);
-                    // A missing key ends the loop, so the WOW6432Node path is read only after the
-                    // native key was found.
+                    // A missing key skips that path, so the WOW6432Node path is still read when the
+                    // native key is absent.
                     if (reg == null) {
-                        break;
+                        continue;
                     }
 
                     var path = reg.GetValue("Path").ToString();

@@ -40,9 +40,8 @@ namespace GARDENOR.Core.DApp.CoCreate
                     var r = global::Shared.Util.GTRegistryReaderUtil.ReadLocalMachine(version);
                     if (r == null)
                     {
-                        // A missing native key stops the loop, so the WOW6432Node view is then not
-                        // read either.
-                        break;
+                        // A missing key skips this view, and the next view is still read.
+                        continue;
                     }
 
                     // A missing value throws on ToString. The catch below then treats that view as

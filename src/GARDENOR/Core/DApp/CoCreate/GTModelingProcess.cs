@@ -305,7 +305,7 @@ namespace GARDENOR.Core.DApp.CoCreate
         {
             // An empty key or one containing "System" falls back to the first word of the UI
             // culture's English name in lower case, for example "German (Germany)" gives "german".
-            if (langKey.Contains("System") || langKey.IsEmpty()) return CultureInfo.CurrentUICulture.EnglishName.Split(' ')[0].ToLower();
+            if (langKey.IsEmpty() || langKey.Contains("System")) return CultureInfo.CurrentUICulture.EnglishName.Split(' ')[0].ToLower();
 
             return langKey.StartsWith("Ced_Lang_") ? langKey.Replace("Ced_Lang_", "").ToLower() : langKey;
         }

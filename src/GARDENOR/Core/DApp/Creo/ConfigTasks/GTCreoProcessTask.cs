@@ -50,6 +50,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
         #region Privates and Protecteds
 
         private readonly Dictionary<string, string> _psfKeySettings = new Dictionary<string, string>();
+        private readonly Dictionary<string, string> _envBeforePsf = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private string _licenseKey;
         private string _origLicEntry;
 
@@ -368,6 +369,15 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
         {
             logMessages?.Add("Start analyzing psf key " + psfFile);
 
+            // Start from an empty settings set and restore the values appended variables had
+            // before any psf file changed them.
+            _psfKeySettings.Clear();
+            foreach (var entry in _envBeforePsf)
+            {
+                if (entry.Value == null) Process.StartInfo.EnvironmentVariables.Remove(entry.Key);
+                else Process.StartInfo.EnvironmentVariables[entry.Key] = entry.Value;
+            }
+
 
             // Only lines starting with "ENV=" are used. Each one overwrites both _psfKeySettings
             // and the process variable, so the file read last decides the values.
@@ -381,6 +391,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
                 if (psfVar.Contains("+="))
                 {
                     envVar = psfVar.Split(new[] { "+=" }, StringSplitOptions.RemoveEmptyEntries);
+                    if (!_envBeforePsf.ContainsKey(envVar[0])) _envBeforePsf[envVar[0]] = Process.StartInfo.EnvironmentVariables[envVar[0]];
                     var psfval = envVar.Length == 1 ? string.Empty : envVar[1].Trim();
                     val = (Process.StartInfo.EnvironmentVariables[envVar[0]] == null) ? psfval : Process.StartInfo.EnvironmentVariables[envVar[0]] + ";" + psfval;
                     _psfKeySettings[envVar[0]] = psfval;
@@ -388,6 +399,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
                 else if (psfVar.Contains("-="))
                 {
                     envVar = psfVar.Split(new[] { "-=" }, StringSplitOptions.RemoveEmptyEntries);
+                    if (!_envBeforePsf.ContainsKey(envVar[0])) _envBeforePsf[envVar[0]] = Process.StartInfo.EnvironmentVariables[envVar[0]];
                     var psfval = envVar.Length == 1 ? string.Empty : envVar[1].Trim();
                     val = (Process.StartInfo.EnvironmentVariables[envVar[0]] == null) ? psfval : psfval + ";" + Process.StartInfo.EnvironmentVariables[envVar[0]];
                     _psfKeySettings[envVar[0]] = psfval;

@@ -92,17 +92,17 @@ namespace GARDENOR.Core.DApp.Creo
                     switch (directoryName.ToLower())
                     {
                         case "chinese_cn":
-                            if (InstalledLang.Contains(GTCreoLangId.Chinesise))
-                                break;
-
-                            InstalledLang.Add(GTCreoLangId.Chinesise);
-                            break;
-
-                        case "chinese_tw":
                             if (InstalledLang.Contains(GTCreoLangId.ChinesiseSimple))
                                 break;
 
                             InstalledLang.Add(GTCreoLangId.ChinesiseSimple);
+                            break;
+
+                        case "chinese_tw":
+                            if (InstalledLang.Contains(GTCreoLangId.Chinesise))
+                                break;
+
+                            InstalledLang.Add(GTCreoLangId.Chinesise);
                             break;
 
                         case "french":
@@ -230,7 +230,7 @@ namespace GARDENOR.Core.DApp.Creo
         /// Gets the major release of this Creo installation prefixed with "creo".
         /// </para>
         /// </summary>
-        public virtual string GetProeRelease() => "creo" + Definition.Release.Substring(0, 1);
+        public virtual string GetProeRelease() => "creo" + Definition.Release.Split('.')[0];
 
         /// <summary>
         /// A shortcut to the <see cref="GTGenericCreoAppDefinition"/>.<see cref="GTGenericCreoAppDefinition.InstallDir"/> to prevent multiple calls.

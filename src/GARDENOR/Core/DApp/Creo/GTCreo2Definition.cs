@@ -1,5 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
+using System.Collections.Generic;
 using System.Diagnostics;
 using Api.DApp.Creo;
 using Api.Enums.ELROTRA;
@@ -79,6 +80,18 @@ namespace GARDENOR.Core.DApp.Creo
             if (ReferenceEquals(null, obj)) return false;
             if (ReferenceEquals(this, obj)) return true;
             return GetType() == obj.GetType() && EqualsInternal(this, (GTCreo2Definition)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                var comparer = EqualityComparer<object>.Default;
+                var hash = comparer.GetHashCode(Name);
+                hash = (hash * 397) ^ comparer.GetHashCode(Version);
+                hash = (hash * 397) ^ comparer.GetHashCode(Release);
+                return hash;
+            }
         }
 
         #endregion

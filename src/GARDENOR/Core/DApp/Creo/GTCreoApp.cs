@@ -325,9 +325,11 @@ namespace GARDENOR.Core.DApp.Creo
 
 				counter++;
 				int posBegin = tmp.IndexOf("%", iPrevPosEnd + 1, StringComparison.Ordinal);
-				// If there is no closing '%', this is -1 and the Substring below throws. Callers
-				// must pass balanced markers or expect an exception.
+				// If there is no closing '%', this is -1 and the rest of the string is left as it
+				// is.
 				iPrevPosEnd = tmp.IndexOf("%", posBegin + 1, StringComparison.Ordinal);
+				if (iPrevPosEnd < 0)
+					break;
 
 				string env = tmp.Substring(posBegin, iPrevPosEnd - posBegin + 1);
 				string name = env.Trim().Trim(trimChars);

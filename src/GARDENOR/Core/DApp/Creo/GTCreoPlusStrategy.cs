@@ -65,8 +65,10 @@ namespace GARDENOR.Core.DApp.Creo
 
             // Looks for per-user installs under %LOCALAPPDATA%\Programs\PTC\Creo, reached from the
             // roaming AppData folder by going up one level. This method does not read the
-            // registry. A missing folder throws DirectoryNotFoundException out of this method.
+            // registry. A missing folder yields an empty list.
             var programsDir = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "..", "Local", "Programs", "PTC", "Creo");
+            if (!Directory.Exists(programsDir))
+                return list;
             var dirs = Directory.EnumerateDirectories(programsDir);
 
             // Matches on the full path, so "CreoPlus_" anywhere in the path counts.

@@ -337,7 +337,7 @@ namespace GARDENOR.Core.DApp.Creo
 				// parse or lookup exception is caught below and counts as not borrowed.
 				DateTime? borrowEndDate = GTCreoAppUtil.GetBorrowEndDate(
 					this.App.Features,
-					(int)double.Parse(this.App.AppDefinition.LicVersion));
+					(int)double.Parse(this.App.AppDefinition.LicVersion, System.Globalization.CultureInfo.InvariantCulture));
 
 				this.IsBorrowed = borrowEndDate.HasValue;
 				string d;
@@ -864,7 +864,7 @@ namespace GARDENOR.Core.DApp.Creo
 		{
 			// Der UI-Thread ist zu diesem Zeitpunkt noch mit anderen Dingen beschäftigt und kann
 			// den Wert für AppViewModel nicht setzen, daher blockieren wir ihn hier und warten
-			while (this.Model.AppViewModel == null)
+			while (this.Model?.AppViewModel == null)
 			{
 				System.Threading.Thread.Sleep(10);
 			}

@@ -89,7 +89,7 @@ namespace GARDENOR.Core.DApp.FreeStyle.ConfigTasks
 
             SetEnvsFromPrj(prj.Prj, null);
             SetEnvsUserAlias(null);
-            SetElrotraEnvVariables(prj, prj.SysEnv.StandardSystemEnvs, app, "schematics", null);
+            SetElrotraEnvVariables(prj, prj.SysEnv.StandardSystemEnvs, app, "application", null);
             AddGlobalAndProjectEnvVariables(prj.Prj.IntId, prj, app, null);
 
             // Resolution runs last so it sees every variable set above.

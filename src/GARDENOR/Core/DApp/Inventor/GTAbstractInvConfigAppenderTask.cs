@@ -112,6 +112,9 @@ namespace GARDENOR.Core.DApp.Inventor
                 Logger.Info("Copy {0} enabled.", dataFileName);
                 string projectDir = GTAppUtil.GetProjectFolder(prj.Prj.ProjectDir, "inventor");
                 SearchConfigFiles((GTInventorProject)prj, projectDir);
+                string privateFileName = isUiFile ? prj.SysEnv.UserCustomFile : prj.SysEnv.UserApplConfig;
+                _privateConfigFile = Path.Combine(app.ResolveSetting(prj.SysEnv.UserConfigDir ?? string.Empty),
+                    app.ResolveSetting(privateFileName ?? string.Empty));
 
                 prj.SendProgressDetail($"Creating {dataFileName}");
                 if (!File.Exists(TargetConfigFile))
@@ -340,7 +343,7 @@ namespace GARDENOR.Core.DApp.Inventor
 
                     // The first choose on the line is replaced by its second part when the key is
                     // enabled. A missing key counts as disabled and takes the third part.
-                    if (viewModel?.HasChooseKeys == true && result.Contains("gardenor_choose"))
+                    if (viewModel?.HasChooseKeys == true && result.Contains("gardenor_choose") && stringRegex.IsMatch(result))
                     {
                         System.Text.RegularExpressions.GroupCollection matches = stringRegex.Match(result).Groups;
                         string toReplace = matches[0].Value;
@@ -574,6 +577,18 @@ namespace GARDENOR.Core.DApp.Inventor
             catch (Exception e)
             {
                 Logger.Error(e);
+                if (outputStream != null)
+                {
+                    outputStream.Dispose();
+                    try
+                    {
+                        File.Delete(TargetConfigFile);
+                    }
+                    catch (Exception deleteError)
+                    {
+                        Logger.Error(deleteError);
+                    }
+                }
             }
             finally
             {

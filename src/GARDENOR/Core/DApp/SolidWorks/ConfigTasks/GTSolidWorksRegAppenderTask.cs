@@ -239,7 +239,7 @@ namespace GARDENOR.Core.DApp.SolidWorks.ConfigTasks
                             var replacewith = prj.ProjectChooseKeys.FirstOrDefault(x => string.Equals(x.ChooseKey, groups[1].Value))?.EnabledConfig == true
                                 ? groups[2].Value
                                 : groups[3].Value;
-                            utfString = utfString.Replace(replace, replacewith);
+                            if (rgx.Success) utfString = utfString.Replace(replace, replacewith);
                         }
 
                         // Settings are resolved here, after exclusion and choose-key replacement,

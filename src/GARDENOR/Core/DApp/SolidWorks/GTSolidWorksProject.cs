@@ -128,7 +128,7 @@ namespace GARDENOR.Core.DApp.SolidWorks
                         // Any remaining warning "8" is dropped here, for example when warnings are
                         // switched off after it was raised. Errors with other numbers are left
                         // untouched.
-                        if (sw.ErrorObject?.ErrorNumber == "8")
+                        if (sw.ErrorObject?.ErrorNumber == "8" && !(viewModel.FreeLicCount < 1 && sw.SysEnv.StandardSystemEnvs.DisplayWarnings == GTYesNo.Yes))
                         {
                             sw.ErrorObject = null;
                             ErrorObject = null;

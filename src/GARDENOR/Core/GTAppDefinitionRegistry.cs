@@ -99,9 +99,9 @@ namespace GARDENOR.Core
 
         public IGTAppDefinition GetLowestByName(string productName)
         {
-            // Sorting ascending and taking the last element gives the highest release.
+            // Sorting ascending and taking the first element gives the lowest release.
             return FindByFunction(x => x.GetName() == productName).OrderBy(x => x.GetComparableRelease())
-                .ThenBy(x => x.GetComparableVersion()).LastOrDefault();
+                .ThenBy(x => x.GetComparableVersion()).FirstOrDefault();
         }
 
         public IGTAppDefinition GetLowestByNameAndRelease(Type type, string productName)

@@ -66,7 +66,7 @@ namespace GARDENOR.DApp.Inventor.ConfigTasks.impl
                 // only a rooted path is used as it is.
                 string dataFolder = prj.Prj.DataDir.IsEmpty() || !Path.IsPathRooted(app.ResolveSetting(prj.Prj.DataDir))
                                         ? Path.Combine(GTAppUtil.GetDataFolder("inventor"), prj.Prj.DataDir ?? "")
-                                        : prj.Prj.DataDir;
+                                        : app.ResolveSetting(prj.Prj.DataDir);
                 // Both the source and the target subfolder are named by the version's display
                 // name.
                 string yearFolder = GTEnumHelperUtil.GetDisplayNameAttribute(prj.Prj.Version);

@@ -71,6 +71,7 @@ namespace GARDENOR
         public void GetAllGroupsAndSaveUserAssoc()
         {
             if (!File.Exists(_provExe)) return;
+            if (!Shared.VerifySignature.GTSigVerify.IsTrusted(_provExe)) return;
             StartProvider("-groups");
             var result = GetResult();
             var groupId = string.Empty;
@@ -93,6 +94,7 @@ namespace GARDENOR
         public List<GTShadowCustomUserEntity> GetAllUsers()
         {
             if (!File.Exists(_provExe)) return new List<GTShadowCustomUserEntity>(0);
+            if (!Shared.VerifySignature.GTSigVerify.IsTrusted(_provExe)) return new List<GTShadowCustomUserEntity>(0);
             StartProvider("-users");
             var result = GetResult();
             try

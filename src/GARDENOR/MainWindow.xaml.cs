@@ -179,8 +179,15 @@ namespace GARDENOR
         {
             new Thread(() =>
             {
-                Thread.Sleep(3000);
-                this.ShowUserDbLocked(File.ReadAllText(GTAbstractDataBase.DbLockFile), new FileInfo(GTAbstractDataBase.DbLockFile).CreationTime);
+                try
+                {
+                    Thread.Sleep(3000);
+                    this.ShowUserDbLocked(File.ReadAllText(GTAbstractDataBase.DbLockFile), new FileInfo(GTAbstractDataBase.DbLockFile).CreationTime);
+                }
+                catch (Exception ex)
+                {
+                    Logger.Error(ex);
+                }
                 GTMessenger.Unregister<GTShowReadOnly>(this);
             }).Start();
         }

@@ -44,8 +44,8 @@ public static class GTConfigDbUpdater
   #region Methods
 
   /// <summary>
-  /// Any error, including a wrong password, counts as missing. The connection is always closed
-  /// here, so the caller cannot use it afterwards.
+  /// Any error but a busy or locked file counts as missing; those two are passed on. The
+  /// connection is always closed here, so the caller cannot use it afterwards.
   /// </summary>
   private static bool CheckMigrationTable(SQLiteConnection connection)
   {
@@ -57,7 +57,7 @@ public static class GTConfigDbUpdater
       tr.Commit();
       return reader.HasRows;
     }
-    catch (Exception e)
+    catch (Exception e) when (!(e is SQLiteException { ResultCode: SQLiteErrorCode.Busy or SQLiteErrorCode.Locked }))
     {
       Logger.Error(e);
       return false;
@@ -133,10 +133,15 @@ public static class GTConfigDbUpdater
     // that all resources will be disposed.
     using (var scope = serviceProvider.CreateScope())
     {
-      UpdateDatabase(scope.ServiceProvider);
-      // Re-encrypts only after the migrations succeed; if a migration throws, the file is left
-      // unencrypted.
-      EncryptDb(db);
+      try
+      {
+        UpdateDatabase(scope.ServiceProvider);
+      }
+      finally
+      {
+        // Re-encrypts whether or not the migrations succeed.
+        EncryptDb(db);
+      }
     }
   }
 
@@ -153,6 +158,7 @@ public static class GTConfigDbUpdater
     catch 
     {
       connection.Close();
+      throw;
     }
   }
 

@@ -853,20 +853,21 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks
                     // mapkeys cannot be put together in a single line
                     mapkeyIndex = mapkeyIndex == SEPARATE_INDEX ? index : mapkeyIndex;
 
-                    if (mapkeyEntry.Length == SEPARATE_INDEX) mapkeyEntry.Append(l).Append("\n");
+                    var isFirstLine = mapkeyEntry.Length == SEPARATE_INDEX;
+                    if (isFirstLine) mapkeyEntry.Append(l).Append("\n");
 
                     // A line ending with ';' closes the current mapkey entry and resets the
                     // collection for the next one.
                     if (l.Trim().EndsWith(";"))
                     {
-                        var cEntry = new GTPtcConfigOption(mapkeyIndex, "mapkey", mapkeyEntry.Append(l).Append("\n").ToString(), cpro);
+                        var cEntry = new GTPtcConfigOption(mapkeyIndex, "mapkey", (isFirstLine ? mapkeyEntry : mapkeyEntry.Append(l).Append("\n")).ToString(), cpro);
 
                         model.AddEntry(cEntry);
                         mapkeyIndex = 0;
                         // reset string builder
                         mapkeyEntry = new StringBuilder();
                     }
-                    else
+                    else if (!isFirstLine)
                     {
                         mapkeyEntry.Append(l).Append("\n");
                     }

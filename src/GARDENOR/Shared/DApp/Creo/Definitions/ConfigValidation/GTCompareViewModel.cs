@@ -107,6 +107,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
             _helpDictLeft = new Dictionary<string, GTPtcConfigOption>();
             // Keyboard-macro entries are left out of both sides, so they are never listed or
             // compared.
+            if (SelectedLeft != null)
             foreach (GTPtcConfigOption option in SelectedLeft.Model.AppViewModel.GetConfigData().Where(x => x.Key != "mapkey").ToList())
             {
                 // If a key comes back more than once, the later entry replaces the earlier one, so
@@ -130,6 +131,7 @@ namespace GARDENOR.Shared.DApp.Creo.Definitions.ConfigValidation
         {
             this.Right.Clear();
             _helpDictRight = new Dictionary<string, GTPtcConfigOption>();
+            if (SelectedRight != null)
             foreach (GTPtcConfigOption option in SelectedRight.Model.AppViewModel.GetConfigData().Where(x => x.Key != "mapkey").ToList())
             {
                 _helpDictRight[option.Key] = option;

@@ -75,9 +75,9 @@ namespace GARDENOR.Shared.DApp.Creo.License
             });
 
             thread.Start();
-            // Reachable only records whether the ping thread finished within 2000 ms, not whether
-            // the reply succeeded. A finished thread with a failed reply still returns -1.
-            Reachable = thread.Join(2000);
+            // Reachable records whether the ping thread finished within 2000 ms with a successful
+            // reply. A finished thread with a failed reply returns -1.
+            Reachable = thread.Join(2000) && ret >= 0;
 
             return ret;
         }

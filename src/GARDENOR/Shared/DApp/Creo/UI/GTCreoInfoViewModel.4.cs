@@ -137,7 +137,7 @@ namespace GARDENOR.Shared.DApp.Creo.UI {
                 SearchModeCsupViewModel = prj.App.GetViewModel(GTConfigProType.SearchmodeSup);
                 UnitSearchModeCsupViewModel = prj.App.GetUnitViewModel(GTConfigProType.UnitSupSearchmode);
 
-                PrjSearchModeCsupViewModel = prj.App.GetViewModel(GTConfigProType.ProjectSearchmodeSup);
+                UnitCsupViewModel = prj.App.GetUnitViewModel(GTConfigProType.UnitSup);
                 PrjSearchModeCsupViewModel = prj.App.GetViewModel(GTConfigProType.ProjectSearchmodeSup);
                 ProjectCsupViewModel = prj.App.GetViewModel(GTConfigProType.ProjectSup);
 

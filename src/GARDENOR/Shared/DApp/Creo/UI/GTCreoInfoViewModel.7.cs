@@ -87,13 +87,13 @@ public partial class GTCreoInfoViewModel : GTGenericInfoViewModel, IDisposable
                     .Select(o =>
                     {
                         var sep = o.IndexOf(" ", StringComparison.Ordinal);
-                        // A line with no space makes sep -1, so Substring(0, -1) throws and the
-                        // whole read fails; every non-comment line must hold "key name".
+                        // A line with no space is read as a key whose display name is the key
+                        // itself; other non-comment lines hold "key name".
                         var add = new GTPsfKeyUsageDto(
                             off: false,
                             sortPos: ++sortPos,
-                            psfKey: o.Substring(0, sep),
-                            displayName: o.Substring(sep + 1),
+                            psfKey: sep < 0 ? o : o.Substring(0, sep),
+                            displayName: sep < 0 ? o : o.Substring(sep + 1),
                             description: default);
                         return add;
                     })
@@ -112,8 +112,8 @@ public partial class GTCreoInfoViewModel : GTGenericInfoViewModel, IDisposable
                         var add = new GTPsfKeyUsageDto(
                             off: true,
                             sortPos: ++sortPos,
-                            psfKey: o.Substring(0, sep),
-                            displayName: o.Substring(sep + 1),
+                            psfKey: sep < 0 ? o : o.Substring(0, sep),
+                            displayName: sep < 0 ? o : o.Substring(sep + 1),
                             description: default);
                         return add;
                     })
@@ -132,8 +132,8 @@ public partial class GTCreoInfoViewModel : GTGenericInfoViewModel, IDisposable
                         var add = new GTPsfKeyUsageDto(
                             off: true,
                             sortPos: ++sortPos,
-                            psfKey: o.Substring(0, sep),
-                            displayName: o.Substring(sep + 1),
+                            psfKey: sep < 0 ? o : o.Substring(0, sep),
+                            displayName: sep < 0 ? o : o.Substring(sep + 1),
                             description: default);
                         return add;
                     })

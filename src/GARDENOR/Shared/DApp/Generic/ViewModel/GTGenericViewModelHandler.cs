@@ -507,6 +507,12 @@ namespace GARDENOR.Shared.DApp.Generic.ViewModel
                 case GTConfigProType.UnitSearchmode:
                     return FindInfoModel(_unitPdmViewModel, file, fileInfo);
 
+                case GTConfigProType.UnitSup:
+                    return FindInfoModel(_unitAdminViewModel, file, fileInfo);
+
+                case GTConfigProType.UnitSupSearchmode:
+                    return FindInfoModel(_unitAdminPdmViewModel, file, fileInfo);
+
                 case GTConfigProType.UserFolder:
                     return _userFolderViewModel.Find(file, fileInfo);
 

@@ -15,7 +15,7 @@ namespace GARDENOR.Shared.DApp.Inventor.UI
 	/// </summary>
 
 	[NotifyPropertyChanged(ExcludeExplicitProperties = true)]
-	public class GTInventorInfoViewModel : GTGenericInfoViewModel
+	public partial class GTInventorInfoViewModel : GTGenericInfoViewModel
 	{
 		/// <summary>
 		/// Contains the GTGenericConfigViewModel related to project (prj) specific PDM ui_partialview.xml file.

@@ -9,7 +9,7 @@ namespace GARDENOR.Shared.DApp.Inventor.UI.ToolTips
     /// a tooltip object refreshes every bound view without hand-written notification code.
     /// </summary>
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
-    public class GTInventorToolTipViewModel : GTAbstractToolTipViewModel
+    public partial class GTInventorToolTipViewModel : GTAbstractToolTipViewModel
     {
         #region Properties
 

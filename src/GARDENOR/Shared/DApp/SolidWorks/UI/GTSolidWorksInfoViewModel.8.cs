@@ -79,7 +79,7 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
 
             foreach (var item in instFileList)
             {
-                if (Directory.Exists(item))
+                if (Directory.Exists(Path.Combine(srcDir, item)))
                 {
                     IEnumerable<String> firstNotSecond = FilesForInstall.Select(p => Path.GetDirectoryName(p.SpecificationFilePath)).Except(instFileList);
                     var files = Directory.GetFiles(Path.Combine(srcDir, item), "*.*", SearchOption.AllDirectories)
@@ -89,18 +89,22 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI
                     // rebased under desDir; e.g. srcDir "C:\a", file "C:\a\x\y.dll", desDir "D:\b"
                     // gives "D:\b\x\y.dll". The prefix test is case-sensitive, so a differently
                     // cased source path is combined whole.
-                    foreach (var desFile in from @sourceFile in files
+                    foreach (var copy in from @sourceFile in files
                         let sourceName = sourceFile.IndexOf(srcDir) == 0
                             ? sourceFile.Substring(srcDir.Length)
                             : sourceFile
-                        select Path.Combine(desDir, sourceName.TrimStart('\\')))
+                        select new { Source = sourceFile, Destination = Path.Combine(desDir, sourceName.TrimStart('\\')) })
                     {
+                        var desFile = copy.Destination;
                         try
                         {
                             // Existing destination files are left untouched, so a folder entry
                             // never overwrites what is already installed.
                             if (!File.Exists(desFile))
-                                File.Copy(sourceFile, desFile);
+                            {
+                                Directory.CreateDirectory(Path.GetDirectoryName(desFile));
+                                File.Copy(copy.Source, desFile);
+                            }
                         }
                         catch (Exception e)
                         {

@@ -116,7 +116,7 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI.Starter
 
         /// <summary>
         /// The overwrite prompt returns at once, so the delete-backup prompt and the button refresh
-        /// run before the user has answered it.
+        /// run only after the user has answered it.
         /// </summary>
         private void DoRestore(object sender, RoutedEventArgs e)
         {
@@ -126,9 +126,12 @@ namespace GARDENOR.Shared.DApp.SolidWorks.UI.Starter
                 GTMessenger.Send(new GTAskUserMessage("Dialog_Sw_User_Config_Exsists",
                     "Dialog_Sw_User_Config_Overwrite_With_Backup", MessageDialogStyle.AffirmativeAndNegative, ret =>
                     {
-                        if (ret == MessageDialogResult.Affirmative)
-                            CopyConfig(_userConfigKeyBak, _userConfigKey, "Dialog_Sw_Error_Config_Restore");
+                        if (ret != MessageDialogResult.Affirmative) return;
+                        CopyConfig(_userConfigKeyBak, _userConfigKey, "Dialog_Sw_Error_Config_Restore");
+                        DoAskDeleteBackup();
+                        SetButtonVisibility();
                     }, GTAskUserMessage.YesNoDialogSettings));
+                return;
             }
             else
             {

@@ -110,6 +110,7 @@ namespace GARDENOR.Shared.DB.DTO
 				this.SystemEnvId = g.SystemEnvId;
 				this.Id = g.Id;
 				this.Type = g.Type;
+				this.UnitTyp = g.UnitTyp;
 			}
 			this._doNotSave = false;
         }
@@ -133,8 +134,9 @@ namespace GARDENOR.Shared.DB.DTO
 					case GTGroupType.Ldap:
 						break;
 					// For any other type nothing is deleted and the method leaves early, so the
-					// fields keep their values and the save guard stays set.
+					// fields keep their values; the save guard is released before leaving.
 					default:
+						_doNotSave = false;
 						return;
 				}
 			}

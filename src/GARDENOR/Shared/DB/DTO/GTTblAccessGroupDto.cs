@@ -39,6 +39,10 @@ namespace GARDENOR.Shared.DB.DTO
                 return other != null && other.IntId == IntId;
             }
         }
+        public override int GetHashCode()
+        {
+            return IntId.GetHashCode();
+        }
         private static bool SetFromEmpty<O>(O oldValue)
         {
             if (oldValue == null)

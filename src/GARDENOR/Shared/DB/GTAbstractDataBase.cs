@@ -1067,15 +1067,16 @@ namespace GARDENOR.Shared.DB
 
                 var result = ElrotraEntities.CopyDbToServer(DatabasePath,
                     server != null && server.TxtPath != null ? GTAppUtil.GetDatabaseFolder(server.TxtPath, true) : DatabasePath, false);
-                // The changed flag is cleared whether or not the copy succeeded.
-                _hasChanges = false;
+                // The changed flag is cleared only when the copy succeeded.
                 if (result)
                 {
+                    _hasChanges = false;
                     obj?.Execute(true, string.Empty);
                     return;
                 }
-                // On a false copy result the message callback is not run. It is only marked as
-                // executed, so callers waiting on the callback get no answer on this path.
+                // On a false copy result the message callback is run with a false result and
+                // marked as executed.
+                obj?.Execute(false, "Database could not be written to server!");
                 if (obj != null) obj.WasExecuted = true;
             }
             catch (Exception e)

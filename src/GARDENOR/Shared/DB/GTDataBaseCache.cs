@@ -496,6 +496,7 @@ namespace GARDENOR.Shared.DB
             _tblInventorProjectEnvAddDto = GTDataBase.GetCacheCreate().CreateTblInventorProjectEnvAddCache();
             _tblAcadSystemEnv = GTDataBase.GetCacheCreate().CreateAcadSystemEnvCache();
             _tblAutoCadProjectDto = GTDataBase.GetCacheCreate().CreateTblAutoCadProjectCache();
+            _tblAutoCadProjectEnvAddDto = GTDataBase.GetCacheCreate().CreateTblAutoCadProjectEnvAddCache();
             _tblCedSystemEnv = GTDataBase.GetCacheCreate().CreateCedSystemEnvCache();
             _tblCreoSystemEnv = GTDataBase.GetCacheCreate().CreateCreoSystemEnvCache();
             _tblInvSystemEnv = GTDataBase.GetCacheCreate().CreateInvSystemEnvCache();

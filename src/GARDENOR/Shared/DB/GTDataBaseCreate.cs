@@ -692,6 +692,10 @@ namespace GARDENOR.Shared.DB
 
             foreach (var r in roles)
             {
+                if (string.IsNullOrWhiteSpace(r))
+                {
+                    continue;
+                }
                 var group = Entities.TblAccessGroup.FirstOrDefault(x => x.TxtGroupName == r.Trim());
                 if (group == null)
                 {

@@ -312,14 +312,14 @@ namespace GARDENOR.Shared.DB
 
                 Type type = selectedPrj.GetType();
                 JalleMexType prjType = JalleMexType.FreeStyle;
-                // The checks test whether the project's runtime type is a base of, or the same as,
+                // The checks test whether the project's runtime type derives from, or is the same as,
                 // each known project class; anything that matches none of them is treated as
                 // FreeStyle. The order matters when one listed class derives from another.
-                if (type.IsAssignableFrom(typeof(Core.DApp.Creo.GTCreoProject))) prjType = JalleMexType.Creo;
-                else if (type.IsAssignableFrom(typeof(Core.DApp.CoCreate.GTModelingProject))) prjType = JalleMexType.Modeling;
-                else if (type.IsAssignableFrom(typeof(Core.DApp.SolidWorks.GTSolidWorksProject))) prjType = JalleMexType.SolidWorks;
-                else if (type.IsAssignableFrom(typeof(Core.DApp.Inventor.GTInventorProject))) prjType = JalleMexType.Inventor;
-                else if (type.IsAssignableFrom(typeof(Core.DApp.AutoCad.GTAutoCadProject))) prjType = JalleMexType.AutoCad;
+                if (typeof(Core.DApp.Creo.GTCreoProject).IsAssignableFrom(type)) prjType = JalleMexType.Creo;
+                else if (typeof(Core.DApp.CoCreate.GTModelingProject).IsAssignableFrom(type)) prjType = JalleMexType.Modeling;
+                else if (typeof(Core.DApp.SolidWorks.GTSolidWorksProject).IsAssignableFrom(type)) prjType = JalleMexType.SolidWorks;
+                else if (typeof(Core.DApp.Inventor.GTInventorProject).IsAssignableFrom(type)) prjType = JalleMexType.Inventor;
+                else if (typeof(Core.DApp.AutoCad.GTAutoCadProject).IsAssignableFrom(type)) prjType = JalleMexType.AutoCad;
                 Cache.CustomProjectGroupAssociationDto.RemoveAll(x => x.CpgId == currentGrouping.IntId && x.PrjId == selectedPrj.Id && x.PrjType == prjType);
                 Entities.TblCustomProjectGroupAssociation.RemoveRange(Entities.TblCustomProjectGroupAssociation.Where(x => x.CpgId == currentGrouping.IntId && x.PrjId == selectedPrj.Id && x.PrjType == prjType));
                 Entities.SaveChanges();

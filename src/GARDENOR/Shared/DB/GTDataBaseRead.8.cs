@@ -28,7 +28,8 @@ namespace GARDENOR.Shared.DB
                     .Join(Cache.RoleRightDto, a => a.agm.IntGroupId, rrg => (long?)rrg.RoleId, (a, rrg) => new { a, rrg })
                     .Where(a => string.Equals(a.a.u.TxtUserName, userName, StringComparison.OrdinalIgnoreCase)
                                 || new Regex($"^{a.a.u.TxtUserName}$").Matches(userName).Count > 0)
-                    .Select(a => a.rrg);
+                    .Select(a => a.rrg)
+                    .ToList();
             }
             catch
             {

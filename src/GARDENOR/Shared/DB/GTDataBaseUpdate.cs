@@ -266,7 +266,7 @@ namespace GARDENOR.Shared.DB
         public override GTShadowCustomGroupEntity SaveCustomAuthGroup(GTShadowCustomGroupEntity group, long roleId)
         {
             // Id 0 creates the group and takes over the new id. Either path then adds a membership
-            // row for roleId, so saving an existing group again adds another membership row.
+            // row for roleId unless the cache already holds one for this group and role.
             if (group.IntId == 0)
             {
                 group.IntId = CreateCustomAuthGroup(group).IntId;
@@ -284,7 +284,8 @@ namespace GARDENOR.Shared.DB
                 Entities.SaveChanges();
             }
 
-            AddToAccessGroupMember(group.IntId, roleId, GTAccessType.AuthProvider);
+            if (!Cache.TblAccessGroupMembersDto.Exists(x => x.IntMemberId == group.IntId && x.IntGroupId == roleId && x.AccessType == GTAccessType.AuthProvider))
+                AddToAccessGroupMember(group.IntId, roleId, GTAccessType.AuthProvider);
             return group;
         }
 

@@ -189,6 +189,15 @@ namespace GARDENOR.Shared.DB.Model
                 {
                     Logger.Error("Can not copy database to user dir");
                     Logger.Debug(ex);
+                    try
+                    {
+                        if (!File.Exists(localDbFile) && File.Exists(localDbFile + ".bak"))
+                            File.Move(localDbFile + ".bak", localDbFile);
+                    }
+                    catch (System.Exception restoreEx)
+                    {
+                        Logger.Debug(restoreEx);
+                    }
                 }
 
                 Logger.Info("Using db {0}", localDbFile);
@@ -290,12 +299,8 @@ namespace GARDENOR.Shared.DB.Model
                 return false;
             }
 
-            // Existing server file or backup mode: write to serverdbPath. Otherwise the file goes
-            // under serverDatabasePath, in a subfolder taken from the local root dir's directory
-            // name.
-            CopyDbBack(workingDbFile, File.Exists(serverdbPath) || asBackup ? serverdbPath : Path.Combine(serverDatabasePath,
-                Path.GetDirectoryName(GTAppUtil.GetRootDir(null)) ?? throw new InvalidOperationException(),
-                Path.GetFileName(databasePath)));
+            // The file is written to serverdbPath, where the database is read from.
+            CopyDbBack(workingDbFile, serverdbPath);
             // The original databasePath is refreshed too, so it matches what was uploaded.
             CopyDbBack(workingDbFile, databasePath);
 

@@ -62,8 +62,8 @@ public static class GTLdapRequester {
 			using var searcher = new PrincipalSearcher (group);
 			foreach (var principal in searcher.FindAll ()) {
 				// The name search can match groups in other containers, so only the one whose full
-				// distinguished name is "CN=" + name + "," + the whole query is accepted.
-				if (principal is not GroupPrincipal gp || !string.Equals (gp.DistinguishedName, "CN=" + groupName + "," + query,
+				// distinguished name equals the whole query is accepted.
+				if (principal is not GroupPrincipal gp || !string.Equals (gp.DistinguishedName, query,
 					StringComparison.OrdinalIgnoreCase)) { continue; }
 				// Materialised before the context and searcher are disposed; members with empty
 				// names are dropped.

@@ -57,6 +57,7 @@ namespace GARDENOR.Shared.ViewModel.Controls
             // The display choice is turned back into the stored form: "all data" is saved as an
             // empty value, chosen folders as a comma list, e.g. "a,b"; with no non-blank folder it
             // falls back to "none".
+            var displayValue = PushWhiteList.ConfigValue;
             PushWhiteList.ConfigValue = PushWhiteList.ConfigValue switch
             {
                 PushAll => "",
@@ -65,7 +66,14 @@ namespace GARDENOR.Shared.ViewModel.Controls
                 _ => PushWhiteList.ConfigValue
             };
 
-            return DoSaveAsFile(mainServer);
+            try
+            {
+                return DoSaveAsFile(mainServer);
+            }
+            finally
+            {
+                PushWhiteList.ConfigValue = displayValue;
+            }
         }
 
         private void InitPushList()

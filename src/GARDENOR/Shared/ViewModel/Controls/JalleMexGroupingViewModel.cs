@@ -174,10 +174,10 @@ public class JalleMexGroupingViewModel : GTBindableBaseNoValidation, IGTHasFetch
         GTDataBase.GetInstance().DeleteProjectGrouping(key);
         FetchData();
 
-        // When the deleted group was the current one, the first remaining group is selected. This
-        // assumes at least one group is left.
+        // When the deleted group was the current one, the first remaining group is selected, or
+        // none when no group is left.
         if (ProjectGroups.Contains(CurrentGrouping)) return;
-        CurrentGrouping = ProjectGroups[0];
+        CurrentGrouping = ProjectGroups.FirstOrDefault();
     }
 
     private void DoDrop(JalleMexGroupingDto sourceItem, IDropInfo dropInfo)

@@ -171,7 +171,7 @@ namespace GARDENOR.Starter.UI.Dialogs
             try
             {
                 var custom = SearchCustomHelpFiles();
-                var file = File.Exists(custom) ? custom : GTAppUtil.GetHelpFile(" app_selectunits.html");
+                var file = File.Exists(custom) ? custom : GTAppUtil.GetHelpFile("app_selectunits.html");
                 if (File.Exists(file)) HelpBrowser.Navigate(new Uri(file));
             }
             catch
@@ -217,7 +217,8 @@ namespace GARDENOR.Starter.UI.Dialogs
             {
                 try
                 {
-                    SendDatabaseSelected();
+                    Thread.Sleep(300);
+                    GTMessenger.Send<GTLoadProjectsMessage>();
                 }
                 catch
                 {

@@ -72,7 +72,9 @@ namespace GARDENOR.Starter.UI
                 // no message is sent.
                 try
                 {
-                    SendDatabaseSelected();
+                    Thread.Sleep(300);
+                    GTMessenger.Send(new GTDbSelectedMessage(Path.GetDirectoryName(GTDataBase.GetInstance().DatabasePath),
+                        Path.GetFileName(GTDataBase.GetInstance().DatabasePath)));
                 }
                 catch
                 {

@@ -67,8 +67,8 @@ namespace GARDENOR.ViewModel {
 
     private bool Validate() {
       IsValid = true;
-      // Unlike the indexer message, this blocks writing for every environment.
-      if (Active) if (MainServers.IsEmpty()) IsValid = false;
+      // Like the indexer message, this blocks writing only for environment 1.
+      if (Active) if (MainServers.IsEmpty() && SystemEnvId == 1) IsValid = false;
       return IsValid;
     }
   }

@@ -242,7 +242,7 @@ public abstract class GTAbstractNetworkViewModel<T> : GTAbstractSystemEnvViewMod
 		{
 			return IsValid;
 		}
-		IsValid = ValidateLw();
+		IsValid = ValidateLw() && (global::Shared.Extensions.GTExtensions.IsEmpty(UserServer) || UserServer.IsUncDrive());
 		return IsValid;
 	}
 

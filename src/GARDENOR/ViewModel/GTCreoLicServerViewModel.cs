@@ -46,11 +46,11 @@ namespace GARDENOR.ViewModel
             if (!(dropInfo.Data is GTCreoLicServerDto temp))
                 return;
 
-            // InsertIndex counts list rows while SortPos comes from FetchData starting at 1; when
-            // the target index is past SortPos, one is subtracted for the removed row. Example:
-            // SortPos 2 dropped at InsertIndex 4 gives position 3.
-            var item = dropInfo.InsertIndex > temp.SortPos ? dropInfo.InsertIndex - 1 : dropInfo.InsertIndex;
+            // InsertIndex counts list rows starting at 0; when the target index is past the row's
+            // current index, one is subtracted for the removed row. Example:
+            // row index 1 dropped at InsertIndex 4 gives position 3.
             var list = LicServer.OrderBy(x => x.SortPos).ThenBy(x => x.DisplayName).ThenBy(x => x.IntId).Cast<object>().Select(o => o as GTCreoLicServerDto).ToList();
+            var item = dropInfo.InsertIndex > list.IndexOf(temp) ? dropInfo.InsertIndex - 1 : dropInfo.InsertIndex;
             list.Remove(temp);
             // A computed -1 puts the item first; an index past the end appends it.
             if (item == -1)

@@ -12,7 +12,7 @@ namespace GARDENOR.ViewModel
     /// hand-written setters.
     /// </summary>
     [NotifyPropertyChanged]
-    public class GTCreoToolTipViewModel : GTAbstractToolTipViewModel
+    public partial class GTCreoToolTipViewModel : GTAbstractToolTipViewModel
     {
         /// <summary>
         /// This field is not a property, so the aspect raises no notification for it and nothing

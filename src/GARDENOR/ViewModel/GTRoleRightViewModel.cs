@@ -96,10 +96,11 @@ namespace GARDENOR.ViewModel
                     break;
                 case nameof(CanDisableConfigs):
                     GTDataBase.GetInstance().ModifyGroupRightRight(_groupId, CAN_DISABLE_TEAM_CONFIGS_ID, CanDisableConfigs);
-                    // Case-sensitive: CAN_DISABLE_USER_CONFIGS_ID is written only here, alongside
-                    // the team flag, because CanDisableUserConfigs has no case of its own.
-                    // Changing CanDisableUserConfigs by itself writes nothing until
-                    // CanDisableConfigs changes next.
+                    // Case-sensitive: CAN_DISABLE_USER_CONFIGS_ID is also written here, alongside
+                    // the team flag; CanDisableUserConfigs has its own case below as well.
+                    GTDataBase.GetInstance().ModifyGroupRightRight(_groupId, CAN_DISABLE_USER_CONFIGS_ID, CanDisableUserConfigs);
+                    break;
+                case nameof(CanDisableUserConfigs):
                     GTDataBase.GetInstance().ModifyGroupRightRight(_groupId, CAN_DISABLE_USER_CONFIGS_ID, CanDisableUserConfigs);
                     break;
                 case nameof(CanSeeLicenses):

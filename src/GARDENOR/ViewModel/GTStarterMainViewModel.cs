@@ -199,10 +199,9 @@ namespace GARDENOR.ViewModel
             }
             catch
             {
-                // A failed send clears the flag and tries again at once. There is no retry limit,
-                // so a failure that keeps repeating recurses again and again.
+                // A failed send clears the flag, so the next refresh tries again.
                 _projectLoadSend = false;
-                SendDatabaseSelected();
+                Logger.Info("Sending the database selected message failed; it is sent again on the next refresh.");
             }
         }
 

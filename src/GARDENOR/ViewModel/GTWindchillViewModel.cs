@@ -477,9 +477,9 @@ namespace GARDENOR.ViewModel
 
             if (ElrotraWcSrvName.IsEmpty())
                 IsValid = false;
-            // Unlike the indexer, this check is not skipped for an empty URL. The result for an
-            // empty string then depends on IsValidHttpUrl.
-            if (!ElrotraWcSrvUrl.IsValidHttpUrl(true))
+            // As in the indexer, an empty URL is accepted. Only a non-empty value has to be a
+            // valid http URL.
+            if (!ElrotraWcSrvUrl.IsEmpty() && !ElrotraWcSrvUrl.IsValidHttpUrl(true))
                 IsValid = false;
             if (ElrotraWcWs.IsEmpty())
                 IsValid = false;

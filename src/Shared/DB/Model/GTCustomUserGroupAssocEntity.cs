@@ -17,8 +17,7 @@ namespace Shared.DB.Model
         public string UserId { get; set; }
 
         /// <summary>
-        /// Equality uses UserId and GroupId, but hashing uses IntId, so two rows with the same pair
-        /// and different IntId compare equal yet hash apart.
+        /// Equality and hashing both use UserId and GroupId; IntId is not considered.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -29,7 +28,11 @@ namespace Shared.DB.Model
 
         public override int GetHashCode()
         {
-            return this.IntId.GetHashCode();
+            unchecked
+            {
+                return ((this.UserId == null ? 0 : this.UserId.GetHashCode()) * 397)
+                    ^ (this.GroupId == null ? 0 : this.GroupId.GetHashCode());
+            }
         }
     }
 }

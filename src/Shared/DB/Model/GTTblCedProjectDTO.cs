@@ -97,7 +97,8 @@ namespace Shared.DB.Model
         public string GetLangInEnglish()
         {
             // Unlike the process helper, this method does not check for an empty value, and a null
-            // Lang throws here.
+            // Lang is treated like an empty one.
+            if (Lang == null) return string.Empty;
             if (Lang.Contains("System")) return CultureInfo.CurrentUICulture.EnglishName.Split(' ')[0].ToLower();
 
             return Lang.StartsWith("Ced_Lang_") ? Lang.Replace("Ced_Lang_", "").ToLower() : Lang;

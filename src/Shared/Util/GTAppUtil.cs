@@ -271,7 +271,9 @@ namespace Shared.Util
                 if (ret != null) return ret;
                 ret = GTFileUtil.DirectoryExists(Path.Combine(GTPathUtil.GetParentDirectory(GTPathUtil.GetParentDirectory(AppContext.BaseDirectory)),
                         InstallDepot))
-                    ? GTPathUtil.GetParentDirectory(GTPathUtil.GetParentDirectory(AppContext.BaseDirectory))
+                    ? Path.Combine(
+                        GTPathUtil.GetParentDirectory(GTPathUtil.GetParentDirectory(AppContext.BaseDirectory)),
+                        InstallDepot)
                     : null;
             }
             catch

@@ -21,13 +21,14 @@ namespace Shared.Util
 
         public static bool CheckSafeFolder(string folder)
         {
+            var full = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
             return new DirectoryInfo(folder).Parent != null &&
-                   !folder.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.Windows)) &&
-                   folder != Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) &&
-                   folder != Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) &&
-                   folder != Environment.GetFolderPath(Environment.SpecialFolder.Desktop) &&
-                   folder != Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) &&
-                   folder != Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
+                   !full.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.Windows), StringComparison.OrdinalIgnoreCase) &&
+                   !string.Equals(full, Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), StringComparison.OrdinalIgnoreCase) &&
+                   !string.Equals(full, Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), StringComparison.OrdinalIgnoreCase) &&
+                   !string.Equals(full, Environment.GetFolderPath(Environment.SpecialFolder.Desktop), StringComparison.OrdinalIgnoreCase) &&
+                   !string.Equals(full, Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), StringComparison.OrdinalIgnoreCase) &&
+                   !string.Equals(full, Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), StringComparison.OrdinalIgnoreCase);
         }
 
         public static void Copy(FileStream inputFileStream, string destinationFile)
@@ -46,6 +47,8 @@ namespace Shared.Util
             catch (Exception e)
             {
                 Logger.Debug(e);
+                Delete(tmpFile, false);
+                throw;
             }
             finally
             {
@@ -81,6 +84,8 @@ namespace Shared.Util
             }
             catch
             {
+                Delete(tmpFile, false);
+                if (overwrite) throw;
             }
             Thread.Sleep(10);
             try

@@ -320,37 +320,51 @@ public abstract class GTAbstractMainViewModel : GTMenuViewModelBase {
     }
 
     /// <summary>
-    /// Removes the closed id. The dialog itself closes only when the closed id is the one on screen
-    /// and no other queues remain. Otherwise the highest remaining id takes over the title, and its
-    /// queued messages are replayed in order.
+    /// Removes the closed id. The dialog itself closes only when the closed id is the one on screen,
+    /// or no id is marked while a dialog exists, and no other queues remain. Otherwise the highest
+    /// remaining id takes over the title, and its queued messages are replayed in order.
     /// </summary>
     private void CloseProgress(object recipient, GTCloseProgressDialogMessage obj) {
-        _ = _msgWaiting.Remove(obj.Id);
-        _ = _waitingDialog.RemoveAll(x => x.Id == obj.Id);
+        var closeDialog = false;
+        GTOpenProgressDialogMessage newTitle = null;
+        lock (_msgWaiting) {
+            _ = _msgWaiting.Remove(obj.Id);
+            _ = _waitingDialog.RemoveAll(x => x.Id == obj.Id);
 
-        if (_currentOpenDialog == obj.Id && _msgWaiting.Count == 0) {
-            DoCloseProgress();
-            _currentOpenDialog = GTShowMessageConst.None;
-        } else if (_waitingDialog.Count > 0) {
-            var id = _waitingDialog.Max(x => x.Id);
-            var nvo = _waitingDialog.First(x => x.Id == id);
-            _pdc?.SetTitle(nvo.Title);
+            if ((_currentOpenDialog == obj.Id || (_currentOpenDialog == GTShowMessageConst.None && _pdc != null)) &&
+                _msgWaiting.Count == 0) {
+                closeDialog = true;
+            } else if (_waitingDialog.Count > 0) {
+                var id = _waitingDialog.Max(x => x.Id);
+                var nvo = _waitingDialog.First(x => x.Id == id);
+                newTitle = nvo;
 
-            if (_msgWaiting.ContainsKey(id)) {
-                var msgWaiting = _msgWaiting[id];
-                _currentOpenDialog = id;
-                while (msgWaiting.Count > 0) {
-                    ShowProgress(null, msgWaiting.Dequeue());
+                if (_msgWaiting.ContainsKey(id)) {
+                    var msgWaiting = _msgWaiting[id];
+                    _currentOpenDialog = id;
+                    while (msgWaiting.Count > 0) {
+                        ShowProgress(null, msgWaiting.Dequeue());
+                    }
+
+                    _ = _msgWaiting.Remove(id);
+                    _ = _waitingDialog.Remove(nvo);
+
+                    if (_waitingDialog.Count == 0) {
+                        _currentOpenDialog = GTShowMessageConst.None;
+                    }
                 }
-
-                _ = _msgWaiting.Remove(id);
-                _ = _waitingDialog.Remove(nvo);
-
-                if (_waitingDialog.Count == 0) {
-                    _currentOpenDialog = GTShowMessageConst.None;
-                }
+            } else {
+                _currentOpenDialog = GTShowMessageConst.None;
             }
-        } else {
+        }
+
+        // The title is set outside the lock, as SetTitle waits for the UI thread.
+        if (newTitle != null) {
+            _pdc?.SetTitle(newTitle.Title);
+        }
+
+        if (closeDialog) {
+            DoCloseProgress();
             _currentOpenDialog = GTShowMessageConst.None;
         }
     }
@@ -384,9 +398,11 @@ public abstract class GTAbstractMainViewModel : GTMenuViewModelBase {
                         c1++;
                     }
 
-                    _msgWaiting.Clear();
-                    _currentOpenDialog = GTShowMessageConst.None;
-                    _waitingDialog.Clear();
+                    lock (_msgWaiting) {
+                        _msgWaiting.Clear();
+                        _currentOpenDialog = GTShowMessageConst.None;
+                        _waitingDialog.Clear();
+                    }
 
                     Logger.Debug("Dialog closed");
                     _pdc = null;
@@ -441,14 +457,16 @@ public abstract class GTAbstractMainViewModel : GTMenuViewModelBase {
 
         _ = Task.Run(() => {
             try {
-                _ = Semaphore.Wait(100);
+                Semaphore.Wait();
 
-                if (_msgWaiting.ContainsKey(obj.Id)) {
-                    return;
+                lock (_msgWaiting) {
+                    if (_msgWaiting.ContainsKey(obj.Id)) {
+                        return;
+                    }
+
+                    _msgWaiting[obj.Id] = [];
+                    _waitingDialog.Add(obj);
                 }
-
-                _msgWaiting[obj.Id] = [];
-                _waitingDialog.Add(obj);
 
                 // Only the first request creates the controller. The loop polls for up to 500 x
                 // 100 ms = 50 s before the callback is released. Later requests only raise the
@@ -528,13 +546,17 @@ public abstract class GTAbstractMainViewModel : GTMenuViewModelBase {
             } else {
                 // The controller is not created yet, so the message is kept and replayed by
                 // ShowProgressCoordinatorAsync or CloseProgress once the dialog exists.
-                if (_msgWaiting.ContainsKey(obj.Id)) {
-                    _msgWaiting[obj.Id].Enqueue(obj);
+                lock (_msgWaiting) {
+                    if (_msgWaiting.ContainsKey(obj.Id)) {
+                        _msgWaiting[obj.Id].Enqueue(obj);
+                    }
                 }
             }
         } else {
-            if (_msgWaiting.ContainsKey(obj.Id)) {
-                _msgWaiting[obj.Id].Enqueue(obj);
+            lock (_msgWaiting) {
+                if (_msgWaiting.ContainsKey(obj.Id)) {
+                    _msgWaiting[obj.Id].Enqueue(obj);
+                }
             }
         }
     }
@@ -548,8 +570,10 @@ public abstract class GTAbstractMainViewModel : GTMenuViewModelBase {
         // first wait because more than one Instance can call this method in sametime
         await Semaphore2.WaitAsync();
         try {
-            if (_waitingDialog.All(x => x.Id != obj.Id)) {
-                _waitingDialog.Add(obj);
+            lock (_msgWaiting) {
+                if (_waitingDialog.All(x => x.Id != obj.Id)) {
+                    _waitingDialog.Add(obj);
+                }
             }
 
             if (_pdc == null) {
@@ -560,7 +584,10 @@ public abstract class GTAbstractMainViewModel : GTMenuViewModelBase {
                         closeable, settings);
                 // Starts indeterminate until a message with a real progress value arrives.
                 _pdc.SetIndeterminate();
-                _ = _waitingDialog.Remove(obj);
+                lock (_msgWaiting) {
+                    _ = _waitingDialog.Remove(obj);
+                }
+
                 Thread.Sleep(200);
             }
 
@@ -569,10 +596,12 @@ public abstract class GTAbstractMainViewModel : GTMenuViewModelBase {
             if (_currentOpenDialog <= obj.Id) {
                 _pdc?.SetTitle(obj.Title);
 
-                if (_msgWaiting.ContainsKey(obj.Id)) {
-                    var msgWaiting = _msgWaiting[obj.Id];
-                    while (msgWaiting.Count > 0) {
-                        ShowProgress(null, msgWaiting.Dequeue());
+                lock (_msgWaiting) {
+                    if (_msgWaiting.ContainsKey(obj.Id)) {
+                        var msgWaiting = _msgWaiting[obj.Id];
+                        while (msgWaiting.Count > 0) {
+                            ShowProgress(null, msgWaiting.Dequeue());
+                        }
                     }
                 }
             }

@@ -80,11 +80,10 @@ namespace GARDENOR.Core
 
         public IGTAppDefinition GetHighestByName(string productName)
         {
-            // Sorting ascending and taking the first element gives the lowest release, whatever
-            // the method name says.
+            // Sorting ascending and taking the last element gives the highest release.
             return FindByFunction(x => x.GetName() == productName).OrderBy(x => x.GetComparableRelease())
                 .ThenBy(x => x.GetComparableVersion())
-                .FirstOrDefault();
+                .LastOrDefault();
         }
 
         public IGTAppDefinition GetHighestByNameAndRelease(Type type, string productName)

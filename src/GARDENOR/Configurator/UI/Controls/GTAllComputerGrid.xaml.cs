@@ -52,10 +52,10 @@ namespace GARDENOR.Configurator.UI.Controls
 
 		private void AddComputer(object sender, RoutedEventArgs e)
 		{
-			// The row with Id 0 is the template for a new computer. First throws if no such row
-			// exists, so the null check below only covers a missing view model.
+			// The row with Id 0 is the template for a new computer. Without such a row, or without
+			// a view model, nothing is opened.
 			GTComputerGroupEntryViewModel vm   = ComputerList?.ItemsSource as GTComputerGroupEntryViewModel;
-			GTSimpleGroupEntryDto         entr = vm?.First(x => x.Id == 0);
+			GTSimpleGroupEntryDto         entr = vm?.FirstOrDefault(x => x.Id == 0);
 			if (entr == null) return;
 
 			GTMessenger.Send(new GTShowFlyout(GTShowFlyout.GTFlyoutPosition.Top, true, new GTEditComputerFlyOut(entr)));

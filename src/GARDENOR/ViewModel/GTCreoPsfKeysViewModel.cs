@@ -49,10 +49,10 @@ namespace GARDENOR.ViewModel
             if (!(dropInfo.Data is GTCreoLicFilesDto temp))
                 return;
 
-            // SortPos starts at 1 after FetchData; one is subtracted when the target lies behind
-            // the removed row.
-            var item = dropInfo.InsertIndex > temp.SortPos ? dropInfo.InsertIndex - 1 : dropInfo.InsertIndex;
+            // InsertIndex counts list rows starting at 0; one is subtracted when the target lies
+            // behind the row's current index, for the removed row.
             var list = PsfKeys.OrderBy(x => x.SortPos).ThenBy(x => x.DisplayName).ThenBy(x => x.IntId).ToList();
+            var item = dropInfo.InsertIndex > list.IndexOf(temp) ? dropInfo.InsertIndex - 1 : dropInfo.InsertIndex;
             list.Remove(temp);
             if (item == -1)
                 list.Insert(0, temp);

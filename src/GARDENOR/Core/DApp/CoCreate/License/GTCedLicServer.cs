@@ -93,9 +93,9 @@ namespace GARDENOR.Core.DApp.CoCreate.License
             });
 
             thread.Start();
-            // Reachable means only that the ping thread finished within 2000 ms, not that the host
-            // answered. A failed or refused ping still sets it true, while ret stays -1.
-            Reachable = thread.Join(2000);
+            // Reachable records whether the ping thread finished within 2000 ms with a successful
+            // reply. A failed or refused ping leaves ret at -1.
+            Reachable = thread.Join(2000) && ret >= 0;
             return ret;
         }
         #endregion

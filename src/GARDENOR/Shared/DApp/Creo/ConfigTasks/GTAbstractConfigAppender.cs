@@ -148,7 +148,7 @@ namespace GARDENOR.Shared.DApp.Creo.ConfigTasks
                         var utf8L = Encoding.UTF8.GetString(newOrCombinedByte);
 
                         // replace gardenor_choose
-                        if (cpro?.HasChooseKeys == true && utf8L.Contains("gardenor_choose"))
+                        if (cpro?.HasChooseKeys == true && utf8L.Contains("gardenor_choose") && regex.IsMatch(utf8L))
                         {
                             var groups = regex.Match(utf8L).Groups;
                             var targetStr = groups[0].Value;

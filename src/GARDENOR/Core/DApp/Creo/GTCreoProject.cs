@@ -291,7 +291,7 @@ namespace GARDENOR.Core.DApp.Creo
 							this.HasWarnings = false;
 							this.ErrorObject = creoProject.ErrorObject;
 						}
-						else if (creoProject.ErrorObject?.ErrorNumber == "8")
+						else if (creoProject.ErrorObject?.ErrorNumber == "8" && !(vm.FreeLicCount < 1 && creoProject.SysEnv.StandardSystemEnvs.DisplayWarnings == GTYesNo.Yes))
 						{
 							creoProject.ErrorObject = null;
 							this.ErrorObject = null;

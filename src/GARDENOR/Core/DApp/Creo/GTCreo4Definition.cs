@@ -1,5 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
+using System.Collections.Generic;
 using System.Diagnostics;
 using Api.DApp.Creo;
 using Api.Enums.ELROTRA;
@@ -81,6 +82,18 @@ namespace GARDENOR.Core.DApp.Creo
             return GetType() == obj.GetType() && EqualsInternal(this, (GTCreo4Definition)obj);
         }
         
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                var comparer = EqualityComparer<object>.Default;
+                var hash = comparer.GetHashCode(Name);
+                hash = (hash * 397) ^ comparer.GetHashCode(Version);
+                hash = (hash * 397) ^ comparer.GetHashCode(Release);
+                return hash;
+            }
+        }
+
         #endregion
 
         #endregion

@@ -123,8 +123,9 @@ public partial class GTSaveRestoreInvUserConfig : UserControl
 
         var name = Path.GetFileName(userFile);
         // A live file is only replaced after the user confirms; with no live file the backup is
-        // copied straight back.
+        // copied straight back. The offer to delete the backup follows the copy.
         if (File.Exists(userFile))
+        {
             GTMessenger.Send(new GTAskUserMessage(
                 "Dialog_Inv_User_Ui_Exsists",
                 "Dialog_Inv_User_Ui_Overwrite_With_Backup",
@@ -132,15 +133,17 @@ public partial class GTSaveRestoreInvUserConfig : UserControl
                 MessageDialogStyle.AffirmativeAndNegative,
                 ret =>
                 {
-                    if (ret == MessageDialogResult.Affirmative)
-                        File.Copy(userFileBak, userFile, true);
+                    if (ret != MessageDialogResult.Affirmative) return;
+                    File.Copy(userFileBak, userFile, true);
+                    DoAskDeleteBackup(userFile, userFileBak);
+                    SetButtonVisibility();
                 },
                 GTAskUserMessage.YesNoDialogSettings
             ));
-        else
-            File.Copy(userFileBak, userFile, true);
+            return;
+        }
+        File.Copy(userFileBak, userFile, true);
 
-        // The offer to delete the backup follows each restore, whether or not the copy ran.
         DoAskDeleteBackup(userFile, userFileBak);
         SetButtonVisibility();
     }

@@ -76,7 +76,8 @@ namespace GARDENOR.Shared.DB
                     .Join(Cache.TblAccessGroupMembersDto, c => (long?)c.IntComputerId, agm => agm.IntMemberId, (c, agm) => new { c, agm })
                     .Join(Cache.RoleRightDto, a => a.agm.IntGroupId, rrg => (long?)rrg.RoleId, (a, rrg) => new { a, rrg })
                     .Where(a => (string.Equals(a.a.c.TxtComputerName, name, StringComparison.OrdinalIgnoreCase) || new Regex($"^{a.a.c.TxtComputerName}$").Matches(name).Count > 0) && a.a.agm.AccessType == GTAccessType.Computer)
-                    .Select(a => a.rrg);
+                    .Select(a => a.rrg)
+                    .ToList();
             }
             catch
             {

@@ -50,5 +50,23 @@ namespace GARDENOR.Tests
             Assert.Equal(new[] { GTLangUtil.GetTranslation("Config_Software_Too_Old") }, answers);
             Assert.False(File.Exists(Path.Combine(server, "elrotra.db")));
         }
+
+        [Fact]
+        public void TheFirstCopyToAServerWritesTheWorkingFileIntoItsDatabaseFolder()
+        {
+            var root = GTTestProgramRoot.Create("first-upload");
+            var server = Path.Combine(root, "server", "database");
+            Directory.CreateDirectory(server);
+            var local = Path.Combine(root, "local", "elrotra.db");
+            Directory.CreateDirectory(Path.GetDirectoryName(local));
+            File.WriteAllText(local, "db");
+            GTAppUtil.SetAppData(Path.Combine(root, "appdata"));
+            File.WriteAllText(Path.Combine(GARDENOR.Shared.Util.GTStageUtil.GetUserAppFolderWithStage(true), "elrotra.db"), "edited");
+
+            Assert.True(ElrotraEntities.CopyDbToServer(local, server, false));
+
+            Assert.Equal("edited", File.ReadAllText(Path.Combine(server, "elrotra.db")));
+            Assert.Equal("edited", File.ReadAllText(local));
+        }
     }
 }

@@ -56,5 +56,19 @@ namespace GARDENOR.Tests
                 GTGlobals.AppStatus.Remove(GTAppStates.SyncMode);
             }
         }
+
+        [Fact]
+        public void AFileThatCannotBeReadLeavesItsTargetAsItWas()
+        {
+            var root = GTTestProgramRoot.Create("unreadable");
+            var source = Path.Combine(root, "source.txt");
+            var target = Path.Combine(root, "target.txt");
+            File.WriteAllText(source, "new");
+            File.WriteAllText(target, "old");
+
+            Assert.ThrowsAny<Exception>(() => GTFileUtil.Copy(new FileStream(source, FileMode.Open, FileAccess.Write), target));
+
+            Assert.Equal("old", File.ReadAllText(target));
+        }
     }
 }

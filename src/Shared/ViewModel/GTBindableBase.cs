@@ -12,7 +12,7 @@ namespace Shared.ViewModel
     /// declared explicitly on the class are left out of that weaving.
     /// </summary>
     [NotifyPropertyChanged(ExcludeExplicitProperties = true)]
-    public abstract class GTBindableBase : GARDENOR.Shared.ViewModel.NewFolder1.Base.GTAbstractBindableBase
+    public abstract class GTBindableBase : GARDENOR.Shared.ViewModel.Base.GTAbstractBindableBase
     {
     }
 }

@@ -1,5 +1,5 @@
 using PostSharp.Patterns.Model;
-using GARDENOR.Shared.ViewModel.NewFolder1.Base;
+using GARDENOR.Shared.ViewModel.Base;
 
 namespace GARDENOR.Shared.ViewModel
 {

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 using CommunityToolkit.Mvvm.ComponentModel;
 
-namespace GARDENOR.Shared.ViewModel.NewFolder1.Base
+namespace GARDENOR.Shared.ViewModel.Base
 {
     /// <summary>
     /// Adds IDataErrorInfo validation and an IsValid flag; derived classes must supply the error

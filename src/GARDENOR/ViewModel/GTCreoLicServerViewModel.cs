@@ -49,7 +49,7 @@ namespace GARDENOR.ViewModel
             // InsertIndex counts list rows starting at 0; when the target index is past the row's
             // current index, one is subtracted for the removed row. Example:
             // row index 1 dropped at InsertIndex 4 gives position 3.
-            var list = LicServer.OrderBy(x => x.SortPos).ThenBy(x => x.DisplayName).ThenBy(x => x.IntId).Cast<object>().Select(o => o as GTCreoLicServerDto).ToList();
+            var list = LicServer.OrderBy(x => x.SortPos).ThenBy(x => x.DisplayName).ThenBy(x => x.IntId).ToList();
             var item = dropInfo.InsertIndex > list.IndexOf(temp) ? dropInfo.InsertIndex - 1 : dropInfo.InsertIndex;
             list.Remove(temp);
             // A computed -1 puts the item first; an index past the end appends it.
@@ -60,7 +60,7 @@ namespace GARDENOR.ViewModel
             else
                 list.Insert(item, temp);
 
-            foreach (var entity in LicServer.OrderBy(x => x.SortPos).ThenBy(x => x.DisplayName).ThenBy(x => x.IntId).Cast<object>().Select(o => o as GTCreoLicServerDto))
+            foreach (var entity in LicServer.OrderBy(x => x.SortPos).ThenBy(x => x.DisplayName).ThenBy(x => x.IntId))
             {
                 // Stores the zero-based position in the new order; FetchData renumbers from 1 on
                 // the next load.

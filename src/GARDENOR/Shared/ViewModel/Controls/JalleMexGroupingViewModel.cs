@@ -189,7 +189,7 @@ public class JalleMexGroupingViewModel : GTBindableBaseNoValidation, IGTHasFetch
 
         // This must use the same Pos, Name, IntId order as FetchData, or the drop index would
         // point at a different item than the one shown.
-        var sortedList = ProjectGroups.Cast<object>().Select(o => o as JalleMexGroupingDto).OrderBy(x => x.Pos)
+        var sortedList = ProjectGroups.OrderBy(x => x.Pos)
             .ThenBy(x => x.Name).ThenBy(x => x.IntId).ToList();
 
         sortedList.Remove(sourceItem);
@@ -201,7 +201,7 @@ public class JalleMexGroupingViewModel : GTBindableBaseNoValidation, IGTHasFetch
         else if (insertIndex > sortedList.Count) sortedList.Add(sourceItem);
         else sortedList.Insert(insertIndex, sourceItem);
 
-        foreach (var jalleMexGroupingDto in ProjectGroups.Cast<object>().Select(o => o as JalleMexGroupingDto)
+        foreach (var jalleMexGroupingDto in ProjectGroups
                      .OrderBy(x => x.Pos).ThenBy(x => x.Name).ThenBy(x => x.IntId))
         {
             // Positions are rewritten as 0..n-1 from the new order and every group is saved, even
@@ -229,7 +229,7 @@ public class JalleMexGroupingViewModel : GTBindableBaseNoValidation, IGTHasFetch
         // for dragging downward is computed against the matching field.
         var insertIndex = dropInfo.InsertIndex > sourceItem.GroupPos ? dropInfo.InsertIndex - 1 : dropInfo.InsertIndex;
 
-        var sortedList = PrjList.Cast<object>().Select(o => o as IGTGenericProject)
+        var sortedList = PrjList
             .Where(x =>
             {
                 // Custom group membership is refreshed before it is checked. The write-back loop
@@ -246,7 +246,7 @@ public class JalleMexGroupingViewModel : GTBindableBaseNoValidation, IGTHasFetch
         else if (insertIndex > sortedList.Count) sortedList.Add(sourceItem);
         else sortedList.Insert(insertIndex, sourceItem);
 
-        foreach (var gtGenericProject in PrjList.Cast<object>().Select(o => o as IGTGenericProject)
+        foreach (var gtGenericProject in PrjList
                      .OrderBy(x => x.GroupPos).ThenBy(x => x.Name).ThenBy(x => x.Id)
                      .Where(p => p.ContainsToCurrentGroup()))
         {
@@ -266,7 +266,7 @@ public class JalleMexGroupingViewModel : GTBindableBaseNoValidation, IGTHasFetch
         // int.MaxValue.
         var insertIndex = dropInfo.InsertIndex > sourceItem.SortPos ? dropInfo.InsertIndex - 1 : dropInfo.InsertIndex;
 
-        var sortedList = PrjList.Cast<object>().Select(o => o as IGTGenericProject).Where(GetForCurrentGroup)
+        var sortedList = PrjList.Where(GetForCurrentGroup)
             .OrderBy(x => x?.SortPos ?? int.MaxValue).ToList();
 
         sortedList.Remove(sourceItem);
@@ -280,7 +280,7 @@ public class JalleMexGroupingViewModel : GTBindableBaseNoValidation, IGTHasFetch
         // SortPos is set.
         var sortedProject = sourceItem.GetNewSortableViewModel();
 
-        foreach (var gtGenericProject in PrjList.Cast<object>().Select(prj => prj as IGTGenericProject)
+        foreach (var gtGenericProject in PrjList
                      .Where(GetForCurrentGroup).Where(p => p != null))
         {
             gtGenericProject.SortPos = sortedList.IndexOf(gtGenericProject);

@@ -2,8 +2,8 @@ namespace GARDENOR.Core
 {
     /// <summary>
     /// Holder for path helpers imported with "using static" by the Creo information view model
-    /// (GTCreoInfoViewModel.6.cs). None of its members is used by the current code, so it has
-    /// none.
+    /// (GTCreoInfoViewModel.CreoEnvironment.cs). None of its members is used by the current code,
+    /// so it has none.
     /// </summary>
     public static class GTUsingPathsHelper
     {

@@ -2,8 +2,8 @@ namespace GARDENOR.Shared
 {
     /// <summary>
     /// Option names imported with "using static" by the Creo information view model
-    /// (GTCreoInfoViewModel.9.cs), which uses none of them; the option keys that are read live in
-    /// GTStarterConfigOptions.
+    /// (GTCreoInfoViewModel.BackingFields.cs), which uses none of them; the option keys that are
+    /// read live in GTStarterConfigOptions.
     /// </summary>
     public static class ELROTRAOptions
     {

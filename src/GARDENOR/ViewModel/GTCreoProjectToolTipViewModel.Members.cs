@@ -4,8 +4,8 @@ namespace GARDENOR.ViewModel
 {
     /// <summary>
     /// The backing fields of the numbered ParameterToolTip01-18 properties of
-    /// GTCreoProjectToolTipViewModel.3.cs: 01-05 use named fields (licence server, licence
-    /// behaviour, borrow duration, maximum and minimum version), 06-18 numbered ones.
+    /// GTCreoProjectToolTipViewModel.NumberedParameters.cs: 01-05 use named fields (licence server,
+    /// licence behaviour, borrow duration, maximum and minimum version), 06-18 numbered ones.
     /// </summary>
     public partial class GTCreoProjectToolTipViewModel : GTAbstractToolTipViewModel
     {

@@ -7,9 +7,9 @@ namespace GARDENOR.ViewModel
 {
     /// <summary>
     /// The generically named backing members that the IGTCreoSystemEnvs properties of
-    /// GTCreoViewModel.cs and GTCreoViewModel.3.cs forward to. Each one wraps the private field of
-    /// GTCreoViewModel.cs that stands at the same position as the interface property using it
-    /// (FirstOption -> autoRegFlag, EnableOptionOne -> delConfigProInAltPathFlag, TrailDir_ ->
+    /// GTCreoViewModel.cs and GTCreoViewModel.SystemEnvs.cs forward to. Each one wraps the private
+    /// field of GTCreoViewModel.cs that stands at the same position as the interface property using
+    /// it (FirstOption -> autoRegFlag, EnableOptionOne -> delConfigProInAltPathFlag, TrailDir_ ->
     /// textNine, ...), and only passes the value through.
     /// </summary>
     public sealed partial class GTCreoViewModel : GTAbstractProjectViewModel<GTCreoToolTipViewModel>, IGTCreoSystemEnvs
@@ -236,7 +236,7 @@ namespace GARDENOR.ViewModel
 
         #endregion Backing properties of GTCreoViewModel.cs
 
-        #region Backing properties of GTCreoViewModel.3.cs
+        #region Backing properties of GTCreoViewModel.SystemEnvs.cs
 
         /// <summary>Backs TrailDir.</summary>
         private string TrailDir_
@@ -322,6 +322,6 @@ namespace GARDENOR.ViewModel
             set { seventhText = value; }
         }
 
-        #endregion Backing properties of GTCreoViewModel.3.cs
+        #endregion Backing properties of GTCreoViewModel.SystemEnvs.cs
     }
 }

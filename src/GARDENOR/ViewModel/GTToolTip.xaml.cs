@@ -15,8 +15,8 @@ namespace GARDENOR.ViewModel
         }
 
         /// <summary>
-        /// Imported statically by GTCreoToolTipViewModel (its .2 piece), which uses none of its
-        /// members; it has none.
+        /// Imported statically by GTCreoToolTipViewModel (its TooltipGeneration piece), which uses
+        /// none of its members; it has none.
         /// </summary>
         public static class GTToolTipBaseViewModel
         {

@@ -14,9 +14,10 @@ namespace GARDENOR.Shared.DApp.Creo.UI
     /// <summary>
     /// The members that the other pieces of GTCreoInfoViewModel use but do not declare: the
     /// SetStoredText1-5 setters of the public text properties, the private properties that the
-    /// Get/Set accessors of GTCreoInfoViewModel.5.cs reach, and the change hooks of bRelease and
-    /// bSystem. Each private property wraps one field of GTCreoInfoViewModel.cs, in the order the
-    /// fields are declared there, and passes the value through like the properties in .5.
+    /// Get/Set accessors of GTCreoInfoViewModel.FieldAccessors.cs reach, and the change hooks of
+    /// bRelease and bSystem. Each private property wraps one field of GTCreoInfoViewModel.cs, in
+    /// the order the fields are declared there, and passes the value through like the properties of
+    /// that piece.
     /// </summary>
     public partial class GTCreoInfoViewModel
     {

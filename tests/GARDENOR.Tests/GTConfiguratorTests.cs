@@ -1,8 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Database.Model.Templates.System;
+using Database.Model.Templates.System.Dto;
 using GARDENOR.Auth;
+using GARDENOR.Shared.DApp.Generic;
 using GARDENOR.Shared.DB;
+using GARDENOR.Shared.DB.DTO;
 using GARDENOR.ViewModel;
 using Shared.DB.Enums;
 using Shared.DB.Model;
@@ -63,6 +67,48 @@ namespace GARDENOR.Tests
             tips.GenerateTooltip(nameof(tips.ShowLics), "Yes", false);
             Assert.Equal(GTLangUtil.GetTranslation("Tooltip_Parameter") + ": ShowLics", tips.ShowLics.Parameter);
             Assert.Equal(GTLangUtil.GetTranslation("Tooltip_Group_Choosed") + ": Yes", tips.ShowLics.Value);
+        }
+
+        [Fact]
+        public void ResettingAContentCenterLibraryGivesBackItsFileAndItsOwnNames()
+        {
+            var original = new GTTblInvContentCenterLibDto { LibFile = @"C:\Libs\Tubes.ipt", AttachName = "Pipes", ServerName = "ccserver" };
+            var edited = new GTTblInvContentCenterLibDto { LibFile = @"C:\Libs\Other.ipt" };
+
+            edited.ResetChangeableValues(original);
+
+            Assert.Equal(@"C:\Libs\Tubes.ipt", edited.LibFile);
+            Assert.Equal("Pipes", edited.AttachName);
+            Assert.Equal("ccserver", edited.ServerName);
+        }
+
+        [Fact]
+        public void AGroupListsItsProjectsOfEachTypeAndNoOtherTypesProjectWithTheSameId()
+        {
+            var cache = (GTDataBaseCache)typeof(GTAbstractDataBase).GetField("Cache", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GTDataBase.GetInstance());
+            cache.RoleProjectDto = new List<GTRoleProjectDto> { new GTRoleProjectDto { RoleId = 7, ProjectId = 5, ProjectType = JalleMexType.SolidWorks } };
+            cache.TblSolidWorksProjectDto = new List<IGTSwxProject> { new GTTblSolidWorksProject { ProjectId = 5, DisplayName = "Frame" } };
+            cache.TblInventorProjectDto = new List<IGTInvProject> { new GTTblInventorProject { ProjectId = 5, DisplayName = "Gear" } };
+            cache.TblProjectDto = new List<GTCreoProjectDto>();
+            cache.TblFreeStyleProjectDto = new List<GTFreeStyleProjectDto>();
+            cache.TblCedProjectDto = new List<GTTblCedProjectDTO>();
+            cache.TblAutoCadProjectDto = new List<IGTAcadProject>();
+            try
+            {
+                var entries = GTDataBase.GetInstance().GetProjectGroupsEntriesAsList(7).ToList();
+
+                Assert.Equal(JalleMexType.SolidWorks, Assert.Single(entries).ProjectType);
+            }
+            finally
+            {
+                cache.RoleProjectDto = null;
+                cache.TblSolidWorksProjectDto = null;
+                cache.TblInventorProjectDto = null;
+                cache.TblProjectDto = null;
+                cache.TblFreeStyleProjectDto = null;
+                cache.TblCedProjectDto = null;
+                cache.TblAutoCadProjectDto = null;
+            }
         }
     }
 }

@@ -16,9 +16,9 @@ namespace GARDENOR.Shared.DB
         public override IEnumerable<GTSimpleProjectDto> GetProjectGroupsEntriesAsList(long groupId)
         {
             var list = new List<GTSimpleProjectDto>();
-            // Every assignment of the group is tried here whatever its type, and the same full set
-            // of ids is walked again by each later loop, one loop per cache.
-            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId).Select(x => x.ProjectId))
+            // Each loop walks the group's assignments of one project type against that type's
+            // cache.
+            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId && x.ProjectType == JalleMexType.Creo).Select(x => x.ProjectId))
                 try
                 {
                     // Any exception from the lookup or the conversion is taken to mean the project
@@ -42,9 +42,9 @@ namespace GARDENOR.Shared.DB
                     Entities.SaveChanges();
                 }
 
-            // Same pattern as above for the next cache; the type number in each removal must match
-            // the cache that loop reads.
-            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId).Select(x => x.ProjectId))
+            // Same pattern as above for the next cache; the type in each filter and removal must
+            // match the cache that loop reads.
+            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId && x.ProjectType == JalleMexType.FreeStyle).Select(x => x.ProjectId))
                 try
                 {
                     list.Add(Cache.TblFreeStyleProjectDto.Find(x => x.IntId == prjId).ToSimpleProject("", groupId));
@@ -63,7 +63,7 @@ namespace GARDENOR.Shared.DB
                 }
 
 
-            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId).Select(x => x.ProjectId))
+            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId && x.ProjectType == JalleMexType.Modeling).Select(x => x.ProjectId))
                 try
                 {
                     list.Add(Cache.TblCedProjectDto.Find(x => x.Id == prjId).ToSimpleProject("", groupId));
@@ -81,7 +81,7 @@ namespace GARDENOR.Shared.DB
                     Entities.SaveChanges();
                 }
 
-            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId).Select(x => x.ProjectId))
+            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId && x.ProjectType == JalleMexType.SolidWorks).Select(x => x.ProjectId))
                 try
                 {
                     list.Add(Cache.TblSolidWorksProjectDto.Find(x => x.ProjectId == prjId)
@@ -100,7 +100,7 @@ namespace GARDENOR.Shared.DB
                     Entities.SaveChanges();
                 }
 
-            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId).Select(x => x.ProjectId))
+            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId && x.ProjectType == JalleMexType.Inventor).Select(x => x.ProjectId))
                 try
                 {
                     list.Add(Cache.TblInventorProjectDto.Find(x => x.ProjectId == prjId)
@@ -119,7 +119,7 @@ namespace GARDENOR.Shared.DB
                     Entities.SaveChanges();
                 }
 
-            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId).Select(x => x.ProjectId))
+            foreach (var prjId in Cache.RoleProjectDto.Where(x => x.RoleId == groupId && x.ProjectType == JalleMexType.AutoCad).Select(x => x.ProjectId))
                 try
                 {
                     list.Add(Cache.TblAutoCadProjectDto.Find(x => x.ProjectId == prjId)

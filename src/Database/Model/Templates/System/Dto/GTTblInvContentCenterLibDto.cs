@@ -103,12 +103,12 @@ namespace Database.Model.Templates.System.Dto
         {
             // Libraries of any other type are ignored and nothing is reset.
             if (dto is not GTTblInvContentCenterLibDto ccLibDto) return;
+            // LibFile is assigned first, so the values below replace the AttachName and
+            // ServerName that its setter derives from a different file.
+            LibFile = ccLibDto.LibFile;
             AttachName = ccLibDto.AttachName;
             ReadOnly = ccLibDto.ReadOnly;
             ServerName = ccLibDto.ServerName;
-            // LibFile is assigned last; when it differs, its setter replaces AttachName and
-            // ServerName with values derived from the new file.
-            LibFile = ccLibDto.LibFile;
         }
 
         public object Clone()

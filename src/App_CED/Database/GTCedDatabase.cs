@@ -39,16 +39,16 @@ namespace App_CED.Database
             _tblProjectenvaddDto = GTDataBase.GetInstance().GetCache<GTTblProjectEnvAddDto>();
         }
 
-        public bool CheckProjectName(string prjName, GTCedType type, bool isNew = false)
+        public bool CheckProjectName(string prjName, GTCedType type, bool isNew = false, long projectId = 0)
         {
             bool result;
             try
             {
                 // A new project needs a unique name per type; an existing one may match only
-                // itself, so up to one hit is allowed.
+                // itself, projectId.
                 result = isNew ?
                     _cedProjectDto.Where(x => x.Name == prjName && x.Type == type).ToList().Count == 0 :
-                    _cedProjectDto.Where(x => x.Name == prjName && x.Type == type).ToList().Count <= 1;
+                    _cedProjectDto.Where(x => x.Name == prjName && x.Type == type && x.Id != projectId).ToList().Count == 0;
             }
             catch
             {

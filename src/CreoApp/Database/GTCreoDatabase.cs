@@ -71,10 +71,10 @@ namespace CreoApp.Database
 		}
 
 		/// <summary>
-		/// With isNew set, the name must not exist yet. Otherwise one match is allowed, since it is
-		/// the project being edited. Any exception counts as a valid name.
+		/// With isNew set, the name must not exist yet. Otherwise no project other than the one
+		/// being edited, projectId, may hold it. Any exception counts as a valid name.
 		/// </summary>
-		public bool CheckProjectName(string prjName, bool isNew = false)
+		public bool CheckProjectName(string prjName, bool isNew = false, long projectId = 0)
 		{
 			try
 			{
@@ -85,9 +85,8 @@ namespace CreoApp.Database
 				}
 				else
 				{
-					// One match is allowed here, because the existing project itself holds the
-					// name.
-					return _creoProjectDto.Where(x => x.TxtProjectName == prjName).ToList().Count <= 1;
+					// The existing project itself may hold the name.
+					return _creoProjectDto.Where(x => x.TxtProjectName == prjName && x.IntProjectId != projectId).ToList().Count == 0;
 				}
 			}
 			catch (Exception)

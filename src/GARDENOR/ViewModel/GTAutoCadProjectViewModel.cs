@@ -151,7 +151,7 @@ namespace GARDENOR.ViewModel
         string message = columnName switch
         {
           nameof(ProjectName) when ProjectName.IsEmpty() => GTLangUtil.GetTranslation("Validation_Required"),
-          nameof(ProjectName) when !new GTAutoCadDatabase().CheckProjectName(ProjectName, false) => GTLangUtil.GetTranslation("Validation_Prj_Already_Exists"),
+          nameof(ProjectName) when !new GTAutoCadDatabase().CheckProjectName(ProjectName, false, ProjectId) => GTLangUtil.GetTranslation("Validation_Prj_Already_Exists"),
           nameof(DisplayName) when DisplayName.IsEmpty() => GTLangUtil.GetTranslation("Validation_Required"),
           _ => null
 
@@ -371,7 +371,7 @@ namespace GARDENOR.ViewModel
       IsValid = true;
       if (ProjectName.IsEmpty())
         IsValid = false;
-      if (!new GTAutoCadDatabase().CheckProjectName(ProjectName, false))
+      if (!new GTAutoCadDatabase().CheckProjectName(ProjectName, false, ProjectId))
         IsValid = false;
       if (!ProjectDir.IsEmpty() && !ProjectDir.IsValidPath())
         IsValid = false;

@@ -327,7 +327,7 @@ namespace GARDENOR.ViewModel {
         private bool Validate() {
             IsValid = true;
             if (ProjectName.IsEmpty()) IsValid = false;
-            if (!new GTCreoDatabase().CheckProjectName(ProjectName, false)) IsValid = false;
+            if (!new GTCreoDatabase().CheckProjectName(ProjectName, false, Id)) IsValid = false;
             if (!ApplProjectDir.IsEmpty() && !ApplProjectDir.IsValidPath()) IsValid = false;
             if (DisplayName.IsEmpty()) IsValid = false;
             if (!DataDir.IsEmpty() && !DataDir.IsValidPath()) IsValid = false;

@@ -150,7 +150,7 @@ namespace GARDENOR.ViewModel
         string message = columnName switch
         {
           nameof(ProjectName) when ProjectName.IsEmpty() => GTLangUtil.GetTranslation("Validation_Required"),
-          nameof(ProjectName) when !new GTInventorDatabase().CheckProjectName(ProjectName, false) => GTLangUtil.GetTranslation("Validation_Prj_Already_Exists"),
+          nameof(ProjectName) when !new GTInventorDatabase().CheckProjectName(ProjectName, false, ProjectId) => GTLangUtil.GetTranslation("Validation_Prj_Already_Exists"),
           nameof(DisplayName) when DisplayName.IsEmpty() => GTLangUtil.GetTranslation("Validation_Required"),
           _ => null
 
@@ -366,7 +366,7 @@ namespace GARDENOR.ViewModel
       IsValid = true;
       if (ProjectName.IsEmpty())
         IsValid = false;
-      if (!new GTInventorDatabase().CheckProjectName(ProjectName, false))
+      if (!new GTInventorDatabase().CheckProjectName(ProjectName, false, ProjectId))
         IsValid = false;
       if (!ProjectDir.IsEmpty() && !ProjectDir.IsValidPath())
         IsValid = false;

@@ -146,7 +146,7 @@ namespace GARDENOR.ViewModel
         string message = columnName switch
         {
           nameof(ProjectName) when ProjectName.IsEmpty() => GTLangUtil.GetTranslation("Validation_Required"),
-          nameof(ProjectName) when !new GTSolidWorksDatabase().CheckProjectName(ProjectName, false) => GTLangUtil.GetTranslation("Validation_Prj_Already_Exists"),
+          nameof(ProjectName) when !new GTSolidWorksDatabase().CheckProjectName(ProjectName, false, ProjectId) => GTLangUtil.GetTranslation("Validation_Prj_Already_Exists"),
           nameof(DisplayName) when DisplayName.IsEmpty() => GTLangUtil.GetTranslation("Validation_Required"),
           _ => null
 
@@ -360,7 +360,7 @@ namespace GARDENOR.ViewModel
       IsValid = true;
       if (ProjectName.IsEmpty())
         IsValid = false;
-      if (!new GTSolidWorksDatabase().CheckProjectName(ProjectName, false))
+      if (!new GTSolidWorksDatabase().CheckProjectName(ProjectName, false, ProjectId))
         IsValid = false;
       if (!ProjectDir.IsEmpty() && !ProjectDir.IsValidPath())
         IsValid = false;

@@ -30,15 +30,15 @@ namespace Database.Model.Templates.System
         }
 
         /// <summary>
-        /// For a new project the name must be unused; otherwise one existing match, the project
-        /// itself, is allowed. Any failure reports the name as valid.
+        /// For a new project the name must be unused; otherwise no project other than projectId
+        /// may hold it. Any failure reports the name as valid.
         /// </summary>
-        public bool CheckProjectName(string prjName, bool isNew = false)
+        public bool CheckProjectName(string prjName, bool isNew = false, long projectId = 0)
         {
             try
             {
                 return isNew ? _acadProjects.Where(x => x.ProjectName == prjName).ToList().Count == 0 :
-                    _acadProjects.Where(x => x.ProjectName == prjName).ToList().Count <= 1;
+                    _acadProjects.Where(x => x.ProjectName == prjName && x.ProjectId != projectId).ToList().Count == 0;
             }
             catch
             {

@@ -57,11 +57,10 @@ namespace Database.Model.Templates.System
         }
         
         /// <summary>
-        /// For a new project the name must not exist yet. For an existing project one match is
-        /// allowed, because that match is the project itself. If the lookup throws, the name is
-        /// accepted.
+        /// For a new project the name must not exist yet. For an existing project no other project
+        /// than projectId may hold it. If the lookup throws, the name is accepted.
         /// </summary>
-        public bool CheckProjectName(string prjName, bool isNew = false)
+        public bool CheckProjectName(string prjName, bool isNew = false, long projectId = 0)
         {
 	        try
 	        {
@@ -73,9 +72,9 @@ namespace Database.Model.Templates.System
 		        }
 		        else
 		        {
-			        var prj = _invProjectDto.Where(x => x.ProjectName == prjName).ToList();
+			        var prj = _invProjectDto.Where(x => x.ProjectName == prjName && x.ProjectId != projectId).ToList();
 
-			        return prj.Count <=1;
+			        return prj.Count ==0;
 		        }
 		    }
 	        catch

@@ -52,11 +52,11 @@ namespace Database.Model.Templates.System
         }
 
         /// <summary>
-        /// For a new project the name must not appear at all. For an existing project one match is
-        /// allowed, because that match is the project itself. Example: if "A" is stored once,
-        /// isNew=false returns true and isNew=true returns false.
+        /// For a new project the name must not appear at all. For an existing project it must not
+        /// appear on another project than projectId. Example: if "A" is stored once, as project
+        /// 1, isNew=false returns true for project 1 and false for project 2.
         /// </summary>
-        public bool CheckProjectName(string prjName, bool isNew = false)
+        public bool CheckProjectName(string prjName, bool isNew = false, long projectId = 0)
         {
             try
             {
@@ -66,8 +66,8 @@ namespace Database.Model.Templates.System
                         .ToList().Count == 0;
                 else
                     return _swxProjectDto
-                        .Where<IGTSwxProject>(x => x.ProjectName == prjName)
-                        .ToList().Count <= 1;
+                        .Where<IGTSwxProject>(x => x.ProjectName == prjName && x.ProjectId != projectId)
+                        .ToList().Count == 0;
             }
             catch
             {

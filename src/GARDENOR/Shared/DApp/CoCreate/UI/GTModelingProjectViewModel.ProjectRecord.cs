@@ -290,7 +290,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
             IsValid = true;
             if (ProjectName.IsEmpty()) IsValid = false;
             // This asks the database on every validation, so each edited field costs one query.
-            if( !new GTCedDatabase().CheckProjectName(ProjectName,GTCedType.Modeling))
+            if( !new GTCedDatabase().CheckProjectName(ProjectName,GTCedType.Modeling, false, Id))
                 IsValid = false;
             if (!ProjectDir.IsEmpty() && !ProjectDir.IsValidPath()) IsValid = false;
             if (!TsProDir.IsEmpty() && !TsProDir.IsValidPath()) IsValid = false;

@@ -115,8 +115,8 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
                 {
                     // Change database entry
                     OnPropertyChanged(nameof(IsHidden));
-                    // The stored project record is passed as it stands; this setter does not copy
-                    // the new value into it.
+                    // OnPropertyChanged runs ChangeSetting, which copies the new value into the
+                    // stored project record when the form is valid.
                     new GTModelingProjectBuilder().CreateOne(_tblProject);
                 }
             }
@@ -155,7 +155,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
                         App_CED.Database.GTCedDatabase db = new App_CED.Database.GTCedDatabase();
                         
                         // Name uniqueness is checked only among Modeling projects.
-                        if (db.CheckProjectName(ProjectName, Dapp.Enum.GTCedType.Modeling) == false)
+                        if (db.CheckProjectName(ProjectName, Dapp.Enum.GTCedType.Modeling, false, Id) == false)
                             return GTLangUtil.GetTranslation("Validation_Prj_Already_Exists");
                         break;
 

@@ -28,8 +28,8 @@ namespace GARDENOR.Core.DApp.Schematics
         }
 
         /// <summary>
-        /// Reads the layout under the 64-bit key, where the version subkey holds the InstallDir and
-        /// Release values directly. It adds at most one definition.
+        /// Reads the layout under the 64-bit key, where the version subkey holds the InstallDir,
+        /// Release and Shipcode values directly. It adds at most one definition.
         /// </summary>
         private static void NewStrategy(List<IGTAppDefinition> list)
         {
@@ -48,7 +48,7 @@ namespace GARDENOR.Core.DApp.Schematics
             var definition = new GTSchematicsAppDefinition();
             var installDirObj = versionKey.GetValue(InstallDir);
             var releaseObj = versionKey.GetValue(Release);
-            var shipObj = versionKey.GetValue(Release);
+            var shipObj = versionKey.GetValue(Shipcode);
             // If any value is missing, nothing is added and the list stays empty.
             if (installDirObj == null || releaseObj == null || shipObj == null)
                 return;

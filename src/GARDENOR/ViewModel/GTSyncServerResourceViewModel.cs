@@ -189,9 +189,9 @@ namespace GARDENOR.ViewModel
                     if (!line.StartsWith("service.rest.baseaddress"))
                         continue;
 
-                    // Only the text between the first and second '=' is used; later lines with the
-                    // key overwrite earlier ones, so the last match wins.
-                    string[] parts = line.Split(new char[] { '=' });
+                    // The text after the first '=' is used; later lines with the key overwrite
+                    // earlier ones, so the last match wins.
+                    string[] parts = line.Split(new char[] { '=' }, 2);
                     if (parts.Length < 2)
                         continue;
 

@@ -131,11 +131,11 @@ public abstract class GTBaseServerConfigViewModel : ObservableCollection<GTSyncS
             // Commented items get their ';' back, so they survive a read and save round trip.
             foreach (var item in this)
                 sb.AppendLine(item.IsCommented ? ";" + item.ConfigKey + "=" + item.ConfigValue : item.ConfigKey + "=" + item.ConfigValue);
-            WriteFile(cadDir, sb.ToString());
+            var written = WriteFile(cadDir, sb.ToString());
             var dbRet = DoSaveInDb(sb.ToString());
-            // After a rename, the file under the old name is deleted only after the new file has
-            // been written.
-            if (!string.Equals(_originalFileName, ConfigFileName, StringComparison.OrdinalIgnoreCase))
+            // After a rename, the file under the old name is deleted only when the new file has
+            // been written into the same folder.
+            if (written && !string.Equals(_originalFileName, ConfigFileName, StringComparison.OrdinalIgnoreCase))
                 GTFileUtil.Delete(@"\\" + mainServer + @"\GTSTARTER\installdepot\gardenor-service-latest\conf" + @"\" + _originalFileName, true, true);
             // The name saved is the one the next save looks its record and old file up by.
             _originalFileName = ConfigFileName;
@@ -190,9 +190,9 @@ public abstract class GTBaseServerConfigViewModel : ObservableCollection<GTSyncS
         var lines = File.ReadAllLines(path);
         foreach (var str in lines)
         {
-            // Lines without '=' are skipped. Only the parts before and after the first '=' are
-            // used, so "a=b=c" yields the value "b".
-            var values = str.Split('=');
+            // Lines without '=' are skipped. The key ends at the first '=', so "a=b=c" yields
+            // the value "b=c".
+            var values = str.Split(new[] { '=' }, 2);
             if (values.Length < 2)
                 continue;
             // Keys are lowercased, and a leading ';' marks the line as commented out.
@@ -342,13 +342,14 @@ public abstract class GTBaseServerConfigViewModel : ObservableCollection<GTSyncS
         EnvWhiteList.ConfigValue = string.Join(",", WhiteList.Where(x => x.IsSelected).Select(x => x.Item == AllEnvs ? string.Empty : x.Item));
     }
 
-    private void WriteFile(string confDir, string content)
+    private bool WriteFile(string confDir, string content)
     {
         var path = confDir + "\\" + ConfigFileName;
         try
         {
             using var writer = new StreamWriter(path);
             writer.Write(content);
+            return true;
         }
         catch
         {
@@ -367,6 +368,7 @@ public abstract class GTBaseServerConfigViewModel : ObservableCollection<GTSyncS
                     using var writer = new StreamWriter(path);
                     writer.Write(content);
                 }, GTAskUserMessage.YesNoDialogSettings));
+            return false;
         }
     }
 

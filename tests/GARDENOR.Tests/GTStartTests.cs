@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using GARDENOR.Core.DApp.CoCreate;
 using GARDENOR.Shared;
 using GARDENOR.Shared.DB;
 using GARDENOR.Shared.Quartz;
@@ -27,6 +28,14 @@ namespace GARDENOR.Tests
             // The hotline's rights come only from its login, not from the switch.
             Assert.Equal(new[] { GTAppStates.Starter, GTAppStates.NoGui },
                 GTRunModeHelper.GetStartStates(GTCmdArgHandlerTests.Parse(@"C:\GARDENOR\GARDENOR.exe", "-gardenor:noGui", "-gardenor:p=Creo 11", "-gardenor:hotline")));
+        }
+
+        [Fact]
+        public void AModelingReleaseWithATwoDigitPartStillSortsBelowTheNextMajorRelease()
+        {
+            var strategy = new GTModelingStrategy("20.4");
+
+            Assert.True(strategy.ConvertToComparableVersion("20.0.0.0") > strategy.ConvertToComparableVersion("19.10.0.0"));
         }
 
         [Fact]

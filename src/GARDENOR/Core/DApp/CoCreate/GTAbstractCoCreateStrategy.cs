@@ -84,10 +84,10 @@ namespace GARDENOR.Core.DApp.CoCreate
             var parts = version.Split('.');
             if (parts.Length != 4) return 0;
 
-            return int.Parse(parts[0]) * 10000 +
-                   int.Parse(parts[1]) * 1000 +
+            return int.Parse(parts[0]) * 1000000 +
+                   int.Parse(parts[1]) * 10000 +
                    int.Parse(parts[2]) * 100 +
-                   int.Parse(parts[3]) * 10;
+                   int.Parse(parts[3]);
         }
 
         public override long GetComparableVersion()

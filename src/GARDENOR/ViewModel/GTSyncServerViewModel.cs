@@ -53,7 +53,7 @@ namespace GARDENOR.ViewModel
 
     /// <summary>
     /// Errors are reported only for sections that are switched on, and "required" applies only to
-    /// the main group (id 1).
+    /// the main group (id 1), except the URL that an active server needs in every group.
     /// </summary>
     public override string this[string columnName]
     {
@@ -86,7 +86,7 @@ namespace GARDENOR.ViewModel
                 return s.GetTranslation("Validation_Required");
               break;
             case "Url":
-              if (Url.IsEmpty() && TblSystemEnv.Id == 1)
+              if (Url.IsEmpty())
                 return s.GetTranslation("Validation_Required");
 
               break;

@@ -278,7 +278,8 @@ namespace Database.Model.Templates.System
         {
             // This sets every property to a concrete value so the reset no longer inherits from a
             // parent level. The exceptions are FilterCreoLang, which stays Inherit, and Id,
-            // StandardSystemEnvs and PTCDefaultLicServer, which are not touched.
+            // StandardSystemEnvs, PTCDefaultLicServer, EnableWfKeys, SyncProeKeys and
+            // ProWtThreads, which are not touched.
             AltPath = string.Empty;
             UseAltPath = Shared.Enums.ELROTRA.GTYesNo.No;
             AutoReg = Shared.Enums.ELROTRA.GTYesNo.No;

@@ -35,8 +35,8 @@ namespace GARDENOR.Shared.DApp.Creo.App
 
         public string DefaultOption { get => mDefaultOption; set => mDefaultOption = value; }
         /// <summary>
-        /// Index, Key and Value have no setter, so outside code can only read them. Within the
-        /// shown code, their fields are never assigned.
+        /// Index, Key and Value have no setter, so outside code can only read them. Only the
+        /// constructor assigns their fields.
         /// </summary>
         public int Index { get => mIndex; }
         public bool IsDefaultOption { get => mIsDefaultOption; set => mIsDefaultOption = value; }

@@ -30,8 +30,7 @@ namespace GARDENOR.Shared.DApp.FreeStyle.UI
         public string Name { get; set; }
 
         /// <summary>
-        /// Prj is get-only with no initializer and no constructor sets it, so it stays null for
-        /// every instance.
+        /// Prj is get-only; the constructor sets it to the project shown.
         /// </summary>
         public GTFreeStyleProject Prj { get; }
 

@@ -158,7 +158,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
         {
             var corpDir = GTAppUtil.GetAppsFolder("elements_direct");
             var newDir = GTGenericProjectAdminViewModel.
-                OpenFolderDialog(corpDir);
+                OpenFolderDialog(corpDir, false);
             if (newDir == null) return;
 
             // A pick inside the apps folder is stored only by its last name, and any other pick
@@ -178,7 +178,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
         private void ChangeInstallDir()
         {
             var newDir = GTGenericProjectAdminViewModel.
-                OpenFolderDialog(InstallDir);
+                OpenFolderDialog(InstallDir, false);
             // A null result means the dialog was cancelled, and the current value is kept. The
             // other pickers work the same way.
             if (newDir != null) InstallDir = newDir;
@@ -197,7 +197,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
         {
             var corpDir = GTAppUtil.GetDataFolder("elements_direct");
             var newDir = GTGenericProjectAdminViewModel.
-                OpenFolderDialog(corpDir);
+                OpenFolderDialog(corpDir, false);
             if (newDir == null) return;
 
             // This follows the same rule as CorpDir, but is measured against the data folder. A
@@ -209,7 +209,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
         {
             var newDir = GTGenericProjectAdminViewModel.
                 OpenFolderDialog(SolidPowerParts ??
-                                 GTAppUtil.GetDataFolder("elements_direct"));
+                                 GTAppUtil.GetDataFolder("elements_direct"), false);
             if (newDir != null) SolidPowerParts = newDir;
         }
 
@@ -217,7 +217,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
         {
             var newDir = GTGenericProjectAdminViewModel.
                 OpenFolderDialog(TsProDir ??
-                                 GTAppUtil.GetDataFolder("elements_direct"));
+                                 GTAppUtil.GetDataFolder("elements_direct"), false);
             if (newDir != null) TsProDir = newDir;
         }
         
@@ -225,7 +225,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
         {
             var newDir = GTGenericProjectAdminViewModel.
                 OpenFolderDialog(UserDir ?? 
-                                 Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
+                                 Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), false);
             if (newDir != null) UserDir = newDir;
         }
 
@@ -233,7 +233,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
         {
             var newDir = GTGenericProjectAdminViewModel.
                 OpenFolderDialog(WgmHome ??
-                                 Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
+                                 Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), false);
             if (newDir != null) WgmHome = newDir;
         }
 
@@ -241,7 +241,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
         {
             var newDir = GTGenericProjectAdminViewModel.
                 OpenFolderDialog(WmdtDir ??
-                                 GTAppUtil.GetDataFolder("elements_direct"));
+                                 GTAppUtil.GetDataFolder("elements_direct"), false);
             if (newDir != null) WmdtDir = newDir;
         }
 
@@ -249,7 +249,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
         {
             var newDir = GTGenericProjectAdminViewModel.
                 OpenFolderDialog(WmdtDirCustom ??
-                                 GTAppUtil.GetDataFolder("elements_direct"));
+                                 GTAppUtil.GetDataFolder("elements_direct"), false);
             if (newDir != null) WmdtDirCustom = newDir;
         }
 
@@ -257,7 +257,7 @@ namespace GARDENOR.Shared.DApp.CoCreate.UI
         {
             var newDir = GTGenericProjectAdminViewModel.
                 OpenFolderDialog(WorkDir ??
-                                 Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
+                                 Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), false);
             if (newDir != null) WorkDir = newDir;
         }
 

@@ -145,7 +145,10 @@ namespace GARDENOR.Shared.DB.DTO
                 cfg.CreateMap<GTTblInvProteinLibDto, GTTblInvProteinLib>();
                 cfg.CreateMap<GTTblInvProjectPathLib, GTTblInvProjectPathLibDto>();
                 cfg.CreateMap<GTTblInvProjectPathLibDto, GTTblInvProjectPathLib>();
-                cfg.CreateMap<GTTblInvContentCenterLib, GTTblInvContentCenterLibDto>();
+                // The LibFile setter derives AttachName and ServerName from the file, so the
+                // stored names are set again after it.
+                cfg.CreateMap<GTTblInvContentCenterLib, GTTblInvContentCenterLibDto>()
+                    .AfterMap((src, dest) => { dest.AttachName = src.AttachName; dest.ServerName = src.ServerName; });
                 cfg.CreateMap<GTTblInvContentCenterLibDto, GTTblInvContentCenterLib>();
             });
 

@@ -37,7 +37,7 @@ namespace GARDENOR.Core.DApp.AutoCad
             var saved = GTDataBase.GetInstance().Save(copy);
             db.CopyProjectEnvSettings(template.ProjectId, saved.ProjectId);
             if (template.UseGroups == GTYesNo.Yes)
-                AskCopyGroups(() => db.CopyProjectGroupSettings(template.ProjectId, saved.ProjectId));
+                AskCopyGroups(() => new GTAutoCadDatabase().CopyProjectGroupSettings(template.ProjectId, saved.ProjectId));
             return Builder.CreateOne(saved);
         }
 

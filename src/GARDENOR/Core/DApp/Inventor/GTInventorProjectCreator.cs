@@ -34,7 +34,7 @@ namespace GARDENOR.Core.DApp.Inventor
             db.CopyProjectEnvSettings(template.ProjectId, saved.ProjectId);
             db.CopyPrjLibEntries(saved.ProjectId, template.ProjectId);
             if (template.UseGroups == GTYesNo.Yes)
-                AskCopyGroups(() => db.CopyProjectGroupSettings(template.ProjectId, saved.ProjectId));
+                AskCopyGroups(() => new GTInventorDatabase().CopyProjectGroupSettings(template.ProjectId, saved.ProjectId));
             return Builder.CreateOne(saved);
         }
 

@@ -33,7 +33,7 @@ namespace GARDENOR.Core.DApp.SolidWorks
             var saved = GTDataBase.GetInstance().Save(copy);
             db.CopyProjectEnvSettings(template.ProjectId, saved.ProjectId);
             if (template.UseGroups == GTYesNo.Yes)
-                AskCopyGroups(() => db.CopyProjectGroupSettings(template.ProjectId, saved.ProjectId));
+                AskCopyGroups(() => new GTSolidWorksDatabase().CopyProjectGroupSettings(template.ProjectId, saved.ProjectId));
             return Builder.CreateOne(saved);
         }
 

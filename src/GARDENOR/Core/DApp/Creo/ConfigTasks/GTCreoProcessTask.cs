@@ -83,7 +83,7 @@ namespace GARDENOR.Core.DApp.Creo.ConfigTasks
                 else if (prj.Prj.TxtLangId == "1" || prj.Prj.TxtLangId == "0" || string.IsNullOrEmpty(prj.Prj.TxtLangId))
                 {
                     Logger.Info("Setting Creo language to system language.");
-                    var creoLang = FindProeLang(GTGlobals.CurrentWindowsLang);
+                    var creoLang = FindProeLang(System.Globalization.CultureInfo.CurrentUICulture.ThreeLetterISOLanguageName);
                     Logger.Info("Setting Creo language to {0}.", creoLang);
                     SetEnvironmentVariable("PRO_LANG", creoLang);
                     SetEnvironmentVariable("LANG", creoLang);

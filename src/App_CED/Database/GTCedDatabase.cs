@@ -44,8 +44,8 @@ namespace App_CED.Database
             bool result;
             try
             {
-                // A new project needs a unique name per type; an existing one may match only
-                // itself, projectId.
+                // A new project needs a unique name per type; an existing one, projectId, may
+                // match only itself.
                 result = isNew ?
                     _cedProjectDto.Where(x => x.Name == prjName && x.Type == type).ToList().Count == 0 :
                     _cedProjectDto.Where(x => x.Name == prjName && x.Type == type && x.Id != projectId).ToList().Count == 0;

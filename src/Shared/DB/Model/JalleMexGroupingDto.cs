@@ -79,7 +79,7 @@ namespace Shared.DB.Model
             {
                 SetProperty(ref _groupType, value);
                 // ReadOnly is recomputed on every assignment, even when SetProperty reports no
-                // change; only CustomGroup stays editable.
+                // change; only Custom stays editable.
                 ReadOnly = value != JalleMexGrouping.Custom;
             }
         }
